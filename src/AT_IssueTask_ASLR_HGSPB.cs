@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class AT_IssueTask_ASLR_HGSPB : AT_IssueTask
+{
+    public ElementContent entry_button;
+    bool isOver;
+
+    void Start()
+    {
+        bool[] tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo();
+        if (tempGetATAchieve[5])
+        {
+            return;
+        }
+        entry_button.SetL_ClickAction(() =>
+        {
+            if (!isTaskTrigger || isOver)
+            {
+                return;
+            }
+            MonoSingleton<LevelSceneMananger>.Instance.Click_OpenGamePanel(2);
+        });
+    }
+
+    public void gameOver()
+    {
+        isOver = true;
+    }
+
+    public override void CompleteTask(Vector3 completePos)
+    {
+        base.CompleteTask(completePos);
+        isOver = true;
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class AudioDataSource_FHGZ : AudioDataSource
+{
+    public AudioClip Audio_OpenDoor_FHGZ;
+}

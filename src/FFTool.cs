@@ -1,0 +1,11 @@
+using System.Reflection.Emit;
+using UnityEngine;
+
+/// <summary>
+/// Empty class; it has no members.
+/// </summary>
+public class FFTool
+{
+    
+    
+}

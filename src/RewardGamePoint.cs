@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or methods.
+/// </summary>
+public class RewardGamePoint : MonoBehaviour
+{
+    
+
+
+
+}
