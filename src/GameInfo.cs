@@ -6,6 +6,15 @@ using UnityEngine;
 /// </summary>
 public class GameInfo : MonoBehaviour
 {
+    /// <summary>
+    /// 版本状态：调试版读版本文件的 debug 段，发布版读 release 段
+    /// </summary>
+    public enum GameState
+    {
+        DEBUG,
+        RELEASE
+    }
+
     #region 版本及渠道配置
     public GameState GetGameState()
     {

@@ -400,7 +400,7 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
+            unscaledTime = (float)(frameCount * (double)dt);
             deltaTime = dt * timeScale;
             time += deltaTime;
         }

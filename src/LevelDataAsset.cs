@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// 关卡信息：每个城市一条 LevelData，下标即城市ID。
+/// </summary>
+[Serializable]
+public class LevelDataAsset : BaseLocalData
+{
+    //城市个数（LevelNameDic 中 0 到 17）
+    public const int CityCount = 18;
+    //每个城市的纪念品个数
+    public const int SouvenirCountPerCity = 10;
+
+    public List<LevelData> _AllLevelDatas = new List<LevelData>();
+
+    public LevelDataAsset()
+    {
+        for (int _id = 0; _id < CityCount; _id++)
+        {
+            _AllLevelDatas.Add(new LevelData(_id, SouvenirCountPerCity));
+        }
+    }
+
+    public LevelData GetLevelDataForID(int _levelID)
+    {
+        return _AllLevelDatas[_levelID];
+    }
+}

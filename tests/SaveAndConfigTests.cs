@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SaveAndConfigTests
+{
+    [Fact]
+    public void SaveIsWrittenOnPauseAndQuitAndReadByTheNextRun()
+    {
+        Scene.Reset();
+        var data = Scene.GameConfig();
+        Assert.True(data.isNewPhone);
+        data.localSaveStruct.PlayerDataAsset.GoldCount = 250;
+        data.BaseIDGetLevelData(3).SouvenirIsGet[2] = true;
+        Singleton<HallTimeService>.Instance.SetStartTime(1700000000);
+        EngineLoop.Pause(true);
+
+        Scene.Reset(keepSave: true);
+        var again = Scene.GameConfig();
+        Assert.False(again.isNewPhone);
+        Assert.Equal(250, again.localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.True(again.BaseIDGetLevelData(3).SouvenirIsGet[2]);
+        Assert.Equal(1700000000, again.localSaveStruct.PlayerBasicDataAsset.Time);
+
+        again.localSaveStruct.PlayerDataAsset.GoldCount = 7;
+        EngineLoop.Pause(false);
+        Scene.Reset(keepSave: true);
+        Assert.Equal(250, Scene.GameConfig().localSaveStruct.PlayerDataAsset.GoldCount);
+
+        MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset.GoldCount = 9;
+        Application.Quit();
+        Scene.Reset(keepSave: true);
+        Assert.Equal(9, Scene.GameConfig().localSaveStruct.PlayerDataAsset.GoldCount);
+    }
+
+    [Fact]
+    public void BrokenOrEmptySaveStartsAFreshOne()
+    {
+        Scene.Reset();
+        UserFileData.GetInstance().SetStringForKey("LocalSaveStruct", "{not json");
+        var data = Scene.GameConfig();
+        Assert.True(data.isNewPhone);
+        Assert.Equal(0, data.localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.Equal(LevelDataAsset.CityCount, data.localSaveStruct.LevelDataAsset._AllLevelDatas.Count);
+
+        data.InitAndSetAllGameData("");
+        Assert.NotNull(data.localSaveStruct.WareHourseDataAsset);
+        data.InitAndSetAllGameData(data.GetDataJson(new LocalSaveStruct { PlayerDataAsset = new PlayerDataAsset { GoldCount = 5 } }));
+        Assert.Equal(5, data.localSaveStruct.PlayerDataAsset.GoldCount);
+    }
+
+    [Fact]
+    public void ConfigTablesAreServedByType()
+    {
+        Scene.Reset();
+        var cfg = Scene.Config();
+        Assert.NotEmpty(cfg.GetGameCFG<CityCFGDataAsset>()._cityCfgs);
+        Assert.NotEmpty(cfg.GetGameCFG<WareHourseCFGDataAsset>()._wareHourseCfgs);
+        Assert.NotEmpty(cfg.GetGameCFG<SignInCFGDataAsset>().turnInfo);
+        var level = cfg.CFG.levelInfo.levels[0];
+        Assert.Same(level, cfg.GetLevelInfo(level.levelID));
+        Assert.Null(cfg.GetLevelInfo(-99));
+        Assert.Equal(-1, cfg.CFG.JudgeIsExitLevelInfo(-99));
+
+        var other = ScriptableObject.CreateInstance<WCFGDataAsset>();
+        cfg.SetWCFGDataAsset(other);
+        Assert.NotSame(other, cfg.CFG);
+        var copy = level.Clone<LevelCollectCFG>();
+        Assert.NotSame(level, copy);
+        Assert.Equal(level.specialID, copy.specialID);
+    }
+
+    [Fact]
+    public void ConfigFallbacks()
+    {
+        Scene.Reset();
+        var data = Scene.GameConfig();
+        var cfg = Scene.Config();
+        Assert.Equal(1.0f, cfg.GetGameCFG<CityCFGDataAsset>().GetIncentiveGameMultiple());
+        var signIn = cfg.GetGameCFG<SignInCFGDataAsset>();
+        Assert.Same(signIn.turnInfo[signIn.turnInfo.Count - 1], signIn.GetTurnInfo(999));
+        var special = cfg.GetGameCFG<SpecialtyCFGDataAsset>();
+        Assert.Same(special._SpecialtyCfgs[0], special.GetSpeicialtyInfo(-5));
+    }
+
+    [Fact]
+    public void WarehouseAddsDeductsAndReturnsOverflow()
+    {
+        Scene.Reset();
+        Scene.GameConfig();
+        var cfg = Scene.Config();
+        var ware = new WareHourseDataAsset();
+        ware.ADDItemsSingle(5, 10);
+        ware.ADDItemsSingle(2, 4);
+        ware.ADDItemsSingle(5, 1);
+        Assert.Equal(11, ware.GetItemCount(5));
+        Assert.Equal(15, ware.WarehourseUseCount());
+        Assert.Equal(new List<int> { 2, 5 }, ware.CurObtainWoodsID);
+
+        Assert.False(ware.IsareEnoughItems(2, 6, out int missing));
+        Assert.Equal(2, missing);
+        Assert.True(ware.IsSufficientInventory(new List<int> { 5, 2 }, new List<int> { 11, 4 }));
+
+        ware.DeductItemsSingle(2, 4);
+        Assert.False(ware.DetermineIsHaveItem(2));
+        ware.DeductItems(new List<int> { 5, 9 }, new List<int> { 1, 1 });
+        Assert.Equal(10, ware.GetItemCount(5));
+
+        int free = ware.WarehourseRemainingCount;
+        ware.ReceiptInspection(new List<int> { 7 }, new List<int> { free + 6 }, out var back, out var counts);
+        Assert.Equal(0, ware.WarehourseRemainingCount);
+        Assert.Equal(new List<int> { 7 }, back);
+        Assert.Equal(new List<int> { 6 }, counts);
+
+        ware.DeductItemsSingleAllCount(7, out int all);
+        Assert.Equal(free, all);
+        Assert.False(ware.DetermineIsHaveItem(7));
+    }
+
+    [Fact]
+    public void ForcedIntakeStopsAtTheLevelsCap()
+    {
+        Scene.Reset();
+        Scene.GameConfig();
+        var cfg = Scene.Config();
+        int cap = cfg.GetGameCFG<WareHourseCFGDataAsset>()._wareHourseCfgs[0]._numberOfStuffed;
+        var ware = new WareHourseDataAsset();
+        ware.ForciblyStuffIn(new List<int> { 1, 3 }, new List<int> { cap - 1, 5 }, out var back, out var counts);
+        Assert.Equal(cap, ware.WarehourseUseCount());
+        Assert.Equal(new List<int> { 3 }, back);
+        Assert.Equal(new List<int> { 4 }, counts);
+    }
+
+    [Fact]
+    public void ClockRunsFromTheServerStampAndComparesDays()
+    {
+        Scene.Reset();
+        var clock = Singleton<HallTimeService>.Instance;
+        clock.SetStartTime(1700000000);
+        EngineLoop.Run(2f);
+        Assert.Equal(1700000002, clock.GetCurTimeStamp());
+        Assert.Equal(new System.DateTime(2023, 11, 15, 6, 13, 22), clock.ConvertLong2Datetime(1700000002));
+        Assert.True(clock.Comparetimestamp(5, 5));
+        Assert.Equal(System.TimeSpan.FromSeconds(60), clock.GetTwoTimestampTime(0, 60));
+        long midnight = 57600;
+        Assert.False(clock.JudgeIsIntervalOneDay(midnight + 10, midnight + 86400 * 2 - 1));
+        Assert.True(clock.JudgeIsIntervalOneDay(midnight + 10, midnight + 86400 * 2));
+        Assert.Equal("01:02:05", clock.GetTimeForSencend_H(3725));
+        Assert.Equal("7秒", clock.GetTimeForSencend_S(7));
+    }
+
+    [Fact]
+    public void GameConfigAppliesSettingsAndPauses()
+    {
+        Scene.Reset();
+        Scene.GameConfig();
+        var config = MonoSingleton<GameConfig>.Instance;
+        Assert.Equal(30, Application.targetFrameRate);
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        config.GameSpeed = -2;
+        Assert.Equal(0, Time.timeScale);
+        config.GameSpeed = 1.5f;
+        config.PauseGame();
+        config.PauseGame();
+        Assert.True(config.IsGamePased);
+        config.ResumeGame();
+        Assert.Equal(1.5f, Time.timeScale);
+        config.RuningFrame = 60;
+        Assert.Equal(60, Application.targetFrameRate);
+
+        SceneManagerLoad("HallRoom");
+        Assert.True(MonoSingleton<GameConfig>.Instance);
+    }
+
+    private static void SceneManagerLoad(string name)
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene(name);
+        Scene.Frames();
+    }
+}
