@@ -10,7 +10,7 @@ public class LevelDataAsset : BaseLocalData
     //城市个数（LevelNameDic 中 0 到 17）
     public const int CityCount = 18;
     //每个城市的纪念品个数
-    public const int SouvenirCountPerCity = 10;
+    public const int SouvenirCountPerCity = 15;
 
     public List<LevelData> _AllLevelDatas = new List<LevelData>();
 
