@@ -23,6 +23,8 @@ namespace UnityEngine
         internal static string activeScene = "App";
         /// <summary>Called once a frame after Update (the tween engine hangs on it).</summary>
         public static event Action OnUpdate;
+        /// <summary>Called by Reset (the tween engine kills its tweens on it).</summary>
+        public static event Action OnReset;
         /// <summary>Exceptions thrown by game code inside messages or coroutines (Unity logs and goes on).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static bool QuitRequested { get; internal set; }
@@ -254,6 +256,7 @@ namespace UnityEngine
             activeScene = scene;
             QuitRequested = false;
             Time.Reset();
+            OnReset?.Invoke();
         }
     }
 
