@@ -159,7 +159,7 @@ public class AssetUpdateCheck : MonoBehaviour, INetworkMonitorListener
                 var mb = MessageBox.Show("提示！", "找不到网络，请确保手机已经联网", "确定", "退出");
                 mb.onComplete += (id) =>
                 {
-                    if (id != MessageBox.EventId.Ok)
+                    if (id != MessageBox.EventId.OK)
                     {
                         Quit();
                     }

@@ -9,8 +9,6 @@ public class LevelDataAsset : BaseLocalData
 {
     //城市个数（LevelNameDic 中 0 到 17）
     public const int CityCount = 18;
-    //每个城市的纪念品个数
-    public const int SouvenirCountPerCity = 15;
 
     public List<LevelData> _AllLevelDatas = new List<LevelData>();
 
@@ -18,7 +16,7 @@ public class LevelDataAsset : BaseLocalData
     {
         for (int _id = 0; _id < CityCount; _id++)
         {
-            _AllLevelDatas.Add(new LevelData(_id, SouvenirCountPerCity));
+            _AllLevelDatas.Add(new LevelData(_id, HCUtils.SouvenirCountPerCity));
         }
     }
 

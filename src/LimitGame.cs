@@ -76,7 +76,7 @@ public class LimitGame : MonoBehaviour
                 MessageBox f = MessageBox.Show("提示！", "当前版本和服务器版本不一致，请联系客服解决问题！版本号：" + Version, "确定", "退出");
                 f.onComplete += (id) =>
                 {
-                    if (id == MessageBox.EventId.Ok)
+                    if (id == MessageBox.EventId.OK)
                     {
                         Application.Quit();
                     }
@@ -92,7 +92,7 @@ public class LimitGame : MonoBehaviour
                 MessageBox f = MessageBox.Show("提示！", "找不到网络，请确保手机已经联网", "重试", "退出");
                 f.onComplete += (id) =>
                 {
-                    if (id == MessageBox.EventId.Ok)
+                    if (id == MessageBox.EventId.OK)
                     {
                         CheckVersions();
                     }
@@ -147,7 +147,7 @@ public class LimitGame : MonoBehaviour
                 MessageBox f = MessageBox.Show("提示！", "此版本已经过期！请到商店下载最新的版本进行游戏！", "确定", "退出");
                 f.onComplete += (id) =>
                 {
-                    if (id == MessageBox.EventId.Ok)
+                    if (id == MessageBox.EventId.OK)
                     {
                         Application.Quit();
                     }
@@ -187,7 +187,7 @@ public class LimitGame : MonoBehaviour
             MessageBox f = MessageBox.Show("提示！", "找不到网络，校验时间失败！请确保手机已经联网", "重试", "退出");
             f.onComplete += (id) =>
             {
-                if (id == MessageBox.EventId.Ok)
+                if (id == MessageBox.EventId.OK)
                 {
                     CheckTime();
                 }

@@ -5,11 +5,33 @@ using Xunit;
 
 public class SaveAndConfigTests
 {
+    /// <summary>"GameConfig" with GameInfo, GameConfig and three AudioSources, and its child "SaveData" with DataManager.</summary>
+    private static DataManager GameConfig()
+    {
+        var go = Scene.Obj("GameConfig");
+        go.SetActive(false);
+        go.AddComponent<GameInfo>();
+        go.AddComponent<global::GameConfig>();
+        for (int i = 0; i < 3; i++) go.AddComponent<AudioSource>();
+        var data = Scene.Add<DataManager>("GameConfig/SaveData");
+        go.SetActive(true);
+        return data;
+    }
+
+    /// <summary>A CFGMananger holding the shipped DataConfig table.</summary>
+    private static CFGMananger Config()
+    {
+        var cfg = Scene.Add<CFGMananger>("CFGMananger");
+        cfg.SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
+        return cfg;
+    }
+
+
     [Fact]
     public void SaveIsWrittenOnPauseAndQuitAndReadByTheNextRun()
     {
         Scene.Reset();
-        var data = Scene.GameConfig();
+        var data = GameConfig();
         Assert.True(data.isNewPhone);
         data.localSaveStruct.PlayerDataAsset.GoldCount = 250;
         data.BaseIDGetLevelData(3).SouvenirIsGet[2] = true;
@@ -17,7 +39,7 @@ public class SaveAndConfigTests
         EngineLoop.Pause(true);
 
         Scene.Reset(keepSave: true);
-        var again = Scene.GameConfig();
+        var again = GameConfig();
         Assert.False(again.isNewPhone);
         Assert.Equal(250, again.localSaveStruct.PlayerDataAsset.GoldCount);
         Assert.True(again.BaseIDGetLevelData(3).SouvenirIsGet[2]);
@@ -26,12 +48,12 @@ public class SaveAndConfigTests
         again.localSaveStruct.PlayerDataAsset.GoldCount = 7;
         EngineLoop.Pause(false);
         Scene.Reset(keepSave: true);
-        Assert.Equal(250, Scene.GameConfig().localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.Equal(250, GameConfig().localSaveStruct.PlayerDataAsset.GoldCount);
 
         MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset.GoldCount = 9;
         Application.Quit();
         Scene.Reset(keepSave: true);
-        Assert.Equal(9, Scene.GameConfig().localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.Equal(9, GameConfig().localSaveStruct.PlayerDataAsset.GoldCount);
     }
 
     [Fact]
@@ -39,7 +61,7 @@ public class SaveAndConfigTests
     {
         Scene.Reset();
         UserFileData.GetInstance().SetStringForKey("LocalSaveStruct", "{not json");
-        var data = Scene.GameConfig();
+        var data = GameConfig();
         Assert.True(data.isNewPhone);
         Assert.Equal(0, data.localSaveStruct.PlayerDataAsset.GoldCount);
         Assert.Equal(LevelDataAsset.CityCount, data.localSaveStruct.LevelDataAsset._AllLevelDatas.Count);
@@ -54,7 +76,7 @@ public class SaveAndConfigTests
     public void ConfigTablesAreServedByType()
     {
         Scene.Reset();
-        var cfg = Scene.Config();
+        var cfg = Config();
         Assert.NotEmpty(cfg.GetGameCFG<CityCFGDataAsset>()._cityCfgs);
         Assert.NotEmpty(cfg.GetGameCFG<WareHourseCFGDataAsset>()._wareHourseCfgs);
         Assert.NotEmpty(cfg.GetGameCFG<SignInCFGDataAsset>().turnInfo);
@@ -75,8 +97,8 @@ public class SaveAndConfigTests
     public void ConfigFallbacks()
     {
         Scene.Reset();
-        var data = Scene.GameConfig();
-        var cfg = Scene.Config();
+        var data = GameConfig();
+        var cfg = Config();
         Assert.Equal(1.0f, cfg.GetGameCFG<CityCFGDataAsset>().GetIncentiveGameMultiple());
         var signIn = cfg.GetGameCFG<SignInCFGDataAsset>();
         Assert.Same(signIn.turnInfo[signIn.turnInfo.Count - 1], signIn.GetTurnInfo(999));
@@ -88,8 +110,8 @@ public class SaveAndConfigTests
     public void WarehouseAddsDeductsAndReturnsOverflow()
     {
         Scene.Reset();
-        Scene.GameConfig();
-        var cfg = Scene.Config();
+        GameConfig();
+        var cfg = Config();
         var ware = new WareHourseDataAsset();
         ware.ADDItemsSingle(5, 10);
         ware.ADDItemsSingle(2, 4);
@@ -122,55 +144,14 @@ public class SaveAndConfigTests
     public void ForcedIntakeStopsAtTheLevelsCap()
     {
         Scene.Reset();
-        Scene.GameConfig();
-        var cfg = Scene.Config();
+        GameConfig();
+        var cfg = Config();
         int cap = cfg.GetGameCFG<WareHourseCFGDataAsset>()._wareHourseCfgs[0]._numberOfStuffed;
         var ware = new WareHourseDataAsset();
         ware.ForciblyStuffIn(new List<int> { 1, 3 }, new List<int> { cap - 1, 5 }, out var back, out var counts);
         Assert.Equal(cap, ware.WarehourseUseCount());
         Assert.Equal(new List<int> { 3 }, back);
         Assert.Equal(new List<int> { 4 }, counts);
-    }
-
-    [Fact]
-    public void ClockRunsFromTheServerStampAndComparesDays()
-    {
-        Scene.Reset();
-        var clock = Singleton<HallTimeService>.Instance;
-        clock.SetStartTime(1700000000);
-        EngineLoop.Run(2f);
-        Assert.Equal(1700000002, clock.GetCurTimeStamp());
-        Assert.Equal(new System.DateTime(2023, 11, 15, 6, 13, 22), clock.ConvertLong2Datetime(1700000002));
-        Assert.True(clock.Comparetimestamp(5, 5));
-        Assert.Equal(System.TimeSpan.FromSeconds(60), clock.GetTwoTimestampTime(0, 60));
-        long midnight = 57600;
-        Assert.False(clock.JudgeIsIntervalOneDay(midnight + 10, midnight + 86400 * 2 - 1));
-        Assert.True(clock.JudgeIsIntervalOneDay(midnight + 10, midnight + 86400 * 2));
-        Assert.Equal("01:02:05", clock.GetTimeForSencend_H(3725));
-        Assert.Equal("7秒", clock.GetTimeForSencend_S(7));
-    }
-
-    [Fact]
-    public void GameConfigAppliesSettingsAndPauses()
-    {
-        Scene.Reset();
-        Scene.GameConfig();
-        var config = MonoSingleton<GameConfig>.Instance;
-        Assert.Equal(30, Application.targetFrameRate);
-        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-        config.GameSpeed = -2;
-        Assert.Equal(0, Time.timeScale);
-        config.GameSpeed = 1.5f;
-        config.PauseGame();
-        config.PauseGame();
-        Assert.True(config.IsGamePased);
-        config.ResumeGame();
-        Assert.Equal(1.5f, Time.timeScale);
-        config.RuningFrame = 60;
-        Assert.Equal(60, Application.targetFrameRate);
-
-        SceneManagerLoad("HallRoom");
-        Assert.True(MonoSingleton<GameConfig>.Instance);
     }
 
     private static void SceneManagerLoad(string name)

@@ -153,3 +153,28 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }
+
+namespace UnityEngine
+{
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public Vector2 deltaPosition;
+        public TouchPhase phase;
+    }
+
+    /// <summary>No device: the touches and mouse state are what a test puts here.</summary>
+    public static class Input
+    {
+        public static bool multiTouchEnabled = true;
+        public static Touch[] touches = new Touch[0];
+        public static int touchCount { get { return touches.Length; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
+        public static Vector3 mousePosition;
+        public static bool[] mouseDown = new bool[3];
+        public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
+    }
+}

@@ -135,5 +135,12 @@ namespace UnityEngine
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public bool overrideSorting;
+        public Camera worldCamera;
+        public float planeDistance = 100f;
     }
+}
+
+namespace UnityEngine.UI
+{
+    public class GraphicRaycaster : Behaviour { }
 }

@@ -1,0 +1,8 @@
+/// <summary>
+/// 对象池中的元素
+/// </summary>
+public interface IPoolCaCheElement
+{
+    void InPool(float delay);
+    void OutPool(PoolCaCheObj _poolCache);
+}
