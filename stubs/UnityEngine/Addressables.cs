@@ -285,7 +285,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             this.version = version;
         }
 
-        private ResourceOp Op
+        internal ResourceOp Op
         {
             get
             {
@@ -318,46 +318,31 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         void IEnumerator.Reset() { }
     }
 
+    /// <summary>The typed handle: the untyped one with a typed Result.</summary>
     public struct AsyncOperationHandle<TObject> : IEnumerator
     {
-        internal readonly ResourceOp op;
-        private readonly int version;
+        private readonly AsyncOperationHandle handle;
+        internal ResourceOp op { get { return handle.op; } }
 
-        internal AsyncOperationHandle(ResourceOp op, int version)
-        {
-            this.op = op;
-            this.version = version;
-        }
+        internal AsyncOperationHandle(ResourceOp op, int version) { handle = new AsyncOperationHandle(op, version); }
 
-        private ResourceOp Op
-        {
-            get
-            {
-                if (!IsValid()) throw new Exception("Attempting to use an invalid operation handle");
-                return op;
-            }
-        }
-
-        public bool IsValid() { return op != null && op.version == version; }
+        public bool IsValid() { return handle.IsValid(); }
         /// <summary>True once finished, and for an invalid handle.</summary>
-        public bool IsDone { get { return !IsValid() || op.IsDone; } }
-        public AsyncOperationStatus Status { get { return Op.status; } }
-        public TObject Result { get { return Op.result is TObject t ? t : default(TObject); } }
+        public bool IsDone { get { return handle.IsDone; } }
+        public AsyncOperationStatus Status { get { return handle.Status; } }
+        public TObject Result { get { return handle.Result is TObject t ? t : default(TObject); } }
 
         public event Action<AsyncOperationHandle<TObject>> Completed
         {
             add
             {
-                var o = Op;
-                o.AddCompleted(value, () => value(new AsyncOperationHandle<TObject>(o, o.version)));
+                var self = this;
+                handle.Op.AddCompleted(value, () => value(self));
             }
-            remove { Op.RemoveCompleted(value); }
+            remove { handle.Op.RemoveCompleted(value); }
         }
 
-        public static implicit operator AsyncOperationHandle(AsyncOperationHandle<TObject> handle)
-        {
-            return new AsyncOperationHandle(handle.op, handle.version);
-        }
+        public static implicit operator AsyncOperationHandle(AsyncOperationHandle<TObject> typed) { return typed.handle; }
 
         object IEnumerator.Current { get { return Result; } }
         bool IEnumerator.MoveNext() { return !IsDone; }
