@@ -89,7 +89,7 @@ public class NewGuideMgr : MonoBehaviour
     NewGuideNav nowNav;
     System.Action callBack; //完成引导时的回调
 
-    public void StartGuide(int navId, System.Action _callBack)
+    public void StartGuide(int navId, System.Action _callBack = null)
     {
         HCUtils.DLog(navId);
 

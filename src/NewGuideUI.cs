@@ -280,7 +280,7 @@ public class NewGuideUI : MonoBehaviour
         }
         MonoSingleton<StatisticsMgr>.Instance.SetEvent("guideNode", naviId + "/" + dataID);
         // A node with no name shows only text, with the hole closed to zero size.
-        if (guideNavData.nodeName == NewGuideNodeName.Null)
+        if (guideNavData.nodeName == GuideNavNodeName.null_node)
         {
             ShowContent(guideNavData);
             LoadWordGuide(guideNavData);
