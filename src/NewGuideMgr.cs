@@ -102,8 +102,9 @@ public class NewGuideMgr : MonoBehaviour
             return;
         }
 
-        // The nav's step index is not reset here; Init on the nav is never called in this file.
+        // Each start begins again at the nav's first step.
         nowNav = guideData.NavDic[navId];
+        nowNav.Init();
         ReSet();
         StartCoroutine(StepGuide());
     }
