@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.EventSystems: pointer event data, the handler interfaces and
-// EventTrigger. EngineLoop.Click delivers a tap to them.
+// Stand-in for UnityEngine.EventSystems: pointer event data, the handler interfaces, UI raycasts,
+// ExecuteEvents and EventTrigger. EngineLoop.Click delivers a tap to them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
@@ -35,6 +36,39 @@ namespace UnityEngine.EventSystems
     public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; set; }
+
+        /// <summary>
+        /// The active raycast-target graphics whose rectangle holds the pointer, topmost (drawn last)
+        /// first. As in EngineLoop.Click, a UI object's world position is its screen position.
+        /// </summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            var hits = new List<RaycastResult>();
+            foreach (var g in FindObjectsOfType<UI.Graphic>())
+            {
+                if (!g.raycastTarget) continue;
+                var r = g.rectTransform.rect;
+                var p = g.rectTransform.InverseTransformPoint(eventData.position);
+                if (p.x >= r.xMin && p.x <= r.xMax && p.y >= r.yMin && p.y <= r.yMax) hits.Add(new RaycastResult { gameObject = g.gameObject });
+            }
+            hits.Reverse();
+            raycastResults.AddRange(hits);
+        }
+    }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
+
+        /// <summary>Runs the function on each active handler of the type on the object; true when there was one.</summary>
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var handlers = target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList();
+            foreach (var h in handlers) functor(h, eventData);
+            return handlers.Count > 0;
+        }
     }
 
     public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4 }

@@ -1,10 +1,15 @@
-// Stand-in for Unity's rendering and audio: sprites, renderers, cameras and audio sources keep
-// their state; nothing is drawn or heard.
+// Stand-in for Unity's rendering, audio and legacy animation: sprites, renderers, cameras, audio
+// sources and animations keep their state; nothing is drawn or heard.
 using System;
 
 namespace UnityEngine
 {
-    public class Sprite : Object { }
+    /// <summary>A blank sprite: 100 pixels square at 100 pixels per unit.</summary>
+    public class Sprite : Object
+    {
+        public Rect rect = new Rect(0, 0, 100, 100);
+        public float pixelsPerUnit = 100f;
+    }
 
     public class Renderer : Component
     {
@@ -18,6 +23,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
+        public Vector2 size = Vector2.one;
         public bool flipX, flipY;
     }
 
@@ -25,6 +31,23 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
         public bool orthographic = true;
+        public float nearClipPlane = 0.3f;
+
+        /// <summary>Orthographic, unrotated: the screen's height spans 2 * orthographicSize around the camera.</summary>
+        private float PixelsPerUnit { get { return Screen.height / (2f * orthographicSize); } }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            var c = transform.position;
+            return new Vector3((p.x - c.x) * PixelsPerUnit + Screen.width / 2f, (p.y - c.y) * PixelsPerUnit + Screen.height / 2f, p.z - c.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 s)
+        {
+            var c = transform.position;
+            var origin = new Vector3(c.x + (s.x - Screen.width / 2f) / PixelsPerUnit, c.y + (s.y - Screen.height / 2f) / PixelsPerUnit, c.z + nearClipPlane);
+            return new Ray(origin, transform.forward);
+        }
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -63,6 +86,16 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    /// <summary>Legacy Animation: records the clip played (empty for the default clip) until Stop.</summary>
+    public class Animation : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+        public string playingClip { get; private set; }
+        public bool Play() { return Play(""); }
+        public bool Play(string animation) { playingClip = animation; isPlaying = true; return true; }
         public void Stop() { isPlaying = false; }
     }
 }

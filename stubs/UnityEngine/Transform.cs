@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Transform and RectTransform: the parent/child tree with local and world
-// position, rotation and scale. Every GameObject carries a RectTransform, so UI code finds one.
+// Stand-in for UnityEngine.Transform, RectTransform and RectTransformUtility: the parent/child tree
+// with local and world position, rotation and scale. Every GameObject carries a RectTransform, so
+// UI code finds one.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -166,6 +167,21 @@ namespace UnityEngine
             pivot = r.pivot;
             anchorMin = r.anchorMin;
             anchorMax = r.anchorMax;
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>
+        /// The screen point on the rectangle's plane, in its local space. Without a camera (an overlay
+        /// canvas) world positions are screen pixels; with one, the point goes through that camera.
+        /// </summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 world = cam != null ? cam.ScreenPointToRay(screenPoint).origin : (Vector3)screenPoint;
+            world.z = rect.position.z;
+            localPoint = rect.InverseTransformPoint(world);
+            return true;
         }
     }
 }

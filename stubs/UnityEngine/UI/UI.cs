@@ -36,6 +36,10 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
+        private Image _image;
+
+        /// <summary>The target image; as the editor sets it, the Image on the same object unless one is given.</summary>
+        public Image image { get { return _image != null ? _image : GetComponent<Image>(); } set { _image = value; } }
     }
 
     public class Button : Selectable
@@ -111,6 +115,8 @@ namespace UnityEngine.UI
 
     public class ScrollRect : Behaviour
     {
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public RectTransform content;
         public Vector2 normalizedPosition;
     }
