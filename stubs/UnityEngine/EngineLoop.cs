@@ -238,6 +238,16 @@ namespace UnityEngine
             return taken;
         }
 
+        /// <summary>A finger on the screen point for one frame, lifted on the next (what touch input reads).</summary>
+        public static void Tap(Vector2 screenPoint)
+        {
+            Input.touches = new[] { new Touch { position = screenPoint, phase = TouchPhase.Began } };
+            Frame();
+            Input.touches = new[] { new Touch { position = screenPoint, phase = TouchPhase.Ended } };
+            Frame();
+            Input.touches = new Touch[0];
+        }
+
         /// <summary>Sends OnApplicationPause to every active behaviour, as the device does.</summary>
         public static void Pause(bool paused) { foreach (var mb in Behaviours()) Call(mb, "OnApplicationPause", paused); }
 
