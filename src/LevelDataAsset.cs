@@ -24,4 +24,12 @@ public class LevelDataAsset : BaseLocalData
     {
         return _AllLevelDatas[_levelID];
     }
+
+    /// <summary>
+    /// 是否有城市的奖励宝箱可领取而未领取
+    /// </summary>
+    public bool GetIsHaveRewardCity()
+    {
+        return _AllLevelDatas.Exists(_level => _level.BoxState == RewardBoxState.Unaccalimed);
+    }
 }
