@@ -6,5 +6,5 @@ using System;
 [Serializable]
 public class CityPurchasingData
 {
-    public CityPurchasingState CityState;
+    public PurchasingCityState CityState;
 }
