@@ -38,7 +38,7 @@ public class DailySignInFlyItem : MonoBehaviour
             powerEndCallBack?.Invoke();
         });
     }
-    public void PowerFly(int count, TweenCallback callBack)
+    public void PowerFly(int count, TweenCallback callBack = null)
     {
         HCUtils.Show(txt_BlueCount.gameObject);
         txt_BlueCount.text = count.ToString();

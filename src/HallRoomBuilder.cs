@@ -7,27 +7,63 @@ public class HallRoomBuilder : MonoBehaviour
 {
     public static HallRoomBuilder instance;
 
-    public HallWindowBase _orderWindow;
-    public HallWindowBase _purchasingWindow;
-    public HallWindowBase _recruitmentWindow;
+    public OrderWindow _orderWindow;
+    public PurchasingWindow _purchasingWindow;
+    public RecruitmentWindow_new _recruitmentWindow;
+    public TipsWindow _tipsWindow;
+    public TipsPopUpsWindow _tipsPopUpsWindow;
+    public DailyGetWindow _dailySignInWindow;
+    public GetRewardWindow _rewardWindow;
+    public LevelChooseWindow _levelChooseWindow;
+    public SettingWindow _settingWindow;
 
     private void Awake()
     {
         instance = this;
     }
 
-    public HallWindowBase GetOrderWindow(bool _isInit)
+    public OrderWindow GetOrderWindow(bool _isInit)
     {
         return _orderWindow;
     }
 
-    public HallWindowBase GetPurchasingWindow()
+    public PurchasingWindow GetPurchasingWindow()
     {
         return _purchasingWindow;
     }
 
-    public HallWindowBase GetRecruitmentWindow()
+    public RecruitmentWindow_new GetRecruitmentWindow()
     {
         return _recruitmentWindow;
+    }
+
+    public TipsWindow GetTipsWindow()
+    {
+        return _tipsWindow;
+    }
+
+    public TipsPopUpsWindow GetTipsPopUpsWindow()
+    {
+        return _tipsPopUpsWindow;
+    }
+
+    public DailyGetWindow GetDailySignInWindow()
+    {
+        return _dailySignInWindow;
+    }
+
+    public GetRewardWindow GetRewardWindow()
+    {
+        return _rewardWindow;
+    }
+
+    public LevelChooseWindow GetLevelChooseWindow()
+    {
+        return _levelChooseWindow;
+    }
+
+    public SettingWindow GetSettingWindow()
+    {
+        return _settingWindow;
     }
 }

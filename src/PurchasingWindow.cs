@@ -54,14 +54,14 @@ public class PurchasingWindow : HallWindowBase
         _closeObj.SetActive(true);
     }
     /// <summary>
-    /// Relies on the enum order of CityPurchasingState: any state at or above Locked counts as
+    /// Relies on the enum order of PurchasingCityState: any state at or above Locked counts as
     /// open. With an empty city list this returns false, so the closed panel is shown.
     /// </summary>
     bool IsOpenPage()
     {
         for (int i = 0; i < _purchasingData.CityPurchasingDatas.Count; i++)
         {
-            if (_purchasingData.CityPurchasingDatas[i].CityState >= CityPurchasingState.Locked)
+            if (_purchasingData.CityPurchasingDatas[i].CityState >= PurchasingCityState.Locked)
             {
                 return true;
             }

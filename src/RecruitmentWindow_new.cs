@@ -1,0 +1,19 @@
+/// <summary>
+/// 招聘界面
+/// </summary>
+public class RecruitmentWindow_new : HallWindowBase
+{
+    /// <summary>
+    /// 面试人数上限
+    /// </summary>
+    public int GetFaceTestMaxCount => MonoSingleton<CFGMananger>.Instance.GetGameCFG<RecruitCFGDataAsset_New>()._faceTestMaxCount;
+
+    /// <summary>
+    /// 是否已有城市开启代购
+    /// </summary>
+    public bool IsOpenPurchsing()
+    {
+        PurchasingDataAsset _data = MonoSingleton<DataManager>.Instance.localSaveStruct.PurchasingDataAsset;
+        return _data.CityPurchasingDatas.Exists(c => c.CityState >= PurchasingCityState.Locked);
+    }
+}
