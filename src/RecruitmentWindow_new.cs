@@ -14,6 +14,11 @@ public class RecruitmentWindow_new : HallWindowBase
     public bool IsOpenPurchsing()
     {
         PurchasingDataAsset _data = MonoSingleton<DataManager>.Instance.localSaveStruct.PurchasingDataAsset;
-        return _data.CityPurchasingDatas.Exists(c => c.CityState >= PurchasingCityState.Locked);
+        for (int i = 0; i < _data.CityPurchasingDatas.Count; i++)
+        {
+            if (_data.CityPurchasingDatas[i].CityState >= PurchasingCityState.Locked)
+                return true;
+        }
+        return false;
     }
 }

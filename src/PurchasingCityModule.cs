@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 代购界面中的一个城市：显示城市名和代购状态
+/// </summary>
+public class PurchasingCityModule : MonoBehaviour
+{
+    public int _cityID;
+    public Text _cityName;
+    [Header("按 PurchasingCityState 顺序的状态物体")]
+    public List<GameObject> _stateObjs;
+
+    public void Init(string _name, PurchasingCityState _state)
+    {
+        _cityName.text = _name;
+        for (int i = 0; i < _stateObjs.Count; i++)
+        {
+            _stateObjs[i].SetActive(i == (int)_state);
+        }
+    }
+}
