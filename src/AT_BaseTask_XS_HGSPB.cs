@@ -9,7 +9,7 @@ public class AT_BaseTask_XS_HGSPB : AT_TaskBase
 
     private void Start()
     {
-        bool[] tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo();
+        bool[] tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo().ToArray();
         if (tempGetATAchieve[2])
         {
             return;

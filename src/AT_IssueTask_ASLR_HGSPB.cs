@@ -7,7 +7,7 @@ public class AT_IssueTask_ASLR_HGSPB : AT_IssueTask
 
     void Start()
     {
-        bool[] tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo();
+        bool[] tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo().ToArray();
         if (tempGetATAchieve[5])
         {
             return;

@@ -53,7 +53,7 @@ public class AT_IssueTask_MZJZ_HGSPB : AT_IssueTask
             {
                 // isClick is reset only when Update shows a new fish, so each surfacing can be
                 // scored once.
-                if (isClick)
+                if (isClick || fish == null)
                 {
                     return;
                 }

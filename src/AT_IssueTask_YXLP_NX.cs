@@ -50,6 +50,7 @@ public class AT_IssueTask_YXLP_NX : AT_IssueTask
             else
             {
                 FailToCLick();
+                return;
             }
             // The second character's own text is saved first so CompleteTask can restore it.
             npc2StartChat = npc2.chatStr;

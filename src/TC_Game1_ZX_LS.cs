@@ -111,6 +111,7 @@ public class TC_Game1_ZX_LS : BaseGamePanel
         base.CloseWindow();
         if (!isComplete)
         {
+            isComplete = true;
             taskComp.TaskManualFail();
         }
     }
