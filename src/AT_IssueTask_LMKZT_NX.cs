@@ -78,7 +78,7 @@ public class AT_IssueTask_LMKZT_NX : AT_IssueTask
             else
             {
                 MonoSingleton<LevelCommonEffectMgr>.Instance.GetChallangeFailTC_YJTc().OpenWindow(TaskManualFail, "要找到相应的旗子哦", achievementID);
-                ATelements[nowClickIndex].ElementSprite = _sprites[clickItemIndex];
+                ATelements[nowClickIndex].ElementSprite = _sprites[nowClickIndex];
             }
 
         }
