@@ -13,6 +13,7 @@ public class AT_BaseTask_LHCTX_HGSPB : AT_IssueTask
     protected override void ClickTriggerEle()
     {
         base.ClickTriggerEle();
+        if (!isTaskTrigger) return;
         randomValue = Random.Range(0, 10);
         click_button.SetL_ClickAction(() => {
             if (isOver)

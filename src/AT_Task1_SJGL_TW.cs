@@ -13,6 +13,7 @@ public class AT_Task1_SJGL_TW : AT_IssueTask
     protected override void ClickTriggerEle()
     {
         base.ClickTriggerEle();
+        if (!isTaskTrigger) return;
         gameTC.SetItemClickState(true);
         gameTC.isGameOver = false;
     }
