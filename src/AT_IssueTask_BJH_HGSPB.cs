@@ -45,7 +45,7 @@ public class AT_IssueTask_BJH_HGSPB : AT_IssueTask
             chatModel.chatStrDuringTime = 2;
             chatModel.ShowChat(ATelements[clickItemIndex].ChatPos.position, strs[clickItemIndex], (NormalChatModel mod) => {
                 click_dic[clickItemIndex] = false;
-                if (currenIdx == 6)
+                if (currenIdx == 6 && !isTaskEnd)
                 {
                     CompleteTask(Vector3.zero);
                 }
