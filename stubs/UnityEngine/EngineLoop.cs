@@ -173,6 +173,9 @@ namespace UnityEngine
                     mb.started = true;
                     if (Call(mb, "Start") is IEnumerator e && mb.gameObject.activeInHierarchy) mb.StartCoroutine(e);
                 }
+            while (Time.StepFixed())
+                foreach (var mb in Behaviours()) if (mb.started && mb.enabledState && !mb.destroyed) Call(mb, "FixedUpdate");
+            Time.EndFixed();
             foreach (var mb in Behaviours()) if (mb.started && mb.enabledState && !mb.destroyed) Call(mb, "Update");
             StepCoroutines(false);
             foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
@@ -407,6 +410,19 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedDeltaTime = 0.02f;
+        public static float fixedTime { get; private set; }
+        private static float frameDeltaTime;
+
+        /// <summary>Moves fixedTime one fixed step if it is due (Time.time has passed it); deltaTime is the step meanwhile.</summary>
+        internal static bool StepFixed()
+        {
+            if (fixedTime + fixedDeltaTime > time + 1e-5f) return false;
+            deltaTime = fixedDeltaTime;
+            fixedTime += fixedDeltaTime;
+            return true;
+        }
+
+        internal static void EndFixed() { deltaTime = frameDeltaTime; }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
@@ -414,13 +430,13 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             unscaledTime = (float)(frameCount * (double)dt);
-            deltaTime = dt * timeScale;
+            deltaTime = frameDeltaTime = dt * timeScale;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0;
             frameCount = 0;
             timeScale = 1f;
         }
