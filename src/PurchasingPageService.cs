@@ -16,7 +16,24 @@ public class PurchasingPageService : MonoBehaviour
         _data = _purchasingData;
         for (int i = 0; i < _modules.Count; i++)
         {
+            OpenCityIfReached(_modules[i]._cityID);
             _modules[i].Init(_window._MapCfgDataAsset._mapCfgs[_modules[i]._cityID]._mapName, GetState(_modules[i]._cityID));
+        }
+    }
+
+    /// <summary>
+    /// 城市收集的纪念品达到代购门槛后开启代购（收集n个纪念品可招人代购）
+    /// </summary>
+    private void OpenCityIfReached(int _cityID)
+    {
+        while (_data.CityPurchasingDatas.Count <= _cityID)
+        {
+            _data.CityPurchasingDatas.Add(new CityPurchasingData());
+        }
+        CityPurchasingData _city = _data.CityPurchasingDatas[_cityID];
+        if (_city.CityState == PurchasingCityState.NotOpen && MonoSingleton<DataManager>.Instance.BaseIDGetLevelData(_cityID).GetAlreadyGetSouvenirCount() >= _window._MapCfgDataAsset._mapCfgs[_cityID]._unlockThreshold)
+        {
+            _city.CityState = PurchasingCityState.Locked;
         }
     }
 
