@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using HyBrid;
 using System.Text;
 
-public class AT_issueTask_HAY_YCL : AT_IssueTask
+public class AT_IssueTask_HAY_YCL : AT_IssueTask
 {
     /// <summary>
     /// Per-element collected counts, indexed like ATelements. SetStr reads slots 0 to 3, so at

@@ -119,9 +119,9 @@ public class AT_IssueTask_JZY_YCL : AT_IssueTask
         // The spot picked has no effect on the result; only tempRand decides it.
         aT_ClickBubble[index].ElementContent.SprteR.sprite = clickBubble;
 
-        for (int i = 0; i < ATelements.Count; i++)
+        for (int i = 0; i < aT_ClickBubble.Length; i++)
         {
-            ATelements[i].ElementContent.SetBoxState(false);
+            aT_ClickBubble[i].ElementContent.SetBoxState(false);
         }
 
         // The result bubble is the same for either spot; tempRand alone picks success or failure.

@@ -6,13 +6,12 @@ public class AT_IssueTask_JZ_BELVEVO : AT_IssueTask
     protected override void InitATItem()
     {
         ATelements[0].ElementContent.SetBoxState(true);
-        ATelements[0].ElementContent.AddL_ClickAction(() => { ClickAchieveItem(0); });
+        ATelements[0].ElementContent.SetL_ClickAction(() => { ClickAchieveItem(0); });
     }
 
     protected override void ClickAchieveItem(int clickItemIndex)
     {
-        // Every click opens game panel 0 and calls InitATItem again, which adds one more click
-        // listener to element 0 each time.
+        // Every click opens game panel 0 and calls InitATItem again, which re-arms element 0.
         MonoSingleton<LevelSceneMananger>.Instance.Click_OpenGamePanel(0);
         InitATItem();
         tc_Game1_CiZhuan_BELVEVO.Open_CiZuan();

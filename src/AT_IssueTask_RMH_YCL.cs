@@ -49,8 +49,8 @@ public class AT_IssueTask_RMH_YCL : AT_IssueTask
             }
             else
             {
-                // A full box only logs. isChatAni stays true here.
                 Debug.Log("背包满了稍等再来!");
+                FailToCLick();
             }
         }
         else

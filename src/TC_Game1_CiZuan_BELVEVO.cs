@@ -136,11 +136,11 @@ public class TC_Game1_CiZuan_BELVEVO : BaseGamePanel
     {
         for (int i = 0; i < zuan.Length; i++)
         {
-            // Every drill calls CompleteTask when its move ends, so the task is completed once per
-            // drill.
-            zuan[i].DOLocalMove(dong[i].position, 2f).OnComplete(() => { aT_IssueTask_JZ_BELVEVO.CompleteTask(Vector3.zero); });
+            zuan[i].DOLocalMove(dong[i].position, 2f);
             zuan[i].DOScale(dong[i].localScale, 2f);
         }
+        // The task completes once, when the drills have moved in.
+        HCUtils.TimeTween(2f, null, () => { aT_IssueTask_JZ_BELVEVO.CompleteTask(Vector3.zero); });
     }
     /// <summary>
     /// 判断是否完成游戏

@@ -76,10 +76,9 @@ public class TC_Game2_L3_BELVEVO : BaseGamePanel
             });
             // lastNote is cleared so the first tap after a retry starts a new chain.
             lastNote = null;
+            return;
         }
 
-        // The win check runs after the failure branch too, so a mismatch that is the tenth tap
-        // still reaches CompleteTask.
         if (count == 10)
         {
             for (int i = 0; i < notes.Length; i++)
