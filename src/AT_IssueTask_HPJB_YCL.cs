@@ -269,7 +269,7 @@ public class AT_IssueTask_HPJB_YCL : AT_IssueTask
         selectCai++;
         clickCount++;
 
-        if (IsGameOver(index))
+        if (IsGameOver(index) && selectCai < cai.Count)
             DialogShow();
     }
 
