@@ -159,7 +159,7 @@ public class TC_Game2_L3_BELVEVO : BaseGamePanel
 
     private void SeeAd()
     {
-        ADMgr.Instance.PlayAD(SeeAdCallBack, 10, HCUtils.ConvertToAbsoluteID(aT_IssueTask_RCZB_BELVEVO.achievementID, LevelSceneMananger.Instance.levelID));
+        ADMgr.Instance.PlayAD(SeeAdCallBack, 10, HCUtils.ConvertToAbsoluteID(aT_IssueTask_RCZB_BELVEVO.achievementID, LevelSceneMananger.Instance.levelID, true));
     }
 
     /// <summary>
