@@ -20,25 +20,21 @@ public class LevelSceneMananger_DH : LevelSceneMananger
     [HideInInspector]
     public bool isOpenTC_0, isOpenTC_1, isOpenTC_2;
 
-    protected override void Start()
+    protected override void InitAllGameData()
     {
-        base.Start();
-        if (NewGuideMgr.instance != null)
-            AddLevelCommomHandel(StartDHGuide);
-    }
-
-    void StartDHGuide()
-    {
+        base.InitAllGameData();
+        if (NewGuideMgr.instance == null)
+            return;
         var guideData = MonoSingleton<DataManager>.Instance.localSaveStruct.NewGuideDataAsset;
         if (!guideData.isEnterDHFirst)
-            NewGuideMgr.instance.StartGuide(10, null);
+            NewGuideMgr.instance.StartGuide(10);
         else if (!guideData.isEnterDHSecond)
             NewGuideMgr.instance.StartGuide(11, () =>
             {
                 NewGuideMgr.instance.StartGuide(13, () => { guideData.isEnterDHSecond = true; });
             });
         else if (!guideData.isEnterDHThird)
-            NewGuideMgr.instance.StartGuide(14, null);
+            NewGuideMgr.instance.StartGuide(14);
     }
 
     public new void Click_OpenGamePanel(int gameID)
