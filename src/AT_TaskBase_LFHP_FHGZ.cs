@@ -27,7 +27,7 @@ public class AT_TaskBase_LFHP_FHGZ : AT_TaskBase
         jian_ele[1].AddL_ClickAction(ClickJianOne);
         jian_ele[2].AddL_ClickAction(ClickJianTwo);
         MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(()=> {
-            bool[] achieveInfos = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo();
+            var achieveInfos = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo();
             if (achieveInfos[11])
             {
                 for (int i = 0; i < jian_ele.Length; i++)
