@@ -1,6 +1,7 @@
 // Stand-in for the touch-camera package (BitBenderGames Mobile Touch Camera, as the project changed
 // it): TouchInputController turns the stand-in's Input.touches into finger, tap and drag events,
-// honouring the project's lock flags; MobileTouchCamera moves and zooms its camera.
+// honouring the project's lock flags; MobileTouchCamera pans its camera with a drag, and moves and
+// zooms it when asked.
 using System;
 using DG.Tweening;
 using UnityEngine;
@@ -88,8 +89,17 @@ public class MobileTouchCamera : MonoBehaviour
     public float CamZoomMin = 4f;
     public float CamZoomMax = 12f;
     private Tween zoomTween;
+    private Vector3 dragCamStart;
 
     public Camera Cam { get { return GetComponent<Camera>(); } }
+
+    /// <summary>A drag keeps the world point under the finger where it is.</summary>
+    private void Awake()
+    {
+        var input = GetComponent<TouchInputController>();
+        input.OnDragStart += (pos, isLongTap) => dragCamStart = transform.position;
+        input.OnDragUpdate += (start, current, offset) => transform.position = dragCamStart - (current - start) * (2f * Cam.orthographicSize / Screen.height);
+    }
 
     /// <summary>Centres the camera on the point at once (its own z kept).</summary>
     public void MoveCamTo(Vector3 position)
