@@ -10,7 +10,7 @@ public class AT_BaseTask_CMS_HGSPB : AT_TaskBase
     bool isGameStart;
     private void Start()
     {
-        bool[] tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo();
+        var tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo();
         if (tempGetATAchieve[1])
         {
             for (int i = 0; i < ATelements.Count; i++)

@@ -17,6 +17,7 @@ public class AT_IssueTask : AT_TaskBase
     public AT_TriggerElement triggerEle;
     protected ATTriggerChatModel chatModel;//发布物品单例
     protected bool isChatAni;
+    protected bool isClickEle;//计数时是否预加1
     [InspectorLabelChange("发布NPC对话是否显示收集个数",true)]
     public bool isShowCount = true;
     [InspectorLabelChange("找到后是否播放特效",true)]

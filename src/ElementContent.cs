@@ -70,7 +70,7 @@ public class ElementContent : MonoBehaviour
     /// <summary>
     /// A disabled click state drops both single and double clicks.
     /// </summary>
-    public void Click(bool isDoubleClick) {
+    public void Click(bool isDoubleClick = false) {
 
         if (!isOpenClick) {
             return;
