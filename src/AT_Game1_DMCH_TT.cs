@@ -193,6 +193,7 @@ public class AT_Game1_DMCH_TT : BaseGamePanel
                             CloseWindow();
                         }), "每一个泥坑只能插一次秧。", taskComp.achievementID);
                     }), "每个泥坑都要插上秧。", taskComp.achievementID);
+                    return;
                 }
 
                 HCUtils.Show(point_btns[idx].transform.GetChild(0));

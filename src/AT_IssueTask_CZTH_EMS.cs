@@ -81,6 +81,8 @@ public class AT_IssueTask_CZTH_EMS : AT_IssueTask
 		// the task.
 		if (randomIdx == 0 && idx % 4 == clickItemIndex)
 		{
+			if (isClick2)
+				return;
 			Vector2 tmp = glasses[clickItemIndex].localPosition;
 			aniObj.DOLocalMove(tmp, 0.5f).OnComplete(() =>
 			{

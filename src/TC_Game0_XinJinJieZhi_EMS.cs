@@ -124,6 +124,7 @@ public class TC_Game0_XinJinJieZhi_EMS : BaseGamePanel
             isOpenTask = false;
             StopAllTextEffect();
             isCompleteTask = true;
+            gameComp.AT_6_OpenState();
         }
     }
 
