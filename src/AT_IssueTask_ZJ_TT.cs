@@ -26,7 +26,10 @@ public class AT_IssueTask_ZJ_TT : AT_IssueTask
 
     protected override void ClickTriggerEle()
     {
+        bool wasTriggered = isTaskTrigger;
         base.ClickTriggerEle();
+        if (wasTriggered || !isTaskTrigger)
+            return;
         // Resets the step and gives item 0 its special sprite to mark it as next.
         clickIndex = 0;
         ATelements[clickIndex].ElementContent.SprteR.sprite = specialSps[clickIndex];

@@ -29,7 +29,8 @@ public class AT_IssueTask_ZZBX_TT : AT_IssueTask
     protected override void ClickTriggerEle()
     {
         base.ClickTriggerEle();
-        InitEvent();
+        if (isTaskTrigger)
+            InitEvent();
     }
     void InitEvent()
     {
