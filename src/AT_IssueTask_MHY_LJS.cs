@@ -19,7 +19,7 @@ public class AT_IssueTask_MHY_LJS : AT_IssueTask
     protected override void ClickAchieveItem(int clickItemIndex)
     {
         base.ClickAchieveItem(clickItemIndex);
-        person_wurenji[clickItemIndex].TaskMoveUp(Vector3.zero, false);
+        person_wurenji[clickItemIndex].TaskMoveUp(Vector3.zero);
         person_wurenji[clickItemIndex].ShowEffect();
     }
 }

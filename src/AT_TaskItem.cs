@@ -21,7 +21,7 @@ public class AT_TaskItem : ChatElement
         return controller as T;
     }
 
-    public void TaskMoveUp(Vector3 _startPos,bool isMoveDown,TweenCallback callback = null)//完成收集的动画，物体上升
+    public void TaskMoveUp(Vector3 _startPos,bool isMoveDown = false,TweenCallback callback = null)//完成收集的动画，物体上升
     {
         ShowNameInfo(LevelSceneMananger.Instance.GetSouNameColor());
 
