@@ -58,7 +58,7 @@ public class AT_IssueTask : AT_TaskBase
         AddTaskInfo();
         LevelSceneMananger.Instance.CollectBox.ClickATTask(this, GetTaskCountInfo(false));
         chatModel.FlashChatStr(triggerChatStr, GetChatStr());//刷新对话
-        ATelements[clickItemIndex].TaskMoveUp(Vector3.zero);//播放上升动画
+        ATelements[clickItemIndex].TaskMoveUp(Vector3.zero, false);//播放上升动画
         if (isEleShowEffect)
         {
             ATelements[clickItemIndex].ShowEffect();
