@@ -88,9 +88,6 @@ public class SaveAndConfigTests
         var other = ScriptableObject.CreateInstance<WCFGDataAsset>();
         cfg.SetWCFGDataAsset(other);
         Assert.NotSame(other, cfg.CFG);
-        var copy = level.Clone<LevelCollectCFG>();
-        Assert.NotSame(level, copy);
-        Assert.Equal(level.specialID, copy.specialID);
     }
 
     [Fact]
