@@ -1,0 +1,205 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds a city level scene's objects as the scene would hold them, behind the start (save and
+/// config as the App scene left them): GameConfig/SaveData, CFGMananger, "Managers" (statistics,
+/// scene loader), the main camera with the touch camera and tap routing, the two world canvases,
+/// the level object with its managers, the pools, the shared popups and the AT manager.
+/// Build, add the level's tasks and elements, then Load lets the level's common load finish.
+/// </summary>
+public static class LevelScene
+{
+    public static LevelSceneMananger Level { get { return MonoSingleton<LevelSceneMananger>.Instance; } }
+    public static ATBaseMananger AT { get { return UnityEngine.Object.FindObjectOfType<ATBaseMananger>(); } }
+    public static PassCollectBox Box { get { return UnityEngine.Object.FindObjectOfType<PassCollectBox>(); } }
+    public static LevelCommonEffectMgr Popups { get { return MonoSingleton<LevelCommonEffectMgr>.Instance; } }
+    public static DataManager Data { get { return MonoSingleton<DataManager>.Instance; } }
+
+    private static int placed;
+
+    /// <summary>The city scene (a LevelNameDic name) with the level manager T; slots is the box size.</summary>
+    public static T Build<T>(string scene = "DH", int slots = 4, Action<T> init = null) where T : LevelSceneMananger
+    {
+        Scene.Reset(scene);
+        placed = 0;
+        var config = Scene.Obj("GameConfig");
+        config.SetActive(false);
+        config.AddComponent<GameInfo>();
+        config.AddComponent<GameConfig>();
+        for (int i = 0; i < 3; i++) config.AddComponent<AudioSource>();
+        Scene.Add<DataManager>("GameConfig/SaveData");
+        config.SetActive(true);
+        Scene.Add<CFGMananger>("CFGMananger").SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
+        Scene.Add<StatisticsMgr>("Managers");
+        Scene.Add<SceneTranslation>("Managers", s => s._gaosImg = Scene.Add<Image>("Managers/Cover"));
+
+        var cam = Scene.Obj("Main Camera");
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 0, -10);
+        Scene.Add<MobileTouchCamera>("Main Camera");
+        Scene.Add<TouchElementContentController>("Main Camera");
+
+        // The common prefab holds the two world canvases the level gives the camera.
+        var prefab = Resources.Load<GameObject>("LevelCommonRes");
+        foreach (var c in new[] { "Canvas_Mid", "Canvas_Top" })
+            if (!prefab.transform.Find(c)) new GameObject(c).AddComponent<Canvas>().transform.SetParent(prefab.transform, false);
+        Scene.Add<Canvas>("Canvas_Game_World_200");
+        Scene.Add<Canvas>("Canvas_Game_World_400");
+
+        Pools();
+        Scene.Add<AudioDataSource>("Audio", a => a.clip_bg = new AudioClip { name = "clip_bg" });
+        Scene.Add<ATBaseMananger>("ATMgr", a =>
+        {
+            a.sprite_Achieve = Sprites("sou", 15);
+            a.sprite_HeadIcon = Sprites("head", 15);
+        });
+        Scene.Add<PassCollectBox>("Canvas_UI/CollectBox", b =>
+        {
+            b.obj_BackPack = Scene.Obj("Canvas_UI/CollectBox/BackPack");
+            for (int i = 0; i < slots; i++)
+            {
+                b.img_Slots.Add(Scene.Add<Image>("Canvas_UI/CollectBox/BackPack/slot" + i));
+                b.txt_Slots.Add(Scene.Add<Text>("Canvas_UI/CollectBox/BackPack/slot" + i + "/count"));
+            }
+        });
+        Scene.Add<CollectManangerNew>("Collects", c => c.sprite_Collects = Sprites("special", 8));
+        Scene.Add<SceneGamePanelMananger>("Canvas_UI/GamePanels");
+        Scene.Add<RecommendBox>("Canvas_UI/Recommend", r =>
+        {
+            r.main = Scene.Obj("Canvas_UI/Recommend/main");
+            r.img_Sou = Scene.Add<Image>("Canvas_UI/Recommend/main/sou");
+        });
+        BuildPopups();
+
+        var level = Scene.Obj("LevelSceneMananger");
+        level.SetActive(false);
+        level.AddComponent<ChatMananger>();
+        level.AddComponent<ChatElementMananger>();
+        var mgr = level.AddComponent<T>();
+        init?.Invoke(mgr);
+        level.SetActive(true);
+        return mgr;
+    }
+
+    public static LevelSceneMananger Build(string scene = "DH", int slots = 4)
+    {
+        return Build<LevelSceneMananger>(scene, slots);
+    }
+
+    /// <summary>Lets the level's common load finish (managers and tasks inited, music on).</summary>
+    public static void Load()
+    {
+        EngineLoop.RunUntil(() => GameObject.Find("/LevelCommonRes(Clone)") != null, 1f);
+        Scene.Frames();
+    }
+
+    /// <summary>Taps the element's clickable content at its screen point.</summary>
+    public static void Tap(IElmement element)
+    {
+        Tap(element.ElementContent);
+    }
+
+    public static void Tap(Component c)
+    {
+        EngineLoop.Tap(Camera.main.WorldToScreenPoint(c.transform.position));
+    }
+
+    /// <summary>
+    /// An element T at the path with its "content" child (ElementContent, BoxCollider2D,
+    /// SpriteRenderer); placed on its own spot on screen unless a position is given.
+    /// </summary>
+    public static T Element<T>(string path, Vector3? pos = null, Action<T> init = null) where T : IElmement
+    {
+        var go = Scene.Obj(path);
+        go.transform.position = pos ?? new Vector3(-4f + placed % 7 * 1.3f, 3.5f - placed / 7 * 1.3f, 0);
+        placed++;
+        go.SetActive(false);
+        Scene.Obj(path + "/content").AddComponent<ElementContent>();
+        var e = go.AddComponent<T>();
+        init?.Invoke(e);
+        go.SetActive(true);
+        return e;
+    }
+
+    /// <summary>A task NPC with its mark icons (T/E/Q/W under "taskIconPos").</summary>
+    public static AT_TriggerElement Npc(string path, Vector3? pos = null)
+    {
+        foreach (var m in new[] { "TMark", "EMark", "QMark", "WMark" }) Scene.Obj(path + "/taskIconPos/" + m);
+        return Element<AT_TriggerElement>(path, pos);
+    }
+
+    /// <summary>
+    /// A task T in AT slot (its achievementID) with its items and, for an issue task, its NPC; the
+    /// reward souvenir is made under it. Fields are set before Awake; init sets the rest.
+    /// </summary>
+    public static T Task<T>(string path, int slot, AT_TriggerElement npc, AT_TaskItem[] items, Action<T> init = null) where T : AT_TaskBase
+    {
+        var reward = Element<AT_CollectElement>(path + "/reward");
+        var task = Scene.Add<T>(path, t =>
+        {
+            t.achievementID = slot;
+            t.ATelements = items.ToList();
+            t.finishElement = reward;
+            if (t is AT_IssueTask issue) issue.triggerEle = npc;
+            init?.Invoke(t);
+        });
+        AT.baseItems[slot] = task;
+        return task;
+    }
+
+    public static AT_TaskItem[] Items(string path, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => Element<AT_TaskItem>(path + "/item" + i)).ToArray();
+    }
+
+    public static Sprite[] Sprites(string name, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToArray();
+    }
+
+    /// <summary>The scene's pools of chat bubbles, reward panels, names and found effects.</summary>
+    private static void Pools()
+    {
+        Scene.Obj("[prefabs]").SetActive(false);
+        PoolCaCheObj Pool<TM>(string name, Action<TM> init) where TM : PoolCaCheElement
+        {
+            var model = Scene.Add<TM>("[prefabs]/" + name, init);
+            return Scene.Add<PoolCaCheObj>("Pools/" + name, p => { p.prefab = model.gameObject; p.componetName = typeof(TM).Name; p.poolMaxCount = 10; });
+        }
+        Scene.Add<PoolManager>("Pools", p =>
+        {
+            p.chatModel = Pool<NormalChatModel>("chat", m => m.txt_Chat = Scene.Add<Text>("[prefabs]/chat/txt"));
+            p.aTTriggerChatModel = Pool<ATTriggerChatModel>("triggerChat", m => m.txt_Chat = Scene.Add<Text>("[prefabs]/triggerChat/txt"));
+            p.aTRewardModel = Pool<ATTaskRewardModel>("reward", m =>
+            {
+                m.txt_Chat = Scene.Add<Text>("[prefabs]/reward/txt");
+                m.itemPos = Scene.Obj("[prefabs]/reward/itemPos").transform;
+            });
+            p.atShowNameEffect = Pool<ATShowNameModel>("name", m => m.txt_Name = Scene.Add<Text>("[prefabs]/name/txt"));
+            p.atFindEffect = Pool<ATFoundEffect>("found", m => m.sr_Effect = Scene.Add<SpriteRenderer>("[prefabs]/found/sr"));
+        });
+    }
+
+    /// <summary>The shared popups under LevelCommonEffectMgr (fail, try again, success, countdown, settlement).</summary>
+    private static void BuildPopups()
+    {
+        const string root = "Canvas_Popups";
+        Scene.Add<LevelCommonEffectMgr>(root);
+        GameObject Main(string p) { return Scene.Obj(root + "/" + p + "/main"); }
+        GameObject Mask(string p) { return Scene.Obj(root + "/" + p + "/zhezhao"); }
+        Text Txt(string p, string n) { return Scene.Add<Text>(root + "/" + p + "/main/" + n); }
+        Image Img(string p) { return Scene.Add<Image>(root + "/" + p + "/main/sou"); }
+        Scene.Add<ChallangeFailTC_YJTc>(root + "/Fail", t => { t.main = Main("Fail"); t.zhezhao = Mask("Fail"); t.txt_Info = Txt("Fail", "info"); t.img_Sou = Img("Fail"); });
+        Scene.Add<GameAgainTC_YJTc>(root + "/Again", t => { t.main = Main("Again"); t.zhezhao = Mask("Again"); t.txt_Info = Txt("Again", "info"); t.img_Sou = Img("Again"); });
+        Scene.Add<ChallangeSucTC_YJTc>(root + "/Suc", t => { t.main = Main("Suc"); t.zhezhao = Mask("Suc"); t.img_Sou = Img("Suc"); });
+        Scene.Add<CountTimeStartTC_YJTc>(root + "/Count", t => { t.main = Main("Count"); t.txt_Count = Txt("Count", "count"); });
+        Scene.Add<SettlementResultTC_YJTc>(root + "/Settle", t =>
+        {
+            t.main = Main("Settle"); t.zhezhao = Mask("Settle");
+            t.txt_SouCount = Txt("Settle", "sou"); t.txt_GoldCount = Txt("Settle", "gold"); t.txt_SpecialCount = Txt("Settle", "special");
+        });
+    }
+}
