@@ -25,6 +25,7 @@ public static class LevelScene
     {
         Scene.Reset(scene);
         placed = 0;
+        lastTap = float.MinValue;
         var config = Scene.Obj("GameConfig");
         config.SetActive(false);
         config.AddComponent<GameInfo>();
@@ -102,9 +103,29 @@ public static class LevelScene
         Tap(element.ElementContent);
     }
 
+    /// <summary>A single tap: first waits out the double-click time of the tap before, if any.</summary>
     public static void Tap(Component c)
     {
+        float wait = lastTap + Camera.main.GetComponent<TouchInputController>().doubleclickDurationThreshold - Time.realtimeSinceStartup;
+        if (wait > 0) EngineLoop.Run(wait);
         EngineLoop.Tap(Camera.main.WorldToScreenPoint(c.transform.position));
+        lastTap = Time.realtimeSinceStartup;
+    }
+
+    private static float lastTap = float.MinValue;
+
+    /// <summary>Two taps inside the double-click time.</summary>
+    public static void DoubleTap(Component c)
+    {
+        Tap(c);
+        EngineLoop.Tap(Camera.main.WorldToScreenPoint(c.transform.position));
+    }
+
+    /// <summary>The text of the newest shown bubble of type T (NormalChatModel, ATTriggerChatModel, ATTaskRewardModel).</summary>
+    public static string Said<T>() where T : PoolCaCheElement
+    {
+        var m = UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault();
+        return m == null ? null : m.GetComponentInChildren<Text>().text;
     }
 
     /// <summary>
