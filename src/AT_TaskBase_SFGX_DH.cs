@@ -5,6 +5,13 @@ public class AT_TaskBase_SFGX_DH : AT_TaskBase
 {
     public void OpenBaoXiang()
     {
-        finishElement.Show();
+        // 解开即接取并完成任务（物品栏拒绝时不给纪念品），纪念品 1 秒后出现在原处
+        if (LevelSceneMananger.Instance.CollectBox.ClickATTask(this, GetTaskCountInfo()))
+        {
+            TriggerTask();
+            CompleteTask(finishElement.transform.position);
+        }
+        else
+            FailToCLick();
     }
 }
