@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Random = UnityEngine.Random;
 using Xunit;
 
 /// <summary>Small builders shared by the DH/NMG/BELVEVO/YCL tests: NPC tasks, taps, popups, panels, ads.</summary>
@@ -91,6 +92,22 @@ public static class CityA
     public static GameObject[] Objs(string path, int n) { return Enumerable.Range(0, n).Select(i => Scene.Obj(path + i)).ToArray(); }
     public static bool On(GameObject g) { return g.activeSelf; }
     public static bool On(Component c) { return c.gameObject.activeSelf; }
+
+    /// <summary>A count-collect NPC task: accept, first item shows its count in the request, the rest complete it.</summary>
+    public static void CountCollect<T>(string scene, int items, int first, string afterFirst) where T : AT_IssueTask
+    {
+        LevelScene.Build(scene);
+        var t = Issue<T>("T", 0, items);
+        LevelScene.Load();
+        Accept(t);
+        TapItems(t, first);
+        Assert.Contains(afterFirst, LevelScene.Said<ATTriggerChatModel>().Replace("\n", ""));
+        TapItems(t, Enumerable.Range(0, items).Where(i => i != first).ToArray());
+        Assert.True(Reward(t));
+    }
+
+    /// <summary>The newest free bubble's text, line breaks dropped.</summary>
+    public static string Bubble() { return LevelScene.Said<NormalChatModel>()?.Replace("\n", ""); }
 
     /// <summary>The DH level with its own AT manager (the guide already done unless told).</summary>
     public static LevelSceneMananger_DH DH(bool guideDone = true)
@@ -349,5 +366,213 @@ public class CityDhNmgTests
         Assert.NotNull(jgsl.transform.Find("guang_bg"));
         Assert.True(CityA.On(dfz.MainObj));
         Assert.NotNull(dfz.transform.Find("guang"));
+    }
+
+    // ---------- NMG ----------
+
+    [Fact]
+    public void NmgCoverTapStopsItsUvAndRevealsTheProp()
+    {
+        LevelScene.Build("NMG");
+        var covers = Enumerable.Range(0, 3).Select(i => LevelScene.Element<ChatElement>("Game/cover" + i).ElementContent).ToArray();
+        foreach (var c in covers) c.gameObject.AddComponent<HCUvPlay_Sprite>().uvs = LevelScene.Sprites("uv", 3);
+        var props = CityA.Objs("Game/prop", 3).Select(o => o.transform).ToList();
+        var game = Scene.Add<AT_Game_NMG>("Game", g =>
+        {
+            g.elementCotents = covers.ToList(); g.props = props.ToList();
+            g.poss1 = Enumerable.Range(0, 3).Select(i => new Vector3(i, 0, 0)).ToList();
+            g.poss2 = Enumerable.Range(0, 3).Select(i => new Vector3(i, 5, 0)).ToList();
+        });
+        LevelScene.Load();
+        Assert.Equal(new[] { 0f, 1f, 2f }, game.props.Select(p => p.localPosition.x));
+        CityA.Tap(covers[1], 0.6f);
+        Assert.False(CityA.On(covers[1]));
+        Assert.Equal(new Vector3(1, 5, 0), game.props[1].localPosition);
+        Assert.Equal(0f, game.props[0].localPosition.y);
+    }
+
+    private static AT_IssueTask_BTJZ_NMG Btjz()
+    {
+        LevelScene.Build("NMG");
+        return CityA.Issue<AT_IssueTask_BTJZ_NMG>("BTJZ", 0, 2, t =>
+        {
+            t.redPaper = Scene.Obj("BTJZ/paper");
+            t.redPaper.SetActive(false);
+            t.taskItems = CityA.Items<AT_TaskItem_NMG>("BTJZ/decoy", 2);
+            t.taskItems[0].chatStr = "我不是鹰鹰";
+        });
+    }
+
+    [Fact]
+    public void NmgBtjzEagleThenFrogTwiceGivesTheRedPaper()
+    {
+        var t = Btjz();
+        LevelScene.Load();
+        CityA.Accept(t);
+        CityA.TapItems(t, 1);
+        Assert.False(CityA.On(t.redPaper));
+        CityA.TapItems(t, 0);
+        Assert.StartsWith("人家刚刚是拿了红纸", CityA.Bubble());
+        CityA.Tap(t.taskItems[0], 2f);
+        CityA.TapItems(t, 1);
+        Assert.True(CityA.On(t.redPaper));
+        EngineLoop.Run(2f);
+        CityA.TapItems(t, 1);
+        Assert.Equal("哥哥真棒！羞羞，还给你。", CityA.Bubble());
+        Assert.False(CityA.On(t.redPaper));
+        Assert.False(CityA.InBox(t) && t.triggerEle.QMark.activeSelf);
+        EngineLoop.Run(2f);
+        Assert.True(CityA.Reward(t));
+    }
+
+    [Fact]
+    public void NmgBtjzDecoyBeforeTheEagleFailsTheTask()
+    {
+        var t = Btjz();
+        LevelScene.Load();
+        CityA.Accept(t);
+        CityA.Tap(t.taskItems[0]);
+        Assert.Equal("我不是鹰鹰", CityA.Bubble());
+        Assert.True(CityA.FailShown);
+        Assert.Equal("看清楚哪个才是“鹰鹰”哦~", LevelScene.Popups.GetChallangeFailTC_YJTc().txt_Info.text);
+        Assert.False(CityA.InBox(t));
+        CityA.TapItems(t, 0);
+        Assert.NotEqual("人家刚刚是拿了红纸", CityA.Bubble());
+    }
+
+    private static AT_IssueTask_BYH_NMG Byh(int items)
+    {
+        LevelScene.Build("NMG");
+        CityA.Items<AT_TaskItem>("BYH/others", 2);
+        CityA.Objs("BYH/done/shoe", items).ToList().ForEach(o => o.SetActive(false));
+        return CityA.Issue<AT_IssueTask_BYH_NMG>("BYH", 7, items, t => { t.completeItems = Scene.Obj("BYH/done").transform; t.others = Scene.Obj("BYH/others").transform; });
+    }
+
+    [Fact]
+    public void NmgByhEachShoeRevealsTheNextAndADecoyFailsOnce()
+    {
+        var t = Byh(2);
+        LevelScene.Load();
+        CityA.Accept(t);
+        CityA.TapItems(t, 1);
+        Assert.True(CityA.On(t.completeItems.GetChild(0)) && !CityA.On(t.completeItems.GetChild(1)));
+        CityA.TapItems(t, 0);
+        Assert.True(CityA.Reward(t));
+        CityA.Tap(t.others.GetChild(0));
+        Assert.False(CityA.FailShown);
+
+        t = Byh(1);
+        LevelScene.Load();
+        CityA.Accept(t);
+        CityA.Tap(t.others.GetChild(1));
+        Assert.True(CityA.FailShown);
+        Assert.Equal("看清楚是这个样子吗？", CityA.Bubble());
+        Assert.False(CityA.InBox(t));
+    }
+
+    [Fact]
+    public void NmgMgwwRevealsTheNextPiecePerFind()
+    {
+        LevelScene.Build("NMG");
+        CityA.Objs("MGWW/shown/p", 2).ToList().ForEach(o => o.SetActive(false));
+        var t = CityA.Issue<AT_IssueTask_MGWW_NMG>("MGWW", 3, 2, m => m.items = Scene.Obj("MGWW/shown").transform);
+        LevelScene.Load();
+        CityA.Accept(t);
+        CityA.TapItems(t, 1);
+        Assert.True(CityA.On(t.items.GetChild(0)) && !CityA.On(t.items.GetChild(1)));
+        CityA.TapItems(t, 0);
+        Assert.True(CityA.Reward(t));
+    }
+
+    private static AT_IssueTask_HD_NMG Hd()
+    {
+        var t = CityA.Issue<AT_IssueTask_HD_NMG>("HD", 2, 10, h =>
+        {
+            h.wolf = Scene.Obj("HD/wolf");
+            h.sheep_group = CityA.Items<AT_TaskItem>("HD/sheep", 20);
+            h.triggerChatStr = "赶走狼";
+        });
+        foreach (var dog in t.ATelements)
+        {
+            Scene.Obj(PathOf(dog.transform) + "/a"); Scene.Obj(PathOf(dog.transform) + "/b");
+            Scene.Add<Spine.Unity.SkeletonAnimation>(PathOf(dog.transform) + "/anim");
+        }
+        t.triggerEle.chatStr = "今天没有狼";
+        return t;
+    }
+
+    private static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+    [Fact]
+    public void NmgHdFirstVisitOnlySavesThenTheWolfComesOrTheNpcJustChats()
+    {
+        LevelScene.Build("NMG");
+        var t = Hd();
+        LevelScene.Load();
+        Assert.Contains("noFirstEntry", LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo);
+        CityA.Accept(t);
+        Assert.False(CityA.InBox(t));
+        Assert.Equal("今天没有狼", CityA.Bubble());
+    }
+
+    [Fact]
+    public void NmgHdTenDogsChaseTheSheepAndComplete()
+    {
+        int seed = 0;
+        for (; ; seed++) { Random.InitState(seed); if (Random.Range(0, 3) == 2) break; }
+        LevelScene.Build("NMG");
+        LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo = "{\"noFirstEntry\":\"true\"}";
+        var t = Hd();
+        Random.InitState(seed);
+        LevelScene.Load();
+        Assert.True(CityA.On(t.wolf));
+        CityA.Accept(t);
+        Assert.True(CityA.InBox(t));
+        CityA.Tap(t.ATelements[0]);
+        Assert.Equal("animation", t.ATelements[0].GetComponentInChildren<Spine.Unity.SkeletonAnimation>().state.GetCurrent(0).AnimationName);
+        CityA.Tap(t.ATelements[0], 1f);
+        Assert.False(CityA.On(t.sheep_group[1]));
+        Assert.True(CityA.On(t.sheep_group[2]));
+        Assert.Equal("1/10", t.GetTaskCountInfo());
+        for (int i = 1; i < 10; i++) CityA.Tap(t.ATelements[i], 0.1f);
+        Assert.True(CityA.Reward(t));
+    }
+
+    [Fact]
+    public void NmgCountCollectMgphAndMtqAndPlainLtgd()
+    {
+        CityA.CountCollect<AT_IssueTask_MGHP_NMG>("NMG", 5, 3, "刷子<color=#8C1111>1/1</color>");
+        CityA.CountCollect<AT_IssueTask_MTQ_NMG>("NMG", 5, 3, "古筝<color=#8C1111>1/1</color>");
+        CityA.CountCollect<AT_IssueTask_LTGD_NMG>("NMG", 2, 1, "1/2");
+    }
+
+    [Fact]
+    public void NmgXmgbOldManMovesAsideThenTheDoorOpensTheYurt()
+    {
+        LevelScene.Build("NMG");
+        var panel = CityA.Panel<TC_Game3_XiaoMengGuBao_NMG>("XMGB", 3);
+        var t = CityA.Issue<AT_IssueTask_XMGB_NMG>("XMGB", 0, 2, x =>
+        {
+            x.oldMan = LevelScene.Element<AT_TaskItem_NMG>("XMGB/oldman", init: e => e.chatStr = "我让开");
+            x.door = LevelScene.Element<AT_TaskItem_NMG>("XMGB/door", init: e => e.chatStr = "先问老爷爷");
+            x.tc_comp = panel;
+            x.isHideEleWhenFinish = true;
+        });
+        var chat = LevelScene.Element<ChatElement_Item_NMG>("XMGB/chat", init: c => c.chatStr = "你好");
+        LevelScene.Load();
+        CityA.Tap(chat);
+        Assert.Equal("你好", CityA.Bubble());
+        CityA.Tap(t.door, 2f);
+        Assert.Equal("先问老爷爷", CityA.Bubble());
+        Assert.False(CityA.On(panel.main));
+        CityA.Tap(t.oldMan, 2f);
+        Assert.Equal(new Vector3(3.7f, -7, 0), t.oldMan.transform.localPosition);
+        Assert.Contains("isCanEntry", LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo);
+        CityA.Tap(t.door);
+        Assert.True(CityA.On(panel.main));
+        CityA.Accept(t);
+        Assert.True(CityA.On(t.ATelements[0].MainObj));
+        CityA.TapItems(t, 0, 1);
+        Assert.True(CityA.Reward(t));
     }
 }
