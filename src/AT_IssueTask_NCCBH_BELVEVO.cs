@@ -76,9 +76,7 @@ public class AT_IssueTask_NCCBH_BELVEVO : AT_IssueTask
         string yingke = HCUtils.AddRichColor(item[1] + "/" + 1, "8C1111");
         string kongquen = HCUtils.AddRichColor(item[2] + "/" + 1, "8C1111");
         string xianhe = HCUtils.AddRichColor(item[3] + "/" + 1, "8C1111");
-        // The labels do not match the array order: 兰花 shows item[3], 迎客松 item[0], 孔雀 item[1], 仙鹤
-        // item[2].
-        triggerChatStr = "想找兰花" + xianhe + "、迎客松" + lan + "、孔雀" + yingke + "、仙鹤" + kongquen + "来参考参考。";
+        triggerChatStr = "想找兰花" + lan + "、迎客松" + yingke + "、孔雀" + kongquen + "、仙鹤" + xianhe + "来参考参考。";
         triggerChatStr = StrCutLine(triggerChatStr);
     }
 

@@ -71,8 +71,8 @@ public class AT_IssueTask_RCZB_BELVEVO : AT_IssueTask
 
         if (!isTaskTrigger)
         {
-            // ClickATTask is asked only once for the whole task; its result is kept and reused for
-            // the later stages.
+            // ClickATTask is asked only once for the whole task; an accepted result is kept and
+            // reused for the later stages.
             if (!isOne)
             {
                 isOne = true;
@@ -93,9 +93,8 @@ public class AT_IssueTask_RCZB_BELVEVO : AT_IssueTask
             else
             {
                 FailToCLick();
-                // After a rejected click, triggerEle stays null, and later clicks on this task
-                // fail on triggerEle.
-                triggerEle = null;
+                // A refusal is not kept, so a later click asks the collect box again.
+                isOne = false;
             }
         }
         else

@@ -101,7 +101,7 @@ public static class CityA
         LevelScene.Load();
         Accept(t);
         TapItems(t, first);
-        Assert.Contains(afterFirst, LevelScene.Said<ATTriggerChatModel>().Replace("\n", ""));
+        Assert.Contains(afterFirst, LevelScene.Said<ATTriggerChatModel>().Replace("\n ", "").Replace("\n", ""));
         TapItems(t, Enumerable.Range(0, items).Where(i => i != first).ToArray());
         Assert.True(Reward(t));
     }
