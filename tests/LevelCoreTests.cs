@@ -215,4 +215,94 @@ public class LevelCoreTests
         Assert.Contains("jnp_jrcs", Scene.Get(StatisticsMgr.Instance, "_events").ToString() + string.Join(",", ((List<object>)Scene.Get(StatisticsMgr.Instance, "_events")).Select(e => ((Dictionary<string, object>)e)["event"])));
         Assert.Equal("HallRoom", PlayerPrefs.GetString("LoadName"));
     }
+
+    // ---- issue 9: level extras ----
+
+    [Fact]
+    public void HandBookShowsTheMapSpecialtiesAndSouvenirsAndCloses()
+    {
+        LevelScene.Build();
+        LevelScene.Data.BaseIDGetLevelData(0).SouvenirIsGet[2] = true;
+        LevelScene.Load();
+        Scene.Add<OpenHandBook>("Canvas_UI/HandBookBtn").Z_BtnCick_OpenHandBook();
+        var book = LevelScene.HandBook;
+        Assert.True(book.main.activeSelf);
+        Assert.Equal("敦煌", book.txt_Title.text);
+        Assert.Equal("收集5个纪念品可招人代购", book.txt_FootInfo.text);
+        Assert.Equal("special7", book.specialItem[7].img_Icon.sprite.name);
+        Assert.False(book.souvenirItem[2].obj_Lock.activeSelf);
+        Assert.True(book.souvenirItem[3].obj_Lock.activeSelf);
+        book.Z_BtnCLick_CloseWindow(false);
+        Assert.False(book.main.activeSelf);
+    }
+
+    private static bool On(Component c) { return c.gameObject.activeSelf; }
+
+    [Fact]
+    public void SouvenirPanelHintsByAdAndShowsProgressAndClaim()
+    {
+        LevelScene.Build();
+        var npc = LevelScene.Npc("Npc4");
+        var items = LevelScene.Items("Task4", 1);
+        var task = LevelScene.Task<AT_IssueTask>("Task4", 4, npc, items, t => { t.triggerChatStr = "帮我\n找"; t.rewardTankWord = "送你"; });
+        LevelScene.Load();
+        var sou = LevelScene.SouInfo;
+        LevelScene.HandBook.OpenWindow();
+        EngineLoop.Click(LevelScene.HandBook.souvenirItem[3].gameObject);
+        Assert.True(sou.main.activeSelf);
+        Assert.True(On(sou.img_HeadQuestion) && On(sou.group_TriggerTipsBtn) && On(sou.group_TipsBtn));
+        Assert.Equal("未获得", sou.txt_State.text);
+        sou.Z_BtnCLick_SeeTriggerTips();
+        EngineLoop.Run(3f);
+        sou.Z_BtnCLick_SeeFinishTips();
+        EngineLoop.Run(3f);
+        Assert.True(On(sou.img_Head) && On(sou.txt_TriggerTips) && On(sou.txt_Tips));
+        var saved = LevelScene.Data.localSaveStruct.PersistenceDataAsset;
+        Assert.True(saved.GetSouIsSeeTriggerAdv(3) && saved.GetSouIsSeeAdv(3));
+        sou.OpenWindow(0);
+        sou.Z_BtnCLick_SeeTriggerTips();
+        Assert.True(saved.GetSouIsSeeTriggerAdv(0));
+        sou.OpenWindow(1);
+        sou.Z_BtnCLick_SeeFinishTips();
+        Assert.True(saved.GetSouIsSeeAdv(1));
+
+        LevelScene.Tap(npc);
+        sou.OpenWindow(4);
+        Assert.True(On(sou.img_Head));
+        Assert.Equal("帮我找<color=#8C1111>0/1</color>", sou.txt_triggerChat.text);
+        LevelScene.Tap(items[0]);
+        sou.OpenWindow(4);
+        Assert.True(On(sou.btn_LiangGet) && sou.obj_Get.activeSelf);
+        Assert.Equal("送你", sou.txt_triggerChat.text);
+        sou.Z_BtnClick_GetSou();
+        Assert.True(LevelScene.Level.GetAchievingIsComplete(4));
+        Assert.Equal("已领取", sou.txt_State.text);
+    }
+
+    [Fact]
+    public void HintEffectFollowsATaskItemUntilItHides()
+    {
+        LevelScene.Build();
+        var effect = Scene.Add<ATEffect>("HintEffects/effect0", e => e.effects = new[] { Scene.Obj("HintEffects/effect0/yellow"), Scene.Obj("HintEffects/effect0/blue") });
+        Scene.Add<ATShowEffectMgr>("HintEffects", m => m.effects.Add(effect));
+        var npc = LevelScene.Npc("Npc5");
+        var items = LevelScene.Items("Task5", 2);
+        LevelScene.Task<AT_IssueTask>("Task5", 5, npc, items, t => t.isShowTipsFindEddect = true);
+        LevelScene.AT.effect = EffectType.blue;
+        LevelScene.Load();
+        LevelScene.Tap(npc);
+        var sou = LevelScene.SouInfo;
+        sou.OpenWindow(5);
+        sou.Z_BtnCLick_SeeFinishTips();
+        EngineLoop.Run(3f);
+        sou.Z_BtnClick_CLoseWindow();
+        Scene.Frames();
+        var shown = effect.effects[1];
+        Assert.True(shown.activeSelf);
+        Assert.Equal(2, Object.FindObjectOfType<ATShowEffectMgr>().effects.Count);
+        Assert.Equal(items[0].transform.position, shown.transform.position);
+        LevelScene.Tap(items[0]);
+        EngineLoop.Run(0.5f);
+        Assert.False(shown.activeSelf);
+    }
 }

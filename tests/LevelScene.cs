@@ -16,6 +16,8 @@ public static class LevelScene
     public static ATBaseMananger AT { get { return UnityEngine.Object.FindObjectOfType<ATBaseMananger>(); } }
     public static PassCollectBox Box { get { return UnityEngine.Object.FindObjectOfType<PassCollectBox>(); } }
     public static LevelCommonEffectMgr Popups { get { return MonoSingleton<LevelCommonEffectMgr>.Instance; } }
+    public static HandBookTC_Level HandBook { get { return Popups.GetHandBookTC_LevelTC(); } }
+    public static SouInfoTC_Level SouInfo { get { return UnityEngine.Object.FindObjectOfType<SouInfoTC_Level>(); } }
     public static DataManager Data { get { return MonoSingleton<DataManager>.Instance; } }
 
     private static int placed;
@@ -36,6 +38,7 @@ public static class LevelScene
         Scene.Add<CFGMananger>("CFGMananger").SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
         Scene.Add<StatisticsMgr>("Managers");
         Scene.Add<SceneTranslation>("Managers", s => s._gaosImg = Scene.Add<Image>("Managers/Cover"));
+        Scene.Add<ADMgr>("Managers").LoadReward();
 
         var cam = Scene.Obj("Main Camera");
         cam.tag = "MainCamera";
@@ -204,7 +207,7 @@ public static class LevelScene
         });
     }
 
-    /// <summary>The shared popups under LevelCommonEffectMgr (fail, try again, success, countdown, settlement).</summary>
+    /// <summary>The shared popups under LevelCommonEffectMgr (fail, try again, success, countdown, settlement, handbook, souvenir panel).</summary>
     private static void BuildPopups()
     {
         const string root = "Canvas_Popups";
@@ -221,6 +224,36 @@ public static class LevelScene
         {
             t.main = Main("Settle"); t.zhezhao = Mask("Settle");
             t.txt_SouCount = Txt("Settle", "sou"); t.txt_GoldCount = Txt("Settle", "gold"); t.txt_SpecialCount = Txt("Settle", "special");
+        });
+        var sou = Scene.Add<SouInfoTC_Level>(root + "/SouInfo", t =>
+        {
+            const string m = root + "/SouInfo/main/";
+            t.main = Main("SouInfo"); t.zhezhao = Mask("SouInfo");
+            t.img_HeadQuestion = Scene.Add<Image>(m + "headQuestion"); t.img_Head = Scene.Add<Image>(m + "head");
+            t.txt_triggerChat = Scene.Add<Text>(m + "triggerChat"); t.obj_Tasking = Scene.Obj(m + "tasking");
+            t.btn_HuiGet = Scene.Add<RectTransform>(m + "huiGet"); t.btn_LiangGet = Scene.Add<RectTransform>(m + "liangGet");
+            t.canvansGroup = Scene.Add<CanvasGroup>(m.TrimEnd('/')); t.obj_Close = Scene.Obj(m + "close");
+            t.txt_Des = Scene.Add<Text>(m + "des"); t.img_Sou = Scene.Add<Image>(m + "sou"); t.txt_SouName = Scene.Add<Text>(m + "name");
+            t.txt_State = Scene.Add<Text>(m + "state"); t.txt_GoldCount = Scene.Add<Text>(m + "gold"); t.obj_Get = Scene.Obj(m + "get");
+            t.group_TriggerTipsBtn = Scene.Add<CanvasGroup>(m + "triggerTipsBtn"); t.txt_TriggerTips = Scene.Add<Text>(m + "triggerTips");
+            t.group_TipsBtn = Scene.Add<CanvasGroup>(m + "tipsBtn"); t.txt_Tips = Scene.Add<Text>(m + "tips");
+        });
+        T Cell<T>(string p) where T : Component
+        {
+            return Scene.Add<T>(p, c =>
+            {
+                Scene.Set(c, "img_Icon", Scene.Add<Image>(p + "/icon"));
+                Scene.Set(c, "obj_Lock", Scene.Obj(p + "/lock"));
+                Scene.Set(c, "btn_Click", Scene.Add<Button>(p));
+                if (c is HandBook_SouItem s) s.souInfoTC = sou;
+            });
+        }
+        Scene.Add<HandBookTC_Level>(root + "/HandBook", t =>
+        {
+            t.main = Main("HandBook"); t.zhezhao = Mask("HandBook");
+            t.txt_Title = Txt("HandBook", "title"); t.txt_FootInfo = Txt("HandBook", "foot");
+            for (int i = 0; i < HCUtils.SpecialtyCountPerCity; i++) t.specialItem.Add(Cell<HandBook_CollectItem>(root + "/HandBook/main/special" + i));
+            for (int i = 0; i < HCUtils.SouvenirCountPerCity; i++) t.souvenirItem.Add(Cell<HandBook_SouItem>(root + "/HandBook/main/sou" + i));
         });
     }
 }
