@@ -24,9 +24,9 @@ public class ATTaskRewardModel : PoolCaCheElement
         transform.position = pos + NormalChatModel.GetOffset(chatOffset, offsetX);
         AT_IssueTask issueTask = info as AT_IssueTask;
         txt_Chat.text = issueTask != null ? issueTask.rewardTankWord : "";
+        element.transform.position = itemPos.position;
         transform.localScale = Vector3.zero;
         transform.DOScale(1, 0.2f).SetEase(Ease.OutBack);
-        element.transform.position = itemPos.position;
         element.Show();
     }
 

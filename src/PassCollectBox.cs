@@ -83,6 +83,9 @@ public class PassCollectBox : MonoBehaviour
 
     public void FinishTask(int achievementID)
     {
+        // 自己计数、从未接取的任务（如 CMS 莲花）在完成时才放入物品栏
+        if (FindTask(achievementID) == null)
+            ClickATTask(MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID), "");
         Slot slot = FindTask(achievementID);
         if (slot == null)
             return;

@@ -305,4 +305,191 @@ public class LevelCoreTests
         EngineLoop.Run(0.5f);
         Assert.False(shown.activeSelf);
     }
+
+    // ---- the shared AT_Issue_* tasks ----
+
+    /// <summary>A city with the task T in slot 0 (its NPC "Npc", items made by init), loaded; the NPC tapped unless told.</summary>
+    private static T Issue<T>(System.Action<T> init, int items = 0, bool accept = true) where T : AT_IssueTask
+    {
+        LevelScene.Build();
+        var npc = LevelScene.Npc("Npc");
+        var task = LevelScene.Task<T>("Task", 0, npc, LevelScene.Items("Task", items), init);
+        LevelScene.Load();
+        if (accept) LevelScene.Tap(npc);
+        return task;
+    }
+
+    private static bool Done(AT_IssueTask task)
+    {
+        EngineLoop.Run(0.5f);
+        return task.triggerEle.QMark.activeSelf;
+    }
+
+    private static List<ElementContent> Clickables(string path, int n)
+    {
+        return Enumerable.Range(0, n).Select(i => LevelScene.Clickable(path + i)).ToList();
+    }
+
+    [Fact]
+    public void ZhaNangPuLuCompletesOnTheFifthLamp()
+    {
+        var task = Issue<AT_Issue_ZhaNangPuLu>(t => t.lights = Clickables("Lamp", 6));
+        for (int i = 0; i < 4; i++) LevelScene.Tap(task.lights[i]);
+        Assert.False(task.lights[3].gameObject.activeSelf);
+        Assert.False(Done(task));
+        LevelScene.Tap(task.lights[4]);
+        Assert.True(Done(task));
+    }
+
+    [Fact]
+    public void TianZhuShowsLampsOneAtATimeUntilAllAreTapped()
+    {
+        var lamps = new List<ElementContent>();
+        var task = Issue<AT_Issue_TianZhu>(t =>
+        {
+            t.lights = lamps = Clickables("Lamp", 3);
+            lamps.ForEach(l => l.gameObject.SetActive(false));
+        });
+        var all = lamps.ToList();
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Single(all, l => l.gameObject.activeSelf);
+            LevelScene.Tap(all.First(l => l.gameObject.activeSelf));
+        }
+        Assert.True(Done(task));
+    }
+
+    [Fact]
+    public void ZhuoMaDaoTakesTheSongLinesInOrderThenTheMusician()
+    {
+        AT_TriggerElement_LS musician = null;
+        var task = Issue<AT_Issue_ZhuoMaDao>(t => t.a_diao = musician = LevelScene.Npc<AT_TriggerElement_LS>("ADiao"), 3);
+        LevelScene.Tap(task.ATelements[1]);
+        Assert.StartsWith("阿刁，你总把", LevelScene.Said<NormalChatModel>());
+        foreach (var line in task.ATelements) LevelScene.Tap(line);
+        Assert.EndsWith("1/1", LevelScene.Said<NormalChatModel>().Replace("\n", ""));
+        LevelScene.Tap(musician);
+        Assert.True(task.finishElement.gameObject.activeSelf);
+        Assert.False(musician.TMark.activeSelf);
+        LevelScene.Tap(task.finishElement);
+        Assert.True(LevelScene.Level.GetAchievingIsComplete(0));
+    }
+
+    [Fact]
+    public void SheXiangCountsBothDeerKinds()
+    {
+        var task = Issue<AT_Issue_SheXiang>(null, 6);
+        LevelScene.Tap(task.ATelements[0]);
+        LevelScene.Tap(task.ATelements[3]);
+        LevelScene.Tap(task.ATelements[4]);
+        var said = LevelScene.Said<ATTriggerChatModel>().Replace("\n", "");
+        Assert.Contains("马麝<color=#8C1111>1/3</color>、林麝<color=#8C1111>2/3</color>", said);
+        Assert.False(Done(task));
+        foreach (var i in new[] { 1, 2, 5 }) LevelScene.Tap(task.ATelements[i]);
+        Assert.True(Done(task));
+    }
+
+    [Fact]
+    public void XiZangBiYanHuWantsTheWindowsInSpriteOrder()
+    {
+        var task = Issue<AT_Base_XiZangBiYanHu>(t => { t.windows = Clickables("Window", 4); t.windowSprites = LevelScene.Sprites("w", 6).ToList(); });
+        ElementContent Showing(int k) { return task.windows.First(w => w.SprteR.sprite == task.windowSprites[k]); }
+        LevelScene.Tap(task.windows.First(w => w.SprteR.sprite != task.windowSprites[0]));
+        Assert.Contains(task.windows, w => w.SprteR.sprite == task.windowSprites[0]);
+        for (int k = 0; k < 6; k++) LevelScene.Tap(Showing(k));
+        Assert.True(Done(task));
+    }
+
+    [Fact]
+    public void GaWuHeCompletesWhenTheWordsAreSwappedBackInOrder()
+    {
+        var at = new List<Vector3>();
+        var task = Issue<AT_Issue_GaWuHe>(t =>
+        {
+            t.words = Clickables("Word", 4);
+            t.words.ForEach(w => { at.Add(w.transform.position); Scene.Add<SpriteRenderer>("Word" + t.words.IndexOf(w) + "/txt"); });
+            t.normalSPs = LevelScene.Sprites("n", 4).ToList();
+            t.selectSPs = LevelScene.Sprites("s", 4).ToList();
+        });
+        Assert.Contains(task.words, w => w.transform.position != at[task.words.IndexOf(w)]);
+        LevelScene.Tap(task.words[0]);
+        Assert.Equal("s0", task.words[0].GetComponentsInChildren<SpriteRenderer>()[1].sprite.name);
+        LevelScene.Tap(task.words[0]);
+        Assert.Equal("n0", task.words[0].GetComponentsInChildren<SpriteRenderer>()[1].sprite.name);
+        for (int i = 0; i < 4; i++)
+        {
+            var there = task.words.First(w => w.transform.position == at[i]);
+            if (there == task.words[i]) continue;
+            LevelScene.Tap(task.words[i]);
+            LevelScene.Tap(there);
+        }
+        Assert.True(Done(task));
+    }
+
+    [Fact]
+    public void CmsLotusesInOrderAndAWrongOneFailsOrRetries()
+    {
+        LevelScene.Build();
+        var lotus = LevelScene.Items("Task", 3);
+        var task = LevelScene.Task<AT_BaseTask_CMS_HGSPB>("Task", 0, null, lotus, t => { t.sprites1 = LevelScene.Sprites("bud", 3); t.sprites2 = LevelScene.Sprites("open", 3); });
+        LevelScene.Load();
+        LevelScene.Tap(lotus[0]);
+        Assert.Equal("open0", lotus[0].ElementContent.SprteR.sprite.name);
+        LevelScene.Tap(lotus[2]);
+        var popups = LevelScene.Popups;
+        Assert.True(popups.GetChallangeFailTC_YJTc().main.activeSelf);
+        popups.GetChallangeFailTC_YJTc().Z_BtnClick_CloseWindow();
+        popups.GetGameAgainTC_YJTc().Z_BtnClick_Again();
+        Assert.Equal("bud0", lotus[0].ElementContent.SprteR.sprite.name);
+        foreach (var l in lotus) LevelScene.Tap(l);
+        EngineLoop.Run(1.1f);
+        LevelScene.Tap(task.finishElement);
+        Assert.True(LevelScene.Level.GetAchievingIsComplete(0));
+
+        LevelScene.Build();
+        lotus = LevelScene.Items("Task", 2);
+        task = LevelScene.Task<AT_BaseTask_CMS_HGSPB>("Task", 0, null, lotus, t => { t.sprites1 = LevelScene.Sprites("bud", 2); t.sprites2 = LevelScene.Sprites("open", 2); });
+        LevelScene.Load();
+        LevelScene.Tap(lotus[0]);
+        LevelScene.Tap(lotus[0]);
+        LevelScene.Popups.GetChallangeFailTC_YJTc().Z_BtnClick_CloseWindow();
+        LevelScene.Popups.GetGameAgainTC_YJTc().Z_BtnClick_GiveUp();
+        LevelScene.Tap(lotus[1]);
+        Assert.Null(lotus[1].ElementContent.SprteR.sprite);
+        Assert.False(LevelScene.Level.GetAchieveIsAchieving(0));
+    }
+
+    private static BaseGamePanel Panel<T>(int id, System.Action<T> init = null) where T : BaseGamePanel
+    {
+        var gm = Object.FindObjectOfType<SceneGamePanelMananger>();
+        if (gm.gamePanels.Count < id) Panel<BaseGamePanel>(id - 1);
+        if (gm.gamePanels.Count == id) gm.gamePanels.Add(null);
+        string p = "Canvas_UI/GamePanels/Game" + id;
+        return gm.gamePanels[id] = Scene.Add<T>(p, x => { x.main = Scene.Obj(p + "/main"); x.zhezhao = Scene.Obj(p + "/zhezhao"); init?.Invoke(x); });
+    }
+
+    [Fact]
+    public void GcEntryOpensPanelThreeWhileActiveAndCompleteSwapsTheObjects()
+    {
+        LevelScene.Build();
+        var panel = Panel<BaseGamePanel>(3);
+        var entry = LevelScene.Clickable("Entry");
+        var task = LevelScene.Task<AT_BaseTask_GC_HGSPB>("Task", 0, null, new AT_TaskItem[0], t =>
+        {
+            t.entry_btn = entry;
+            t.close_object = Scene.Obj("Gate/closed").transform;
+            t.open_object = Scene.Obj("Gate/open").transform;
+        });
+        LevelScene.Load();
+        Assert.True(task.close_object.gameObject.activeSelf);
+        LevelScene.Tap(entry);
+        Assert.True(panel.main.activeSelf);
+        task.CompleteTask();
+        Assert.False(task.close_object.gameObject.activeSelf);
+        Assert.True(task.open_object.gameObject.activeSelf);
+        panel.CloseWindow();
+        EngineLoop.Run(0.5f);
+        LevelScene.Tap(entry);
+        Assert.False(panel.main.activeSelf);
+    }
 }

@@ -93,11 +93,12 @@ public static class LevelScene
         return Build<LevelSceneMananger>(scene, slots);
     }
 
-    /// <summary>Lets the level's common load finish (managers and tasks inited, music on).</summary>
+    /// <summary>Lets the level's common load finish (managers and tasks inited, music on); throws what the load threw.</summary>
     public static void Load()
     {
         EngineLoop.RunUntil(() => GameObject.Find("/LevelCommonRes(Clone)") != null, 1f);
         Scene.Frames();
+        if (EngineLoop.Exceptions.Count > 0) throw new InvalidOperationException("The level load threw", EngineLoop.Exceptions[0]);
     }
 
     /// <summary>Taps the element's clickable content at its screen point.</summary>
@@ -148,11 +149,25 @@ public static class LevelScene
         return e;
     }
 
-    /// <summary>A task NPC with its mark icons (T/E/Q/W under "taskIconPos").</summary>
-    public static AT_TriggerElement Npc(string path, Vector3? pos = null)
+    /// <summary>A plain clickable (ElementContent with its BoxCollider2D and SpriteRenderer) on its own spot.</summary>
+    public static ElementContent Clickable(string path, Vector3? pos = null)
+    {
+        var e = Scene.Add<ElementContent>(path);
+        e.transform.position = pos ?? new Vector3(-4f + placed % 7 * 1.3f, 3.5f - placed / 7 * 1.3f, 0);
+        placed++;
+        return e;
+    }
+
+    /// <summary>A task NPC T with its mark icons (T/E/Q/W under "taskIconPos").</summary>
+    public static T Npc<T>(string path, Vector3? pos = null) where T : AT_TriggerElement
     {
         foreach (var m in new[] { "TMark", "EMark", "QMark", "WMark" }) Scene.Obj(path + "/taskIconPos/" + m);
-        return Element<AT_TriggerElement>(path, pos);
+        return Element<T>(path, pos);
+    }
+
+    public static AT_TriggerElement Npc(string path, Vector3? pos = null)
+    {
+        return Npc<AT_TriggerElement>(path, pos);
     }
 
     /// <summary>
@@ -201,6 +216,7 @@ public static class LevelScene
             {
                 m.txt_Chat = Scene.Add<Text>("[prefabs]/reward/txt");
                 m.itemPos = Scene.Obj("[prefabs]/reward/itemPos").transform;
+                m.itemPos.localPosition = new Vector3(0, 1.5f, -1);
             });
             p.atShowNameEffect = Pool<ATShowNameModel>("name", m => m.txt_Name = Scene.Add<Text>("[prefabs]/name/txt"));
             p.atFindEffect = Pool<ATFoundEffect>("found", m => m.sr_Effect = Scene.Add<SpriteRenderer>("[prefabs]/found/sr"));
