@@ -1,3 +1,4 @@
+using DG.Tweening;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -491,5 +492,132 @@ public class LevelCoreTests
         EngineLoop.Run(0.5f);
         LevelScene.Tap(entry);
         Assert.False(panel.main.activeSelf);
+    }
+
+    private static Button Btn(string path, params string[] children)
+    {
+        var b = Scene.Add<Button>(path);
+        foreach (var c in children) Scene.Add<Text>(path + "/" + c).text = "0";
+        return b;
+    }
+
+    [Fact]
+    public void FoXiangShouBanEntryOpensTheLockAndCompleteOrTimeoutCloseIt()
+    {
+        for (int run = 0; run < 2; run++)
+        {
+            TC_Game0_FXSB_LS tc = null;
+            var task = Issue<AT_Issue_FoXiangShouBan>(t =>
+            {
+                t.finishTime = 5;
+                t.entry = LevelScene.Clickable("Entry");
+                t.tc_comp = tc = (TC_Game0_FXSB_LS)Panel<TC_Game0_FXSB_LS>(0, p =>
+                {
+                    p.skip_btn = Scene.Obj("Canvas_UI/GamePanels/Game0/main/skip").transform;
+                    p.pwd_btns = new[] { "5", "4", "1", "7" }.Select((d, i) => { var b = Btn("Canvas_UI/GamePanels/Game0/main/pwd" + i, "digit"); b.transform.GetChild(0).GetComponent<Text>().text = d; return b; }).ToList();
+                });
+            });
+            LevelScene.Tap(task.entry);
+            Assert.True(tc.main.activeSelf);
+            if (run == 0)
+            {
+                EngineLoop.Click(tc.pwd_btns[3].gameObject);
+                LevelScene.Popups.GetChallangeSucTC_YJTc().Z_BtnClick_CloseWindow();
+                Assert.True(Done(task));
+            }
+            else
+            {
+                EngineLoop.Run(5.5f);
+                Assert.True(task.triggerEle.WMark.activeSelf);
+            }
+            Assert.False(tc.main.activeSelf);
+            Assert.False(task.entry.Box2D.enabled);
+        }
+    }
+
+    [Fact]
+    public void ZangXiangEntriesOpenTheIncensePanelAndATimeoutClosesIt()
+    {
+        TC_Game1_ZX_LS tc = null;
+        var task = Issue<AT_Issue_ZangXiang>(t =>
+        {
+            t.finishTime = 5;
+            t.entrys = new[] { LevelScene.Clickable("Entry0"), LevelScene.Clickable("Entry1") };
+            const string m = "Canvas_UI/GamePanels/Game1/main/";
+            t.tc_comp = tc = (TC_Game1_ZX_LS)Panel<TC_Game1_ZX_LS>(1, p =>
+            {
+                p.pointer = Scene.Add<DG.Tweening.DOTweenAnimation>(m + "pointer");
+                p.pointer.tween = DG.Tweening.DOTween.Sequence().AppendInterval(1).SetLoops(-1);
+                p.stop_btn = Btn(m + "stop");
+                p.next_btn = Btn(m + "zone/next");
+                p.btn_texts = new[] { Scene.Obj(m + "t0").transform, Scene.Obj(m + "t1").transform };
+            });
+        });
+        LevelScene.Tap(task.entrys[1]);
+        Assert.True(tc.main.activeSelf);
+        EngineLoop.Run(5.5f);
+        Assert.False(tc.main.activeSelf);
+        Assert.False(LevelScene.Level.GetAchieveIsAchieving(0));
+        LevelScene.Tap(task.entrys[0]);
+        Assert.False(tc.main.activeSelf);
+    }
+
+    [Fact]
+    public void YouSuTongEntryOpensTheBucketPanelWhichStaysUntilTheSouvenirIsGot()
+    {
+        TC_Game2_YST_LS tc = null;
+        var task = Issue<AT_Issue_YouSuTong>(t =>
+        {
+            t.entry = LevelScene.Clickable("Entry");
+            const string m = "Canvas_UI/GamePanels/Game2/main/";
+            t.tc_comp = tc = (TC_Game2_YST_LS)Panel<TC_Game2_YST_LS>(2, p =>
+            {
+                p.content = Scene.Obj(m + "items").transform;
+                int[] w = { 20, 5, 5, 10, 10, 10, 15, 25 };
+                for (int i = 0; i < 8; i++) { Btn(m + "items/" + i); Scene.Add<Game2_Item_YST_LS>(m + "items/" + i, x => { x.item_id = i; x.weight = w[i]; }); }
+                p.electronicScale = Btn(m + "scale", "weight", "plate");
+                p.bucket = Btn(m + "bucket", "mouth");
+            });
+        });
+        LevelScene.Tap(task.entry);
+        Assert.True(tc.main.activeSelf);
+        for (int i = 0; i < 8; i++)
+        {
+            EngineLoop.Click(tc.content.GetChild(i).gameObject);
+            EngineLoop.Click(tc.bucket.gameObject);
+            EngineLoop.Run(0.7f);
+        }
+        Assert.True(Done(task));
+        tc.CloseWindow();
+        EngineLoop.Run(0.5f);
+        Assert.True(tc.main.activeSelf);
+        LevelScene.Tap(task.triggerEle);
+        LevelScene.Tap(task.finishElement);
+        tc.CloseWindow();
+        EngineLoop.Run(0.5f);
+        Assert.False(tc.main.activeSelf);
+    }
+
+    [Fact]
+    public void WuZeiJinQiEntryOpensTheQuizPanelAndTheAcceptArmsTheThief()
+    {
+        TC_Game3_WZJQ_LS tc = null;
+        var task = Issue<AT_Issue_WuZeiJinQi>(t =>
+        {
+            t.entry = LevelScene.Clickable("Entry");
+            t.tc_comp = tc = (TC_Game3_WZJQ_LS)Panel<TC_Game3_WZJQ_LS>(3, p =>
+            {
+                p.fanwei = LevelScene.Npc<AT_TriggerElement_LS>("FanWei");
+                Scene.Obj("NiShu/mark");
+                Scene.Obj("NiShu/mark2").SetActive(false);
+                p.nishu = LevelScene.Element<AT_TaskItem_LS>("NiShu");
+            });
+        }, accept: false);
+        LevelScene.Tap(task.entry);
+        Assert.True(tc.main.activeSelf);
+        LevelScene.Tap(task.triggerEle);
+        Assert.True(tc.nishu.transform.GetChild(1).gameObject.activeSelf);
+        Assert.True(tc.nishu.ElementContent.Box2D.enabled);
+        Assert.False(tc.fanwei.TMark.activeSelf);
     }
 }
