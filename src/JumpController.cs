@@ -137,9 +137,8 @@ public class JumpController : MonoBehaviour
         // being built, so later moves of the dialog do not shift the path.
         nowMainPos = new Vector2(dialog.localPosition.x + jumpHalfWight, dialog.localPosition.y + jumpHight);
         sequenceDialog.Append(dialog.DOLocalMove(nowMainPos, halfJumpTime));
-        // Unlike the main object, the far point doubles the dialog's start x as well as the
-        // offset; with x = 0.1 and offset 0.18 it lands at 0.56, not 0.46.
-        nowMainPos = new Vector2(2 * (dialog.localPosition.x + jumpHalfWight), dialog.localPosition.y);
+        // Like the main object, the far point is two offsets from the dialog's start x.
+        nowMainPos = new Vector2(dialog.localPosition.x + 2 * jumpHalfWight, dialog.localPosition.y);
         sequenceDialog.Append(dialog.DOLocalMove(nowMainPos, halfJumpTime));
         sequenceDialog.AppendInterval(backTime);
         sequenceDialog.Append(dialog.DOLocalRotate(new Vector3(0, 180, 0), 0, RotateMode.Fast));

@@ -620,4 +620,52 @@ public class LevelCoreTests
         Assert.True(tc.nishu.ElementContent.Box2D.enabled);
         Assert.False(tc.fanwei.TMark.activeSelf);
     }
+
+    // ---- helpers ----
+
+    [Fact]
+    public void JumperHopsWithItsDialogAndShadow()
+    {
+        Scene.Reset();
+        var jump = Scene.Add<JumpController>("Npc", j =>
+        {
+            j.delayTime = 0.5f;
+            j.mainObj = Scene.Obj("Npc/body");
+            j.dialog = Scene.Obj("Npc/dialog").transform;
+            j.dialog.localPosition = new Vector3(0.5f, 1, 0);
+            j.shadow = Scene.Obj("Npc/shadow");
+            j.sprite_shadow = Scene.Add<SpriteRenderer>("Npc/shadow");
+        });
+        EngineLoop.Run(1.7f);
+        Assert.True(jump.mainObj.transform.localPosition.y > 0);
+        EngineLoop.Run(0.6f);
+        Assert.Equal(-0.36f, jump.mainObj.transform.localPosition.x, 3);
+        Assert.Equal(0.14f, jump.dialog.localPosition.x, 3);
+        Assert.True(jump.shadow.transform.localPosition.x < 0);
+        EngineLoop.Run(3f);
+        Assert.Equal(0f, jump.mainObj.transform.localPosition.x, 3);
+    }
+
+    [Fact]
+    public void DragonBonesPlayForTheirTimeWithTheClickBoxOff()
+    {
+        LevelScene.Build();
+        var content = LevelScene.Clickable("Dragon");
+        var arm = Scene.Add<DragonBones.UnityArmatureComponent>("Dragon/arm");
+        var play = Scene.Add<PlayDragonBones>("Dragon", p => { p.obj = arm; p.time = 2; });
+        content.clickEvent.AddListener(play.PlayContoller);
+        var npc = LevelScene.Element<ChatElement>("Singer");
+        var anim = Scene.Add<ClickPlayAnim>("Singer/arm", c => { c.anim = Scene.Add<DragonBones.UnityArmatureComponent>("Singer/arm"); c.element = npc; c.time = 1; c.playName = "sing"; c.stopName = "idle"; });
+        npc.ElementContent.clickEvent.AddListener(anim.Z_Click);
+        LevelScene.Load();
+        Assert.False(arm.animation.isPlaying);
+        LevelScene.Tap(content);
+        LevelScene.Tap(npc);
+        Assert.True(arm.animation.isPlaying && anim.anim.animation.lastAnimationName == "sing");
+        Assert.False(content.Box2D.enabled || npc.ElementContent.Box2D.enabled);
+        EngineLoop.Run(2f);
+        Assert.False(arm.animation.isPlaying);
+        Assert.Equal("idle", anim.anim.animation.lastAnimationName);
+        Assert.True(content.Box2D.enabled && npc.ElementContent.Box2D.enabled);
+    }
 }
