@@ -14,9 +14,8 @@ public class DailyPaoMaDeng : MonoBehaviour
 
     private void Awake()
     {
-        // Hide followed by Show leaves obj1 visible, so obj2 is the one hidden after the first
-        // swap.
-        HCUtils.Hide(obj1);
+        // Starts with obj1 shown and obj2 hidden; the swaps alternate from there.
+        HCUtils.Hide(obj2);
         HCUtils.Show(obj1);
         isRun = true;
         if (obj1 == null || obj2 == null)
