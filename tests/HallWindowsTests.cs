@@ -41,7 +41,79 @@ public class HallWindowsTests
         return b;
     }
 
+
+    /// <summary>A hall window of type T with its plain window animation and wired fields.</summary>
+    private static T Window<T>(string path, Action<T> init = null) where T : HallWindowBase
+    {
+        return Ui<T>(path, w => { w._windowAni = w.gameObject.AddComponent<HallWindowAni>(); init?.Invoke(w); });
+    }
+
+    /// <summary>
+    /// What the hall holds once it has started, behind the start's checks: the save and managers
+    /// carried over from App, the window registry with the tip windows, the player header and the
+    /// hall service (already started: its own start is covered by the hall's tests).
+    /// </summary>
+    private static HallRoomBuilder Hall(Action<HallRoomBuilder> windows = null, bool keepSave = false, Action<DataManager> save = null)
+    {
+        Scene.Reset("HallRoom", keepSave);
+        var config = Scene.Obj("GameConfig");
+        config.SetActive(false);
+        config.AddComponent<GameInfo>();
+        config.AddComponent<GameConfig>();
+        for (int i = 0; i < 3; i++) config.AddComponent<AudioSource>();
+        var data = Scene.Add<DataManager>("GameConfig/SaveData");
+        config.SetActive(true);
+        save?.Invoke(data);
+        Scene.Add<CFGMananger>("Managers").SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
+        Scene.Add<StatisticsMgr>("Managers");
+        Scene.Add<ADMgr>("Managers");
+        Scene.Obj("prefabs").SetActive(false);
+        Scene.Add<Canvas>("prefabs/TipsCanvas");
+        var fc = Scene.Obj("prefabs/TipsFc");
+        Scene.Obj("prefabs/TipsFc/main").AddComponent<CanvasGroup>();
+        Scene.Obj("prefabs/TipsFc/main/img").AddComponent<Image>();
+        Scene.Obj("prefabs/TipsFc/main/img/txt").AddComponent<Text>();
+        fc.AddComponent<TipsFcService>();
+        Scene.Add<TipsMgr>("Managers", m => { m.tipsCanvasPref = Scene.Obj("prefabs/TipsCanvas"); m.tipsFcPref = fc; });
+        Scene.Add<RedPointControl>("HallRoom");
+        Scene.Add<HallRoomSprite>("HallRoom");
+        var builder = Scene.Add<HallRoomBuilder>("HallRoom/Windows", b =>
+        {
+            b._tipsPopUpsWindow = Window<TipsPopUpsWindow>("HallRoom/Windows/TipsPopUps");
+            b._tipsWindow = Window<TipsWindow>("HallRoom/Windows/Tips", t =>
+            {
+                Scene.Obj("HallRoom/Windows/Tips/_cancleBtnGameObject/txt").AddComponent<Text>();
+                Scene.Obj("HallRoom/Windows/Tips/_confirmButtonGameObject/txt").AddComponent<Text>();
+            });
+            windows?.Invoke(b);
+        });
+        var player = Ui<PlayerInfoService>("HallRoom/PlayerInfo", p => { p._maxPSCount = 30; p._redundantTime = 300; });
+        Scene.Add<HallRoomService>("HallRoom", h => { h._PlayerInfoService = player; h.enabled = false; });
+        Scene.Frames();
+        return builder;
+    }
+
     // ---------- issue 6: daily sign-in ----------
+
+    /// <summary>The sign-in window as its prefab holds it: 7 roll slots, 6 multiply signs, 7 fly numbers, prizes and days.</summary>
+    private static DailyGetWindow SignInWindow(string path = "HallRoom/DailyGet")
+    {
+        return Window<DailyGetWindow>(path, w =>
+        {
+            for (int i = 0; i < 7; i++)
+            {
+                w.signRollItems.Add(Ui<SignRollItems>(path + "/roll" + i));
+                if (i > 0) w.signRollChenghaoItems.Add(Ui<SignRollChengHaoItem>(path + "/cheng" + i));
+                w.flyItems.Add(Ui<DailySignInFlyItem>(path + "/fly" + i));
+                w.awardItem.Add(Ui<DayAwardItem>(path + "/award" + i));
+                w.dayItem.Add(Ui<DayIconItem>(path + "/day" + i));
+            }
+            w.btn_SinIn = Ui<SignInBtn>(path + "/btn_SinIn");
+            w.getWindow = Ui<DailyGetShowTC>(path + "/getWindow");
+            w.sprite_Icon = new[] { new Sprite { name = "gold" }, new Sprite { name = "ps" }, new Sprite { name = "worker" }, new Sprite { name = "order" } };
+            w.sp_Lan = new Sprite { name = "lan" };
+        });
+    }
 
     [Fact]
     public void RulesPopupOpensAndClosesOnlyAfterItsFade()
@@ -63,5 +135,44 @@ public class HallWindowsTests
         Assert.True(EngineLoop.Click("Rule/obj_Close"));
         Assert.False(rule.main.activeSelf);
         Assert.False(rule.zhezhao.activeSelf);
+    }
+
+    private static PlayerDataAsset Player => MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset;
+
+    [Fact]
+    public void SignInRollsPaysSavesAndLocksTheDay()
+    {
+        var w = Hall(b => b._dailySignInWindow = SignInWindow(), save: d =>
+        {
+            var p = d.localSaveStruct.PlayerDataAsset;
+            p.IsCanSignIn_Daily = true; p.ContinueSignInDays = 2; p.GoldCount = 100; p.PhysicalStrengthCount = 3;
+        })._dailySignInWindow;
+        w.BtnCLick_OpenWindow();
+        Assert.Equal("签 到", w.btn_SinIn.txt_Btn.text);
+        Assert.True(EngineLoop.Click(w.btn_SinIn.btn.gameObject));
+        var rolls = new List<int>(Player.LastSignInResult);
+        Assert.Equal(3, rolls.Count);
+        Assert.All(rolls, n => Assert.InRange(n, 5, 9));
+        int product = rolls[0] * rolls[1] * rolls[2];
+        Assert.Equal(100 + product, Player.GoldCount);
+        Assert.Equal(3 + rolls[2], Player.PhysicalStrengthCount);
+        Assert.Equal((3, 1, 1, false), (Player.ContinueSignInDays, Player.SignInDays, Player.SignInToTalDays, Player.IsCanSignIn_Daily));
+        Assert.False(w._btnBack.gameObject.activeSelf);
+
+        EngineLoop.Run(8f);
+        Assert.Empty(EngineLoop.Exceptions);
+        Assert.Equal("已完成", w.btn_SinIn.txt_Btn.text);
+        Assert.Equal(product.ToString(), w.txt_Reward.text);
+        Assert.Equal(rolls[2].ToString(), w.txt_PowerReward.text);
+        Assert.True(w._btnBack.gameObject.activeSelf);
+        EngineLoop.Click(w.btn_SinIn.btn.gameObject);
+        Assert.Equal(100 + product, Player.GoldCount);
+
+        EngineLoop.Pause(true);
+        w = Hall(b => b._dailySignInWindow = SignInWindow(), keepSave: true)._dailySignInWindow;
+        w.BtnCLick_OpenWindow();
+        Assert.Equal("已完成", w.btn_SinIn.txt_Btn.text);
+        Assert.Equal(product.ToString(), w.txt_Reward.text);
+        Assert.Equal(rolls[1].ToString(), w.signRollItems[1].txt_Num.text);
     }
 }
