@@ -76,7 +76,8 @@ public class HallWindowsTests
         fc.AddComponent<TipsFcService>();
         Scene.Add<TipsMgr>("Managers", m => { m.tipsCanvasPref = Scene.Obj("prefabs/TipsCanvas"); m.tipsFcPref = fc; });
         Scene.Add<RedPointControl>("HallRoom");
-        Scene.Add<HallRoomSprite>("HallRoom");
+        Scene.Set(Scene.Add<HallRoomSprite>("HallRoom"), "staffSprites", new Sprite[4]);
+        Scene.Set(HallRoomSprite.Instance, "specialtySprites", new Sprite[144]);
         var builder = Scene.Add<HallRoomBuilder>("HallRoom/Windows", b =>
         {
             b._tipsPopUpsWindow = Window<TipsPopUpsWindow>("HallRoom/Windows/TipsPopUps");
@@ -85,10 +86,15 @@ public class HallWindowsTests
                 Scene.Obj("HallRoom/Windows/Tips/_cancleBtnGameObject/txt").AddComponent<Text>();
                 Scene.Obj("HallRoom/Windows/Tips/_confirmButtonGameObject/txt").AddComponent<Text>();
             });
+            b._orderWindow = Window<OrderWindow>("HallRoom/Windows/Order");
             windows?.Invoke(b);
         });
         var player = Ui<PlayerInfoService>("HallRoom/PlayerInfo", p => { p._maxPSCount = 30; p._redundantTime = 300; });
-        Scene.Add<HallRoomService>("HallRoom", h => { h._PlayerInfoService = player; h.enabled = false; });
+        Scene.Add<HallRoomService>("HallRoom", h =>
+        {
+            h._PlayerInfoService = player; h.enabled = false;
+            Scene.Set(h, "_recruitmentDataAsset", data.localSaveStruct.RecuitmentDataAssetNew);
+        });
         Scene.Frames();
         return builder;
     }
@@ -174,5 +180,40 @@ public class HallWindowsTests
         Assert.Equal("已完成", w.btn_SinIn.txt_Btn.text);
         Assert.Equal(product.ToString(), w.txt_Reward.text);
         Assert.Equal(rolls[1].ToString(), w.signRollItems[1].txt_Num.text);
+    }
+
+    [Fact]
+    public void MilestonePrizesPayOnceWhenReached()
+    {
+        var w = Hall(b => b._dailySignInWindow = SignInWindow(), save: d =>
+        {
+            var p = d.localSaveStruct.PlayerDataAsset;
+            p.SignInDays = p.SignInToTalDays = p.ContinueSignInDays = 7;
+            p.LastSignInResult = new List<int> { 7, 7, 7, 7, 7, 7, 7 };
+            p.ContineSignInIsGetReward[1] = true;
+            p.GoldCount = 10; p.PhysicalStrengthCount = 4;
+        })._dailySignInWindow;
+        w.BtnCLick_OpenWindow();
+        var recruits = MonoSingleton<DataManager>.Instance.localSaveStruct.RecuitmentDataAssetNew.AlreadyRecruitedPersonIDs;
+        var orders = MonoSingleton<DataManager>.Instance.localSaveStruct.OrderDataAsset.OrdersIDs;
+        int staff = recruits.Count;
+
+        EngineLoop.Click(w.awardItem[0].btn_Click.gameObject);
+        Assert.Equal(510, Player.GoldCount);
+        Assert.True(w.getWindow.main.activeSelf);
+        Assert.Equal(("金币", "+500"), (w.getWindow.txt_Title.text, w.getWindow.txt_Count.text));
+        EngineLoop.Click(w.getWindow.btn_Close.gameObject);
+        Assert.False(w.getWindow.main.activeSelf);
+        EngineLoop.Click(w.awardItem[2].btn_Click.gameObject);
+        Assert.Equal(staff + 1, recruits.Count);
+        EngineLoop.Click(w.awardItem[4].btn_Click.gameObject);
+        Assert.Equal(2, orders.Count);
+        Assert.Equal("订单", w.getWindow.txt_Title.text);
+
+        EngineLoop.Click(w.getWindow.btn_Close.gameObject);
+        foreach (int i in new[] { 0, 1, 5, 6 }) EngineLoop.Click(w.awardItem[i].btn_Click.gameObject);
+        Assert.Equal((510, 4), (Player.GoldCount, Player.PhysicalStrengthCount));
+        Assert.False(w.getWindow.main.activeSelf);
+        Assert.Equal(new[] { true, true, true, false, true, false, false }, Player.ContineSignInIsGetReward);
     }
 }
