@@ -216,4 +216,34 @@ public class HallWindowsTests
         Assert.False(w.getWindow.main.activeSelf);
         Assert.Equal(new[] { true, true, true, false, true, false, false }, Player.ContineSignInIsGetReward);
     }
+
+    /// <summary>The lobby icon as the hall start sets it up (HallRoomService.InitSignInInfo calls its Init).</summary>
+    private static DailySignInIcon Icon(int playsToday)
+    {
+        Hall(b => b._dailySignInWindow = SignInWindow(), save: d => { d.localSaveStruct.PlayerDataAsset.TodayEnterLevelCount = playsToday; d.localSaveStruct.PlayerDataAsset.IsCanSignIn_Daily = true; });
+        var icon = Ui<DailySignInIcon>("HallRoom/SignInIcon");
+        HallRoomService.Instance.signIn_Icon = icon;
+        icon.Init();
+        return icon;
+    }
+
+    [Fact]
+    public void LobbyIconCountsTripsThenOpensTheSignIn()
+    {
+        var icon = Icon(2);
+        Assert.Equal(0.4f, icon.img_Progress.fillAmount);
+        Assert.Equal("还差3次旅行", icon.txt_SignIn.text);
+        Assert.False(icon.redPoint.activeSelf);
+        EngineLoop.Click(icon.btn.gameObject);
+        EngineLoop.Run(1.5f);
+        Assert.Equal(TipsInfo.travelCountNotEnough, UnityEngine.Object.FindObjectOfType<TipsFcService>().transform.Find("main/img/txt").GetComponent<Text>().text);
+        Assert.Equal("", HallRoomBuilder.instance._dailySignInWindow.txt_AccumSignDays.text);
+
+        icon = Icon(5);
+        Assert.Equal(("签到奖励", true), (icon.txt_SignIn.text, icon.redPoint.activeSelf));
+        EngineLoop.Click(icon.btn.gameObject);
+        Assert.False(icon.redPoint.activeSelf);
+        Assert.Equal("0天", HallRoomBuilder.instance._dailySignInWindow.txt_AccumSignDays.text);
+        Assert.Equal("签 到", HallRoomBuilder.instance._dailySignInWindow.btn_SinIn.txt_Btn.text);
+    }
 }
