@@ -95,7 +95,8 @@ public class HallWindowsTests
             h._PlayerInfoService = player; h.enabled = false;
             Scene.Set(h, "_recruitmentDataAsset", data.localSaveStruct.RecuitmentDataAssetNew);
         });
-        Scene.Frames();
+        ADMgr.Instance.LoadReward();
+        Scene.Frames(2);
         return builder;
     }
 
@@ -245,5 +246,105 @@ public class HallWindowsTests
         Assert.False(icon.redPoint.activeSelf);
         Assert.Equal("0天", HallRoomBuilder.instance._dailySignInWindow.txt_AccumSignDays.text);
         Assert.Equal("签 到", HallRoomBuilder.instance._dailySignInWindow.btn_SinIn.txt_Btn.text);
+    }
+
+    // ---------- issue 7: warehouse and purchasing ----------
+
+    private static WareHourseDataAsset Ware => MonoSingleton<DataManager>.Instance.localSaveStruct.WareHourseDataAsset;
+
+    /// <summary>The warehouse window (opened by the studio's warehouse button) over a save holding the given items.</summary>
+    private static WareHourseWindow Warehouse(int gold, params int[] idCount)
+    {
+        WareHourseWindow w = null;
+        Hall(b => w = Window<WareHourseWindow>("HallRoom/Windows/WareHourse", x =>
+        {
+            x._helper = Ui<WareHoursePagesHelper>("HallRoom/Windows/WareHourse/Pages");
+            x._helper._modules.Add(Ui<WareWoodModule>("HallRoom/Windows/WareHourse/Pages/_content/item"));
+            x._WoodInfo = Ui<WareHourseWoodInfoService>("HallRoom/Windows/WareHourse/Info");
+            x._HourseDeleteWindow = Ui<WareHourseDeleteWindow>("HallRoom/Windows/WareHourse/Delete");
+        }), save: d =>
+        {
+            d.localSaveStruct.PlayerDataAsset.GoldCount = gold;
+            for (int i = 0; i < idCount.Length; i += 2) d.localSaveStruct.WareHourseDataAsset.ADDItemsSingle(idCount[i], idCount[i + 1]);
+        });
+        w.BtnCLick_OpenWindow();
+        return w;
+    }
+
+    private static string Popup => HallRoomBuilder.instance._tipsPopUpsWindow._infoContent.text;
+    private static TipsWindow Dialog => HallRoomBuilder.instance._tipsWindow;
+
+    [Fact]
+    public void WarehouseShowsItemsCapacityLevelAndSelection()
+    {
+        var w = Warehouse(0, 5, 10, 2, 4);
+        var items = w._helper._modules;
+        Assert.Equal(2, items.Count);
+        Assert.Equal(("4", "10"), (items[0]._count.text, items[1]._count.text));
+        Assert.Equal("库容:14/30", w._countRatio.text);
+        Assert.False(w._fullSlider.gameObject.activeSelf);
+        Assert.Contains("LV1", w._titleLevel.text);
+        Assert.Equal("下一级容量60", w._nextLevelInfo.text);
+        Assert.Equal(HCUtils.ConventUnits_K(1000), w._nextLevelCost.text);
+        Assert.Contains("特产2", w._WoodInfo._info.text);
+        EngineLoop.Run(0.4f);
+        Assert.Equal(14f / 30, w._countRatioVisualization.fillAmount, 3);
+
+        EngineLoop.Click(items[1]._button.gameObject);
+        Assert.Contains("特产5", w._WoodInfo._info.text);
+        Assert.Contains("产地</color>:甘肃", w._WoodInfo._info.text);
+        Assert.True(items[1]._selectObj.activeSelf);
+        Assert.False(items[0]._selectObj.activeSelf);
+    }
+
+    [Fact]
+    public void WarehouseUpgradeNeedsGoldAndStopsAtMax()
+    {
+        var w = Warehouse(1500, 1, 30);
+        Assert.True(w._fullSlider.gameObject.activeSelf);
+        EngineLoop.Click(w._levelButton.gameObject);
+        Assert.Contains("是否升级仓库", Dialog._mainContent.text);
+        EngineLoop.Click(Dialog._confirmButtonGameObject.gameObject);
+        Assert.Equal((1, 60, 500), (Ware.WarehourseLevel, Ware.WarehourseCount, Player.GoldCount));
+        Assert.Equal(TipsInfo.WareHourseLevleCompleted, Popup);
+        Assert.Equal("库容:30/60", w._countRatio.text);
+        Assert.False(w._fullSlider.gameObject.activeSelf);
+
+        EngineLoop.Click(w._levelButton.gameObject);
+        EngineLoop.Click(Dialog._confirmButtonGameObject.gameObject);
+        Assert.Equal((1, 60, 500), (Ware.WarehourseLevel, Ware.WarehourseCount, Player.GoldCount));
+
+        Ware.WarehourseLevel = 4;
+        EngineLoop.Click(w._levelButton.gameObject);
+        Assert.Equal(TipsInfo.WareHourseLevleFull, Popup);
+        Assert.Equal(4, Ware.WarehourseLevel);
+    }
+
+    [Fact]
+    public void OneKeySellPaysForItemsNoOrderNeedsAfterTheAd()
+    {
+        var w = Warehouse(0, 0, 3);
+        MonoSingleton<DataManager>.Instance.localSaveStruct.OrderDataAsset.OrdersIDs.Add(0);
+        EngineLoop.Click(w._oneKeySellButton.gameObject);
+        Assert.Equal(TipsInfo.NoItemsNeedSell, Popup);
+
+        Ware.ADDItemsSingle(5, 10);
+        Ware.ADDItemsSingle(2, 4);
+        EngineLoop.Click(w._oneKeySellButton.gameObject);
+        Assert.Equal("是否甩卖无用特产？", Dialog._mainContent.text);
+        EngineLoop.Click(Dialog._cancleBtnGameObject.gameObject);
+        EngineLoop.Run(1f);
+        Assert.Equal((3, 0, 0), (Ware.WarehourseUseCount(), Ware.GetItemCount(5), Ware.GetItemCount(2)));
+        Assert.Equal(10 * 15 + 4 * 12, Player.GoldCount);
+        Assert.StartsWith("甩卖获取：+", Dialog._mainContent.text);
+        EngineLoop.Click(Dialog._confirmButtonGameObject.gameObject);
+        Assert.True(w._HourseDeleteWindow._addGoldEffect.isPlaying);
+
+        Ware.ADDItemsSingle(5, 1);
+        lightSDK.AbsMediationAdService.FailNextShow = true;
+        EngineLoop.Click(w._oneKeySellButton.gameObject);
+        EngineLoop.Click(Dialog._cancleBtnGameObject.gameObject);
+        EngineLoop.Run(1f);
+        Assert.Equal((1, 198), (Ware.GetItemCount(5), Player.GoldCount));
     }
 }
