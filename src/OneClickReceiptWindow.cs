@@ -54,14 +54,17 @@ public class OneClickReceiptWindow : HallWindowBase
     }
 
     /// <summary>
-    /// 入库，放不下的货物由空间不足面板列出；城市重新开始代购
+    /// 入库，放不下的货物由空间不足面板列出；收货的城市重新开始代购
     /// </summary>
     private void Btn_Receipt()
     {
         MonoSingleton<DataManager>.Instance.localSaveStruct.WareHourseDataAsset.ReceiptInspection(_itemIDs, _itemCounts, out List<int> _newIds, out List<int> _newCounts);
-        for (int i = 0; i < _cityIDs.Count; i++)
+        // 登记所有完成的城市模块，收过货的城市从完成列表移出并重新开始代购
+        _window.ChnageAllCompleteCity();
+        foreach (PurchasingCityModule _module in _window._allConpleteModule.FindAll(m => _cityIDs.Contains(m._cityID)))
         {
-            _data.CityPurchasingDatas[_cityIDs[i]].CityState = PurchasingCityState.Purchasing;
+            _data.CityPurchasingDatas[_module._cityID].CityState = PurchasingCityState.Purchasing;
+            _window._allConpleteModule.Remove(_module);
         }
         Singleton<AudioSourceManager>.Instance.PlayButtonAudioClip();
         BtnClick_CloseWindow();

@@ -11,10 +11,14 @@ public class PurchasingCityModule : MonoBehaviour
     public Text _cityName;
     [Header("按 PurchasingCityState 顺序的状态物体")]
     public List<GameObject> _stateObjs;
+    [Header("代购完成后的收货按钮")]
+    public Button _getButton;
 
-    public void Init(string _name, PurchasingCityState _state)
+    public void Init(string _name, PurchasingCityState _state, PurchasingWindow _window)
     {
         _cityName.text = _name;
+        _getButton.onClick.RemoveAllListeners();
+        _getButton.onClick.AddListener(() => _window.SingleGetWoods(_cityID));
         for (int i = 0; i < _stateObjs.Count; i++)
         {
             _stateObjs[i].SetActive(i == (int)_state);

@@ -17,7 +17,7 @@ public class PurchasingPageService : MonoBehaviour
         for (int i = 0; i < _modules.Count; i++)
         {
             OpenCityIfReached(_modules[i]._cityID);
-            _modules[i].Init(_window._MapCfgDataAsset._mapCfgs[_modules[i]._cityID]._mapName, GetState(_modules[i]._cityID));
+            _modules[i].Init(_window._MapCfgDataAsset._mapCfgs[_modules[i]._cityID]._mapName, GetState(_modules[i]._cityID), _window);
         }
     }
 

@@ -347,4 +347,81 @@ public class HallWindowsTests
         EngineLoop.Run(1f);
         Assert.Equal((1, 198), (Ware.GetItemCount(5), Player.GoldCount));
     }
+
+    /// <summary>The purchasing window with one page of cities 0..2 (each with its 4 state objects and collect button).</summary>
+    private static PurchasingWindow Purchasing(Action<LocalSaveStruct> save)
+    {
+        const string P = "HallRoom/Windows/Purchasing";
+        var w = Hall(b => b._purchasingWindow = Window<PurchasingWindow>(P, x =>
+        {
+            x._oneClickReceiptWindow = Window<OneClickReceiptWindow>(P + "/Receipt");
+            x._insufficientBackpackWindow = Window<InsufficientBackpackWindow>(P + "/Backpack");
+            x._puschasingStaffService = Window<PuschasingStaffService>(P + "/Staff");
+            x._helper = Scene.Add<PurchasingCityScrollViewHelper>(P + "/Scroll");
+            x._pages.Add(Scene.Add<PurchasingPageService>(P + "/Scroll/Page0", page =>
+            {
+                for (int i = 0; i < 3; i++)
+                    page._modules.Add(Ui<PurchasingCityModule>(P + "/Scroll/Page0/city" + i, m =>
+                    {
+                        m._cityID = i;
+                        for (int k = 0; k < 4; k++) m._stateObjs.Add(Scene.Obj(P + "/Scroll/Page0/city" + i + "/state" + k));
+                    }));
+            }));
+        }), save: d => save(d.localSaveStruct))._purchasingWindow;
+        w.BtnCLick_OpenWindow();
+        return w;
+    }
+
+    private static void Explore(LocalSaveStruct save, int city, int souvenirs, params int[] specialties)
+    {
+        var level = save.LevelDataAsset._AllLevelDatas[city];
+        for (int i = 0; i < souvenirs; i++) level.SouvenirIsGet[i] = true;
+        level.AlreadyCollectedSpecialProductsIDs.AddRange(specialties);
+    }
+
+    [Fact]
+    public void PurchasingWithNoOpenCityShowsTheClosedPanel()
+    {
+        var w = Purchasing(s => Explore(s, 0, 4));
+        Assert.True(w._closeObj.activeSelf);
+        Assert.False(w._openObj.activeSelf);
+        Assert.True(w._pages[0]._modules[0]._stateObjs[(int)PurchasingCityState.NotOpen].activeSelf);
+        EngineLoop.Click(w._oneClickButton.gameObject);
+        Assert.Equal(TipsInfo.NoPurchasingCompleted, Popup);
+    }
+
+    [Fact]
+    public void PurchasedGoodsLandInTheWarehouseAndOverflowIsListed()
+    {
+        var w = Purchasing(s =>
+        {
+            Explore(s, 0, 12, 0, 1);
+            Explore(s, 2, 5, 16);
+            s.WareHourseDataAsset.ADDItemsSingle(9, 25);
+            for (int i = 0; i < 3; i++) s.PurchasingDataAsset.CityPurchasingDatas.Add(new CityPurchasingData { CityState = PurchasingCityState.Completed });
+            s.PurchasingDataAsset.CityPurchasingDatas[1].CityState = PurchasingCityState.Purchasing;
+        });
+        var cities = MonoSingleton<DataManager>.Instance.localSaveStruct.PurchasingDataAsset.CityPurchasingDatas;
+        Assert.True(w._openObj.activeSelf);
+        Assert.Equal("库容:25/30", w._sliderinfo.text);
+        Assert.Equal("敦煌", w._pages[0]._modules[0]._cityName.text);
+        Assert.True(w._pages[0]._modules[2]._stateObjs[(int)PurchasingCityState.Completed].activeSelf);
+
+        EngineLoop.Click(w._pages[0]._modules[1]._getButton.gameObject);
+        Assert.Equal(TipsInfo.NoPurchasingCompleted, Popup);
+        EngineLoop.Click(w._pages[0]._modules[2]._getButton.gameObject);
+        Assert.Equal("特产16 x2\n", w._oneClickReceiptWindow._info.text);
+        EngineLoop.Click(w._oneClickReceiptWindow._confirmButton.gameObject);
+        Assert.Equal((2, PurchasingCityState.Purchasing, PurchasingCityState.Completed), (Ware.GetItemCount(16), cities[2].CityState, cities[0].CityState));
+
+        EngineLoop.Click(w._oneClickButton.gameObject);
+        Assert.Equal("特产0 x4\n特产1 x4\n", w._oneClickReceiptWindow._info.text);
+        EngineLoop.Click(w._oneClickReceiptWindow._confirmButton.gameObject);
+        Assert.Equal((3, 0, 30), (Ware.GetItemCount(0), Ware.GetItemCount(1), Ware.WarehourseUseCount()));
+        Assert.Equal(PurchasingCityState.Purchasing, cities[0].CityState);
+        Assert.Equal("仓库空间不足，以下货物未能入库：\n特产0 x1\n特产1 x4", w._insufficientBackpackWindow._info.text);
+        Assert.Equal("库容:30/30", w._sliderinfo.text);
+        Assert.True(w._fullSlider.activeSelf);
+        Assert.Empty(w._allConpleteModule);
+    }
 }
