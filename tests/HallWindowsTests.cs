@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -246,6 +247,27 @@ public class HallWindowsTests
         Assert.False(icon.redPoint.activeSelf);
         Assert.Equal("0天", HallRoomBuilder.instance._dailySignInWindow.txt_AccumSignDays.text);
         Assert.Equal("签 到", HallRoomBuilder.instance._dailySignInWindow.btn_SinIn.txt_Btn.text);
+    }
+
+    [Fact]
+    public void SixthAndLaterDaysRollThePresetLists()
+    {
+        foreach (var (streak, day7) in new[] { (5, false), (9, true) })
+        {
+            var w = Hall(b => b._dailySignInWindow = SignInWindow(), save: d =>
+            {
+                d.localSaveStruct.PlayerDataAsset.IsCanSignIn_Daily = true;
+                d.localSaveStruct.PlayerDataAsset.ContinueSignInDays = streak;
+            })._dailySignInWindow;
+            w.BtnCLick_OpenWindow();
+            Assert.Equal(!day7, w.signRollItems[6].obj_Lock.activeSelf);
+            EngineLoop.Click(w.btn_SinIn.btn.gameObject);
+            var cfg = MonoSingleton<CFGMananger>.Instance.GetGameCFG<SignInCFGDataAsset>();
+            var rolled = new List<int>(Player.LastSignInResult);
+            rolled.Sort();
+            Assert.Contains((day7 ? cfg.day7List : cfg.day6List), l => { var x = new List<int>(l.dayInfo); x.Sort(); return x.SequenceEqual(rolled); });
+            Assert.Equal(rolled.Aggregate(1, (a, n) => a * n), Player.GoldCount);
+        }
     }
 
     // ---------- issue 7: warehouse and purchasing ----------
