@@ -84,6 +84,10 @@ public class PassCollectBox : MonoBehaviour
     public void FinishTask(int achievementID)
     {
         Slot slot = FindTask(achievementID);
+        // A task finished without being taken first (a mini-game played straight from its entry)
+        // takes its slot now, so its reward can still be collected.
+        if (slot == null && !isGameEnd && !IsFull())
+            slots.Add(slot = new Slot { task = MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID) });
         if (slot == null)
             return;
         slot.isFinish = true;

@@ -91,6 +91,7 @@ public class TC_Game0_XiangShui_HGSPB : BaseGamePanel
     /// </summary>
     void InitData()
     {
+        selectIdx = -1;
         for(int i = 0; i < content.childCount; i++)
         {
             Transform item = content.GetChild(i);

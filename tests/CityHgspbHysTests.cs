@@ -87,23 +87,363 @@ static class CityC
     public static void SucOk() { LevelScene.Popups.GetChallangeSucTC_YJTc().Z_BtnClick_CloseWindow(); }
     public static void Press(Button b) { EngineLoop.Click(b.gameObject); EngineLoop.Run(0.1f); }
     public static void Press(Component c) { EngineLoop.Click(c.gameObject); EngineLoop.Run(0.1f); }
+    public static void AdReady() { MonoSingleton<ADMgr>.Instance.LoadReward(); EngineLoop.Run(0.2f); }
+    public static ElementContent Entry(string path) { return LevelScene.Element<IElmement>(path).ElementContent; }
+    public static Button[] Buttons(string path, int n) { return Enumerable.Range(0, n).Select(i => Btn(path + "/b" + i)).ToArray(); }
+    public static void TapEl(Component c) { LevelScene.Tap(c); EngineLoop.Run(0.3f); }
 }
 
 public class CityHgspbHysTests
 {
-    [Fact]
-    public void HgspbLoadRevealsLsItemWhenZbbDoneAndZbbItem5RevealsIt()
+    /// <summary>The HGSPB level with its own AT manager and audio clips (frog croak, splash).</summary>
+    static ATBaseMananger_HGSPB Hgspb()
     {
         CityC.Build("HGSPB");
-        var ls = CityC.Issue<AT_IssueTask_LS_HGSPB>(1, 8);
-        var zbb = CityC.Issue<AT_IssueTask_ZBB_HGSPB>(4, 6, t => t.ls_comp = ls);
-        ls.ATelements[7].gameObject.SetActive(false);
+        var old = LevelScene.AT;
+        UnityEngine.Object.DestroyImmediate(old);
+        UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<AudioDataSource>());
+        Scene.Add<AudioDataSource_HGSPB>("Audio", a =>
+        {
+            a.clip_bg = new AudioClip { name = "clip_bg" };
+            a.Audio_QingWaJiao_HGSPB = new AudioClip { name = "frog" };
+            a.Audio_ShuiHua_HGSPB = new AudioClip { name = "splash" };
+        });
+        return Scene.Add<ATBaseMananger_HGSPB>("ATMgr", a => { a.sprite_Achieve = old.sprite_Achieve; a.sprite_HeadIcon = old.sprite_HeadIcon; });
+    }
+
+    static bool Played(string clip) { return GameObject.Find("GameConfig").GetComponents<AudioSource>().Any(a => a.clip != null && a.clip.name == clip); }
+
+    [Fact]
+    public void HgspbLoadShowsLsItem7OnlyWhenSlot10IsDone()
+    {
+        foreach (bool done in new[] { false, true })
+        {
+            var mgr = Hgspb();
+            var ls = CityC.Issue<AT_IssueTask_LS_HGSPB>(1, 8);
+            mgr.ls_comp = ls;
+            ls.ATelements[7].gameObject.SetActive(false);
+            LevelScene.Data.BaseIDGetLevelData(11).SouvenirIsGet[10] = done;
+            LevelScene.Load();
+            Assert.Equal(done, ls.ATelements[7].gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void LotteryButtonWinsOnRollAbove6ElseFailsAndPressesOnce()
+    {
+        foreach (int roll in new[] { 8, 3 })
+        {
+            Hgspb();
+            var btn = CityC.Entry("L/btn");
+            var t = CityC.Issue<AT_BaseTask_LHCTX_HGSPB>(0, 0, x => { x.click_button = btn; x.content = Scene.Obj("L/content").transform; });
+            LevelScene.Load();
+            CityC.TapEl(btn);
+            Assert.True(t.finishElement.gameObject.activeSelf == false);
+            CityC.Accept(t);
+            Scene.Set(t, "randomValue", roll);
+            CityC.TapEl(btn);
+            CityC.TapEl(btn);
+            if (roll > 6) Assert.True(CityC.Collect(t)); else Assert.True(CityC.Failed(t));
+        }
+    }
+
+    static readonly int[] XsWin = { 0, 1, 2, 6, 3, 8, 4, 5, 1, 5, 11, 10, 12, 7, 7, 6, 6, 5, 13, 9, 8, 9, 15, 14, 14, 10, 9, 10, 5, 10 };
+    static readonly int[] XsDead = { 0, 1, 2, 6, 3, 4, 7, 12, 9, 10, 14, 15 };
+
+    [Fact]
+    public void MergePuzzleCompletesOnTwoType3TilesRetriesAtADeadEndAndSkipsByAd()
+    {
+        Hgspb();
+        var btn = CityC.Entry("XS/btn");
+        TC_Game0_XiangShui_HGSPB game = null;
+        var t = LevelScene.Task<AT_BaseTask_XS_HGSPB>("XS", 2, null, new AT_TaskItem[0], x => { x.button = btn; x.tc_comp = game; });
+        game = CityC.Panel<TC_Game0_XiangShui_HGSPB>(0, g =>
+        {
+            g.skip_button = Scene.Obj("XSP/skip").transform;
+            g.content = Scene.Obj("XSP/content").transform;
+            for (int i = 0; i < 16; i++)
+            {
+                Scene.Add<Image>("XSP/content/c" + i);
+                Scene.Add<Button>("XSP/content/c" + i);
+                Scene.Add<Game0_XiangShui_Item>("XSP/content/c" + i, c => c.sprites = LevelScene.Sprites("xs", 4).ToList());
+            }
+        });
+        t.tc_comp = game;
         LevelScene.Load();
-        CityC.Accept(zbb);
-        CityC.Tap(zbb, 0, 1, 2, 3, 4);
-        Assert.False(ls.ATelements[7].gameObject.activeSelf);
-        CityC.Tap(zbb, 5);
-        Assert.True(ls.ATelements[7].gameObject.activeSelf);
-        Assert.True(CityC.Collect(zbb));
+        CityC.TapEl(btn);
+        Assert.True(game.main.activeSelf);
+        Transform C(int i) { return game.content.GetChild(i); }
+        foreach (int i in XsDead) CityC.Press(C(i));
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        CityC.Again();
+        Assert.All(Enumerable.Range(0, 16), i => Assert.Equal(0, C(i).GetComponent<Game0_XiangShui_Item>().PicType));
+        CityC.Press(C(0));
+        CityC.Press(C(15));
+        Assert.Equal(0.8f, C(15).localScale.x, 3);
+        CityC.Press(C(15));
+        foreach (int i in XsWin) CityC.Press(C(i));
+        Assert.False(game.skip_button.gameObject.activeSelf);
+        Assert.True(CityC.Collect(t));
+
+        Hgspb();
+        btn = CityC.Entry("XS/btn");
+        t = LevelScene.Task<AT_BaseTask_XS_HGSPB>("XS", 2, null, new AT_TaskItem[0], x => x.button = btn);
+        game = CityC.Panel<TC_Game0_XiangShui_HGSPB>(0, g => { g.skip_button = Scene.Obj("XSP/skip").transform; g.content = Scene.Obj("XSP/content").transform; });
+        t.tc_comp = game;
+        LevelScene.Load();
+        CityC.AdReady();
+        CityC.TapEl(btn);
+        game.OnClickSkipButton();
+        EngineLoop.Run(1f);
+        LevelScene.Popups.GetChallangeSucTC_YJTc().Z_BtnClick_CloseWindow();
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void ShadowPlacingRevealsThePhoneAfterAWrongTargetRetry()
+    {
+        Hgspb();
+        var entry = CityC.Entry("AS/entry");
+        var t = CityC.Issue<AT_IssueTask_ASLR_HGSPB>(5, 1, x => x.entry_button = entry);
+        var phone = t.ATelements[0];
+        phone.gameObject.SetActive(false);
+        var game = CityC.Panel<TC_Game2_AnShunLaRan_HGSPB>(2, g =>
+        {
+            g.content = Scene.Obj("ASP/items").transform;
+            g.content1 = Scene.Obj("ASP/shadows").transform;
+            for (int i = 0; i < 3; i++) { Scene.Obj("ASP/items/i" + i); Scene.Obj("ASP/shadows/s" + i).transform.localPosition = new Vector3(i, 1, 0); }
+            g.selete_btn = CityC.Btn("ASP/select");
+            g.target_btn1 = CityC.Btn("ASP/t1");
+            g.target_btn2 = CityC.Btn("ASP/t2");
+            g.target_btn3 = CityC.Btn("ASP/t3");
+            g.targets1 = new System.Collections.Generic.List<int> { 2 };
+            g.targets2 = new System.Collections.Generic.List<int> { 1 };
+            g.targets3 = new System.Collections.Generic.List<int> { 0 };
+            g.phone = phone.transform;
+            g.taskComp = t;
+        });
+        LevelScene.Load();
+        CityC.TapEl(entry);
+        Assert.False(game.main.activeSelf);
+        CityC.Accept(t);
+        CityC.TapEl(entry);
+        CityC.Press(game.selete_btn);
+        CityC.Press(game.target_btn2);
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        CityC.Again();
+        foreach (var target in new[] { game.target_btn1, game.target_btn2, game.target_btn3 })
+        {
+            CityC.Press(game.selete_btn);
+            CityC.Press(target);
+        }
+        Assert.True(phone.gameObject.activeSelf);
+        CityC.Tap(t, 0);
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void DeliveryChainCompletesAfterTheSixthPersonTalksAndIgnoresLaterPeople()
+    {
+        Hgspb();
+        var t = CityC.Issue<AT_IssueTask_BJH_HGSPB>(6, 6);
+        LevelScene.Load();
+        CityC.Accept(t);
+        CityC.Tap(t, 3, 0, 1, 2);
+        CityC.Tap(t, 3);
+        EngineLoop.Run(3f);
+        CityC.Tap(t, 3, 4, 5);
+        Assert.False(LevelScene.Box.GetAchieveIsFinishAll(6));
+        EngineLoop.Run(2.5f);
+        Assert.True(CityC.Collect(t));
+    }
+
+    static AT_IssueTask_JC_HGSPB Frogs()
+    {
+        Hgspb();
+        var t = CityC.Issue<AT_IssueTask_JC_HGSPB>(7, 6, x =>
+        {
+            x.sprites1 = LevelScene.Sprites("frog", 6).ToList();
+            x.sprites2 = LevelScene.Sprites("croak", 6).ToList();
+            x.chats = Enumerable.Range(0, 6).Select(i => Scene.Obj("JC/chat" + i).transform).ToList();
+        });
+        LevelScene.Load();
+        CityC.Accept(t);
+        return t;
+    }
+
+    static int Croaking(AT_TaskBase t) { return t.ATelements.FindIndex(f => f.ElementContent.SprteR.sprite != null && f.ElementContent.SprteR.sprite.name.StartsWith("croak")); }
+
+    [Fact]
+    public void FrogTappedOnTheFourthCroakCompletesAnEarlierTapFails()
+    {
+        var t = Frogs();
+        EngineLoop.Run(12.5f);
+        Assert.True(Played("frog"));
+        CityC.Tap(t, Croaking(t));
+        Assert.True(CityC.Collect(t));
+
+        t = Frogs();
+        EngineLoop.Run(6.5f);
+        CityC.Tap(t, Croaking(t));
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        Assert.True(CityC.Failed(t));
+
+        t = Frogs();
+        EngineLoop.Run(22f);
+        Assert.True(CityC.Failed(t));
+    }
+
+    [Fact]
+    public void JmjzItem5CountsOnlyAfterP66IsTapped()
+    {
+        Hgspb();
+        var p65 = LevelScene.Element<ChatElement>("JM/p65");
+        var p66 = LevelScene.Element<AT_TaskItem_HGSPB>("JM/p66");
+        var pji = LevelScene.Element<AT_TaskItem_HGSPB>("JM/pji", null, e => e.chatStr = "hi");
+        var t = CityC.Issue<AT_IssueTask_JMJZ_HGSPB>(13, 6, x => { x.p65 = p65; x.p66 = p66; x.pJI = pji; });
+        LevelScene.Load();
+        CityC.Accept(t);
+        CityC.Tap(t, 5);
+        Assert.True(t.ATelements[5].ElementContent.Box2D.enabled);
+        CityC.TapEl(p66.ElementContent);
+        Assert.Equal(new Vector3(-4.4f, -1f, 0), p66.transform.localPosition);
+        CityC.Tap(t, 0, 1, 2, 3, 4, 5);
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void KlnlFeatherMovesOnFirstTapAndCountsOnTheNextWhileBirdsFly()
+    {
+        Hgspb();
+        var anim = Scene.Add<Animation>("KL/birds");
+        var t = CityC.Issue<AT_IssueTask_KLNL_HGSPB>(8, 8, x => x.anim = anim);
+        t.at_taskItem = t.ATelements[7];
+        LevelScene.Load();
+        EngineLoop.Run(30f);
+        Assert.StartsWith("bird", anim.playingClip);
+        CityC.Accept(t);
+        CityC.Tap(t, 0, 1, 2, 3, 4, 5, 6, 7);
+        Assert.Equal(new Vector3(5f, 5.6f, 0), t.ATelements[7].transform.localPosition);
+        Assert.False(LevelScene.Box.GetAchieveIsFinishAll(8));
+        CityC.Tap(t, 7);
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void FishCatchingNeedsEightSurfacedFishAndTheFisherman()
+    {
+        Hgspb();
+        var fish = CityC.Items<AT_TaskItem_HGSPB>("MZ/fish", 4);
+        foreach (var f in fish) { f.gameObject.AddComponent<Animation>(); f.gameObject.SetActive(false); }
+        var yufu = CityC.Entry("MZ/yufu");
+        var armature = Scene.Add<DragonBones.UnityArmatureComponent>("MZ/yufu/content/arm");
+        var splash = Scene.Add<HCUvPlay_Sprite>("MZ/splash", s => s.uvs = LevelScene.Sprites("sp", 3));
+        Scene.Add<SpriteRenderer>("MZ/splash");
+        var t = CityC.Issue<AT_IssueTask_MZJZ_HGSPB>(9, 0, x =>
+        {
+            x.fishs = fish.Cast<AT_TaskItem_HGSPB>().ToList();
+            x.ATelements = fish.ToList();
+            x.clickYuFu = yufu;
+            x.sprite_comp = splash;
+        });
+        LevelScene.Load();
+        CityC.Accept(t);
+        AT_TaskItem_HGSPB Up() { return fish.Cast<AT_TaskItem_HGSPB>().FirstOrDefault(f => f.gameObject.activeSelf && !f.isClickHide); }
+        Assert.True(EngineLoop.RunUntil(() => Up() != null, 4f));
+        var dived = Up();
+        dived.AnimationEvent();
+        CityC.TapEl(dived.ElementContent);
+        Assert.False(dived.isClickHide);
+        CityC.TapEl(yufu);
+        EngineLoop.Run(1.2f);
+        Assert.Equal("01", armature.animation.lastAnimationName);
+        for (int n = 0; n < 8; n++)
+        {
+            Assert.True(EngineLoop.RunUntil(() => Up() != null, 15f));
+            CityC.TapEl(Up().ElementContent);
+        }
+        Assert.True(Played("splash"));
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void PopUpItemsCountWhenTappedWhileShown()
+    {
+        Hgspb();
+        var items = CityC.Items<AT_TaskItem_MZWW_HGSPB>("MW", 3);
+        for (int i = 0; i < 3; i++)
+        {
+            var it = (AT_TaskItem_MZWW_HGSPB)items[i];
+            it.showPoss.Add(new Vector3(-3 + 3 * i, 0, 0));
+            it.hidePos = new Vector3(-3 + 3 * i, -3, 0);
+            it.transform.localScale = Vector3.zero;
+        }
+        var t = LevelScene.Task("MW", 10, LevelScene.Npc("MW/npc"), items, (AT_IssueTask_MZWW_HGSPB x) => { });
+        LevelScene.Load();
+        CityC.Accept(t);
+        foreach (var it in items)
+        {
+            Assert.True(EngineLoop.RunUntil(() => it.transform.localScale.x > 0.49f, 12f));
+            CityC.TapEl(it.ElementContent);
+        }
+        Assert.True(CityC.Collect(t));
+    }
+
+    static (AT_IssueTask_YH_HGSPB, TC_Game1_YinHua_HGSPB) Stove(int finishTime = 180)
+    {
+        Hgspb();
+        var entry = CityC.Entry("YH/entry");
+        var game = CityC.Panel<TC_Game1_YinHua_HGSPB>(1, g =>
+        {
+            for (int i = 0; i < 5; i++) { g.fire_button.Add(CityC.Btn("YHP/f" + i)); Scene.Obj("YHP/f" + i + "/fire"); }
+            g.degrees = Scene.Add<RectTransform>("YHP/bar");
+            g.chatPos = Scene.Obj("YHP/chat").transform;
+            g.thermometer = CityC.Btn("YHP/thermo");
+        });
+        var t = CityC.Issue<AT_IssueTask_YH_HGSPB>(3, 0, x => { x.entry_button = entry; x.tc_comp = game; x.finishTime = finishTime; });
+        LevelScene.Load();
+        CityC.TapEl(entry);
+        CityC.Accept(t);
+        return (t, game);
+    }
+
+    [Fact]
+    public void StoveCompletesAtExactly38AndLocksOnTimeout()
+    {
+        var (t, game) = Stove();
+        Assert.True(game.main.activeSelf);
+        foreach (int i in new[] { 0, 1, 2, 3, 3 }) CityC.Press(game.fire_button[i]);
+        Assert.Equal(80 + 170 * 38 / 60f, game.degrees.sizeDelta.y, 2);
+        Assert.True(CityC.Collect(t));
+
+        (t, game) = Stove(2);
+        EngineLoop.Run(2.5f);
+        Assert.True(CityC.Failed(t));
+        CityC.Press(game.fire_button[0]);
+        Assert.Equal(80 + 170 * 25 / 60f, game.degrees.sizeDelta.y, 2);
+    }
+
+    [Fact]
+    public void PeanutVisitCounterAdvancesInTheSaveAndItem6CountsOnlyAtStage2()
+    {
+        foreach (int stage in new[] { 0, 2 })
+        {
+            Hgspb();
+            var peanuts = Enumerable.Range(0, 3).Select(i => Scene.Obj("YP/peanut" + i).transform).ToList();
+            peanuts.ForEach(p => p.gameObject.SetActive(false));
+            var items = CityC.Items<AT_TaskItem_HGSPB>("YP", 7);
+            var t = LevelScene.Task("YP", 11, LevelScene.Npc("YP/npc"), items, (AT_IssueTask_YPXD_HGSPB x) => { x.peanut6 = peanuts; x.itemComp = (AT_TaskItem_HGSPB)items[6]; });
+            var level0 = LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0];
+            level0.LevelInfo = "{\"gametimes\":" + stage + "}";
+            LevelScene.Load();
+            Assert.True(peanuts[stage].gameObject.activeSelf);
+            Assert.Contains("\"gametimes\":" + (stage + 1) % 3, level0.LevelInfo);
+            CityC.Accept(t);
+            CityC.Tap(t, 0, 1, 2, 3, 4, 5, 6);
+            Assert.Equal(stage == 2, CityC.Collect(t));
+        }
     }
 }
