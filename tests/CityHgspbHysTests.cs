@@ -111,7 +111,7 @@ public class CityHgspbHysTests
         return Scene.Add<ATBaseMananger_HGSPB>("ATMgr", a => { a.sprite_Achieve = old.sprite_Achieve; a.sprite_HeadIcon = old.sprite_HeadIcon; });
     }
 
-    static bool Played(string clip) { return GameObject.Find("GameConfig").GetComponents<AudioSource>().Any(a => a.clip != null && a.clip.name == clip); }
+    static bool Played(string clip) { return GameObject.Find("GameConfig").GetComponents<AudioSource>().Any(a => a.lastOneShot != null && a.lastOneShot.name == clip); }
 
     [Fact]
     public void HgspbLoadShowsLsItem7OnlyWhenSlot10IsDone()
@@ -340,8 +340,8 @@ public class CityHgspbHysTests
         foreach (var f in fish) { f.gameObject.AddComponent<Animation>(); f.gameObject.SetActive(false); }
         var yufu = CityC.Entry("MZ/yufu");
         var armature = Scene.Add<DragonBones.UnityArmatureComponent>("MZ/yufu/content/arm");
-        var splash = Scene.Add<HCUvPlay_Sprite>("MZ/splash", s => s.uvs = LevelScene.Sprites("sp", 3));
         Scene.Add<SpriteRenderer>("MZ/splash");
+        var splash = Scene.Add<HCUvPlay_Sprite>("MZ/splash", s => s.uvs = LevelScene.Sprites("sp", 3));
         var t = CityC.Issue<AT_IssueTask_MZJZ_HGSPB>(9, 0, x =>
         {
             x.fishs = fish.Cast<AT_TaskItem_HGSPB>().ToList();
@@ -354,9 +354,11 @@ public class CityHgspbHysTests
         AT_TaskItem_HGSPB Up() { return fish.Cast<AT_TaskItem_HGSPB>().FirstOrDefault(f => f.gameObject.activeSelf && !f.isClickHide); }
         Assert.True(EngineLoop.RunUntil(() => Up() != null, 4f));
         var dived = Up();
+        Assert.True(Played("splash"));
         dived.AnimationEvent();
         CityC.TapEl(dived.ElementContent);
         Assert.False(dived.isClickHide);
+        dived.gameObject.SetActive(false);
         CityC.TapEl(yufu);
         EngineLoop.Run(1.2f);
         Assert.Equal("01", armature.animation.lastAnimationName);
@@ -365,7 +367,6 @@ public class CityHgspbHysTests
             Assert.True(EngineLoop.RunUntil(() => Up() != null, 15f));
             CityC.TapEl(Up().ElementContent);
         }
-        Assert.True(Played("splash"));
         Assert.True(CityC.Collect(t));
     }
 
