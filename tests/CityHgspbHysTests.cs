@@ -447,4 +447,143 @@ public class CityHgspbHysTests
             Assert.Equal(stage == 2, CityC.Collect(t));
         }
     }
+
+    [Fact]
+    public void CamelAndSheepPicksCompleteOnTheRightOnesAndFailOnADecoy()
+    {
+        foreach (var (camel, pick) in new[] { (true, 4), (true, 2), (false, -1), (false, 5) })
+        {
+            CityC.Build("HYS");
+            AT_IssueTask t = camel ? CityC.Issue<AT_IssueTask_MZLT_HYS>(2, 6) : CityC.Issue<AT_IssueTask_YMS_HYS>(3, 7);
+            LevelScene.Load();
+            CityC.Accept(t);
+            if (pick >= 0) CityC.Tap(t, pick); else CityC.Tap(t, 0, 1, 2, 3, 4);
+            if (pick == 4 || pick < 0) { Assert.True(CityC.Collect(t)); continue; }
+            Assert.True(CityC.FailShown);
+            CityC.FailOk();
+            Assert.True(CityC.Failed(t));
+        }
+    }
+
+    [Fact]
+    public void StallStaysClosedUntilSlot9AndThenOnlyTheRightClothCompletes()
+    {
+        foreach (bool open in new[] { false, true })
+        {
+            CityC.Build("HYS");
+            var chat = LevelScene.Element<ChatElement>("XJ/chat");
+            var t = CityC.Issue<AT_IssueTask_XJDT_HYS>(4, 4, x =>
+            {
+                x.aTBaseMananger = LevelScene.AT; x.chatElement = chat;
+                x.closCloth = Scene.Obj("XJ/closed"); x.openCloth = Scene.Obj("XJ/open"); x.bu = Scene.Obj("XJ/bu");
+            });
+            LevelScene.Data.BaseIDGetLevelData(12).SouvenirIsGet[9] = open;
+            LevelScene.Load();
+            Assert.Equal(open, t.ATelements[2].gameObject.activeSelf);
+            if (!open) { Assert.False(t.ATelements[0].gameObject.activeSelf); continue; }
+            CityC.Accept(t);
+            CityC.Tap(t, 2);
+            Assert.True(t.bu.activeSelf);
+            Assert.True(CityC.Collect(t));
+        }
+    }
+
+    [Fact]
+    public void LampsMustAllBeLitAtTheCheckElseRetry()
+    {
+        CityC.Build("HYS");
+        var t = CityC.Issue<AT_IssueTask_KSTT_HYS>(5, 6, x =>
+        {
+            x.lightIma = Enumerable.Range(0, 5).Select(i => Scene.Obj("KS/light" + i)).ToArray();
+            x.unLightIma = Enumerable.Range(0, 5).Select(i => Scene.Obj("KS/dark" + i)).ToArray();
+        });
+        LevelScene.Load();
+        CityC.Accept(t);
+        CityC.Tap(t, 4, 0, 5);
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        CityC.Again();
+        EngineLoop.Run(3f);
+        CityC.Tap(t, 4, 0, 2, 1, 3, 5);
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void InstrumentsCountPerKindInTheNpcText()
+    {
+        CityC.Build("HYS");
+        var t = CityC.Issue<AT_IssueTask_SMYP_HYS>(6, 6);
+        LevelScene.Load();
+        CityC.Accept(t);
+        CityC.Tap(t, 0, 2, 3);
+        Assert.Contains("卡龙琴", LevelScene.Said<ATTriggerChatModel>());
+        Assert.Contains("2/2", LevelScene.Said<ATTriggerChatModel>());
+        CityC.Tap(t, 1, 4, 5);
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void TsghmItemOpensGamePanel1()
+    {
+        CityC.Build("HYS");
+        var game = CityC.Panel<BaseGamePanel>(1);
+        var t = CityC.Issue<AT_IssueTask_TSGHM_HYS>(7, 1);
+        LevelScene.Load();
+        CityC.Accept(t);
+        CityC.Tap(t, 0);
+        Assert.True(game.main.activeSelf);
+    }
+
+    [Fact]
+    public void CurtainAndTapGreenGamesSkipByAdAndCompleteOrFailOnRed()
+    {
+        CityC.Build("HYS");
+        TC_Game4_TBE_HYS tbeGame = CityC.Panel<TC_Game4_TBE_HYS>(4, g => g.skipButton = CityC.Btn("P4/skip"));
+        var tbe = CityC.Issue<AT_IssueTask_TBE_HYS>(8, 7, x =>
+        {
+            x.tc_TBE = tbeGame; x.person = Scene.Obj("TB/person");
+            x.objs = new[] { Scene.Obj("TB/o0"), Scene.Obj("TB/o1") };
+            x.selectedSpr = LevelScene.Sprites("sel", 5); x.startSpr = LevelScene.Sprites("st", 5);
+        });
+        tbeGame.aT_IssueTask_TBE_HYS = tbe;
+        LevelScene.Load();
+        CityC.Accept(tbe);
+        Assert.True(tbeGame.skipButton.gameObject.activeSelf);
+        tbeGame.OnClickSkipButton();
+        EngineLoop.Run(1f);
+        Assert.True(CityC.Collect(tbe));
+
+        foreach (bool red in new[] { false, true })
+        {
+            CityC.Build("HYS");
+            var game = CityC.Panel<TC_Game3_YJSXD_HYS>(3, g => g.skipButton = CityC.Btn("P3/skip"));
+            var t = CityC.Issue<AT_IssueTask_YJSXD_HYS, AT_TaskItem_YSJXD_HYS>(9, 3, x =>
+            {
+                x.tc_YJSXD = game; x.scoreObj = Scene.Obj("YJ/score"); x.score = Scene.Add<Text>("YJ/score/txt");
+                x.redAndGreenSpr = LevelScene.Sprites("rg", 2);
+            });
+            game.aT_IssueTask_YJSXD_HYS = t;
+            LevelScene.Load();
+            CityC.Accept(t);
+            AT_TaskItem_YSJXD_HYS Lit(int color) { return t.ATelements.Cast<AT_TaskItem_YSJXD_HYS>().FirstOrDefault(i => i.ElementContent.Box2D.enabled && i.colorIndex == color); }
+            if (red)
+            {
+                Assert.True(EngineLoop.RunUntil(() => Lit(0) != null, 20f));
+                CityC.TapEl(Lit(0).ElementContent);
+                Assert.True(CityC.FailShown);
+                CityC.FailOk();
+                CityC.GiveUp();
+                Assert.True(CityC.Failed(t));
+                continue;
+            }
+            for (int n = 1; n <= 10; n++)
+            {
+                Assert.True(EngineLoop.RunUntil(() => Lit(1) != null, 30f));
+                CityC.TapEl(Lit(1).ElementContent);
+                if (CityC.FailShown) { CityC.FailOk(); CityC.Again(); n = 0; }
+            }
+            Assert.Equal("10", t.score.text);
+            Assert.True(CityC.Collect(t));
+        }
+    }
 }
