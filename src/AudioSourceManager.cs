@@ -402,9 +402,8 @@ public class AudioSourceManager : Singleton<AudioSourceManager>
         {
             if (audioClip.Status == AsyncOperationStatus.Succeeded)
             {
-                // mvRido is recorded but never assigned to source 0, so the _volue argument has no
-                // effect on background music.
                 mvRido = musicVolume * _volue;
+                audioSource[0].volume = mvRido;
                 audioSource[0].clip = audioClip.Result;
                 audioSource[0].clip.LoadAudioData();
                 audioSource[0].Play();
@@ -416,6 +415,7 @@ public class AudioSourceManager : Singleton<AudioSourceManager>
     public void PlayBGMusic(AudioClip audioClip, float _volue = 1)
     {
         mvRido = musicVolume * _volue;
+        audioSource[0].volume = mvRido;
         audioSource[0].clip = audioClip;
         audioSource[0].clip.LoadAudioData();
         audioSource[0].Play();

@@ -10,6 +10,8 @@ namespace lightSDK
     {
         private static T instance;
         public static T Instance { get { return instance ?? (instance = new T()); } }
+        // A new run (EngineLoop.Reset) starts with no instance, as a new process would.
+        static Singeton() { EngineLoop.OnReset += () => instance = null; }
     }
 
     /// <summary>Runs the demo action named by a button id.</summary>

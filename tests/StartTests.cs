@@ -1,0 +1,284 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using lightSDK;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The App scene as the start builds it, its version check, and the flows the check hands on to.</summary>
+public class StartTests
+{
+    /// <summary>A new run in the App scene, the version check pointed at the given server (the stand-in by default).</summary>
+    private static GameInfoCheck App(string versionServer = null)
+    {
+        Scene.Reset();
+        AppScene.Build(versionServer ?? AppScene.VersionServer);
+        Scene.Frames();
+        return UnityEngine.Object.FindObjectOfType<GameInfoCheck>();
+    }
+
+    /// <summary>Frames until the condition holds, waiting in real time for transfers (at most 5 s).</summary>
+    private static bool Until(Func<bool> done)
+    {
+        var watch = Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < 5000)
+        {
+            Scene.Frames();
+            System.Threading.Thread.Sleep(2);
+        }
+        return done();
+    }
+
+    private static string Dialog()
+    {
+        return Until(() => GameObject.Find("MessageBox/Text")) ? GameObject.Find("MessageBox/Text").GetComponent<Text>().text : null;
+    }
+
+    /// <summary>Answers the open dialog; its box goes at the end of the frame.</summary>
+    private static void Answer(string button)
+    {
+        Assert.True(EngineLoop.Click("MessageBox/" + button));
+        Scene.Frames();
+    }
+
+    /// <summary>What the run logs while the action and the frames after it run.</summary>
+    private static string Log(Action action, float seconds = 0, string waitFor = null)
+    {
+        var old = Console.Out;
+        var text = new StringWriter();
+        Console.SetOut(text);
+        try { action(); EngineLoop.Run(seconds); if (waitFor != null) Until(() => text.ToString().Contains(waitFor)); }
+        finally { Console.SetOut(old); }
+        return text.ToString();
+    }
+
+    private static void Call(object target, string method)
+    {
+        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
+    }
+
+    [Fact]
+    public void StartButtonEndsInTheVersionRefusalAndItsAnswerQuits()
+    {
+        App();
+        Assert.True(EngineLoop.Click("GameInfoCheck/StartButton"));
+        Assert.Null(GameObject.Find("GameInfoCheck/StartButton"));
+        Assert.NotNull(GameObject.Find("GameInfoCheck/Slider"));
+        Assert.StartsWith("此版本已经过期！(版本号：1.0.0）", Dialog());
+        Assert.Equal("HallRoom", Scene.Get(UnityEngine.Object.FindObjectOfType<AssetUpdater>(), "gameScene"));
+        Answer("OK");
+        Assert.True(EngineLoop.QuitRequested);
+        Assert.Equal("App", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void UnreachableServerGivesTheNetworkFaultDialogWhoseRetryAsksAgain()
+    {
+        App("http://127.0.0.1:1/");
+        EngineLoop.Click("GameInfoCheck/StartButton");
+        Assert.Equal("找不到网络，请确保手机已经联网", Dialog());
+        Answer("OK");
+        Assert.Null(GameObject.Find("MessageBox"));
+        Assert.Equal("找不到网络，请确保手机已经联网", Dialog());
+        Assert.False(EngineLoop.QuitRequested);
+        Answer("No");
+        Assert.True(EngineLoop.QuitRequested);
+    }
+
+    [Fact]
+    public void MissingVersionFileOrAServerNoteStillRefuses()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        App(new Uri(dir + "/").AbsoluteUri);
+        EngineLoop.Click("GameInfoCheck/StartButton");
+        Assert.StartsWith("未找到版本信息", Dialog());
+        Answer("OK");
+        Assert.True(EngineLoop.QuitRequested);
+
+        File.WriteAllText(Path.Combine(dir, "1.0.0.json"), "{\"debug\":{\"windows\":{\"isCanPlay\":false,\"LimitInfo\":\"停服维护中\"}}}");
+        App(new Uri(dir + "/").AbsoluteUri);
+        EngineLoop.Click("GameInfoCheck/StartButton");
+        Assert.Equal("停服维护中", Dialog());
+        Answer("No");
+        Assert.True(EngineLoop.QuitRequested);
+    }
+
+    [Fact]
+    public void SingleFlowLoadsTheSaveAndTheContentCheckAsksForTheHall()
+    {
+        var check = App();
+        var data = MonoSingleton<DataManager>.Instance;
+        data.localSaveStruct.PlayerDataAsset.GoldCount = 120;
+        EngineLoop.Pause(true);
+        data.localSaveStruct.PlayerDataAsset.GoldCount = 0;
+        check.GameInfo.downLoadUrl = "http://cdn.example/";
+        string asked = null;
+        check.onResourcemonitoring += url => asked = url;
+
+        Call(check, "SingleFlow");
+        Assert.Equal(120, data.localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.Equal("http://cdn.example/", asked);
+        Assert.Equal("http://cdn.example/", AssetUpdateCheck.remoteUrl);
+        Assert.True(Until(() => SceneManager.GetActiveScene().name == "loading"));
+        Assert.NotEmpty(MonoSingleton<CFGMananger>.Instance.GetGameCFG<CityCFGDataAsset>()._cityCfgs);
+        Assert.Equal("HallRoom", PlayerPrefs.GetString("LoadName"));
+        Assert.True(MonoSingleton<SceneTranslation>.Instance);
+    }
+
+    /// <summary>The loading scene's LoadScene component as the editor wires it.</summary>
+    private static LoadScene Loading()
+    {
+        return Scene.Add<LoadScene>("Canvas", l =>
+        {
+            l._Slider = Scene.Obj("Canvas/Slider").AddComponent<Slider>();
+            l.tipsTex = Scene.Obj("Canvas/Tips").AddComponent<Text>();
+            l.tipStrs = new[] { "多看看地图" };
+        });
+    }
+
+    [Fact]
+    public void LoadingScreenStampsTheTimeAndLoadsTheNamedSceneBehindTheCover()
+    {
+        App();
+        Singleton<HallTimeService>.Instance.SetStartTime(1700000000);
+        MonoSingleton<SceneTranslation>.Instance.LoadScene("HallRoom");
+        Scene.Frames();
+        Assert.Equal("loading", SceneManager.GetActiveScene().name);
+        var save = MonoSingleton<DataManager>.Instance.localSaveStruct;
+        string log = Log(() => Loading(), 1f);
+        Assert.Contains("无数据发送URL不发送数据！", log);
+        Assert.Equal(1700000000, save.PlayerBasicDataAsset.Time);
+        Assert.Equal("Tips: 多看看地图", GameObject.Find("Canvas/Tips").GetComponent<Text>().text);
+        Assert.Equal("loading", SceneManager.GetActiveScene().name);
+        EngineLoop.Run(1.5f);
+        Assert.Equal("HallRoom", SceneManager.GetActiveScene().name);
+        Assert.True(MonoSingleton<SceneTranslation>.Instance._gaosImg.color.a > 0.99f);
+        EngineLoop.Run(2f);
+        Assert.Equal(0f, MonoSingleton<SceneTranslation>.Instance._gaosImg.color.a);
+        Assert.True(MonoSingleton<ADMgr>.Instance.JudgeIsAdReady());
+
+        MonoSingleton<GameConfig>.Instance.GetGameInfo().sendPlayerDataURL = "http://127.0.0.1:1/";
+        MonoSingleton<SceneTranslation>.Instance.LoadScene("HallRoom");
+        Scene.Frames();
+        Assert.Contains("数据发送！", Log(() => Loading()));
+    }
+
+    [Fact]
+    public void DuringTheGuideTheLoadGoesToNewGuideThenDH()
+    {
+        App();
+        var guide = Scene.Obj("Guide");
+        guide.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(guide);
+        Scene.Static(typeof(NewGuideMgr), "instance", guide.AddComponent<NewGuideMgr>());
+        try
+        {
+            var flags = MonoSingleton<DataManager>.Instance.localSaveStruct.NewGuideDataAsset;
+            foreach (var expected in new[] { "NewGuide", "DH" })
+            {
+                MonoSingleton<SceneTranslation>.Instance.LoadScene("HallRoom");
+                Scene.Frames();
+                Loading();
+                EngineLoop.Run(3f);
+                Assert.Equal(expected, SceneManager.GetActiveScene().name);
+                flags.isFirstEnterNewScene = true;
+            }
+        }
+        finally { Scene.Static(typeof(NewGuideMgr), "instance", null); }
+    }
+
+    [Fact]
+    public void MusicAndEffectsPlayOnTheGameConfigSourcesAtTheSavedVolumes()
+    {
+        App();
+        var hall = MonoSingleton<DataManager>.Instance.localSaveStruct.HallDataAsset;
+        hall.VolumeSize = 0.3f;
+        hall.SoundSize = 0.6f;
+        MonoSingleton<DataManager>.Instance.SendMessage("Start");
+        var sources = MonoSingleton<GameConfig>.Instance.GetComponents<AudioSource>();
+        var audio = Singleton<AudioSourceManager>.Instance;
+
+        audio.PlayHallRoomBg();
+        Scene.Frames(2);
+        Assert.Equal("BGM_HallRoom", sources[0].clip.name);
+        Assert.True(sources[0].isPlaying && sources[0].loop);
+        Assert.Equal(0.3f, sources[0].volume);
+        audio.PlayLoadingBg();
+        Scene.Frames(2);
+        Assert.Equal("BGM_Loading", sources[0].clip.name);
+        audio.PlayLevelBg(new AudioClip { name = "clip_bg" });
+        Assert.Equal("clip_bg", sources[0].clip.name);
+        audio.StopBg();
+        Assert.False(sources[0].isPlaying);
+
+        audio.PlayButtonAudioClip();
+        Scene.Frames(2);
+        Assert.Equal("Audio_Button", sources[1].lastOneShot.name);
+        Assert.Equal(0.6f, sources[1].volume);
+        audio.PlayRollAudio();
+        Scene.Frames(2);
+        Assert.Equal("Audio_SignIn_Roll", sources[2].clip.name);
+        Assert.False(sources[2].loop);
+    }
+
+    [Fact]
+    public void RewardedAdCallsBackWithTheSdksResult()
+    {
+        App();
+        var ads = MonoSingleton<ADMgr>.Instance;
+        var save = MonoSingleton<DataManager>.Instance.localSaveStruct.PersistenceDataAsset;
+        ads.LoadReward();
+        Scene.Frames(2);
+        bool? result = null;
+        ads.PlayAD(r => result = r, NPCADTpyes.AddPS, 5);
+        Scene.Frames(3);
+        Assert.True(result);
+        Assert.Equal(1, save.GetTodaySeeAdCount());
+    }
+
+    [Fact]
+    public void AdFailsOnAnSdkErrorOrPastTheDailyLimitAndIsSkippedWhenOff()
+    {
+        App();
+        var ads = MonoSingleton<ADMgr>.Instance;
+        bool? result = null;
+        ads.PlayAD(r => result = r, NPCADTpyes.AddPS, 5);
+        Assert.False(result);
+        Scene.Frames(2);
+        AbsMediationAdService.FailNextShow = true;
+        result = null;
+        ads.PlayAD(r => result = r, NPCADTpyes.AddPS, 5);
+        Scene.Frames(3);
+        Assert.False(result);
+        Assert.Equal(0, MonoSingleton<DataManager>.Instance.localSaveStruct.PersistenceDataAsset.GetTodaySeeAdCount());
+
+        ads.maxDailyAdSeeCount = 1;
+        MonoSingleton<DataManager>.Instance.localSaveStruct.PersistenceDataAsset.SetTodaySeeAdCount(1);
+        Scene.Frames(3);
+        result = null;
+        ads.PlayAD(r => result = r, NPCADTpyes.AddPS, 5);
+        Assert.False(result);
+        ads.isShowAd = true;
+        ads.PlayAD(r => result = r, NPCADTpyes.AddPS, 5);
+        Assert.True(result);
+    }
+
+    [Fact]
+    public void StatisticsSendTheCollectedEventsOnlyWhenAnAddressIsSet()
+    {
+        App();
+        var stats = MonoSingleton<StatisticsMgr>.Instance;
+        stats.onceSendPointCount = 2;
+        Assert.DoesNotContain("埋点发送失败", Log(() => { stats.SetEvent("a"); stats.SetEvent("b"); }, 0.5f));
+        stats.isOpenSelfCount = true;
+        stats.URL = "http://127.0.0.1:1/";
+        string log = Log(() => stats.SetEvent("c"), 0, "埋点发送失败");
+        Assert.Contains("埋点：c", log);
+        Assert.Contains("埋点发送失败", log);
+        Assert.DoesNotContain("埋点发送失败", Log(() => stats.SetEvent("d"), 0.5f));
+    }
+}
