@@ -105,5 +105,12 @@ public class CoreTests
         Demo_FullScreenVideoAd.Instance.FunctionDispatch("show_full_screen_ad");
         Scene.Frames(2);
         Assert.Equal("onFullVideoAdClosed", MonoSingletonBase<ToastManager>.Instance.LastToast);
+
+        Demo_RewardVideoAd.Instance.FunctionDispatch("show_reward_ad");
+        Assert.False(Demo_RewardVideoAd.Instance.JudgeRewardAdIsCanPlay());
+        Demo_RewardVideoAd.Instance.FunctionDispatch("load_reward_ad_h");
+        Assert.False(Demo_RewardVideoAd.Instance.JudgeRewardAdIsCanPlay());
+        Scene.Frames(2);
+        Assert.True(Demo_RewardVideoAd.Instance.JudgeRewardAdIsCanPlay());
     }
 }

@@ -281,4 +281,93 @@ public class StartTests
         Assert.Contains("埋点发送失败", log);
         Assert.DoesNotContain("埋点发送失败", Log(() => stats.SetEvent("d"), 0.5f));
     }
+
+    private static InputField Field(string path, string text)
+    {
+        var field = Scene.Obj(path).AddComponent<InputField>();
+        field.text = text;
+        return field;
+    }
+
+    [Fact]
+    public void CheatButtonsChangeTheSave()
+    {
+        App();
+        MonoSingleton<CFGMananger>.Instance.SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
+        Scene.Obj("prefabs").SetActive(false);
+        Scene.Add<Canvas>("prefabs/TipsCanvas");
+        Scene.Add<CanvasGroup>("prefabs/TipsFc/main");
+        Scene.Add<Image>("prefabs/TipsFc/main/img");
+        Scene.Add<Text>("prefabs/TipsFc/main/img/txt");
+        var fc = Scene.Add<TipsFcService>("prefabs/TipsFc").gameObject;
+        Scene.Add<TipsMgr>("TipsMgr", t => { t.tipsCanvasPref = Scene.Obj("prefabs/TipsCanvas"); t.tipsFcPref = fc; });
+        var cheat = Scene.Add<Cheat>("Cheat", c =>
+        {
+            c.inputGold = Field("Cheat/Gold", "500");
+            c.input_Stre = Field("Cheat/Stre", "8");
+            c.input_Sou = Field("Cheat/Sou", (2 * HCUtils.SouvenirCountPerCity + 3).ToString());
+            c.toggle = Scene.Obj("Cheat/SouOn").AddComponent<Toggle>();
+            c.toggle.isOn = true;
+            c.input_SouCity = Field("Cheat/SouCity", "3");
+            c.toggleCity = Scene.Obj("Cheat/CityOn").AddComponent<Toggle>();
+            c.toggleCity.isOn = true;
+            c.input_CollectID = Field("Cheat/CollectID", "5");
+            c.input_CollectCount = Field("Cheat/CollectCount", "4");
+            c.input_changeGlod = Field("Cheat/ChangeGold", "-100");
+        });
+        var save = MonoSingleton<DataManager>.Instance.localSaveStruct;
+        save.PersistenceDataAsset.SetTodaySeeAdCount(3);
+        foreach (var button in new UnityEngine.Events.UnityAction[] { cheat.Z1_BtnCLick_GoldCHnage, cheat.Z2_BtnCLick_StreChange,
+                     cheat.Z3_ChangeSouSingle, cheat.Z4_ChangeSouCity, cheat.Z5_AddCollectCount, cheat.Z6_FlashAdCOunt, cheat.Z7_ChangeGold })
+        {
+            var go = Scene.Obj("Cheat/Buttons/" + button.Method.Name);
+            go.AddComponent<Button>().onClick.AddListener(button);
+            Assert.True(EngineLoop.Click(go));
+        }
+        Assert.Equal(400, save.PlayerDataAsset.GoldCount);
+        Assert.Equal(8, save.PlayerDataAsset.PhysicalStrengthCount);
+        Assert.True(save.LevelDataAsset.GetLevelDataForID(2).SouvenirIsGet[3]);
+        Assert.False(save.LevelDataAsset.GetLevelDataForID(2).SouvenirIsGet[4]);
+        Assert.All(save.LevelDataAsset.GetLevelDataForID(3).SouvenirIsGet, Assert.True);
+        Assert.Equal(4, save.WareHourseDataAsset.GetItemCount(5));
+        Assert.Equal(0, save.PersistenceDataAsset.GetTodaySeeAdCount());
+        EngineLoop.Run(1.2f);
+        Assert.StartsWith("修改-100,修改后金币为400", UnityEngine.Object.FindObjectOfType<TipsFcService>().GetComponentInChildren<Text>().text);
+    }
+
+    [Fact]
+    public void OlderVersionGateRefusesTheSameWay()
+    {
+        App();
+        var gate = Scene.Add<LimitGame>("LimitGame", l => l.CheckUrl = AppScene.VersionServer);
+        gate.Btn_ClickGame();
+        Assert.Equal("此版本已经过期！请到商店下载最新的版本进行游戏！", Dialog());
+        Assert.Null(GameObject.Find("GameInfoCheck/StartButton"));
+        Answer("OK");
+        Assert.True(EngineLoop.QuitRequested);
+    }
+
+    [Fact]
+    public void DebugOverlayAndAdBoardsRunTheirFrames()
+    {
+        Scene.Reset();
+        var fps = Scene.Add<FrameRecordService>("Debug");
+        var rom = Scene.Add<RomRecordService>("Debug", r => r._FrameRecordService = fps);
+        var ads = new SpriteRenderer[3];
+        var bamboo = new SpriteRenderer[2];
+        for (int i = 0; i < 3; i++) ads[i] = Scene.Obj("Board/Ad" + i).AddComponent<SpriteRenderer>();
+        for (int i = 0; i < 2; i++) bamboo[i] = Scene.Obj("Board/Bamboo" + i).AddComponent<SpriteRenderer>();
+        Scene.Add<MoveAds>("Board", m => { m.ads = ads; m.twoBamboo = bamboo; m.timer_CD = 1; m.dofadeTimer = 0.5f; });
+        EngineLoop.Run(1.7f);
+        Assert.Equal("FPS:30", fps.strFPSValue);
+        Assert.NotEmpty((string)Scene.Get(rom, "m_monoSystemMemorySizeText"));
+        Assert.Equal("广告状态：关", Scene.Get(rom, "_adStateinfo"));
+
+        Assert.False(ads[2].gameObject.activeSelf);
+        Assert.True(ads[0].gameObject.activeSelf && bamboo[0].gameObject.activeSelf);
+        Assert.Equal(new[] { 13, 15 }, new[] { ads[0].sortingOrder, ads[1].sortingOrder });
+        Assert.Equal(16, bamboo[1].sortingOrder);
+        Assert.Equal(-5, ads[1].transform.localPosition.z);
+        Assert.Equal(Color.white, ads[0].color);
+    }
 }
