@@ -129,6 +129,31 @@ public class StartTests
         Assert.True(MonoSingleton<SceneTranslation>.Instance);
     }
 
+    [Fact]
+    public void LosingTheNetworkDuringTheContentCheckAsksAndItsReturnChecksAgain()
+    {
+        var check = App();
+        try
+        {
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Scene.Frames();
+            Assert.Null(GameObject.Find("MessageBox"));
+            Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+            Scene.Frames();
+            Assert.Null(GameObject.Find("MessageBox"));
+            check.onResourcemonitoring("");
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Scene.Frames();
+            Assert.Equal("找不到网络，请确保手机已经联网", Dialog());
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Scene.Frames(2);
+            Assert.Null(GameObject.Find("MessageBox"));
+            Assert.True(Until(() => SceneManager.GetActiveScene().name == "loading"));
+            Assert.False(EngineLoop.QuitRequested);
+        }
+        finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+    }
+
     /// <summary>The loading scene's LoadScene component as the editor wires it.</summary>
     private static LoadScene Loading()
     {
