@@ -12,9 +12,9 @@ using Xunit;
 public class StartTests
 {
     /// <summary>A new run in the App scene, the version check pointed at the given server (the stand-in by default).</summary>
-    private static GameInfoCheck App(string versionServer = null)
+    private static GameInfoCheck App(string versionServer = null, bool keepSave = false)
     {
-        Scene.Reset();
+        Scene.Reset(keepSave: keepSave);
         AppScene.Build(versionServer ?? AppScene.VersionServer);
         Scene.Frames();
         return UnityEngine.Object.FindObjectOfType<GameInfoCheck>();
@@ -223,7 +223,8 @@ public class StartTests
         var hall = MonoSingleton<DataManager>.Instance.localSaveStruct.HallDataAsset;
         hall.VolumeSize = 0.3f;
         hall.SoundSize = 0.6f;
-        MonoSingleton<DataManager>.Instance.SendMessage("Start");
+        EngineLoop.Pause(true);
+        App(keepSave: true);
         var sources = MonoSingleton<GameConfig>.Instance.GetComponents<AudioSource>();
         var audio = Singleton<AudioSourceManager>.Instance;
 
