@@ -87,6 +87,10 @@ public class PassCollectBox : MonoBehaviour
         if (FindTask(achievementID) == null)
             ClickATTask(MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID), "");
         Slot slot = FindTask(achievementID);
+        // A task finished without being taken first (a mini-game played straight from its entry)
+        // takes its slot now, so its reward can still be collected.
+        if (slot == null && !isGameEnd && !IsFull())
+            slots.Add(slot = new Slot { task = MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID) });
         if (slot == null)
             return;
         slot.isFinish = true;
