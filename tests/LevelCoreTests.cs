@@ -217,6 +217,54 @@ public class LevelCoreTests
         Assert.Equal("HallRoom", PlayerPrefs.GetString("LoadName"));
     }
 
+    [Fact]
+    public void TriggerLimitSparesUnlimitedAndRepeatIdsAndClosesListedMarks()
+    {
+        LevelScene.Build(slots: 6);
+        var npcs = Enumerable.Range(0, 4).Select(i => LevelScene.Npc("Npc" + i)).ToArray();
+        for (int i = 0; i < 4; i++) LevelScene.Task<AT_IssueTask>("Task" + i, i, npcs[i], LevelScene.Items("Task" + i, 1));
+        LevelScene.Task<AT_TaskBase>("Task4", 4, null, LevelScene.Items("Task4", 1));
+        var at = LevelScene.AT;
+        at.unLimitTrigger.Add(2);
+        at.closeTMarkList.Add(3);
+        at.hideMarkList.AddRange(new[] { 1, 4 });
+        LevelScene.Load();
+        EngineLoop.Run(0.3f);
+        Assert.False(npcs[1].TMark.transform.localScale.x > 0.01f);
+        Assert.True(npcs[3].TMark.transform.localScale.x > 0.99f);
+        LevelScene.Tap(npcs[0]);
+        EngineLoop.Run(0.3f);
+        Assert.False(npcs[3].TMark.transform.localScale.x > 0.01f);
+        Assert.True(at.IsCanContinue(0));
+        Assert.True(at.IsCanContinue(2));
+        Assert.False(at.IsCanContinue(3));
+        Assert.True(LevelScene.Level.BaseIDGetAchieveIsComplete(99) == LevelScene.Level.BaseIDGetAchieveIsComplete(0));
+    }
+
+    [Fact]
+    public void RefusedNpcWaitsBeforeAnotherTryAndShowsOneLimitBubble()
+    {
+        LevelScene.Build();
+        var npcs = new[] { LevelScene.Npc("Npc0"), LevelScene.Npc("Npc1") };
+        for (int i = 0; i < 2; i++) LevelScene.Task<AT_IssueTask>("Task" + i, i, npcs[i], LevelScene.Items("Task" + i, 1));
+        LevelScene.Load();
+        LevelScene.Tap(npcs[0]);
+        LevelScene.Tap(npcs[1]);
+        LevelScene.Tap(npcs[1]);
+        Assert.Single(Object.FindObjectsOfType<NormalChatModel>());
+        LevelScene.AT.oncGameMaxTriggerCount = 2;
+        LevelScene.Tap(npcs[1]);
+        Assert.False(LevelScene.Level.GetAchieveIsAchieving(1));
+        EngineLoop.Run(2.5f);
+        LevelScene.Tap(npcs[1]);
+        Assert.True(LevelScene.Level.GetAchieveIsAchieving(1));
+        int clicks = 0;
+        npcs[1].ElementContent.clickEvent.AddListener(() => clicks++);
+        npcs[1].ElementContent.SetClickState(false);
+        LevelScene.Tap(npcs[1]);
+        Assert.Equal(0, clicks);
+    }
+
     // ---- issue 9: level extras ----
 
     [Fact]
