@@ -83,7 +83,14 @@ public class PassCollectBox : MonoBehaviour
 
     public void FinishTask(int achievementID)
     {
+        // 自己计数、从未接取的任务（如 CMS 莲花）在完成时才放入物品栏
+        if (FindTask(achievementID) == null)
+            ClickATTask(MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID), "");
         Slot slot = FindTask(achievementID);
+        // A task finished without being taken first (a mini-game played straight from its entry)
+        // takes its slot now, so its reward can still be collected.
+        if (slot == null && !isGameEnd && !IsFull())
+            slots.Add(slot = new Slot { task = MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID) });
         if (slot == null)
             return;
         slot.isFinish = true;

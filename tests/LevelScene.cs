@@ -16,6 +16,8 @@ public static class LevelScene
     public static ATBaseMananger AT { get { return UnityEngine.Object.FindObjectOfType<ATBaseMananger>(); } }
     public static PassCollectBox Box { get { return UnityEngine.Object.FindObjectOfType<PassCollectBox>(); } }
     public static LevelCommonEffectMgr Popups { get { return MonoSingleton<LevelCommonEffectMgr>.Instance; } }
+    public static HandBookTC_Level HandBook { get { return Popups.GetHandBookTC_LevelTC(); } }
+    public static SouInfoTC_Level SouInfo { get { return UnityEngine.Object.FindObjectOfType<SouInfoTC_Level>(); } }
     public static DataManager Data { get { return MonoSingleton<DataManager>.Instance; } }
 
     private static int placed;
@@ -36,6 +38,7 @@ public static class LevelScene
         Scene.Add<CFGMananger>("CFGMananger").SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
         Scene.Add<StatisticsMgr>("Managers");
         Scene.Add<SceneTranslation>("Managers", s => s._gaosImg = Scene.Add<Image>("Managers/Cover"));
+        Scene.Add<ADMgr>("Managers").LoadReward();
 
         var cam = Scene.Obj("Main Camera");
         cam.tag = "MainCamera";
@@ -90,11 +93,12 @@ public static class LevelScene
         return Build<LevelSceneMananger>(scene, slots);
     }
 
-    /// <summary>Lets the level's common load finish (managers and tasks inited, music on).</summary>
+    /// <summary>Lets the level's common load finish (managers and tasks inited, music on); throws what the load threw.</summary>
     public static void Load()
     {
         EngineLoop.RunUntil(() => GameObject.Find("/LevelCommonRes(Clone)") != null, 1f);
         Scene.Frames();
+        if (EngineLoop.Exceptions.Count > 0) throw new InvalidOperationException("The level load threw", EngineLoop.Exceptions[0]);
     }
 
     /// <summary>Taps the element's clickable content at its screen point.</summary>
@@ -145,11 +149,25 @@ public static class LevelScene
         return e;
     }
 
-    /// <summary>A task NPC with its mark icons (T/E/Q/W under "taskIconPos").</summary>
-    public static AT_TriggerElement Npc(string path, Vector3? pos = null)
+    /// <summary>A plain clickable (ElementContent with its BoxCollider2D and SpriteRenderer) on its own spot.</summary>
+    public static ElementContent Clickable(string path, Vector3? pos = null)
+    {
+        var e = Scene.Add<ElementContent>(path);
+        e.transform.position = pos ?? new Vector3(-4f + placed % 7 * 1.3f, 3.5f - placed / 7 * 1.3f, 0);
+        placed++;
+        return e;
+    }
+
+    /// <summary>A task NPC T with its mark icons (T/E/Q/W under "taskIconPos").</summary>
+    public static T Npc<T>(string path, Vector3? pos = null) where T : AT_TriggerElement
     {
         foreach (var m in new[] { "TMark", "EMark", "QMark", "WMark" }) Scene.Obj(path + "/taskIconPos/" + m);
-        return Element<AT_TriggerElement>(path, pos);
+        return Element<T>(path, pos);
+    }
+
+    public static AT_TriggerElement Npc(string path, Vector3? pos = null)
+    {
+        return Npc<AT_TriggerElement>(path, pos);
     }
 
     /// <summary>
@@ -198,13 +216,14 @@ public static class LevelScene
             {
                 m.txt_Chat = Scene.Add<Text>("[prefabs]/reward/txt");
                 m.itemPos = Scene.Obj("[prefabs]/reward/itemPos").transform;
+                m.itemPos.localPosition = new Vector3(0, 1.5f, -1);
             });
             p.atShowNameEffect = Pool<ATShowNameModel>("name", m => m.txt_Name = Scene.Add<Text>("[prefabs]/name/txt"));
             p.atFindEffect = Pool<ATFoundEffect>("found", m => m.sr_Effect = Scene.Add<SpriteRenderer>("[prefabs]/found/sr"));
         });
     }
 
-    /// <summary>The shared popups under LevelCommonEffectMgr (fail, try again, success, countdown, settlement).</summary>
+    /// <summary>The shared popups under LevelCommonEffectMgr (fail, try again, success, countdown, settlement, handbook, souvenir panel).</summary>
     private static void BuildPopups()
     {
         const string root = "Canvas_Popups";
@@ -221,6 +240,36 @@ public static class LevelScene
         {
             t.main = Main("Settle"); t.zhezhao = Mask("Settle");
             t.txt_SouCount = Txt("Settle", "sou"); t.txt_GoldCount = Txt("Settle", "gold"); t.txt_SpecialCount = Txt("Settle", "special");
+        });
+        var sou = Scene.Add<SouInfoTC_Level>(root + "/SouInfo", t =>
+        {
+            const string m = root + "/SouInfo/main/";
+            t.main = Main("SouInfo"); t.zhezhao = Mask("SouInfo");
+            t.img_HeadQuestion = Scene.Add<Image>(m + "headQuestion"); t.img_Head = Scene.Add<Image>(m + "head");
+            t.txt_triggerChat = Scene.Add<Text>(m + "triggerChat"); t.obj_Tasking = Scene.Obj(m + "tasking");
+            t.btn_HuiGet = Scene.Add<RectTransform>(m + "huiGet"); t.btn_LiangGet = Scene.Add<RectTransform>(m + "liangGet");
+            t.canvansGroup = Scene.Add<CanvasGroup>(m.TrimEnd('/')); t.obj_Close = Scene.Obj(m + "close");
+            t.txt_Des = Scene.Add<Text>(m + "des"); t.img_Sou = Scene.Add<Image>(m + "sou"); t.txt_SouName = Scene.Add<Text>(m + "name");
+            t.txt_State = Scene.Add<Text>(m + "state"); t.txt_GoldCount = Scene.Add<Text>(m + "gold"); t.obj_Get = Scene.Obj(m + "get");
+            t.group_TriggerTipsBtn = Scene.Add<CanvasGroup>(m + "triggerTipsBtn"); t.txt_TriggerTips = Scene.Add<Text>(m + "triggerTips");
+            t.group_TipsBtn = Scene.Add<CanvasGroup>(m + "tipsBtn"); t.txt_Tips = Scene.Add<Text>(m + "tips");
+        });
+        T Cell<T>(string p) where T : Component
+        {
+            return Scene.Add<T>(p, c =>
+            {
+                Scene.Set(c, "img_Icon", Scene.Add<Image>(p + "/icon"));
+                Scene.Set(c, "obj_Lock", Scene.Obj(p + "/lock"));
+                Scene.Set(c, "btn_Click", Scene.Add<Button>(p));
+                if (c is HandBook_SouItem s) s.souInfoTC = sou;
+            });
+        }
+        Scene.Add<HandBookTC_Level>(root + "/HandBook", t =>
+        {
+            t.main = Main("HandBook"); t.zhezhao = Mask("HandBook");
+            t.txt_Title = Txt("HandBook", "title"); t.txt_FootInfo = Txt("HandBook", "foot");
+            for (int i = 0; i < HCUtils.SpecialtyCountPerCity; i++) t.specialItem.Add(Cell<HandBook_CollectItem>(root + "/HandBook/main/special" + i));
+            for (int i = 0; i < HCUtils.SouvenirCountPerCity; i++) t.souvenirItem.Add(Cell<HandBook_SouItem>(root + "/HandBook/main/sou" + i));
         });
     }
 }
