@@ -11,6 +11,7 @@ public class RewardGamePaiControl : MonoBehaviour
         for (int i = 0; i < pockers.Count; i++)
         {
             pockers[i].ResetDisPlay();
+            pockers[i].isCanClick = true;
         }
     }
 

@@ -18,6 +18,7 @@ public class RewardGameTC : MonoBehaviour
     private void Start()
     {
         GetGameCFG();
+        InitGame();
     }
     //请求配置表
     void GetGameCFG()
@@ -30,5 +31,19 @@ public class RewardGameTC : MonoBehaviour
     void InitGame()
     {
         nowTurn = 0;//重置 当前轮数
+        rewardControl.InitRewardItem();
+        btnControl.InitBtns(false);
+        // A card's click turns every card off; once it has flipped, its reward goes to a slot and
+        // the lit "get" button replaces the "not finished" one.
+        foreach (var pocker in paiControl.pockers)
+        {
+            pocker.OnPockerClick += paiControl.ClickPai;
+            pocker.OnPockerClicked += () =>
+            {
+                rewardControl.GetReward(pocker.rewardType, int.Parse(pocker.txt_Count.text));
+                btnControl.ChangeBtnState(true);
+            };
+        }
+        paiControl.InitGamePocker(new System.Collections.Generic.List<int>());
     }
 }
