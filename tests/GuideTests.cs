@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -41,6 +43,94 @@ public class GuideTests
         Console.SetOut(w);
         try { act(); } finally { Console.SetOut(was); }
         return w.ToString();
+    }
+
+    // ---- guide runner and overlay ----
+
+    private const string UI = "NewGuide/Guide/guideUI";
+
+    private static NewGuideNavData Step(string text = "", GuideNavNodeName node = GuideNavNodeName.null_node, bool touch = false,
+        NewGuideFingerPos finger = NewGuideFingerPos.Top, float delay = 0, int icon = 0)
+    {
+        return new NewGuideNavData { contentStr = text, nodeName = node, isTouch = touch, fingerPos = finger, delayTime = delay, iconIdx = icon };
+    }
+
+    /// <summary>The main camera with its touch controls, an event system, and the guide prefab (NewGuideMgr) holding the navs.</summary>
+    private static NewGuideMgr Guide(params (int id, NewGuideNavData[] steps)[] navs)
+    {
+        var cam = Scene.Obj("Main Camera");
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 0, -10);
+        cam.AddComponent<Camera>();
+        cam.AddComponent<TouchInputController>();
+        cam.AddComponent<MobileTouchCamera>();
+        Scene.Add<EventSystem>("EventSystem");
+        var root = Scene.Obj("NewGuide");
+        root.SetActive(false);
+        root.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);
+        root.AddComponent<Canvas>();
+        Scene.Add<NewGuideUIModel>(UI + "/shade");
+        foreach (var m in new[] { "upMask", "bottomMask", "leftMask", "rightMask", "centerMask" })
+        {
+            Scene.Add<Image>(UI + "/Mask/" + m);
+            Scene.Add<NewGuideUIModel>(UI + "/Mask/" + m);
+        }
+        foreach (var o in new[] { "fingerimg", "fingerOpen", "fingerNarrow", "centerMask/fame", "blackScreen" }) Scene.Obj(UI + "/Mask/" + o);
+        for (int i = 0; i < 2; i++) Scene.Obj(UI + "/Mask/phoneMessage/content/m" + i).SetActive(false);
+        Scene.Add<NewGuidePhoneMessage>(UI + "/Mask/phoneMessage", p => p.content = Scene.Obj(UI + "/Mask/phoneMessage/content").transform);
+        Scene.Add<CanvasGroup>(UI + "/tip/img");
+        Scene.Add<Text>(UI + "/tip/img/txt");
+        Scene.Obj(UI + "/tip/img/obj_GuideNext");
+        Scene.Add<Image>(UI + "/tip/img/img");
+        Scene.Add<NewGuideUI>(UI, g => g.headIcons = new List<Sprite> { new Sprite { name = "head0" }, new Sprite { name = "head1" } });
+        Scene.Add<NewGuideData>("NewGuide/GuideData");
+        foreach (var (id, steps) in navs)
+            Scene.Add<NewGuideNav>("NewGuide/GuideData/nav" + id, n => { n.navId = id; n.navDataList.AddRange(steps); });
+        var mgr = Scene.Add<NewGuideMgr>("NewGuide");
+        root.SetActive(true);
+        Scene.Frames();
+        return mgr;
+    }
+
+    private static bool Shown(string path) { return Scene.Obj(path).activeInHierarchy; }
+    private static string Dialogue() { return Scene.Obj(UI + "/tip/img/txt").GetComponent<Text>().text; }
+
+    [Fact]
+    public void GuideRunsItsStepsOnClicksInTheHoleAndCallsBack()
+    {
+        Scene.Reset("HallRoom");
+        SaveAndConfig();
+        int pressed = 0, done = 0;
+        var button = Scene.Add<Button>("Hall/start", b => b.onClick.AddListener(() => pressed++));
+        button.transform.position = new Vector3(300, 500, 0);
+        Scene.Add<Image>("Hall/start");
+        Scene.Add<NewGuideNavNode>("Hall/start", n => n.guideName = GuideNavNodeName.Guide_1000);
+        var mgr = Guide((5, new[] { Step("hello", delay: 0.5f), Step("press start", GuideNavNodeName.Guide_1000, touch: true), Step("bye") }), (6, new[] { Step("lost", GuideNavNodeName.NEWSCENE_ENTER) }));
+
+        mgr.StartGuide(5, () => done++);
+        EngineLoop.Run(0.4f);
+        Assert.False(Shown(UI + "/Mask"));
+        EngineLoop.Run(0.2f);
+        Assert.Equal("hello", Dialogue());
+        EngineLoop.Click(GameObject.Find(UI + "/Mask/upMask"));
+        Scene.Frames(8);
+        Assert.Equal("press start", Dialogue());
+        EngineLoop.Click(GameObject.Find(UI + "/Mask/upMask"));
+        Assert.Equal(0, pressed);
+        EngineLoop.Click(GameObject.Find(UI + "/Mask/centerMask"));
+        Assert.Equal(1, pressed);
+        Scene.Frames();
+        Assert.Equal("bye", Dialogue());
+        EngineLoop.Click(GameObject.Find(UI + "/Mask/upMask"));
+        Assert.Equal(1, done);
+        Assert.False(Shown(UI + "/Mask"));
+
+        // An unknown nav only logs; a step whose node is not registered ends the guide with GuideError.
+        Assert.Contains("nav is null", Log(() => mgr.StartGuide(99)));
+        Assert.Equal(1, done);
+        mgr.StartGuide(6);
+        Assert.Contains("guideError", Log(() => Scene.Frames()));
+        Assert.False(Shown(UI + "/Mask"));
     }
 
     // ---- reward card game (scene "RewardGame") ----

@@ -230,7 +230,7 @@ namespace UnityEngine
             if (!go.activeInHierarchy) return false;
             var button = go.GetComponent<UI.Button>();
             if (button != null) return button.Press();
-            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, pointerPress = go };
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, pointerPress = go, pointerCurrentRaycast = new RaycastResult { gameObject = go } };
             bool taken = false;
             foreach (var h in go.GetComponents<IPointerDownHandler>()) { h.OnPointerDown(data); taken = true; }
             foreach (var h in go.GetComponents<IPointerUpHandler>()) { h.OnPointerUp(data); taken = true; }

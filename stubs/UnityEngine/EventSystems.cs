@@ -37,6 +37,9 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
 
+        /// <summary>As in Unity, the enabled event system is the current one.</summary>
+        protected virtual void OnEnable() { current = this; }
+
         /// <summary>
         /// The active raycast-target graphics whose rectangle holds the pointer, topmost (drawn last)
         /// first. As in EngineLoop.Click, a UI object's world position is its screen position.

@@ -42,10 +42,13 @@ namespace UnityEngine.UI
         public Image image { get { return _image != null ? _image : GetComponent<Image>(); } set { _image = value; } }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, EventSystems.IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>A click handed on by the event system (ExecuteEvents) presses the button.</summary>
+        public void OnPointerClick(EventSystems.PointerEventData eventData) { Press(); }
 
         /// <summary>A tap: only an active, enabled and interactable button answers.</summary>
         internal bool Press()
