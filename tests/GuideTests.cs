@@ -133,6 +133,50 @@ public class GuideTests
         Assert.False(Shown(UI + "/Mask"));
     }
 
+    [Fact]
+    public void OverlayPlacesTheHoleFingerAndDialogueOnEachTarget()
+    {
+        Scene.Reset("HallRoom");
+        SaveAndConfig();
+        var button = Scene.Add<Image>("Hall/start");
+        button.transform.position = new Vector3(300, 500, 0);
+        button.rectTransform.sizeDelta = new Vector2(200, 100);
+        Scene.Add<NewGuideNavNode>("Hall/start", n => n.guideName = GuideNavNodeName.Guide_1000);
+        var world = (GuideNavNodeName)1001;
+        Scene.Add<NewGuideNavNode>("City/statue", n => { n.guideName = world; n.guideType = NewGuideType.TouchGuide; n.guideAreaSize = new Vector2(2, 1); })
+            .transform.position = new Vector3(3, 2, 0);
+        var phone = Step("news");
+        phone.isNeedShowPhoneMessage = phone.isNeedShowScaleFinger = true;
+        var mgr = Guide((7, new[] { Step("a", GuideNavNodeName.Guide_1000, true, NewGuideFingerPos.Right, icon: 1), Step("b", world, true, NewGuideFingerPos.Left), phone }));
+        var center = Scene.Obj(UI + "/Mask/centerMask").GetComponent<RectTransform>();
+        var finger = Scene.Obj(UI + "/Mask/fingerimg").GetComponent<RectTransform>();
+
+        mgr.StartGuide(7);
+        EngineLoop.Run(0.3f);
+        Assert.Equal(new Vector2(300, 500), center.anchoredPosition);
+        Assert.Equal(new Vector2(200, 100), center.sizeDelta);
+        Assert.Equal(410, Scene.Obj(UI + "/Mask/upMask").GetComponent<RectTransform>().sizeDelta.y);
+        Assert.True(finger.gameObject.activeSelf);
+        Assert.Equal(new Vector2(480, 485), finger.anchoredPosition);
+        Assert.Equal("head1", Scene.Obj(UI + "/tip/img/img").GetComponent<Image>().sprite.name);
+
+        EngineLoop.Click(center.gameObject);
+        EngineLoop.Run(0.3f);
+        Assert.Equal("b", Dialogue());
+        Assert.Equal(new Vector3(3, 2, -10), Camera.main.transform.position);
+        Assert.Equal(new Vector2(384, 192), center.sizeDelta);
+        Assert.Equal(-1, finger.localScale.x);
+
+        EngineLoop.Click(center.gameObject);
+        Scene.Frames();
+        Assert.True(Shown(UI + "/Mask/phoneMessage/content/m0"));
+        Assert.False(Shown(UI + "/Mask/phoneMessage/content/m1"));
+        Assert.True(Shown(UI + "/Mask/fingerOpen"));
+        Assert.False(finger.gameObject.activeSelf);
+        EngineLoop.Run(0.6f);
+        Assert.True(Shown(UI + "/Mask/phoneMessage/content/m1"));
+    }
+
     // ---- reward card game (scene "RewardGame") ----
 
     /// <summary>Two cards (type 0 ×5, type 1 ×3) with their buttons, one reward slot, the two bottom buttons.</summary>
