@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// 新手关卡：左右两个入口打开纪念品小游戏 0/1，配合新手引导 0、21、23、24、25
+/// 新手关卡：左右两个入口（场景里配置）打开纪念品小游戏 0/1；引导 0、21、23、24、25 调用这里的物体
 /// </summary>
 public class LevelMananger_NewGuide : LevelSceneMananger
 {
@@ -15,29 +15,6 @@ public class LevelMananger_NewGuide : LevelSceneMananger
     public Transform think_obj2;
     //前往敦煌按钮，引导24显示
     public GameObject goDHButton;
-
-    protected override void InitAllGameData()
-    {
-        base.InitAllGameData();
-        left_entry.SetL_ClickAction(() => Click_OpenGamePanel(0));
-        right_entry.SetL_ClickAction(() => Click_OpenGamePanel(1));
-        NewGuideDataAsset guideData = MonoSingleton<DataManager>.Instance.localSaveStruct.NewGuideDataAsset;
-        //已完成的小游戏保持完成后的状态
-        if (guideData.isCompleteNewGuideBase1)
-        {
-            HCUtils.Hide(leftFinger);
-            left_entry.SetBoxState(false);
-        }
-        if (guideData.isCompleteNewGuideBase2)
-        {
-            HCUtils.Hide(rightFinger);
-            right_entry.SetBoxState(false);
-        }
-        if (NewGuideMgr.instance != null && !guideData.isCompleteNewGuideBase1 && !guideData.isCompleteNewGuideBase2)
-            NewGuideMgr.instance.StartGuide(0);
-        else
-            ShowThinkObject();
-    }
 
     public void ShowThinkObject()
     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -58,12 +59,13 @@ public class GuideTests
     /// <summary>The main camera with its touch controls, an event system, and the guide prefab (NewGuideMgr) holding the navs.</summary>
     private static NewGuideMgr Guide(params (int id, NewGuideNavData[] steps)[] navs)
     {
-        var cam = Scene.Obj("Main Camera");
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0, 0, -10);
-        cam.AddComponent<Camera>();
-        cam.AddComponent<TouchInputController>();
-        cam.AddComponent<MobileTouchCamera>();
+        if (Camera.main == null)
+        {
+            var cam = Scene.Obj("Main Camera");
+            cam.tag = "MainCamera";
+            cam.transform.position = new Vector3(0, 0, -10);
+            Scene.Add<MobileTouchCamera>("Main Camera");
+        }
         Scene.Add<EventSystem>("EventSystem");
         var root = Scene.Obj("NewGuide");
         root.SetActive(false);
@@ -175,6 +177,120 @@ public class GuideTests
         Assert.False(finger.gameObject.activeSelf);
         EngineLoop.Run(0.6f);
         Assert.True(Shown(UI + "/Mask/phoneMessage/content/m1"));
+    }
+
+    // ---- the tutorial level (scene "NewGuide") ----
+
+    private const string G0 = "Canvas_UI/GamePanels/Game0", G1 = "Canvas_UI/GamePanels/Game1";
+
+    /// <summary>
+    /// The tutorial level (DH data) with its entries (inspector events open panels 0/1), fingers, think
+    /// bubbles and "go to DH" button; tasks JNP0 (no items, 100 gold) and JNP1 (one item, 200 gold);
+    /// panel 0 "fix the screens" with three programmers, panel 1; the guide with navs 21, 23, 24, 25.
+    /// </summary>
+    private static LevelMananger_NewGuide Tutorial(Action<DataManager> save = null)
+    {
+        var level = LevelScene.Build<LevelMananger_NewGuide>("NewGuide", init: l =>
+        {
+            l.isSceneComplete = false;
+            l.leftFinger = Scene.Obj("Fingers/left");
+            l.rightFinger = Scene.Obj("Fingers/right");
+            l.left_entry = Scene.Add<ElementContent>("Entries/left");
+            l.left_entry.transform.position = new Vector3(-2, -3, 0);
+            l.left_entry.clickEvent.AddListener(() => l.Click_OpenGamePanel(0));
+            l.right_entry = Scene.Add<ElementContent>("Entries/right");
+            l.right_entry.transform.position = new Vector3(2, -3, 0);
+            l.right_entry.clickEvent.AddListener(() => l.Click_OpenGamePanel(1));
+            Scene.Add<NewGuideNavNode>("Entries/right", n => { n.guideType = NewGuideType.TouchGuide; n.guideAreaSize = Vector2.one; });
+            l.think_obj1 = Scene.Obj("Think/left").transform;
+            l.think_obj2 = Scene.Obj("Think/right").transform;
+            l.goDHButton = Scene.Obj("Canvas_UI/GoDH");
+            l.goDHButton.SetActive(false);
+        });
+        save?.Invoke(LevelScene.Data);
+        UnityEngine.Object.DestroyImmediate(LevelScene.AT);
+        Scene.Add<ATBaseMgr_NewGuide>("ATMgr", a => { a.sprite_Achieve = LevelScene.Sprites("sou", 15); a.sprite_HeadIcon = LevelScene.Sprites("head", 15); });
+        var jnp0 = LevelScene.Task<AT_IssueTask_JNP0>("Task0", 0, LevelScene.Npc("Npc0"), new AT_TaskItem[0], t => { t.getMoney = 100; t.triggerChatStr = "帮我修屏幕"; });
+        var jnp1 = LevelScene.Task<AT_IssueTask_JNP1>("Task1", 1, LevelScene.Npc("Npc1"), LevelScene.Items("Task1", 1), t => t.getMoney = 200);
+
+        var panels = UnityEngine.Object.FindObjectOfType<SceneGamePanelMananger>();
+        panels.gamePanels.Add(Scene.Add<Game0_JiNian1_TC>(G0, g =>
+        {
+            g.main = Scene.Obj(G0 + "/main");
+            g.zhezhao = Scene.Obj(G0 + "/zhezhao");
+            g.trigger_btn = Scene.Add<Button>(G0 + "/main/start");
+            g.compTask = jnp0;
+            g.screen_imgs = new List<Sprite> { new Sprite { name = "off" }, new Sprite { name = "on" } };
+            g.pro_btns = new Button[3];
+            for (int i = 0; i < 3; i++)
+            {
+                var pro = G0 + "/main/pro" + i;
+                Scene.Add<Image>(pro + "/body");
+                Scene.Obj(pro + "/shadow");
+                Scene.Obj(pro + "/picked").SetActive(false);
+                Scene.Obj(pro).transform.localPosition = new Vector3(i * 100, 0, 0);
+                g.programmers.Add(Scene.Obj(pro).transform);
+                g.pro_btns[i] = Scene.Add<Button>(pro);
+                g.screens.Add(Scene.Add<Image>(G0 + "/main/screen" + i));
+            }
+        }));
+        panels.gamePanels.Add(Scene.Add<Game1_JiNian2_TC>(G1, g =>
+        {
+            g.main = Scene.Obj(G1 + "/main");
+            g.zhezhao = Scene.Obj(G1 + "/zhezhao");
+            g.trigger_btn = Scene.Add<Button>(G1 + "/main/start");
+            g.compTask = jnp1;
+        }));
+        Guide((21, new[] { Step("屏幕修好了") }), (23, new[] { Step("找到了") }), (24, new[] { Step("去敦煌"), Step("点这里") }),
+            (25, new[] { Step("右边", GuideNavNodeName.NEWSCENE_ENTER, true) }));
+        LevelScene.Load();
+        return level;
+    }
+
+    private static void Next() { EngineLoop.Click(GameObject.Find(UI + "/Mask/upMask")); }
+    private static void Pick(int programmer) { EngineLoop.Click(G0 + "/main/pro" + programmer); }
+    private static string Screens() { return string.Join(",", Enumerable.Range(0, 3).Select(i => Scene.Obj(G0 + "/main/screen" + i).GetComponent<Image>().sprite.name)); }
+
+    [Fact]
+    public void ScreenGameCompletesTheFirstTaskPaysAndPointsToTheRightEntry()
+    {
+        var level = Tutorial();
+        var task = (AT_IssueTask_JNP0)LevelScene.AT.baseItems[0];
+        LevelScene.Tap(level.left_entry);
+        Assert.True(Shown(G0 + "/main"));
+        EngineLoop.Click(G0 + "/main/start");
+        Assert.Equal("帮我修屏幕<color=#8C1111>0/0</color>", LevelScene.Said<ATTriggerChatModel>());
+        Assert.Equal("off,on,off", Screens());
+
+        Pick(0);
+        Assert.True(Shown(G0 + "/main/pro0/picked"));
+        Pick(0);
+        Assert.False(Shown(G0 + "/main/pro0/picked"));
+        Pick(1);
+        Pick(0);
+        Assert.Equal("off,off,off", Screens());
+        Pick(2);
+        Pick(1);
+        Assert.Equal("off,off,on", Screens());
+        Pick(0);
+        Pick(1);
+        Assert.Equal("on,on,on", Screens());
+        Assert.Equal(new Vector3(0, 0, 0), Scene.Obj(G0 + "/main/pro0").transform.localPosition);
+
+        Scene.Frames();
+        Assert.Equal("屏幕修好了", Dialogue());
+        Assert.Equal(0, LevelScene.Data.localSaveStruct.PlayerDataAsset.GoldCount);
+        Next();
+        Assert.Equal(100, LevelScene.Data.localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.True(LevelScene.Data.localSaveStruct.NewGuideDataAsset.isCompleteNewGuideBase1);
+        Assert.True(task.GetAchieveIsFinish());
+        Assert.False(level.leftFinger.activeSelf);
+        Assert.False(level.left_entry.Box2D.enabled);
+        EngineLoop.Run(0.5f);
+        Assert.False(Shown(G0 + "/main"));
+        Assert.Equal("右边", Dialogue());
+        Assert.Equal(new Vector3(2, -3, -10), Camera.main.transform.position);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     // ---- reward card game (scene "RewardGame") ----
