@@ -210,8 +210,13 @@ public class GuideTests
         save?.Invoke(LevelScene.Data);
         UnityEngine.Object.DestroyImmediate(LevelScene.AT);
         Scene.Add<ATBaseMgr_NewGuide>("ATMgr", a => { a.sprite_Achieve = LevelScene.Sprites("sou", 15); a.sprite_HeadIcon = LevelScene.Sprites("head", 15); });
-        var jnp0 = LevelScene.Task<AT_IssueTask_JNP0>("Task0", 0, LevelScene.Npc("Npc0"), new AT_TaskItem[0], t => { t.getMoney = 100; t.triggerChatStr = "帮我修屏幕"; });
-        var jnp1 = LevelScene.Task<AT_IssueTask_JNP1>("Task1", 1, LevelScene.Npc("Npc1"), LevelScene.Items("Task1", 1), t => t.getMoney = 200);
+        foreach (var npc in new[] { "Npc0", "Npc1" })
+        {
+            LevelScene.Npc(npc);
+            Scene.Add<ElementContent>(npc + "/taskIconPos");
+        }
+        var jnp0 = LevelScene.Task<AT_IssueTask_JNP0>("Task0", 0, Scene.Obj("Npc0").GetComponent<AT_TriggerElement>(), new AT_TaskItem[0], t => { t.getMoney = 100; t.triggerChatStr = "帮我修屏幕"; });
+        var jnp1 = LevelScene.Task<AT_IssueTask_JNP1>("Task1", 1, Scene.Obj("Npc1").GetComponent<AT_TriggerElement>(), LevelScene.Items("Task1", 1), t => t.getMoney = 200);
 
         var panels = UnityEngine.Object.FindObjectOfType<SceneGamePanelMananger>();
         panels.gamePanels.Add(Scene.Add<Game0_JiNian1_TC>(G0, g =>
