@@ -298,6 +298,90 @@ public class GuideTests
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    [Fact]
+    public void SecondTaskThenLastScreenGameStartsGuide24AndLoadsDH()
+    {
+        var level = Tutorial();
+        var item = LevelScene.AT.baseItems[1].ATelements[0];
+        LevelScene.Tap(level.right_entry);
+        EngineLoop.Click(G1 + "/main/start");
+        Assert.Contains("0/1", LevelScene.Said<ATTriggerChatModel>());
+        LevelScene.Tap(item);
+        Scene.Frames();
+        Assert.Equal("找到了", Dialogue());
+        Next();
+        Assert.Equal(200, LevelScene.Data.localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.True(LevelScene.Data.localSaveStruct.NewGuideDataAsset.isCompleteNewGuideBase2);
+        Assert.False(level.rightFinger.activeSelf);
+        EngineLoop.Run(0.5f);
+        Assert.False(Shown(G1 + "/main"));
+        Assert.False(Shown(UI + "/Mask"));
+
+        LevelScene.Tap(level.left_entry);
+        EngineLoop.Click(G0 + "/main/start");
+        Pick(0);
+        Pick(2);
+        Scene.Frames();
+        Next();
+        Assert.Equal(300, LevelScene.Data.localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.True(LevelScene.Data.localSaveStruct.NewGuideDataAsset.isFirstEnterNewScene);
+        Scene.Frames();
+        Assert.Equal("去敦煌", Dialogue());
+        Next();
+        Scene.Frames();
+        Assert.True(level.goDHButton.activeSelf);
+        Next();
+        Assert.Equal("DH", PlayerPrefs.GetString("LoadName"));
+        Scene.Frames();
+        Assert.Equal("loading", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TutorialCollectibleIsTakenOnceAndGroupsWaitForTheSavedFlags()
+    {
+        Tutorial();
+        var gem = LevelScene.Element<CollectElement_Newguide>("Gem", init: e => e.collectID = 2);
+        gem.ElementContent.clickEvent.AddListener(gem.ClickCollectElment);
+        LevelScene.Tap(gem);
+        Assert.False(gem.gameObject.activeSelf);
+        Assert.Equal("x2", GameObject.Find("Canvas_UI/CollectBox/BackPack/slot0/count").GetComponent<Text>().text);
+        gem.gameObject.SetActive(true);
+        gem.ClickCollectElment();
+        Assert.Equal("x2", GameObject.Find("Canvas_UI/CollectBox/BackPack/slot0/count").GetComponent<Text>().text);
+
+        // Groups stay hidden until the first DH visit; obj_Hide goes once the second is saved.
+        foreach (var first in new[] { false, true })
+        {
+            LevelScene.Build("DH");
+            LevelScene.Data.localSaveStruct.NewGuideDataAsset.isEnterDHFirst = LevelScene.Data.localSaveStruct.NewGuideDataAsset.isEnterDHSecond = first;
+            var collects = UnityEngine.Object.FindObjectOfType<CollectManangerNew>();
+            collects.groups.Add(Scene.Obj("Collects/group0").transform);
+            Scene.Add<NewGuideCollectControl>("Collects", c => { c.obj_Hide = new[] { Scene.Obj("Collects/afterSecond") }; c.obj_Hide2 = new GameObject[0]; });
+            Guide();
+            Scene.Frames();
+            Assert.Equal(first, Scene.Obj("Collects/group0").activeSelf);
+            Assert.Equal(!first, Scene.Obj("Collects/afterSecond").activeSelf);
+        }
+    }
+
+    [Fact]
+    public void BlackScreenStepFinishesTheLevelOnce()
+    {
+        Tutorial();
+        var black = Step();
+        black.isShowBlackScreen = true;
+        var nav = Scene.Add<NewGuideNav>("NewGuide/GuideData/nav30", n => { n.navId = 30; n.navDataList.Add(black); });
+        NewGuideMgr.instance.guideData.NavDic.Add(30, nav);
+        NewGuideMgr.instance.StartGuide(30);
+        Scene.Frames();
+        Assert.True(Shown(UI + "/Mask/blackScreen"));
+        EngineLoop.Run(0.6f);
+        Assert.True(LevelScene.Data.localSaveStruct.NewGuideDataAsset.isShowBlackScreen);
+        Assert.True(LevelScene.Level.JuageIsGameOver());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     // ---- reward card game (scene "RewardGame") ----
 
     /// <summary>Two cards (type 0 ×5, type 1 ×3) with their buttons, one reward slot, the two bottom buttons.</summary>
