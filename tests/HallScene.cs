@@ -61,11 +61,14 @@ public static class HallScene
                 Scene.Obj(Root + "/Windows/Tips/_confirmButtonGameObject/txt").AddComponent<Text>();
             });
             b._tipsPopUpsWindow = Ui<TipsPopUpsWindow>(Root + "/Windows/TipsPopUps", w =>
+            {
                 w._windowAni = Ui<TipsPopUpsWindowAni>(Root + "/Windows/TipsPopUps", a =>
                 {
                     a._mainTransform = w._mainObj.transform;
                     a._cavasGroup = w._mainObj.AddComponent<CanvasGroup>();
-                }));
+                });
+                OwnCanvas(w);
+            });
             b._orderWindow = Window<OrderWindow>(Root + "/Windows/Order");
             b._recruitmentWindow = Window<RecruitmentWindow_new>(Root + "/Windows/Recruitment");
             b._purchasingWindow = Window<PurchasingWindow>(Root + "/Windows/Purchasing", p =>
@@ -209,8 +212,19 @@ public static class HallScene
     /// <summary>A hall window of type T with its plain window animation and wired fields.</summary>
     public static T Window<T>(string path, Action<T> init = null) where T : HallWindowBase
     {
-        return Ui<T>(path, w => { w._windowAni = w.gameObject.AddComponent<HallWindowAni>(); init?.Invoke(w); });
+        return Ui<T>(path, w => { w._windowAni = w.gameObject.AddComponent<HallWindowAni>(); OwnCanvas(w); init?.Invoke(w); });
     }
+
+    /// <summary>The window's own canvas, listed in _AllCanvas and off (the scene holds windows closed).</summary>
+    private static void OwnCanvas(HallWindowBase w)
+    {
+        var canvas = w.gameObject.AddComponent<Canvas>();
+        canvas.enabled = false;
+        w._AllCanvas.Add(canvas);
+    }
+
+    /// <summary>Whether the window is showing (its canvas is on).</summary>
+    public static bool Shown(HallWindowBase w) => w._AllCanvas[0].enabled;
 
     private static void Wire(Component c, string path)
     {

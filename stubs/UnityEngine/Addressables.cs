@@ -38,10 +38,15 @@ namespace UnityEngine.AddressableAssets
             return ResourceOp.Start(() => new List<IResourceLocator> { LocalCatalog.Instance }, autoReleaseHandle);
         }
 
-        /// <summary>Every asset is already here: the size is 0.</summary>
+        /// <summary>The stand-in's own switch: while set, size queries fail as with no network (a test sets it; EngineLoop.Reset clears it).</summary>
+        public static bool Offline;
+
+        static Addressables() { EngineLoop.OnReset += () => Offline = false; }
+
+        /// <summary>Every asset is already here: the size is 0 (the query fails while Offline).</summary>
         public static AsyncOperationHandle<long> GetDownloadSizeAsync(object key)
         {
-            return ResourceOp.Start(() => 0L, false);
+            return ResourceOp.Start(() => Offline ? throw new System.Net.Http.HttpRequestException("offline") : 0L, false);
         }
 
         public static AsyncOperationHandle DownloadDependenciesAsync(object key, bool autoReleaseHandle = false)
