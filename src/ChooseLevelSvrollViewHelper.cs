@@ -139,8 +139,9 @@ public class ChooseLevelSvrollViewHelper : MonoBehaviour
         }
 
         // Centres the module on the canvas: its local y is measured against half the canvas height
-        // and the result is negated to scroll the content.
-        float y = -(_startSpadding + (_curcityID > 0 ? _curcityID - 1 : _curcityID * _spadding) + Mathf.Abs((_canvasRactrna.sizeDelta.y / 2) - _Choose.GetLevelMoudleServices[_curcityID].transform.localPosition.y));
+        // and the result is negated to scroll the content. The spacing of the cities before it is
+        // counted in pixels ((id-1) gaps).
+        float y = -(_startSpadding + (_curcityID > 0 ? _curcityID - 1 : _curcityID) * _spadding + Mathf.Abs((_canvasRactrna.sizeDelta.y / 2) - _Choose.GetLevelMoudleServices[_curcityID].transform.localPosition.y));
         if (_curcityID == 0)
         {
             // City 0 snaps to the top immediately with no tween.

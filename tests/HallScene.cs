@@ -81,6 +81,7 @@ public static class HallScene
             b._settingWindow = Window<SettingWindow>(Root + "/Windows/Setting", s =>
             {
                 s._addGold = GoldCode; s._closeAD = CloseAdCode; s._openAD = OpenAdCode;
+                Button(Root + "/Windows/Setting/Cheat", s.Z_EnterCheatGame);
             });
             b._levelChooseWindow = Window<LevelChooseWindow>(Root + "/Windows/LevelChoose", w =>
             {
@@ -91,6 +92,7 @@ public static class HallScene
                 w.souWindow = Ui<SouInfoTC_Hall>(p + "/SouInfo");
                 w._levelChooseWarehourseNoSpace = Ui<LevelChoose_WarehourseNoSpace>(p + "/NoSpace");
                 w._wareHourseThreshold = 10;
+                Button(p + "/Enter", w.BtnClick_EnterGame);
             });
         });
 
@@ -197,6 +199,14 @@ public static class HallScene
             for (int i = 0; i < 2; i++) m._openPurchasingState.Add(Scene.Obj(path + "/purchasing" + i));
             m._DownLoader = Ui<LevleAssetDownLoader>(path + "/DownLoader", d => d._module = m);
         });
+    }
+
+    /// <summary>A button at the path whose onClick runs the action (a listener set in the editor).</summary>
+    public static Button Button(string path, UnityEngine.Events.UnityAction action)
+    {
+        var b = Scene.Obj(path).GetComponent<Button>() ?? Scene.Obj(path).AddComponent<Button>();
+        b.onClick.AddListener(action);
+        return b;
     }
 
     /// <summary>

@@ -160,9 +160,7 @@ public class HallTests
         Click(set._RedemptionCodeButton);
         Assert.Equal(TipsInfo.Codeillegal, HallScene.Toast);
 
-        var cheat = Scene.Obj(HallScene.Root + "/Windows/Setting/cheat").AddComponent<Button>();
-        cheat.onClick.AddListener(set.Z_EnterCheatGame);
-        Assert.True(Click(cheat));
+        Assert.True(EngineLoop.Click(HallScene.Root + "/Windows/Setting/Cheat"));
         Assert.Equal("Cheat", PlayerPrefs.GetString("LoadName"));
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -205,5 +203,159 @@ public class HallTests
         Scene.Frames(2);
         Assert.Equal(1, ran);
         Assert.Equal(TipsInfo.assetError, HallScene.Toast);
+    }
+
+    // ---------- issue 5: the city map ----------
+
+    private static LevleModuelService City(int id) => HallScene.Hall._ChooseLevelsService.GetLevelMoudleServices[id];
+
+    private static void Souvenirs(DataManager d, int city, int count)
+    {
+        for (int i = 0; i < count; i++) d.BaseIDGetLevelData(city).SouvenirIsGet[i] = true;
+    }
+
+    [Fact]
+    public void CityListShowsEachCitysStateAndScrollsToTheCurrentOne()
+    {
+        var hall = HallScene.Build(save: d =>
+        {
+            d.localSaveStruct.HallDataAsset.AlreadyUnlockCitysIDs.AddRange(new[] { 1, 2 });
+            d.localSaveStruct.HallDataAsset.CurEnterCityID = 2;
+            Souvenirs(d, 2, 3);
+        });
+        Assert.Equal(LevleModuleState.Unlock, City(2)._levleModuleState);
+        Assert.True(City(2)._unLockObj.activeSelf);
+        Assert.Equal(LevleModuleState.Lock, City(3)._levleModuleState);
+        Assert.True(City(3)._lockObj.activeSelf);
+        Assert.Equal(LevleModuleState.NoOpne, City(18)._levleModuleState);
+        Assert.True(City(18)._noOpenObj.activeSelf);
+        Assert.Equal("内蒙古", City(2)._titleName.text);     // no province: the city name takes the title
+
+        var helper = hall._ChooseLevelsService._LevelSvrollViewHelper;
+        Assert.Equal((3 + 2) * 420 + 50, helper._ScrollRect.content.sizeDelta.y);
+        EngineLoop.Run(0.7f);
+        Assert.Equal("20%", City(2)._explorratio.text);
+        // city 2 sits at 50 + 2*420 = 890; centred on the 1920 canvas: -(50 + 1*20 + |960-890|)
+        Assert.Equal(-140f, helper._ScrollRect.content.anchoredPosition3D.y, 3);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void UnlockingACityTakesItsCostAfterConfirmAndGrowsTheList()
+    {
+        var hall = HallScene.Build(save: d => d.localSaveStruct.PlayerDataAsset.GoldCount = 1200);
+        var tips = HallScene.Windows.GetTipsWindow();
+        Assert.False(City(2)._unlockButton.interactable);
+        Assert.True(Click(City(1)._unlockButton));
+        Assert.True(HallScene.Shown(tips));
+        Assert.True(Click(tips._confirmButtonGameObject));
+        Assert.Equal(LevleModuleState.Unlock, City(1)._levleModuleState);
+        Assert.Equal(new List<int> { 0, 1 }, HallScene.Save.localSaveStruct.HallDataAsset.AlreadyUnlockCitysIDs);
+        Assert.Equal(200, Player.GoldCount);
+        Assert.Equal(4 * 420 + 50, hall._ChooseLevelsService._LevelSvrollViewHelper._ScrollRect.content.sizeDelta.y);
+        Assert.True(City(2)._unlockButton.interactable);
+        Assert.Equal("是否免费刷新所有订单？", tips._mainContent.text);
+        Click(tips._confirmButtonGameObject);
+
+        EngineLoop.Run(0.5f);
+        Assert.True(Click(City(2)._unlockButton));          // 2000 > 200
+        Assert.Equal(TipsInfo.NoGold, HallScene.Toast);
+        Assert.False(HallScene.Shown(tips));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void UnlockingACityAfterALockedOneShowsUnlockLastLevel()
+    {
+        HallScene.Build(save: d =>
+        {
+            d.localSaveStruct.HallDataAsset.AlreadyUnlockCitysIDs.Add(3);
+            d.localSaveStruct.PlayerDataAsset.GoldCount = 5000;
+        });
+        Assert.True(Click(City(2)._unlockButton));
+        Click(HallScene.Windows.GetTipsWindow()._confirmButtonGameObject);
+        Assert.Equal(TipsInfo.UnlockLastLevel, HallScene.Toast);
+        Assert.Equal(5000, Player.GoldCount);
+        Assert.Equal(LevleModuleState.Lock, City(2)._levleModuleState);
+    }
+
+    [Fact]
+    public void CityRewardBoxPaysOnceAndIsMarkedReceived()
+    {
+        HallScene.Build(save: d =>
+        {
+            Souvenirs(d, 0, 15);
+            d.localSaveStruct.PlayerDataAsset.GoldCount = 100;
+            d.localSaveStruct.PlayerDataAsset.PhysicalStrengthCount = 5;
+        });
+        var box = HallScene.Windows.GetRewardWindow();
+        Assert.True(City(0)._boxSatate[1].activeSelf);       // unclaimed box
+        Assert.True(Click(City(0)._getRewardButton));
+        Assert.True(HallScene.Shown(box));
+        Assert.Equal("+" + HCUtils.ConventUnits_K(1000), box._goldVlaueText.text);
+        Assert.True(Click(box._getRewardButton));
+        Assert.Equal((1100, 15), (Player.GoldCount, Player.PhysicalStrengthCount));
+        Assert.Equal(2, HallScene.Save.localSaveStruct.RecuitmentDataAssetNew.AlreadyRecruitedPersonIDs.Count);
+        Assert.Equal(RewardBoxState.Receive, HallScene.Save.BaseIDGetLevelData(0).BoxState);
+        Assert.False(HallScene.Shown(box));
+        Assert.True(City(0)._boxSatate[2].activeSelf);
+
+        Assert.True(Click(City(0)._getRewardButton));
+        Assert.False(box._getRewardButton.interactable);
+        Assert.False(Click(box._getRewardButton));
+        Assert.Equal(1100, Player.GoldCount);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void LevelChooseWindowShowsTheCityAndEntersItForOneStamina()
+    {
+        HallScene.Build(save: d =>
+        {
+            d.BaseIDGetLevelData(0).AlreadyCollectedSpecialProductsIDs.Add(3);
+            Souvenirs(d, 0, 2);
+            d.localSaveStruct.PlayerDataAsset.PhysicalStrengthCount = 10;
+        });
+        var window = HallScene.Windows.GetLevelChooseWindow();
+        Assert.True(Click(City(0)._clickButton));
+        Scene.Frames(2);                                      // the download check answers
+        Assert.True(HallScene.Shown(window));
+        Assert.Equal("敦煌", window._titleName.text);
+        Assert.False(window.specialItem[3].obj_Lock.activeSelf);
+        Assert.True(window.specialItem[4].obj_Lock.activeSelf);
+        Assert.Equal("3_t_160", window.specialItem[3].img_Icon.sprite.name);
+        Assert.False(window.souvenirItem[1].obj_Lock.activeSelf);
+        Assert.True(window.souvenirItem[2].obj_Lock.activeSelf);
+
+        Assert.True(EngineLoop.Click(HallScene.Root + "/Windows/LevelChoose/Enter"));
+        Assert.Equal(9, Player.PhysicalStrengthCount);
+        Assert.Equal(1, Player.TodayEnterLevelCount);
+        Assert.Equal(0, HallScene.Save.localSaveStruct.HallDataAsset.CurEnterCityID);
+        Assert.Equal(LevelNameDic.LevleNameDictionary[0], PlayerPrefs.GetString("LoadName"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void EnteringWithoutStaminaOffersARefillAndAFullWarehouseWarnsFirst()
+    {
+        HallScene.Build(save: d =>
+        {
+            d.localSaveStruct.PlayerDataAsset.PhysicalStrengthCount = 0;
+            var ware = d.localSaveStruct.WareHourseDataAsset;
+            ware.ADDItemsSingle(0, ware.WarehourseRemainingCount - 5);
+        });
+        var window = HallScene.Windows.GetLevelChooseWindow();
+        window.OpenWinow(0);
+        Assert.True(EngineLoop.Click(HallScene.Root + "/Windows/LevelChoose/Enter"));
+        var warning = window._levelChooseWarehourseNoSpace;
+        Assert.True(warning.main.activeSelf);
+        Assert.Equal(0, Player.PhysicalStrengthCount);
+        Assert.True(Click(warning.btn_Continue));
+        Assert.False(warning.main.activeSelf);
+        Assert.Equal(TipsInfo.NoPhysicalStrength, HallScene.Toast);
+        Assert.Equal("是否恢复满体力？", HallScene.Windows.GetTipsWindow()._mainContent.text);
+        Assert.Equal(0, Player.TodayEnterLevelCount);
+        Assert.Equal("", PlayerPrefs.GetString("LoadName"));
+        Assert.Empty(EngineLoop.Exceptions);
     }
 }
