@@ -205,6 +205,50 @@ public class HallTests
         Assert.Equal(TipsInfo.assetError, HallScene.Toast);
     }
 
+    [Fact]
+    public void AnUnclaimedBoxOpensTheCityMapAndCountsBelowZeroAreIgnored()
+    {
+        var hall = HallScene.Build(save: d =>
+        {
+            d.BaseIDGetLevelData(0).BoxState = RewardBoxState.Unaccalimed;   // saved page: the studio (default)
+            var p = d.localSaveStruct.PlayerDataAsset;
+            p.LastLogInTime = "20231114"; p.LastSignInTime = (HallScene.Now - 86400).ToString(); p.ContinueSignInDays = 3;
+        });
+        Assert.Equal(HallRoomCurPage.ChooseArea, hall._HallData.HallRoomCurPage);
+        Assert.Equal(1, hall._chooseAreaCanvas.sortingOrder);
+        Assert.Equal(3, Player.ContinueSignInDays);            // signed in yesterday: the streak holds
+        Assert.True(Player.IsCanSignIn_Daily);
+
+        var save = HallScene.Save.localSaveStruct;
+        hall.ChangeOrderCount(-1);
+        hall.ChangeRecuritmentCount(-1);
+        Assert.Empty(save.OrderDataAsset.OrdersIDs);
+        Assert.Empty(save.RecuitmentDataAssetNew.AlreadyRecruitedPersonIDs);
+        hall.ChangeOrderCount(2);
+        hall.ChangeRecuritmentCount(3);
+        Assert.Equal(2, save.OrderDataAsset.OrdersIDs.Count);
+        Assert.Equal(3, save.RecuitmentDataAssetNew.AlreadyRecruitedPersonIDs.Count);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void OnlineCatchUpCreditsOnePointAndAFailedAdGivesNoStamina()
+    {
+        var hall = HallScene.Build(save: d =>
+        {
+            d.localSaveStruct.PlayerDataAsset.PhysicalStrengthCount = 3;
+            d.localSaveStruct.PlayerDataAsset.NextTimephysicalStrengthTimeStamp = HallScene.Now - 2000;
+        }, scene: h => h._PlayerInfoService._isOnlineTime = true);
+        Assert.Equal(4, Player.PhysicalStrengthCount);
+
+        lightSDK.AbsMediationAdService.FailNextShow = true;
+        Assert.True(Click(hall._PlayerInfoService._addPhysicalStrength));
+        Assert.True(Click(HallScene.Windows.GetTipsWindow()._cancleBtnGameObject));
+        EngineLoop.Run(1f);
+        Assert.Equal(4, Player.PhysicalStrengthCount);
+        Assert.True(HallScene.Shown(HallScene.Windows.GetTipsWindow()));
+    }
+
     // ---------- issue 5: the city map ----------
 
     private static LevleModuelService City(int id) => HallScene.Hall._ChooseLevelsService.GetLevelMoudleServices[id];
@@ -356,6 +400,39 @@ public class HallTests
         Assert.Equal("是否恢复满体力？", HallScene.Windows.GetTipsWindow()._mainContent.text);
         Assert.Equal(0, Player.TodayEnterLevelCount);
         Assert.Equal("", PlayerPrefs.GetString("LoadName"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ReturningFromACityTipsItsPurchasingAndFullExplorationOnce()
+    {
+        HallScene.Build(save: d =>
+        {
+            d.localSaveStruct.HallDataAsset.AlreadyUnlockCitysIDs.Add(1);
+            d.localSaveStruct.HallDataAsset.CurEnterCityID = 1;
+            Souvenirs(d, 1, 6);
+        });
+        var tips = HallScene.Windows.GetTipsWindow();
+        Assert.True(HallScene.Shown(tips));
+        Assert.StartsWith("该景点已开启代购模式", tips._mainContent.text);
+        Assert.True(Click(tips._confirmButtonGameObject));
+        Assert.False(HallScene.Shown(tips));
+        var scroll = HallScene.Hall._ChooseLevelsService._LevelSvrollViewHelper;
+        scroll.PositionFingerCity(5);                         // beyond the current city: ignored
+        EngineLoop.Run(0.7f);
+        Assert.Equal(-540f, scroll._ScrollRect.content.anchoredPosition3D.y, 3);   // still on city 1
+
+        Souvenirs(HallScene.Save, 1, 15);
+        EngineLoop.Pause(true);
+        HallScene.Build(keepSave: true);
+        tips = HallScene.Windows.GetTipsWindow();
+        Assert.StartsWith("探索度达到100%", tips._mainContent.text);
+        Assert.True(Click(tips._confirmButtonGameObject));
+        Assert.True(City(1)._boxSatate[1].activeSelf);
+
+        EngineLoop.Pause(true);
+        HallScene.Build(keepSave: true);
+        Assert.False(HallScene.Shown(HallScene.Windows.GetTipsWindow()));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
