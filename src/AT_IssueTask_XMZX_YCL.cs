@@ -73,9 +73,9 @@ public class AT_IssueTask_XMZX_YCL : AT_IssueTask
         moveNumber[clickItemIndex] += addClick[clickItemIndex];
         
         Debug.Log(moveNumber[clickItemIndex] + "：" + clickItemIndex);
-        // A piece reverses at step 0 and at step 10, so it shuttles back and forth along its
-        // track.
-        if (moveNumber[clickItemIndex] == 0 || moveNumber[clickItemIndex] == 10)
+        // A piece reverses at step 0 and at step moveAllCount, so it shuttles back and forth along
+        // its track.
+        if (moveNumber[clickItemIndex] == 0 || moveNumber[clickItemIndex] == moveAllCount)
             ChangeMove(clickItemIndex);
 
         IsGameOver();

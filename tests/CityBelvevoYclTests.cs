@@ -93,4 +93,25 @@ public class CityBelvevoYclTests
         Assert.True(t.isTrigger[0] && t.tC_Game2_L1_BELVEVO.kettle.enabled);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void XmzxPiecesStepBounceAndAllAtTheEndComplete()
+    {
+        LevelScene.Build("YCL");
+        var t = CityA.Issue<AT_IssueTask_XMZX_YCL>("XMZX", 0, 2, x =>
+        {
+            x.moveAllCount = 2;
+            x.endPos = new[] { Scene.Obj("XMZX/end0").transform, Scene.Obj("XMZX/end1").transform };
+        });
+        t.endPos[0].position = t.ATelements[0].transform.position + new Vector3(0.6f, 0, 0);
+        t.endPos[1].position = t.ATelements[1].transform.position + new Vector3(0.6f, 0, 0);
+        LevelScene.Load();
+        CityA.Accept(t);
+        CityA.TapItems(t, 0, 0, 0);
+        Assert.Equal(t.endPos[0].position.x - 0.3f, t.ATelements[0].transform.position.x, 3);
+        CityA.TapItems(t, 1, 1);
+        Assert.False(CityA.InBox(t) && t.triggerEle.QMark.activeSelf);
+        CityA.TapItems(t, 0, 0, 0);
+        Assert.True(CityA.Reward(t));
+    }
 }
