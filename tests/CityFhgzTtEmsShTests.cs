@@ -55,6 +55,7 @@ public static class City
     /// <summary>A rewarded ad loaded and ready, as after the level's first ad request.</summary>
     public static void AdReady()
     {
+        if (!UnityEngine.Object.FindObjectOfType<ADMgr>()) Scene.Add<ADMgr>("Managers");
         MonoSingleton<ADMgr>.Instance.LoadReward();
         EngineLoop.Run(0.2f);
     }
@@ -70,8 +71,8 @@ public static class City
             init?.Invoke(g);
         });
         var list = UnityEngine.Object.FindObjectOfType<SceneGamePanelMananger>().gamePanels;
-        while (list.Count <= id) list.Add(null);
-        list[id] = p;
+        while (list.Count < id) Panel<BaseGamePanel>("unused" + list.Count, list.Count);
+        if (list.Count == id) list.Add(p); else list[id] = p;
         return p;
     }
 
@@ -106,5 +107,57 @@ public class CityFhgzTtEmsShTests
         City.CloseFail();
         Assert.False(City.InBox(t));
         Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    static ElementContent Entry(string path) { return City.Item<IElmement>(path).ElementContent; }
+
+    static T Sub<T>(string path, Action<T> init = null) where T : Component { return Scene.Add(path, init); }
+
+    static (AT_IssueTask_DMCH_TT, AT_Game1_DMCH_TT) Dmch()
+    {
+        LevelScene.Build("TT");
+        var t = City.Issue<AT_IssueTask_DMCH_TT>("DMCH", 1, 0, x => x.entryButton = Entry("DMCH/entry"));
+        const string m = "Canvas_UI/GamePanels/DMCH/main/";
+        var g = City.Panel<AT_Game1_DMCH_TT>("DMCH", 1, p =>
+        {
+            p.taskComp = t;
+            p.point_btns = Enumerable.Range(0, 18).Select(i => { Scene.Obj(m + "h" + i + "/seed"); Scene.Add<Image>(m + "h" + i); return City.Button(m + "h" + i); }).ToList();
+            p.tranform_lines = Enumerable.Range(0, 28).Select(i => Scene.Obj(m + "l" + i).transform).ToList();
+            p.skip_button = Scene.Obj(m + "skip").transform;
+        });
+        LevelScene.Load();
+        return (t, g);
+    }
+
+    [Fact]
+    public void DMCH_RicePathOfAll18HolesCompletesARepeatFailsAndAnAdSkips()
+    {
+        var (t, g) = Dmch();
+        City.Tap(t.entryButton);
+        Assert.False(g.main.activeSelf);
+        City.Accept(t);
+        City.Tap(t.entryButton);
+        Assert.True(g.main.activeSelf && g.skip_button.gameObject.activeSelf);
+        City.Press(g.point_btns[0]);
+        City.Press(g.point_btns[0]);
+        Assert.True(City.FailShown);
+        City.CloseFail();
+        City.Again();
+        Assert.False(g.point_btns[0].transform.GetChild(0).gameObject.activeSelf);
+        foreach (var b in g.point_btns) City.Press(b);
+        Assert.True(City.SucShown);
+        EngineLoop.Run(2f);
+        Assert.False(g.main.activeSelf);
+        Assert.True(City.Reward(t));
+
+        (t, g) = Dmch();
+        City.Accept(t);
+        City.Tap(t.entryButton);
+        City.AdReady();
+        g.OnClickSkipButton();
+        EngineLoop.Run(0.5f);
+        City.CloseSuc();
+        EngineLoop.Run(0.5f);
+        Assert.True(City.Reward(t));
     }
 }
