@@ -135,6 +135,7 @@ public class AT_Game2_GHS_TT : BaseGamePanel
 
     private void MoveAction(Transform stone, Vector3 localPos)
     {
+        isCanOperate = false;
         stone.DOLocalMove(localPos, 0.4f).OnComplete((() =>
         {
             isCanOperate = true;

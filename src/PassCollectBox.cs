@@ -107,6 +107,9 @@ public class PassCollectBox : MonoBehaviour
     public bool GotAchieveItem(AT_TaskBase task)
     {
         Slot slot = FindTask(task.achievementID);
+        // A souvenir found straight on the field (a base task never accepted) takes a free slot.
+        if (slot == null && !isGameEnd && !IsFull())
+            slots.Add(slot = new Slot { task = task, isFinish = true });
         if (isGameEnd || slot == null || !slot.isFinish || slot.isGot)
             return false;
         slot.isGot = true;
