@@ -13,6 +13,17 @@ public static class City
         return LevelScene.Task(path, slot, npc, LevelScene.Items(path, items), init);
     }
 
+    /// <summary>The city's own audio data (its clips by field name) in place of the plain one.</summary>
+    public static T Audio<T>(params string[] clips) where T : AudioDataSource
+    {
+        UnityEngine.Object.DestroyImmediate(Scene.Obj("Audio").GetComponent<AudioDataSource>());
+        return Scene.Add<T>("Audio", a =>
+        {
+            a.clip_bg = new AudioClip { name = "clip_bg" };
+            foreach (var c in clips) Scene.Set(a, c, new AudioClip { name = c });
+        });
+    }
+
     public static T Item<T>(string path) where T : IElmement { return LevelScene.Element<T>(path); }
 
     public static T[] Items<T>(string path, int n) where T : IElmement
@@ -38,7 +49,7 @@ public static class City
     {
         EngineLoop.Run(1.2f);
         if (t is AT_IssueTask issue) Tap(issue.triggerEle, 0.5f);
-        Tap(t.finishElement, 0.3f);
+        Tap(t.finishElement);
         return LevelScene.Box.GetAchieveIsFinishAll(t.achievementID);
     }
 
@@ -73,6 +84,13 @@ public static class City
         var list = UnityEngine.Object.FindObjectOfType<SceneGamePanelMananger>().gamePanels;
         while (list.Count < id) Panel<BaseGamePanel>("unused" + list.Count, list.Count);
         if (list.Count == id) list.Add(p); else list[id] = p;
+        return p;
+    }
+
+    public static string PathOf(Component c)
+    {
+        var t = c.transform; var p = t.name;
+        while ((t = t.parent) != null) p = t.name + "/" + p;
         return p;
     }
 
@@ -423,5 +441,309 @@ public class CityFhgzTtEmsShTests
         City.TapItems(t, 8);
         EngineLoop.Run(1f);
         Assert.Equal(Vector3.zero, t.triggerEle.QMark.transform.localScale);
+    }
+
+    // ---- EMS ----
+
+    [Fact]
+    public void SFPX_BuddhaLightTappedWhileShownGivesTheSouvenir()
+    {
+        LevelScene.Build("EMS");
+        City.Audio<AudioDataSource_EMS>("Foguang_Show_EMS");
+        var light = Scene.Obj("SFPX/light");
+        var btn = Entry("SFPX/btn");
+        light.SetActive(false);
+        btn.gameObject.SetActive(false);
+        var t = LevelScene.Task<AT_BaseTask_SFPX_EMS>("SFPX", 3, null, new AT_TaskItem[0], x => { x.buddhaLight = light; x.button = btn; });
+        LevelScene.Load();
+        Assert.True(EngineLoop.RunUntil(() => btn.gameObject.activeInHierarchy, 61f));
+        City.Tap(btn);
+        Assert.False(light.activeSelf);
+        Assert.True(LevelScene.Box.GetAchieveIsFinishAll(3));
+    }
+
+    [Fact]
+    public void CBFX_CushionsFoundShowOneByOneAndTheRewardSetsTheHall()
+    {
+        LevelScene.Build("EMS");
+        var cushions = new[] { Hidden("CBFX/p0").gameObject, Hidden("CBFX/p1").gameObject };
+        var anims = Hidden("CBFX/anim").gameObject;
+        var normal = Scene.Add<SpriteRenderer>("CBFX/normal");
+        var t = City.Issue<AT_IssueTask_CBFX_EMS>("CBFX", 0, 2, x => { x.putuans = cushions; x.anims = anims; x.normals = new[] { normal }; });
+        LevelScene.Load();
+        City.Accept(t);
+        City.TapItems(t, 0);
+        Assert.True(cushions[0].activeSelf && !cushions[1].activeSelf);
+        City.TapItems(t, 1);
+        Assert.True(City.Reward(t));
+        Assert.True(anims.activeSelf && !normal.enabled);
+    }
+
+    static AT_IssueTask_CZTH_EMS Czth()
+    {
+        LevelScene.Build("EMS");
+        Scene.Obj("CZTH/tray/full");
+        Hidden("CZTH/tray/pour");
+        var items = City.Items<AT_TaskItem_EMS>("CZTH", 4);
+        var t = LevelScene.Task<AT_IssueTask_CZTH_EMS>("CZTH", 4, LevelScene.Npc("CZTH/npc"), items, x =>
+        {
+            x.aniObj = Scene.Obj("CZTH/tray").transform;
+            x.glasses = Enumerable.Range(0, 4).Select(i => Scene.Obj("CZTH/g" + i).transform).ToArray();
+        });
+        LevelScene.Load();
+        City.Accept(t);
+        return t;
+    }
+
+    [Fact]
+    public void CZTH_TeaPouredOnEachTeaCueCompletesAMissedOrWrongCueFails()
+    {
+        var t = Czth();
+        var order = (int[])Scene.Get(t, "randomArray");
+        for (int i = 0; i < 6; i++)
+        {
+            if (order[i] == 0) { City.TapItems(t, i % 4); City.TapItems(t, i % 4); EngineLoop.Run(1.2f); }
+            else EngineLoop.Run(2.6f);
+        }
+        Assert.True(City.Reward(t));
+
+        t = Czth();
+        if (((int[])Scene.Get(t, "randomArray"))[0] == 1) City.TapItems(t, 0);
+        else EngineLoop.Run(3f);
+        Assert.False(City.InBox(t));
+    }
+
+    [Fact]
+    public void FJQB_EntryOpensTheLatticeGameUntilDoneAndTheRewardArmsTheSwitch()
+    {
+        LevelScene.Build("EMS");
+        var entry = Entry("FJQB/entry");
+        var sw = Entry("FJQB/switch");
+        var lattice = Scene.Obj("FJQB/frame/lattice").transform;
+        var t = LevelScene.Task<AT_IssueTask_FJQB_EMS>("FJQB", 5, null, new AT_TaskItem[0], x => { x.elementContent = entry; x.latticeSwitch = sw; x.lattice = lattice; });
+        var panel = City.Panel<BaseGamePanel>("FJQB", 1);
+        LevelScene.Load();
+        Assert.False(lattice.parent.gameObject.activeSelf);
+        City.Tap(entry);
+        Assert.True(panel.main.activeSelf);
+        panel.CloseWindow();
+        t.CompleteTask();
+        EngineLoop.Run(0.5f);
+        City.Tap(entry);
+        Assert.False(panel.main.activeSelf);
+        t.finishElement.Show();   // the lattice panel (not in the project) hands out the souvenir
+        Assert.True(City.Reward(t));
+        lattice.parent.gameObject.SetActive(true);
+        City.Tap(sw);
+        Assert.Equal(0.6f, lattice.localPosition.y, 3);
+    }
+
+    [Fact]
+    public void HGQ_FourSedanPartsCompleteAndTheRewardShowsTheSedan()
+    {
+        LevelScene.Build("EMS");
+        var sedan = Hidden("HGQ/sedan").gameObject;
+        var t = City.Issue<AT_IssueTask_HGQ_EMS>("HGQ", 1, 4, x => x.huaganqiao = sedan);
+        LevelScene.Load();
+        City.Accept(t);
+        City.TapItems(t, 0, 1, 2, 3);
+        Assert.DoesNotContain("0/1", t.triggerChatStr);
+        Assert.True(City.Reward(t));
+        Assert.True(sedan.activeSelf);
+    }
+
+    [Fact]
+    public void JGJ_CoveredItemsNeedThreeShakesBeforeTheyCount()
+    {
+        LevelScene.Build("EMS");
+        var items = City.Items<AT_TaskItem_EMS>("JGJ", 4);
+        foreach (var i in items) { Scene.Obj(City.PathOf(i) + "/a"); Scene.Obj(City.PathOf(i) + "/cover"); }
+        var t = LevelScene.Task<AT_IssueTask_JGJ_EMS>("JGJ", 2, LevelScene.Npc("JGJ/npc"), items);
+        LevelScene.Load();
+        City.TapItems(t, 0);
+        EngineLoop.Run(1f);
+        City.Accept(t);
+        City.TapItems(t, 1);
+        foreach (var i in new[] { 0, 2, 3 })
+        {
+            for (int k = 0; k < 3; k++) City.Tap(t.ATelements[i], 1.3f);
+            Assert.False(t.ATelements[i].transform.GetChild(2).gameObject.activeSelf);
+            City.TapItems(t, i);
+        }
+        Assert.True(City.Reward(t));
+    }
+
+    [Fact]
+    public void LHD_LampsAllLitByNeighbourTogglesComplete()
+    {
+        LevelScene.Build("EMS");
+        var items = City.Items<AT_TaskItem>("LHD/lamps", 3);
+        foreach (var i in items) Scene.Add<SpriteRenderer>(City.PathOf(i) + "/light").gameObject.SetActive(false);
+        var t = LevelScene.Task<AT_IssueTask_LHD_EMS>("LHD", 2, LevelScene.Npc("LHD/npc"), items, x => x.lights = Scene.Obj("LHD/lamps").transform);
+        LevelScene.Load();
+        City.Accept(t);
+        City.TapItems(t, 1);
+        Assert.True(items[0].transform.GetChild(1).gameObject.activeSelf && !items[1].transform.GetChild(1).gameObject.activeSelf);
+        City.TapItems(t, 0);
+        EngineLoop.Run(1.5f);
+        Assert.True(City.Reward(t));
+    }
+
+    static Game_EMS Game(int[] panels, GameObject[] at6)
+    {
+        return Scene.Add<Game_EMS>("Game_EMS", g => { g.buttons = panels.Select((p, i) => Entry("Game_EMS/b" + i)).ToArray(); g.idxs = panels; g.AT_6_Gameobjects = at6; });
+    }
+
+    [Fact]
+    public void PAF_PeaceCharmTappedInItsPanelAfterAcceptCompletes()
+    {
+        LevelScene.Build("EMS");
+        var g = City.Panel<TC_Game2_PingAnFu_EMS>("PAF", 2, p => p.pinganfu = City.Button("Canvas_UI/GamePanels/PAF/main/fu"));
+        var t = City.Issue<AT_IssueTask_PAF_EMS>("PAF", 9, 0, x => x.pinganfuComps = g);
+        var game = Game(new[] { 0, 2 }, new GameObject[0]);
+        LevelScene.Load();
+        City.Tap(game.buttons[1]);
+        City.Press(g.pinganfu);
+        Assert.True(g.pinganfu.gameObject.activeSelf);
+        City.Accept(t);
+        City.Press(g.pinganfu);
+        Assert.False(g.pinganfu.gameObject.activeSelf);
+        Assert.True(City.Reward(t));
+    }
+
+    static (AT_IssueTask_XJJZ_EMS, TC_Game0_XinJinJieZhi_EMS, Game_EMS) Xjjz()
+    {
+        LevelScene.Build("EMS");
+        var at6 = new[] { Scene.Obj("AT6/a"), Hidden("AT6/b").gameObject };
+        var game = Game(new[] { 0 }, at6);
+        const string m = "Canvas_UI/GamePanels/XJJZ/main/";
+        var g = City.Panel<TC_Game0_XinJinJieZhi_EMS>("XJJZ", 0, p =>
+        {
+            p.buttons = City.Buttons(m + "win", 6);
+            p.transforms = Enumerable.Range(0, 8).Select(i => Scene.Add<Animation>(m + "fx" + i).transform).ToArray();
+            p.skip_Button = City.Button(m + "skip");
+            p.gameComp = game;
+        });
+        var t = City.Issue<AT_IssueTask_XJJZ_EMS>("XJJZ", 6, 0, x => x.xinjinComp = g);
+        LevelScene.Load();
+        City.Tap(game.buttons[0]);
+        Assert.True(at6[1].activeSelf);
+        City.Accept(t);
+        City.Tap(game.buttons[0]);
+        return (t, g, game);
+    }
+
+    [Fact]
+    public void XJJZ_WindowsInTheRightOrderCompleteAWrongOneFailsAndAnAdSkips()
+    {
+        var (t, g, game) = Xjjz();
+        Assert.True(g.main.activeSelf);
+        foreach (var w in new[] { 2, 0, 5, 3, 2, 1, 4, 4 }) City.Press(g.buttons[w]);
+        Assert.True(City.Reward(t));
+        Assert.False(game.AT_6_Gameobjects[1].activeSelf);
+
+        (t, g, game) = Xjjz();
+        City.Press(g.buttons[2]);
+        City.Press(g.buttons[3]);
+        Assert.False(City.InBox(t));
+
+        (t, g, game) = Xjjz();
+        City.AdReady();
+        g.OnClickSkipButton();
+        EngineLoop.Run(0.5f);
+        Assert.True(City.Reward(t));
+        Assert.False(game.AT_6_Gameobjects[1].activeSelf);
+    }
+
+    static AT_IssueTask_XMM_EMS Xmm()
+    {
+        LevelScene.Build("EMS");
+        var t = LevelScene.Task<AT_IssueTask_XMM_EMS>("XMM", 12, LevelScene.Npc("XMM/npc"), City.Items<AT_TaskItem_EMS>("XMM", 4));
+        LevelScene.Load();
+        City.Accept(t);
+        return t;
+    }
+
+    [Fact]
+    public void XMM_AnimalsInDrinkingOrderThenTheHostCompleteAPartialRoundFails()
+    {
+        var t = Xmm();
+        City.Tap(t.triggerEle);
+        Assert.True(City.InBox(t));
+        City.TapItems(t, 0, 1, 1, 2, 3);
+        City.Tap(t.triggerEle);
+        Assert.True(City.Reward(t));
+
+        t = Xmm();
+        City.TapItems(t, 0);
+        City.Tap(t.triggerEle);
+        Assert.False(City.InBox(t));
+    }
+
+    [Fact]
+    public void ZQY_ItemsOpenTheGamePanelAndItsEndReversesThem()
+    {
+        LevelScene.Build("EMS");
+        var t = City.Issue<AT_IssueTask_ZQY_EMS>("ZQY", 14, 6);
+        var panel = City.Panel<BaseGamePanel>("ZQY", 3);
+        LevelScene.Load();
+        var first = t.ATelements[0].transform.localPosition;
+        City.Accept(t);
+        City.TapItems(t, 0);
+        Assert.True(panel.main.activeSelf);
+        t.CompleteGame();
+        Assert.Equal(first, t.ATelements[5].transform.localPosition);
+    }
+
+    // ---- SH ----
+
+    [Fact]
+    public void DFMZ_EachFindRevealsItsPersonAndAllComplete()
+    {
+        LevelScene.Build("SH");
+        var persons = new[] { Scene.Obj("DFMZ/p0"), Scene.Obj("DFMZ/p1") };
+        var t = City.Issue<AT_IssueTask_DFMZ_SH>("DFMZ", 0, 2, x => x.persons = persons);
+        LevelScene.Load();
+        Assert.False(persons[0].activeSelf);
+        City.Accept(t);
+        City.TapItems(t, 0);
+        Assert.True(persons[0].activeSelf && !persons[1].activeSelf);
+        City.TapItems(t, 1);
+        Assert.True(City.Reward(t));
+    }
+
+    static AT_IssueTask_HB_SH Hb()
+    {
+        LevelScene.Build("SH");
+        var t = City.Issue<AT_IssueTask_HB_SH>("HB", 1, 9, x =>
+        {
+            x.person = Sp(2); x.openSpr = new Sprite(); x.doubleperson = new Sprite();
+            x.sprRender = Enumerable.Range(0, 9).Select(i => Scene.Add<SpriteRenderer>("HB/show" + i)).ToArray();
+        });
+        LevelScene.Load();
+        City.Accept(t);
+        return t;
+    }
+
+    [Fact]
+    public void HB_CardsDrawnUntilTheDoublePersonCompleteThreeMissesRetryOrFail()
+    {
+        var t = Hb();
+        UnityEngine.Random.InitState(3);
+        for (int i = 0; i < 9 && !t.triggerEle.QMark.activeSelf; i++)
+        {
+            City.TapItems(t, i);
+            EngineLoop.Run(1f);
+            if (City.FailShown) { City.CloseFail(); City.Again(); }
+        }
+        Assert.True(City.Reward(t));
+
+        t = Hb();
+        UnityEngine.Random.InitState(3);
+        City.TapItems(t, 0, 1, 2);
+        EngineLoop.Run(1f);
+        City.CloseFail();
+        City.GiveUp();
+        Assert.False(City.InBox(t));
     }
 }
