@@ -746,4 +746,90 @@ public class CityFhgzTtEmsShTests
         City.GiveUp();
         Assert.False(City.InBox(t));
     }
+
+    // ---- FHGZ ----
+
+    [Fact]
+    public void LFHP_ArrowsSteppedBackToTheGoalOpenTheBoxAndShowTheSouvenir()
+    {
+        LevelScene.Build("FHGZ");
+        Transform[] Path(int a) { return Enumerable.Range(0, 6).Select(i => { var o = Scene.Obj("LFHP/path" + a + "/p" + i).transform; o.localPosition = new Vector3(-3 + a * 2.5f, -0.5f - i * 0.6f, 0); return o; }).ToArray(); }
+        var jian = Enumerable.Range(0, 3).Select(i => Scene.Add<ElementContent>("LFHP/jian" + i).transform).ToArray();
+        var box = new[] { Scene.Obj("LFHP/box0").transform, Scene.Obj("LFHP/box1").transform };
+        var t = LevelScene.Task<AT_TaskBase_LFHP_FHGZ>("LFHP", 11, null, new AT_TaskItem[0], x =>
+        {
+            x.jian = jian; x.jianPath_0 = Path(0); x.jianPath_1 = Path(1); x.jianPath_2 = Path(2); x.box = box;
+            x.spriteRendererMask = Scene.Add<SpriteRenderer>("LFHP/mask");
+        });
+        LevelScene.Load();
+        Assert.False(box[1].gameObject.activeSelf);
+        foreach (var a in new[] { 2, 2, 2, 1, 1, 0, 0, 0, 0 }) City.Tap(jian[a]);
+        EngineLoop.Run(1f);
+        Assert.True(box[1].gameObject.activeSelf && !box[0].gameObject.activeSelf);
+        Assert.True(City.Reward(t));
+    }
+
+    [Fact]
+    public void CJZT_PanelFindsCountAfterAcceptAndAnAdSkipsTheRest()
+    {
+        LevelScene.Build("FHGZ");
+        var t = City.Issue<AT_IssueTask_CJZT_FHGZ>("CJZT", 3, 3, x => x.entryButton = Entry("CJZT/entry"));
+        var g = City.Panel<TC_Game0_CG_FHGZ>("CG", 0, p => { p.skipButton = City.Button("Canvas_UI/GamePanels/CG/main/skip"); p.aT_IssueTask_CJZT_FHGZ = t; });
+        g.skipButton.gameObject.SetActive(false);
+        LevelScene.Load();
+        City.Tap(t.entryButton);
+        Assert.True(g.main.activeSelf && !g.skipButton.gameObject.activeSelf);
+        g.CloseWindow();
+        City.Accept(t);
+        City.Tap(t.entryButton);
+        Assert.True(g.skipButton.gameObject.activeSelf);
+        City.TapItems(t, 0);
+        City.AdReady();
+        g.OnClickSkipButton();
+        EngineLoop.Run(0.5f);
+        Assert.False(g.skipButton.gameObject.activeSelf);
+        Assert.True(City.Reward(t));
+    }
+
+    [Fact]
+    public void FHDX_MansionRoomsLeadToTheBookThenTheSealsAndTheLastRoom()
+    {
+        LevelScene.Build("FHGZ");
+        const string m = "Canvas_UI/GamePanels/";
+        var t = City.Issue<AT_IssueTask_FHDX_FHGZ>("FHDX", 7, 1, x => x.elementContent = Entry("FHDX/entry"));
+        var book = t.ATelements[0];
+        book.gameObject.SetActive(false);
+        var p1 = City.Panel<TC_Game1_FHDX_1_FHGZ>("F1", 1, p =>
+        {
+            p.aT_IssueTask_FHDX_FHGZ = t; p.book = book; p.skipButton = City.Button(m + "F1/main/skip");
+            p.rooms = Enumerable.Range(0, 22).Select(i => Scene.Obj(m + "F1/main/room" + i)).ToArray();
+            p.mask = Scene.Add<Image>(m + "F1/main/mask"); p.louti = Scene.Obj(m + "F1/main/stairs");
+        });
+        var p3 = City.Panel<TC_Game1_FHDX_3_FHGZ>("F3", 3, p =>
+        {
+            p.aT_IssueTask_FHDX_FHGZ = t; p.skipButton = City.Button(m + "F3/main/skip"); p.doorImg = Scene.Add<Image>(m + "F3/main/door");
+            p.images_fuzhi = Enumerable.Range(0, 3).Select(i => Scene.Add<Image>(m + "F3/main/fu" + i)).ToArray(); p.opendoorSprite = new Sprite();
+        });
+        var p4 = City.Panel<TC_Game1_FHDX_4_FHGZ>("F4", 4, p => p.aT_IssueTask_FHDX_FHGZ = t);
+        LevelScene.Load();
+        City.Accept(t);
+        City.Tap(t.elementContent);
+        Assert.True(p1.main.activeSelf);
+        p1.BackToLastRoom();
+        foreach (var r in new[] { 2, 6, 16 }) { p1.OpenNextRoom(r); EngineLoop.Run(1.1f); }
+        Assert.True(p1.rooms[16].activeSelf && !p1.rooms[6].activeSelf && book.gameObject.activeSelf);
+        City.Tap(book);
+        p1.Z_ClickOpenDoor();
+        EngineLoop.Run(0.5f);
+        Assert.True(p3.main.activeSelf && !p1.main.activeSelf);
+        foreach (var f in p3.images_fuzhi) p3.Z_ClickFuZhi(f);
+        Assert.Same(p3.opendoorSprite, p3.doorImg.sprite);
+        p3.Z_ClickOpenDoor();
+        EngineLoop.Run(0.5f);
+        Assert.True(p4.main.activeSelf);
+        Assert.Equal(4, t.currentIndex);
+        p4.CloseWindow();
+        EngineLoop.Run(0.5f);
+        Assert.True(City.Reward(t));
+    }
 }
