@@ -502,8 +502,8 @@ public class CityFhgzTtEmsShTests
         var order = (int[])Scene.Get(t, "randomArray");
         for (int i = 0; i < 6; i++)
         {
-            if (order[i] == 0) { City.TapItems(t, i % 4); City.TapItems(t, i % 4); EngineLoop.Run(1.2f); }
-            else EngineLoop.Run(2.6f);
+            if (order[i] == 0) City.TapItems(t, i % 4, i % 4);
+            EngineLoop.RunUntil(() => (int)Scene.Get(t, "idx") > i || (bool)Scene.Get(t, "isGameover"), 4f);
         }
         Assert.True(City.Reward(t));
 
