@@ -114,4 +114,112 @@ public class CityBelvevoYclTests
         CityA.TapItems(t, 0, 0, 0);
         Assert.True(CityA.Reward(t));
     }
+
+    [Fact]
+    public void Door13FirstOpensThenItsPanelAndOtherIndicesFlashTheDoor()
+    {
+        LevelScene.Build("BELVEVO");
+        var p4 = CityA.Panel<BaseGamePanel>("LWY", 4);
+        var p2 = CityA.Panel<BaseGamePanel>("L2", 2);
+        var d = Scene.Add<AT_ClickDoor13_BELVEVO>("Door13", x => { x.door = Scene.Obj("Door13/open"); x.closeDoor = Scene.Obj("Door13/closed"); x.openIndex = 4; });
+        d.door.SetActive(false);
+        LevelScene.Load();
+        d.ClickDoor();
+        Assert.True(CityA.On(d.door) && !CityA.On(d.closeDoor) && !CityA.On(p4.main));
+        d.ClickDoor();
+        Assert.True(CityA.On(p4.main));
+        d.door.SetActive(false); d.closeDoor.SetActive(true);
+        d.openIndex = 2;
+        d.ClickDoor();
+        Assert.True(CityA.On(d.door) && CityA.On(p2.main));
+        EngineLoop.Run(1.1f);
+        Assert.True(!CityA.On(d.door) && CityA.On(d.closeDoor));
+    }
+
+    [Fact]
+    public void HrjzToyPassesFromStudentToStudentInOrder()
+    {
+        LevelScene.Build("BELVEVO");
+        var items = CityA.Items<AT_TaskItem_HRJZ_BELVEVO>("HRJZ/item", 3);
+        items[0].chatStr = "我是甲";
+        items[2].gameObject.SetActive(false);
+        var t = LevelScene.Task<AT_IssueTask_HRJZ_BELVEVO>("HRJZ", 0, LevelScene.Npc("HRJZ/npc"), items, h => h.showObj = Scene.Obj("HRJZ/show"));
+        LevelScene.Load();
+        CityA.Accept(t);
+        CityA.Tap(items[1]);
+        Assert.Null(CityA.Bubble());
+        CityA.Tap(items[0]);
+        Assert.Equal("玩具吗？已经不在我这里了，我给了戴帽子的同学。", CityA.Bubble());
+        Assert.False(CityA.On(items[2]));
+        CityA.Tap(items[1]);
+        Assert.Equal("是这个玩具吗？给你。", CityA.Bubble());
+        CityA.Tap(items[2]);
+        Assert.Equal("我是甲", items[0].chatStr);
+        Assert.True(CityA.Reward(t));
+    }
+
+    /// <summary>A button wired in the editor to the handler; pressing it goes through EngineLoop.Click.</summary>
+    private static Button Wired(string path, UnityEngine.Events.UnityAction a)
+    {
+        var b = CityA.Btn(path);
+        b.onClick.AddListener(a);
+        return b;
+    }
+
+    private static void Press(Component c, int times = 1) { for (int i = 0; i < times; i++) EngineLoop.Click(c.gameObject); }
+
+    private static TC_Game1_CiZuan_BELVEVO Drill(out AT_IssueTask_JZ_BELVEVO jz)
+    {
+        LevelScene.Build("BELVEVO");
+        const string p = "Canvas_UI/GamePanels/JZ/main/";
+        TC_Game1_CiZuan_BELVEVO g = null;
+        g = CityA.Panel<TC_Game1_CiZuan_BELVEVO>("JZ", 0, d =>
+        {
+            d.textTime = CityA.Txt(p + "time");
+            d.bigCircle = Scene.Obj(p + "big").transform; d.smallCircle = Scene.Obj(p + "small").transform; d.zhuzi = Scene.Obj(p + "zhuzi").transform;
+            d.btns = Enumerable.Range(0, 4).Select(i => Wired(p + "btn" + i, () => g.Click(i))).ToArray();
+            d.trans = CityA.Objs(p + "force", 4).Select(o => o.transform).ToArray();
+            d.correctOrder = new[] { 1, 4, 0, 0 };
+            d.dong = CityA.Objs(p + "hole", 2).Select(o => o.transform).ToArray();
+            d.zuan = CityA.Objs(p + "drill", 2).Select(o => o.transform).ToArray();
+            d.skip = CityA.Btn(p + "skip");
+        });
+        jz = CityA.Issue<AT_IssueTask_JZ_BELVEVO>("JZ", 0, 1, t => t.tc_Game1_CiZhuan_BELVEVO = g);
+        g.aT_IssueTask_JZ_BELVEVO = jz;
+        LevelScene.Load();
+        CityA.Accept(jz);
+        CityA.TapItems(jz, 0, 0);
+        return g;
+    }
+
+    [Fact]
+    public void JzDrillCountsReadClockwiseFromTheFirstMatchSinkTheDrills()
+    {
+        var g = Drill(out var jz);
+        Assert.True(CityA.On(g.main));
+        Press(g.btns[0], 5);
+        Assert.Equal(1f, g.trans[0].localPosition.y, 3);
+        Assert.True(g.btns[3].enabled);
+        Press(g.btns[3]);
+        Assert.False(g.btns[3].enabled);
+        EngineLoop.Run(2.5f);
+        Assert.False(CityA.On(g.main) || CityA.On(jz.ATelements[0]));
+        Assert.True(CityA.Reward(jz));
+    }
+
+    [Fact]
+    public void JzDrillTimesOutToFailThenRetryResets()
+    {
+        var g = Drill(out var jz);
+        Press(g.btns[1], 2);
+        EngineLoop.Run(23f);
+        Assert.False(CityA.FailShown);
+        EngineLoop.Run(1.5f);
+        Assert.True(CityA.FailShown && g.textTime.text == "00");
+        CityA.CloseFail();
+        CityA.Again();
+        Assert.Equal(0f, g.trans[1].localPosition.y, 3);
+        EngineLoop.Run(1.1f);
+        Assert.Equal("24", g.textTime.text);
+    }
 }
