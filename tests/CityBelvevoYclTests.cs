@@ -222,4 +222,214 @@ public class CityBelvevoYclTests
         EngineLoop.Run(1.1f);
         Assert.Equal("24", g.textTime.text);
     }
+
+    [Fact]
+    public void NmjWrongLionFailsRetryThenTheRightOneSlidesAsideAndShowsTheBrother()
+    {
+        LevelScene.Build("BELVEVO");
+        var npc = LevelScene.Npc<AT_TriggerElement_NMJ_BELVEVO>("NMJ/npc");
+        npc.mianju = Scene.Obj("NMJ/npc/mask");
+        var t = LevelScene.Task<AT_IssueTask_NMJ_BELVEVO>("NMJ", 0, npc, LevelScene.Items("NMJ", 4), n => { n.mianju = Scene.Obj("NMJ/mask"); n.didi = Scene.Obj("NMJ/didi"); });
+        LevelScene.Load();
+        Assert.False(CityA.On(npc.mianju));
+        Assert.True(CityA.On(t.mianju) && !CityA.On(t.didi));
+        int right = (int)Scene.Get(t, "tempIndex"), wrong = (right + 1) % 4;
+        CityA.Accept(t);
+        CityA.TapItems(t, wrong);
+        Assert.Equal("弟弟没有躲在这个石狮子后面~", LevelScene.Popups.GetChallangeFailTC_YJTc().txt_Info.text);
+        CityA.CloseFail();
+        CityA.Again();
+        CityA.TapItems(t, wrong);
+        Assert.Equal("不在我这里哦！", CityA.Bubble());
+        float x = t.ATelements[right].transform.position.x;
+        CityA.TapItems(t, right);
+        Assert.Equal(x + 0.2f, t.ATelements[right].transform.position.x, 3);
+        Assert.False(CityA.On(t.didi));
+        CityA.TapItems(t, right);
+        Assert.True(CityA.On(t.didi));
+        Assert.True(CityA.Reward(t));
+    }
+
+    private static Button ImgBtn(string path, UnityEngine.Events.UnityAction a = null)
+    {
+        CityA.Img(path);
+        return a == null ? CityA.Btn(path) : Wired(path, a);
+    }
+
+    /// <summary>The three-room RCZB task (slot 13) with its NPCs (the first two send on to the next room) and the L1/L2/L3 panels (ids 1-3).</summary>
+    private static AT_IssueTask_RCZB_BELVEVO Rczb()
+    {
+        LevelScene.Build("BELVEVO");
+        var door = Scene.Add<AT_ClickDoor13_BELVEVO>("Door13", d => { d.door = Scene.Obj("Door13/open"); d.closeDoor = Scene.Obj("Door13/closed"); });
+        const string g = "Canvas_UI/GamePanels/";
+        AT_IssueTask_RCZB_BELVEVO t = null;
+        TC_Game2_L1_BELVEVO l1 = null; TC_Game2_L2_BELVEVO l2 = null; TC_Game2_L3_BELVEVO l3 = null;
+        l1 = CityA.Panel<TC_Game2_L1_BELVEVO>("L1", 1, x =>
+        {
+            x.kettle = ImgBtn(g + "L1/main/kettle", () => l1.ClickKettle());
+            x.right = ImgBtn(g + "L1/main/right", () => l1.ClickRight()); x.left = ImgBtn(g + "L1/main/left", () => l1.ClickLeft());
+            x.rightKettle = Scene.Add<CanvasGroup>(g + "L1/main/rk"); x.leftKettle = Scene.Add<CanvasGroup>(g + "L1/main/lk");
+            x.rightLotus = CityA.Img(g + "L1/main/rl"); x.leftLotus = CityA.Img(g + "L1/main/ll");
+            x.whiteSpr = new Sprite { name = "white" }; x.redSpr = new Sprite { name = "red" };
+            x.skipButton = Wired(g + "L1/main/skip", () => l1.OnClickSkipButton());
+            x.aTBaseMananger = LevelScene.AT; x.aT_ClickDoor13_BELVEVO = door;
+        });
+        l2 = CityA.Panel<TC_Game2_L2_BELVEVO>("L2", 2, x =>
+        {
+            x.btns = Enumerable.Range(0, 5).Select(i => Wired(g + "L2/main/bell" + i, () => l2.ClickBtn(i))).ToArray();
+            x.skipButton = Wired(g + "L2/main/skip", () => l2.OnClickSkipButton());
+            x.aT_ClickDoor13_BELVEVO = door;
+        });
+        l3 = CityA.Panel<TC_Game2_L3_BELVEVO>("L3", 3, x =>
+        {
+            x.notePar = Scene.Obj(g + "L3/main/notes");
+            x.notes = Enumerable.Range(0, 11).Select(i => Scene.Add<TC_Game2_L3_Note_BELVEVO>(g + "L3/main/notes/n" + i, n => { n.index = i < 10 ? i : 99; n.color = i < 10 ? "red" : "blue"; })).ToArray();
+            foreach (var n in x.notes) Wired(g + "L3/main/notes/" + n.name, () => l3.SetNoteClick(n));
+            x.skipButton = Wired(g + "L3/main/skip", () => l3.OnClickSkipButton());
+            x.aT_ClickDoor13_BELVEVO = door;
+        });
+        var npcs = new AT_TriggerElement[]
+        {
+            LevelScene.Npc<AT_TriggerElement_RCZB_BELVEVO>("RCZB/npc0"), LevelScene.Npc<AT_TriggerElement_RCZB_BELVEVO>("RCZB/npc1"), LevelScene.Npc("RCZB/npc2")
+        };
+        for (int i = 0; i < 2; i++) { var r = (AT_TriggerElement_RCZB_BELVEVO)npcs[i]; r.endStr = "去下一间" + i; r.nextSceneIndex = i + 2; r.lastTC = i == 0 ? l1.main : l2.main; }
+        t = LevelScene.Task<AT_IssueTask_RCZB_BELVEVO>("RCZB", 13, null, new AT_TaskItem[0], r =>
+        {
+            r.triggerEle_BELVEVO = npcs;
+            r.triggerChatStr_BELVEVO = new[] { "浇花", "敲钟", "音符" };
+            r.rewardTankWord_BELVEVO = new[] { "a", "b", "c" };
+            r.taskFailChatStr_BELVEVO = new[] { "x", "y", "z" };
+            r.btns = CityA.Objs("RCZB/btn", 3);
+            r.tC_Game2_L1_BELVEVO = l1; r.tC_Game2_L2_BELVEVO = l2; r.tC_Game2_L3_BELVEVO = l3;
+        });
+        l1.aT_IssueTask_RCZB_BELVEVO = l2.aT_IssueTask_RCZB_BELVEVO = l3.aT_IssueTask_RCZB_BELVEVO = t;
+        l3.notePar.SetActive(false);
+        l1.kettle.enabled = false;
+        foreach (var b in l2.btns) b.enabled = false;
+        foreach (var b in new[] { l1.skipButton, l2.skipButton, l3.skipButton, l1.left, l1.right }) b.gameObject.SetActive(false);
+        LevelScene.Load();
+        CityA.AdReady();
+        return t;
+    }
+
+    private static string Lotus { get { return LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo; } }
+
+    /// <summary>Accepts the current stage at its NPC and opens its room (panel stage+1).</summary>
+    private static void Stage(AT_IssueTask_RCZB_BELVEVO t, int stage, bool skip = false)
+    {
+        Assert.Same(t.triggerEle_BELVEVO[stage], t.triggerEle);
+        CityA.Accept(t);
+        LevelScene.Level.Click_OpenGamePanel(stage + 1);
+        EngineLoop.Run(0.5f);
+        if (!skip) return;
+        Press(new Component[] { t.tC_Game2_L1_BELVEVO.skipButton, t.tC_Game2_L2_BELVEVO.skipButton, t.tC_Game2_L3_BELVEVO.skipButton }[stage]);
+        EngineLoop.Run(1f);
+    }
+
+    [Fact]
+    public void RczbL1LosingSpoutShowsAWhiteLotusThenTheOtherSpoutWinsAndIsSaved()
+    {
+        var t = Rczb();
+        var l1 = t.tC_Game2_L1_BELVEVO;
+        Assert.False(l1.kettle.enabled && CityA.On(l1.skipButton));
+        Stage(t, 0);
+        Assert.True(l1.kettle.enabled && CityA.On(l1.skipButton));
+        bool rightWins = (int)Scene.Get(l1, "tempInt") < 3;
+        Press(l1.kettle);
+        Assert.True(CityA.On(l1.left) && CityA.On(l1.right));
+        Press(rightWins ? l1.left : l1.right);
+        EngineLoop.Run(4.2f);
+        Assert.Equal("white", (rightWins ? l1.leftLotus : l1.rightLotus).sprite.name);
+        Assert.True(CityA.FailShown);
+        CityA.CloseFail();
+        CityA.Again();
+        Press(l1.kettle);
+        Press(rightWins ? l1.right : l1.left);
+        EngineLoop.Run(3.2f);
+        Assert.Contains(rightWins ? "Right" : "Left", Lotus);
+        Assert.Same(t.triggerEle_BELVEVO[1], t.triggerEle);
+        Assert.True(CityA.On(t.triggerEle.TMark) && CityA.On(t.triggerEle_BELVEVO[0].QMark));
+    }
+
+    [Fact]
+    public void RczbL2ChimesOutOfOrderFailThenInOrderMoveToTheLastStage()
+    {
+        var t = Rczb();
+        var l2 = t.tC_Game2_L2_BELVEVO;
+        Stage(t, 0, skip: true);
+        Assert.Contains("Right", Lotus);
+        Stage(t, 1);
+        Assert.True(l2.btns[0].enabled && CityA.On(l2.skipButton));
+        foreach (var b in new[] { 1, 0, 2, 3, 4 }) Press(l2.btns[b]);
+        Assert.False(l2.btns[0].enabled);
+        EngineLoop.Run(1.2f);
+        Assert.True(CityA.FailShown);
+        CityA.CloseFail();
+        CityA.Again();
+        for (int b = 0; b < 5; b++) Press(l2.btns[b]);
+        Assert.Same(t.triggerEle_BELVEVO[2], t.triggerEle);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void RczbL3WrongTenthNoteFailsWithoutWinningThenTenChainedNotesComplete()
+    {
+        var t = Rczb();
+        var l3 = t.tC_Game2_L3_BELVEVO;
+        Stage(t, 0, skip: true);
+        Stage(t, 1, skip: true);
+        Stage(t, 2);
+        Assert.True(CityA.On(l3.notePar));
+        for (int n = 0; n < 9; n++) Press(l3.notes[n]);
+        Assert.False(CityA.On(l3.notes[7]));
+        Press(l3.notes[10]);
+        EngineLoop.Run(0.5f);
+        Assert.True(CityA.FailShown);
+        Assert.False(CityA.On(t.triggerEle.QMark));
+        CityA.CloseFail();
+        CityA.Again();
+        Press(l3.notes[0], 2);
+        for (int n = 1; n < 9; n++) Press(l3.notes[n]);
+        Assert.False(CityA.On(t.triggerEle.QMark));
+        Press(l3.notes[9]);
+        Assert.True(CityA.Reward(t));
+    }
+
+    [Fact]
+    public void RczbStageNpcSendsOnToTheNextRoomAndMoveLevelWalksBetweenRooms()
+    {
+        var t = Rczb();
+        var l1 = t.tC_Game2_L1_BELVEVO;
+        LevelScene.Level.Click_OpenGamePanel(1);
+        l1.Z_MoveLevel(1);
+        EngineLoop.Run(0.6f);
+        Assert.True(!CityA.On(l1.main) && CityA.On(t.tC_Game2_L2_BELVEVO.main));
+        Assert.Equal(1, l1.aT_ClickDoor13_BELVEVO.openIndex);
+        t.tC_Game2_L2_BELVEVO.CloseWindow();
+        Stage(t, 0, skip: true);
+        CityA.Tap(t.triggerEle_BELVEVO[0], 1f);
+        Assert.Equal("去下一间0", CityA.Bubble());
+        EngineLoop.Run(3f);
+        Assert.True(!CityA.On(l1.main) && CityA.On(t.tC_Game2_L2_BELVEVO.main));
+        t.tC_Game2_L2_BELVEVO.Z_MoveLevel(-1);
+        EngineLoop.Run(0.6f);
+        Assert.True(CityA.On(l1.main) && !CityA.On(t.tC_Game2_L2_BELVEVO.main));
+        Assert.False(CityA.On(t.triggerEle_BELVEVO[0].QMark));
+        Assert.True(CityA.On(t.triggerEle.TMark));
+    }
+
+    [Fact]
+    public void RczbGivingUpAStageFailsTheTaskAndClearsTheSavedLotus()
+    {
+        var t = Rczb();
+        Stage(t, 0, skip: true);
+        Stage(t, 1);
+        for (int b = 4; b >= 0; b--) Press(t.tC_Game2_L2_BELVEVO.btns[b]);
+        EngineLoop.Run(1.2f);
+        CityA.CloseFail();
+        CityA.GiveUp();
+        Assert.False(CityA.InBox(t));
+        Assert.DoesNotContain("Right", Lotus);
+        Assert.True(CityA.Ended(t));
+    }
 }
