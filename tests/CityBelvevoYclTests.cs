@@ -250,6 +250,12 @@ public class CityBelvevoYclTests
         Assert.True(CityA.Reward(t));
     }
 
+    private static HCUvPlay_Sprite Uv(string path)
+    {
+        Scene.Add<SpriteRenderer>(path);
+        return Scene.Add<HCUvPlay_Sprite>(path, u => u.uvs = LevelScene.Sprites("uv", 2));
+    }
+
     private static Button ImgBtn(string path, UnityEngine.Events.UnityAction a = null)
     {
         CityA.Img(path);
@@ -431,5 +437,42 @@ public class CityBelvevoYclTests
         Assert.False(CityA.InBox(t));
         Assert.DoesNotContain("Right", Lotus);
         Assert.True(CityA.Ended(t));
+    }
+
+    [Fact]
+    public void ThywDialsSetToEightAndTwelveSprayWaterAndTheNpcGetsTheProp()
+    {
+        LevelScene.Build("BELVEVO");
+        const string p = "Canvas_UI/GamePanels/THYW/main/";
+        var game = CityA.Panel<TC_Game4_THYW_BELVEVO>("THYW", 5, g => { g.sz_Btn = CityA.Btn(p + "sz"); g.fz_Btn = CityA.Btn(p + "fz"); });
+        var t = CityA.Issue<AT_IssueTask_THYW_BELVEVO>("THYW", 0, 0, x =>
+        {
+            x.gang = Scene.Add<SpriteRenderer>("THYW/gang"); x.gang2 = Scene.Add<SpriteRenderer>("THYW/gang2");
+            x.hCUvPlay_Sprite = Uv("THYW/water"); x.hCUvPlay_Sprite2 = Uv("THYW/water2");
+            x.prop = Scene.Obj("THYW/prop");
+            x.tC_Game4_THYW_BELVEVO = game;
+        });
+        game.aT_IssueTask_THYW_BELVEVO = t;
+        t.gang.color = t.gang2.color = new Color(1, 1, 1, 0);
+        t.prop.SetActive(false);
+        LevelScene.Load();
+        int sz = (int)Scene.Get(game, "szCount") % 12, fz = (int)Scene.Get(game, "fzCount") % 12;
+        Assert.NotEqual(8, sz);
+        CityA.Accept(t);
+        t.ClickZhong();
+        Assert.True(CityA.On(game.main));
+        Press(game.sz_Btn, (20 - sz) % 12);
+        EngineLoop.Run(1.1f);
+        Assert.Equal(fz == 0, !CityA.On(game.main));
+        Press(game.fz_Btn, (12 - fz) % 12);
+        EngineLoop.Run(1.5f);
+        Assert.False(CityA.On(game.main));
+        Assert.True(CityA.On(t.hCUvPlay_Sprite) && !CityA.On(t.prop));
+        EngineLoop.Run(3.1f);
+        Assert.True(!CityA.On(t.hCUvPlay_Sprite) && CityA.On(t.prop));
+        Assert.Equal(1f, t.gang.color.a, 3);
+        t.GetPorp();
+        Assert.False(CityA.On(t.prop));
+        Assert.True(CityA.Reward(t));
     }
 }
