@@ -475,4 +475,87 @@ public class CityBelvevoYclTests
         Assert.False(CityA.On(t.prop));
         Assert.True(CityA.Reward(t));
     }
+
+    [Fact]
+    public void YlpBoardsSelectDeselectAndSwapUntilEachHangsInItsPlace()
+    {
+        LevelScene.Build("BELVEVO");
+        var items = CityA.Items<AT_TaskItem_YLP_BELVEVO>("YLP/item", 3);
+        foreach (var b in items) b.ima = b.ElementContent.SprteR;
+        var t = LevelScene.Task<AT_IssueTask_YLP_BELVEVO>("YLP", 0, LevelScene.Npc("YLP/npc"), items, y => { y.sprPaiBian = LevelScene.Sprites("pai", 3); y.aT_TaskItem_YLP_TWGs = items.ToList(); });
+        LevelScene.Load();
+        Assert.NotEqual(1, items[0].index);
+        Assert.All(items, b => Assert.Equal("pai" + b.index, b.ima.sprite.name));
+        CityA.Accept(t);
+        CityA.Tap(items[2]);
+        Assert.Equal(1.2f, items[2].transform.localScale.x, 3);
+        CityA.Tap(items[2]);
+        Assert.Equal(1f, items[2].transform.localScale.x, 3);
+        void Swap(int a, int b) { CityA.Tap(items[a]); CityA.Tap(items[b]); }
+        if (items.All(b => b.index == System.Array.IndexOf(items, b))) Swap(0, 1);
+        int before = items[0].index;
+        Swap(0, 1);
+        Assert.Equal(before, items[1].index);
+        for (int i = 0; i < 3; i++)
+        {
+            int j = System.Array.FindIndex(items, b => b.index == i);
+            if (j != i) Swap(i, j);
+        }
+        Assert.True(CityA.Reward(t));
+    }
+
+    private static AT_IssueTask_ZNBF_BELVEVO Znbf()
+    {
+        LevelScene.Build("BELVEVO");
+        var items = CityA.Items<AT_TaskItem_ZNBF_BELVEVO>("ZNBF/item", 6);
+        for (int i = 0; i < 6; i++) items[i].index = i;
+        SpriteRenderer[] Srs(string n) => Enumerable.Range(0, 3).Select(i => Scene.Add<SpriteRenderer>("ZNBF/" + n + i)).ToArray();
+        var t = LevelScene.Task<AT_IssueTask_ZNBF_BELVEVO>("ZNBF", 0, LevelScene.Npc("ZNBF/npc"), items, z =>
+        {
+            z.startIma = items.Select(b => b.ElementContent.SprteR).ToArray();
+            z.yellowIma = CityA.Objs("ZNBF/yellow", 6);
+            z.errorIma = Srs("error"); z.correctIma = Srs("hint");
+        });
+        foreach (var o in t.yellowIma.Concat(t.errorIma.Concat(t.correctIma).Select(r => r.gameObject))) o.SetActive(false);
+        LevelScene.Load();
+        CityA.Accept(t);
+        return t;
+    }
+
+    private static void Pair(AT_TaskBase t, int a, int b) { CityA.TapItems(t, a, b); EngineLoop.Run(0.2f); }
+
+    [Fact]
+    public void ZnbfThreeHintedPairsBlackenInTurnAndComplete()
+    {
+        var t = Znbf();
+        Assert.True(CityA.On(t.correctIma[0]));
+        CityA.TapItems(t, 3, 3);
+        Assert.False(CityA.On(t.yellowIma[3]));
+        Pair(t, 4, 5);
+        Assert.Equal(Color.black, t.startIma[4].color);
+        EngineLoop.Run(0.5f);
+        Assert.True(!CityA.On(t.correctIma[0]) && CityA.On(t.correctIma[1]));
+        Pair(t, 2, 3);
+        EngineLoop.Run(0.5f);
+        Assert.True(CityA.On(t.correctIma[2]));
+        Pair(t, 1, 0);
+        EngineLoop.Run(1.5f);
+        Assert.False(CityA.On(t.ATelements[0]));
+        Assert.True(CityA.Reward(t));
+    }
+
+    [Fact]
+    public void ZnbfAWrongPairShowsTheErrorClearsTheBoardAndFailsTheTask()
+    {
+        var t = Znbf();
+        Pair(t, 2, 3);
+        EngineLoop.Run(0.2f);
+        Assert.True(CityA.On(t.errorIma[0]));
+        EngineLoop.Run(0.5f);
+        Assert.False(CityA.On(t.ATelements[2]) || CityA.On(t.correctIma[0]));
+        Assert.True(CityA.FailShown);
+        CityA.CloseFail();
+        Assert.False(CityA.InBox(t));
+        Assert.True(CityA.Ended(t));
+    }
 }
