@@ -558,4 +558,54 @@ public class CityBelvevoYclTests
         Assert.False(CityA.InBox(t));
         Assert.True(CityA.Ended(t));
     }
+
+    private static AT_TaskBase_GX_BELVEVO Gx()
+    {
+        LevelScene.Build("BELVEVO");
+        var t = LevelScene.Task<AT_TaskBase_GX_BELVEVO>("GX", 0, null, LevelScene.Items("GX", 3), g =>
+        {
+            g.pos = Scene.Obj("GX/tree/pos").transform;
+            g.shu = Scene.Add<DragonBones.UnityArmatureComponent>("GX/tree");
+            g.endTime = 3;
+            g.endPos = new Vector3(0, 2, 0);
+        });
+        t.hudie = t.ATelements.Select(b => b.transform).ToArray();
+        t.prop = t.finishElement;
+        LevelScene.Load();
+        return t;
+    }
+
+    [Fact]
+    public void GxButterfliesLandingTogetherShakeTheTreeAndDropTheProp()
+    {
+        var t = Gx();
+        Assert.False(t.shu.animation.isPlaying);
+        CityA.Tap(t.ATelements[2], 1f);
+        CityA.Tap(t.ATelements[1], 1f);
+        CityA.Tap(t.ATelements[0], 1.1f);
+        Assert.True(t.shu.animation.isPlaying);
+        EngineLoop.Run(0.5f);
+        Assert.True(CityA.On(t.prop.MainObj));
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new Vector3(0, 2, 0), t.prop.transform.localPosition);
+        Assert.True(CityA.Reward(t));
+    }
+
+    [Fact]
+    public void GxButterfliesLandingApartFailAndRetryPutsThemBack()
+    {
+        var t = Gx();
+        var start = t.hudie.Select(h => h.localPosition).ToArray();
+        CityA.TapItems(t, 0, 1, 2);
+        EngineLoop.Run(1f);
+        Assert.True(CityA.FailShown);
+        CityA.CloseFail();
+        CityA.Again();
+        EngineLoop.Run(3f);
+        Assert.Equal(start, t.hudie.Select(h => h.localPosition));
+        CityA.Tap(t.ATelements[2], 1f);
+        CityA.Tap(t.ATelements[1], 1f);
+        CityA.Tap(t.ATelements[0], 2f);
+        Assert.True(CityA.On(t.prop.MainObj));
+    }
 }
