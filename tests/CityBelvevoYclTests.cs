@@ -608,4 +608,90 @@ public class CityBelvevoYclTests
         CityA.Tap(t.ATelements[0], 2f);
         Assert.True(CityA.On(t.prop.MainObj));
     }
+
+    /// <summary>The LWY door task (slot 14) and its 6x7 grid panel (id 4) with a burrow at [1,1]; the door opened and the intro played.</summary>
+    private static TC_Game3_LWY_BELVEVO Lwy(out AT_TaskBase_LWY_BELVEVO t)
+    {
+        LevelScene.Build("BELVEVO");
+        const string p = "Canvas_UI/GamePanels/LWY/main/";
+        var task = t = LevelScene.Task<AT_TaskBase_LWY_BELVEVO>("LWY", 14, null, LevelScene.Items("LWY", 1), x => x.openDoor = new Sprite { name = "open" });
+        var def = new Sprite { name = "def" };
+        TC_Game3_LWY_BELVEVO g = null;
+        g = CityA.Panel<TC_Game3_LWY_BELVEVO>("LWY", 4, x =>
+        {
+            x.defaultGrid = def; x.whiteGrid = new Sprite { name = "white" }; x.burrowGrid = new Sprite { name = "burrow" };
+            x.grid = Enumerable.Range(0, 42).Select(i => { var im = CityA.Img(p + "grid/c" + i + "/" + (i == 7 ? "dong" : "g")); im.sprite = def; return im.transform; }).ToArray();
+            x.person = Scene.Obj(p + "person").transform;
+            x.zhujue = LevelScene.Element<ChatElement>("LWY/zhujue"); x.muqin = LevelScene.Element<ChatElement>("LWY/muqin"); x.bangfei = LevelScene.Element<ChatElement>("LWY/bangfei");
+            x.arrUp = ImgBtn(p + "up", () => g.MoveUp()).image; x.arrDown = ImgBtn(p + "down", () => g.MoveDown()).image;
+            x.arrLeft = ImgBtn(p + "left", () => g.MoveLeft()).image; x.arrRight = ImgBtn(p + "right", () => g.MoveRight()).image;
+            x.PersonDialogPos = x.otherDialogPos = x.person;
+            x.prop = task.finishElement;
+            x.dialogPanel = Scene.Add<CanvasGroup>(p + "dialog");
+            x.task = CityA.Objs(p + "task", 2);
+            x.aTBaseMananger = LevelScene.AT; x.aT_TaskBase_LWY_BELVEVO = task;
+            x.skipButton = Wired(p + "skip", () => g.OnClickSkipButton());
+        });
+        g.skipButton.gameObject.SetActive(false);
+        LevelScene.Load();
+        CityA.AdReady();
+        CityA.TapItems(t, 0);
+        Assert.Equal("open", t.ATelements[0].ElementContent.SprteR.sprite.name);
+        Assert.False(CityA.On(g.main));
+        CityA.TapItems(t, 0);
+        EngineLoop.Run(5.5f);
+        return g;
+    }
+
+    private static void Walk(TC_Game3_LWY_BELVEVO g, string moves)
+    {
+        foreach (var m in moves) Assert.True(EngineLoop.Click(new[] { g.arrUp, g.arrLeft, g.arrRight }["ulr".IndexOf(m)].gameObject));
+    }
+
+    [Fact]
+    public void LwyBurrowFailsAndIsSavedThenASafePathRescuesTheMother()
+    {
+        var g = Lwy(out var t);
+        Assert.True(CityA.On(g.main) && CityA.On(g.skipButton) && CityA.On(g.arrUp));
+        Assert.False(CityA.On(g.arrDown));
+        Walk(g, "u");
+        Assert.True(CityA.FailShown);
+        Assert.Contains("11", Lotus);
+        CityA.CloseFail();
+        CityA.Again();
+        Assert.False(CityA.On(g.arrUp));
+        var person = g.person;
+        Walk(g, "luuuurr");
+        Assert.Equal("white", g.grid[0].GetComponent<Image>().sprite.name);
+        EngineLoop.Run(0.5f);
+        Assert.True(CityA.On(t.finishElement.MainObj));
+        Assert.Equal(g.grid[41].position, person.position);
+        Assert.True(CityA.Reward(t));
+    }
+
+    [Fact]
+    public void BelvevoAdSkipsWinTheDrillTheRescueAndEveryRoom()
+    {
+        var drill = Drill(out var jz);
+        CityA.AdReady();
+        lightSDK.AbsMediationAdService.FailNextShow = true;
+        Press(drill.skip);
+        EngineLoop.Run(1f);
+        Assert.True(CityA.On(drill.skip) && drill.btns[0].enabled);
+        CityA.AdReady();
+        Press(drill.skip);
+        EngineLoop.Run(3f);
+        Assert.False(CityA.On(drill.main));
+        Assert.True(CityA.Reward(jz));
+
+        var lwy = Lwy(out var t);
+        Press(lwy.skipButton);
+        EngineLoop.Run(1f);
+        Assert.True(CityA.On(t.finishElement.MainObj) && !CityA.On(lwy.dialogPanel));
+        Assert.True(CityA.Reward(t));
+
+        var rczb = Rczb();
+        for (int stage = 0; stage < 3; stage++) Stage(rczb, stage, skip: true);
+        Assert.True(CityA.Reward(rczb));
+    }
 }
