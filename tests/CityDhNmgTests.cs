@@ -339,6 +339,8 @@ public class CityDhNmgTests
         CityA.DH();
         var task = LevelScene.Task<AT_TaskBase_SFGX_DH>("SFGX", 0, null, new AT_TaskItem[0]);
         var game = Lock(task);
+        var pb = CityA.Issue<AT_IssueTask_PB_DH>("PB", 1, 0);
+        var quiz = Quiz(pb);
         LevelScene.Load();
         CityA.AdReady();
         LevelScene.Level.Click_OpenGamePanel(5);
@@ -347,6 +349,14 @@ public class CityDhNmgTests
         Assert.True(CityA.SucShown);
         CityA.CloseSuc();
         Assert.True(CityA.Reward(task));
+        CityA.AdReady();
+        CityA.Accept(pb);
+        quiz.OnClickSkipButton();
+        EngineLoop.Run(1f);
+        Assert.False(quiz.first_buttons[0].interactable || CityA.On(quiz.skipButton));
+        Assert.True(CityA.SucShown);
+        CityA.CloseSuc();
+        Assert.True(CityA.Reward(pb));
     }
 
     [Fact]
