@@ -109,13 +109,14 @@ public class AT_IssueTask_BDXO_YCL : AT_IssueTask
         isGameOver();
     }
     /// <summary>
-    /// Done when clickIndex equals correctIndex element by element.
+    /// Done when every lantern i is back on its own spot: it stands where lantern
+    /// correctIndex[clickIndex[i]] stood at the start, so that index must be i.
     /// </summary>
     void isGameOver()
     {
         for (int i = 0; i < correctIndex.Count; i++)
         {
-            if(correctIndex[i] != clickIndex[i])
+            if(correctIndex[clickIndex[i]] != i)
             {
                 
                 return;

@@ -694,4 +694,24 @@ public class CityBelvevoYclTests
         for (int stage = 0; stage < 3; stage++) Stage(rczb, stage, skip: true);
         Assert.True(CityA.Reward(rczb));
     }
+
+    [Fact]
+    public void BdxoLanternsSwappedBackIntoTheirOwnPlacesComplete()
+    {
+        LevelScene.Build("YCL");
+        var t = CityA.Issue<AT_IssueTask_BDXO_YCL>("BDXO", 0, 4, b => { b.denglongStartSpr = LevelScene.Sprites("d", 4); b.denglongClickSpr = LevelScene.Sprites("c", 4); });
+        t.denglongPos = t.ATelements.Select(e => e.transform).ToArray();
+        var home = t.denglongPos.Select(p => p.localPosition).ToList();
+        UnityEngine.Random.InitState(5);
+        LevelScene.Load();
+        CityA.Accept(t);
+        CityA.TapItems(t, 1);
+        Assert.Equal("c1", t.ATelements[1].ElementContent.SprteR.sprite.name);
+        CityA.TapItems(t, 1);
+        Assert.Equal("d1", t.ATelements[1].ElementContent.SprteR.sprite.name);
+        int Standing(int i) => System.Array.FindIndex(t.denglongPos, p => (Vector2)p.localPosition == (Vector2)home[i]);
+        Assert.Contains(Enumerable.Range(0, 4), i => Standing(Standing(i)) != i);
+        for (int i = 0; i < 4; i++) if (Standing(i) != i) CityA.TapItems(t, i, Standing(i));
+        Assert.True(CityA.Reward(t));
+    }
 }
