@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -713,5 +714,51 @@ public class CityBelvevoYclTests
         Assert.Contains(Enumerable.Range(0, 4), i => Standing(Standing(i)) != i);
         for (int i = 0; i < 4; i++) if (Standing(i) != i) CityA.TapItems(t, i, Standing(i));
         Assert.True(CityA.Reward(t));
+    }
+
+    [Fact]
+    public void HpjbWrongTableFailsThenEightDishesServedRightCompleteAndSaveTheOrder()
+    {
+        LevelScene.Build("YCL");
+        const string p = "Canvas_UI/GamePanels/HPJB/main/";
+        var panel = CityA.Panel<TC_Game1_HPJB_YCL>("HPJB", 1);
+        AT_IssueTask_HPJB_YCL t = null;
+        Transform[] Spots(string n, int k) => Enumerable.Range(0, k).Select(i => { var o = Scene.Obj(p + n + i).transform; o.localPosition = new Vector3(n[1], i, 0); return o; }).ToArray();
+        var items = CityA.Items<AT_TaskItem_HPJB_YCL>("HPJB/staff", 2);
+        items[1].chatStr = "我是服务员";
+        t = LevelScene.Task<AT_IssueTask_HPJB_YCL>("HPJB", 13, LevelScene.Npc("HPJB/npc"), items, h =>
+        {
+            h.imaCai = CityA.Objs(p + "dishes/d", 8).Select(o => o.transform).ToArray();
+            h.btns = Enumerable.Range(0, 3).Select(i => ImgBtn(p + "table" + i, () => t.Z_ClickBtn(i))).ToArray();
+            h.pos_1 = Spots("t1_", 3).ToList(); h.pos_2 = Spots("t2_", 3).ToList(); h.pos_3 = Spots("t3_", 2).ToList();
+            h.startCaiPos = Scene.Obj(p + "start").transform;
+            h.correct1 = new List<int> { 0, 1, 2 }; h.correct2 = new List<int> { 3, 4, 5 }; h.correct3 = new List<int> { 6, 7 };
+            h.person = CityA.Items<ChatElement>("HPJB/guest", 3);
+            h.aTBaseMananger = LevelScene.AT; h.tC_Game1_HPJB_YCL = panel;
+        });
+        foreach (var d in t.imaCai) d.gameObject.SetActive(false);
+        foreach (var b in t.btns) { b.enabled = false; b.image.color = new Color(1, 1, 1, 0); }
+        LevelScene.Load();
+        int Dish() => ((List<Transform>)Scene.Get(t, "cai"))[(int)Scene.Get(t, "selectCai")].GetSiblingIndex();
+        void Serve(int table) { Assert.True(EngineLoop.RunUntil(() => t.btns.Any(b => b.enabled), 10f)); Press(t.btns[table]); }
+        LevelScene.Level.Click_OpenGamePanel(1);
+        CityA.Accept(t);
+        CityA.TapItems(t, 1);
+        Assert.Equal("我是服务员", CityA.Bubble());
+        EngineLoop.Run(3f);
+        Assert.True(CityA.On(t.imaCai[Dish()]));
+        Assert.EndsWith("好了~", CityA.Bubble());
+        int first = Dish();
+        Serve((first / 3 + 1) % 3);
+        Assert.True(CityA.FailShown);
+        CityA.CloseFail();
+        CityA.Again();
+        Assert.Equal(t.startCaiPos.localPosition, t.imaCai[first].localPosition);
+        for (int n = 0; n < 8; n++) Serve(Dish() / 3);
+        Assert.Contains(t.pos_3, s => s.localPosition == t.imaCai[7].localPosition);
+        Assert.Contains("\"Pos\":[", Lotus);
+        Assert.False(CityA.On(panel.obj_Close));
+        Assert.True(CityA.Reward(t));
+        Assert.True(CityA.On(panel.obj_Close));
     }
 }
