@@ -761,4 +761,43 @@ public class CityBelvevoYclTests
         Assert.True(CityA.Reward(t));
         Assert.True(CityA.On(panel.obj_Close));
     }
+
+    [Fact]
+    public void JzyEightBaitsThenAPlainFishFailsAndTheRetryCatchesTheSpecialOne()
+    {
+        LevelScene.Build("YCL");
+        var baits = CityA.Items<AT_TaskItem_JZY_YCL>("JZY/bait", 8);
+        var t = LevelScene.Task<AT_IssueTask_JZY_YCL>("JZY", 0, LevelScene.Npc("JZY/npc"), baits, j =>
+        {
+            j.clickBubble = new Sprite { name = "picked" }; j.bubble = LevelScene.Sprites("spot", 2);
+            j.startPerson = new Sprite { name = "start" }; j.endPersonA = new Sprite { name = "A" }; j.endPersonB = new Sprite { name = "B" };
+            j.frameSpr = LevelScene.Sprites("frame", 9);
+            j.frame = Scene.Add<SpriteRenderer>("JZY/frame");
+            j.hCUvPlay_Sprite = Uv("JZY/npc/uv");
+            j.aT_ClickBubble = CityA.Items<AT_TaskItem>("JZY/spot", 2);
+        });
+        for (int i = 0; i < 2; i++) { int k = i; t.aT_ClickBubble[i].ElementContent.clickEvent.AddListener(() => t.ClickBubble(k)); t.aT_ClickBubble[i].ElementContent.SetBoxState(false); t.aT_ClickBubble[i].ElementContent.SprteR.sprite = t.bubble[i]; }
+        foreach (var b in baits) b.gameObject.SetActive(false);
+        UnityEngine.Random.InitState(1);
+        LevelScene.Load();
+        Assert.Equal("frame0", t.frame.sprite.name);
+        CityA.Accept(t);
+        Assert.True(CityA.On(baits[7]));
+        CityA.TapItems(t, Enumerable.Range(0, 8).ToArray());
+        Assert.Equal("frame8", t.frame.sprite.name);
+        CityA.Tap(t.aT_ClickBubble[0]);
+        Assert.False(CityA.FailShown);
+        EngineLoop.Run(4f);
+        CityA.Tap(t.aT_ClickBubble[0]);
+        Assert.Equal("B", t.hCUvPlay_Sprite.endSprite.name);
+        Assert.True(CityA.FailShown);
+        CityA.Tap(t.aT_ClickBubble[1]);
+        Assert.Equal("spot1", t.aT_ClickBubble[1].ElementContent.SprteR.sprite.name);
+        CityA.CloseFail();
+        CityA.Again();
+        Assert.Equal("spot0", t.aT_ClickBubble[0].ElementContent.SprteR.sprite.name);
+        CityA.Tap(t.aT_ClickBubble[1]);
+        Assert.Equal("A", t.hCUvPlay_Sprite.endSprite.name);
+        Assert.True(CityA.Reward(t));
+    }
 }
