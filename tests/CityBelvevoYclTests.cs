@@ -611,7 +611,7 @@ public class CityBelvevoYclTests
     }
 
     /// <summary>The LWY door task (slot 14) and its 6x7 grid panel (id 4) with a burrow at [1,1]; the door opened and the intro played.</summary>
-    private static TC_Game3_LWY_BELVEVO Lwy(out AT_TaskBase_LWY_BELVEVO t)
+    private static TC_Game3_LWY_BELVEVO Lwy(out AT_TaskBase_LWY_BELVEVO t, bool open = true)
     {
         LevelScene.Build("BELVEVO");
         const string p = "Canvas_UI/GamePanels/LWY/main/";
@@ -621,7 +621,7 @@ public class CityBelvevoYclTests
         g = CityA.Panel<TC_Game3_LWY_BELVEVO>("LWY", 4, x =>
         {
             x.defaultGrid = def; x.whiteGrid = new Sprite { name = "white" }; x.burrowGrid = new Sprite { name = "burrow" };
-            x.grid = Enumerable.Range(0, 42).Select(i => { var im = CityA.Img(p + "grid/c" + i + "/" + (i == 7 ? "dong" : "g")); im.sprite = def; return im.transform; }).ToArray();
+            x.grid = Enumerable.Range(0, 42).Select(i => { var im = CityA.Img(p + "grid/c" + i + "/" + (i == 7 ? "dong" : "g")); im.sprite = def; im.transform.localPosition = new Vector3(i % 6, i / 6, 0); return im.transform; }).ToArray();
             x.person = Scene.Obj(p + "person").transform;
             x.zhujue = LevelScene.Element<ChatElement>("LWY/zhujue"); x.muqin = LevelScene.Element<ChatElement>("LWY/muqin"); x.bangfei = LevelScene.Element<ChatElement>("LWY/bangfei");
             x.arrUp = ImgBtn(p + "up", () => g.MoveUp()).image; x.arrDown = ImgBtn(p + "down", () => g.MoveDown()).image;
@@ -636,6 +636,7 @@ public class CityBelvevoYclTests
         g.skipButton.gameObject.SetActive(false);
         LevelScene.Load();
         CityA.AdReady();
+        if (!open) return g;
         CityA.TapItems(t, 0);
         Assert.Equal("open", t.ATelements[0].ElementContent.SprteR.sprite.name);
         Assert.False(CityA.On(g.main));
@@ -799,5 +800,26 @@ public class CityBelvevoYclTests
         CityA.Tap(t.aT_ClickBubble[1]);
         Assert.Equal("A", t.hCUvPlay_Sprite.endSprite.name);
         Assert.True(CityA.Reward(t));
+    }
+
+    [Fact]
+    public void RoomsReopenedAfterTheirAchievementShowTheSavedLotusAndTheRescuedMother()
+    {
+        var t = Rczb();
+        var l1 = t.tC_Game2_L1_BELVEVO;
+        l1.leftLotus.color = l1.rightLotus.color = new Color(1, 1, 1, 0);
+        LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo = "{\"Lotus\":[\"Left\"]}";
+        LevelScene.AT.isAcieveFinish[13] = true;
+        LevelScene.Level.Click_OpenGamePanel(1);
+        EngineLoop.Run(0.5f);
+        Assert.True(l1.leftLotus.color.a == 1 && l1.rightLotus.color.a == 0);
+
+        var lwy = Lwy(out _, open: false);
+        LevelScene.AT.isAcieveFinish[14] = true;
+        LevelScene.Level.Click_OpenGamePanel(4);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(lwy.grid[41].localPosition, lwy.person.localPosition);
+        Assert.Equal("呜呜呜呜~", lwy.muqin.chatStr);
+        Assert.True(CityA.On(lwy.obj_Close) && !CityA.On(lwy.skipButton));
     }
 }
