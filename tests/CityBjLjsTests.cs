@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class CityBjLjsTests
@@ -113,6 +114,68 @@ public class CityBjLjsTests
         City.Accept(t);
         City.TapItems(t, 0, 1);
         Assert.False(shown[1].gameObject.activeSelf);
+        Assert.True(City.Reward(t));
+    }
+
+    const string M = "Canvas_UI/GamePanels/";
+
+    static GameObject[] Objs(string path, int n, bool on = true) { return Enumerable.Range(0, n).Select(i => { var o = Scene.Obj(path + i); o.SetActive(on); return o; }).ToArray(); }
+
+    /// <summary>n buttons whose onClick calls click(i), as wired in the editor.</summary>
+    static Button[] Wired(string path, int n, System.Action<int> click)
+    {
+        return Enumerable.Range(0, n).Select(i => { var b = City.Button(path + i); b.onClick.AddListener(() => click(i)); return b; }).ToArray();
+    }
+
+    static ElementContent Shop(string path) { var e = LevelScene.Clickable(path); e.gameObject.SetActive(false); return e; }
+
+    // A walk over the 10 nodes; line k joins the k-th and (k+1)-th node of the walk.
+    static readonly int[] Walk = { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 0, 1, 2, 3, 4, 5, 6 };
+
+    static (AT_IssueTask_BJZT_BJ, TC_Game3_BJZT_BJ) Bjzt()
+    {
+        LevelScene.Build("BJ");
+        var t = City.Issue<AT_IssueTask_BJZT_BJ>("BJZT", 3, 0, x => x.elementContent = Shop("BJZT/shop"));
+        var g = City.Panel<TC_Game3_BJZT_BJ>("BJZT", 5, p =>
+        {
+            p.aT_IssueTask_BJZT_BJ = t;
+            p.skipButton = Wired(M + "BJZT/main/skip", 1, i => p.OnClickSkipButton())[0];
+            p.xian = Objs(M + "BJZT/main/x", 16);
+            p.mianhua = Wired(M + "BJZT/main/n", 10, p.OnClickMinaHua).Select(b => b.transform).ToArray();
+            p.bJZT_Sup_BJs = p.mianhua.Select((n, i) => Scene.Add<BJZT_Sup_BJ>(City.PathOf(n), s => s.hadLines = Enumerable.Range(0, 16).Where(k => Walk[k] == i || Walk[k + 1] == i).ToList())).ToArray();
+        });
+        LevelScene.Load();
+        City.Accept(t);
+        City.Tap(t.elementContent);
+        return (t, g);
+    }
+
+    static void Pick(TC_Game3_BJZT_BJ g, params int[] nodes) { foreach (var n in nodes) City.Press(g.mianhua[n].GetComponent<Button>()); }
+
+    [Fact]
+    public void BJZT_ChainedPicksRemoveAll16LinesAPickWithoutALineFailsAndAnAdSkips()
+    {
+        var (t, g) = Bjzt();
+        Assert.True(g.main.activeSelf);
+        Pick(g, 0, 0, 5);
+        Assert.True(g.xian.All(x => x.activeSelf));
+        Assert.True(City.FailShown);
+        City.CloseFail();
+        City.Again();
+        Pick(g, Walk);
+        EngineLoop.Run(0.5f);
+        Assert.DoesNotContain(g.xian, x => x.activeSelf);
+        City.CloseSuc();
+        EngineLoop.Run(0.5f);
+        Assert.False(g.main.activeSelf || t.elementContent.gameObject.activeSelf);
+        Assert.True(City.Reward(t));
+
+        (t, g) = Bjzt();
+        City.AdReady();
+        Assert.True(g.skipButton.gameObject.activeSelf);
+        City.Press(g.skipButton);
+        EngineLoop.Run(0.5f);
+        City.CloseSuc();
         Assert.True(City.Reward(t));
     }
 }
