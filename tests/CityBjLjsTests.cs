@@ -178,4 +178,98 @@ public class CityBjLjsTests
         City.CloseSuc();
         Assert.True(City.Reward(t));
     }
+
+    static AT_IssueTask_JTL_BJ Jtl(int seconds = 180)
+    {
+        LevelScene.Build("BJ");
+        var t = City.Issue<AT_IssueTask_JTL_BJ>("JTL", 7, 0, x => { x.elementContent_JTL = Shop("JTL/shop"); x.finishTime = seconds; });
+        t.tC_Game2_JTLPT_BJ = City.Panel<TC_Game2_JTLPT_BJ>("PT", 2, p => p.aT_IssueTask_JTL_BJ = t);
+        t.tC_Game2_JTLHZ_BJ = City.Panel<TC_Game2_JTLHZ_BJ>("HZ", 3, p => p.aT_IssueTask_JTL_BJ = t);
+        t.tC_Game2_JTLDL_BJ = City.Panel<TC_Game2_JTLDL_BJ>("DL", 4, p => p.aT_IssueTask_JTL_BJ = t);
+        LevelScene.Load();
+        City.Accept(t);
+        City.Tap(t.elementContent_JTL);
+        return t;
+    }
+
+    [Fact]
+    public void JTL_ShopOpensTheThreeStagesInTurnAndATimeoutClosesThem()
+    {
+        var t = Jtl();
+        Assert.True(t.tC_Game2_JTLPT_BJ.main.activeSelf);
+        t.tC_Game2_JTLPT_BJ.Z_GameOver();
+        EngineLoop.Run(0.5f);
+        Assert.StartsWith("真棒", LevelScene.Said<ATTriggerChatModel>());
+        City.Tap(t.elementContent_JTL);
+        t.tC_Game2_JTLHZ_BJ.Z_GameOver();
+        EngineLoop.Run(0.5f);
+        Assert.False(t.tC_Game2_JTLHZ_BJ.main.activeSelf);
+        City.Tap(t.elementContent_JTL);
+        t.tC_Game2_JTLDL_BJ.Z_GameOver();
+        City.CloseSuc();
+        EngineLoop.Run(0.5f);
+        Assert.False(t.tC_Game2_JTLDL_BJ.main.activeSelf || t.elementContent_JTL.gameObject.activeSelf);
+        Assert.True(City.Reward(t));
+
+        t = Jtl(3);
+        EngineLoop.Run(3f);
+        Assert.False(t.tC_Game2_JTLPT_BJ.main.activeSelf || t.elementContent_JTL.gameObject.activeSelf || City.InBox(t));
+        t.tC_Game2_JTLPT_BJ.Z_GameOver();
+        Assert.False(t.tcOver[0]);
+    }
+
+    static (AT_IssueTask_LYBB_BJ, TC_Game0_TST_BJ) Lybb()
+    {
+        LevelScene.Build("BJ");
+        var t = City.Issue<AT_IssueTask_LYBB_BJ>("LYBB", 9, 0, x => x.elementContent_lybb = LevelScene.Clickable("LYBB/entry"));
+        const string m = M + "TST/main/";
+        t.tC_Game0_TST_BJ = City.Panel<TC_Game0_TST_BJ>("TST", 0, p =>
+        {
+            p.aT_IssueTask_LYBB_BJ = t;
+            p.tiaotaichufa = City.Buttons(m + "platform", 2);
+            foreach (var b in p.tiaotaichufa) b.interactable = false;
+            p.paopao = Objs(m + "bubble", 2).Select(o => { o.transform.localScale = Vector3.zero; return o.transform; }).ToArray();
+            p.paopaoBtn_high = Wired(m + "high", 5, p.Z_OnClickPaoPaoHigh);
+            p.paopaoBtn_low = Wired(m + "low", 5, p.Z_OnClickPaoPaoLow);
+            foreach (var f in new[] { "daiding", "tiaotai_high", "tiaotai_low", "kongzhong_high", "kongzhong_low", "rushui_high", "rushui_low", "tiaowan" })
+                Scene.Set(p, f, Objs(m + f, 5, f == "daiding"));
+            p.scoreImage = Enumerable.Range(0, 5).Select(i => Scene.Add<Image>(m + "score" + i)).ToArray();
+            p.scoreSprites = LevelScene.Sprites("digit", 10);
+        });
+        LevelScene.Load();
+        return (t, t.tC_Game0_TST_BJ);
+    }
+
+    static void Dive(TC_Game0_TST_BJ g, string highLow)
+    {
+        for (int i = 0; i < 5; i++) City.Press((highLow[i] == 'H' ? g.paopaoBtn_high : g.paopaoBtn_low)[i], 1.4f);
+    }
+
+    [Fact]
+    public void LYBB_FiveDivesScoringTheTopTotalCompleteAnotherTotalFails()
+    {
+        var (t, g) = Lybb();
+        City.Press(g.tiaotaichufa[0]);
+        Assert.Equal(Vector3.zero, g.paopao[0].localScale);
+        City.Accept(t);
+        City.Tap(t.elementContent_lybb);
+        Assert.True(g.main.activeSelf);
+        City.Press(g.tiaotaichufa[0], 0.3f);
+        City.Press(g.tiaotaichufa[1], 0.3f);
+        Assert.True(g.paopao[0].localScale == Vector3.zero && g.paopao[1].localScale == Vector3.one);
+        EngineLoop.Run(5.5f);
+        Assert.Equal(Vector3.zero, g.paopao[1].localScale);
+        Dive(g, "HHHHH");
+        Assert.Equal("digit4", g.scoreImage[0].sprite.name);
+        Assert.True(City.FailShown);
+        City.CloseFail();
+        City.Again();
+        Assert.True(g.daiding.All(d => d.activeSelf) && g.paopaoBtn_high[0].interactable);
+        Dive(g, "HHLHH");
+        Assert.Equal("44805", string.Concat(g.scoreImage.Select(i => i.sprite.name[5])));
+        City.CloseSuc();
+        Assert.False(g.obj_Close.GetComponent<Button>().interactable);
+        Assert.True(City.Reward(t));
+        Assert.True(g.obj_Close.GetComponent<Button>().interactable);
+    }
 }
