@@ -272,4 +272,49 @@ public class CityBjLjsTests
         Assert.True(City.Reward(t));
         Assert.True(g.obj_Close.GetComponent<Button>().interactable);
     }
+
+    static (AT_IssueTask_SYRTG_BJ, TC_Game4_SYRTG_BJ) Syrtg(int seconds = 180)
+    {
+        LevelScene.Build("BJ");
+        var t = City.Issue<AT_IssueTask_SYRTG_BJ>("SYRTG", 8, 0, x => { x.elementContent_SYRTG = LevelScene.Clickable("SYRTG/entry"); x.finishTime = seconds; });
+        t.tC_Game4_SYRTG_BJ = City.Panel<TC_Game4_SYRTG_BJ>("SYRTG", 6, p =>
+        {
+            p.aT_IssueTask_SYRTG_BJ = t;
+            p.skipButton = Wired(M + "SYRTG/main/skip", 1, i => p.OnClickSkipButton())[0];
+            p.windows = Wired(M + "SYRTG/main/w", 36, i => p.Z_ClickWindow(i / 6 + "." + i % 6)).Select(b => { Objs(City.PathOf(b) + "/c", 2); return b.gameObject; }).ToArray();
+        });
+        LevelScene.Load();
+        City.Tap(t.elementContent_SYRTG);
+        Assert.False(t.tC_Game4_SYRTG_BJ.main.activeSelf);
+        City.Accept(t);
+        City.Tap(t.elementContent_SYRTG);
+        return (t, t.tC_Game4_SYRTG_BJ);
+    }
+
+    static bool Lit(TC_Game4_SYRTG_BJ g, int i) { return g.windows[i].transform.GetChild(1).gameObject.activeSelf; }
+
+    [Fact]
+    public void SYRTG_EachWindowFlipsItsRowAndColumnAllLitCompletesAnAdSkipsATimeoutCloses()
+    {
+        var (t, g) = Syrtg();
+        Assert.True(Lit(g, 2) && !Lit(g, 0) && !Lit(g, 6));
+        City.Press(g.windows[0].GetComponent<Button>());
+        Assert.True(!Lit(g, 2) && Lit(g, 0) && Lit(g, 6) && !Lit(g, 12));
+        foreach (int w in new[] { 4, 7, 30 }) City.Press(g.windows[w].GetComponent<Button>());
+        Assert.True(City.SucShown && Enumerable.Range(0, 36).All(i => Lit(g, i)));
+        City.CloseSuc();
+        EngineLoop.Run(0.5f);
+        Assert.False(g.main.activeSelf || t.elementContent_SYRTG.gameObject.activeSelf);
+        Assert.True(City.Reward(t));
+
+        (t, g) = Syrtg();
+        City.AdReady();
+        City.Press(g.skipButton, 0.5f);
+        City.CloseSuc();
+        Assert.True(City.Reward(t));
+
+        (t, g) = Syrtg(3);
+        EngineLoop.Run(3f);
+        Assert.False(g.isInOpen || t.elementContent_SYRTG.gameObject.activeSelf || City.InBox(t));
+    }
 }
