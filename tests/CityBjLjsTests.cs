@@ -317,4 +317,50 @@ public class CityBjLjsTests
         EngineLoop.Run(3f);
         Assert.False(g.isInOpen || t.elementContent_SYRTG.gameObject.activeSelf || City.InBox(t));
     }
+
+    static (AT_IssueTask_ZLYYY_BJ, TC_Game1_NC_BJ) Zlyyy()
+    {
+        LevelScene.Build("BJ");
+        var t = City.Issue<AT_IssueTask_ZLYYY_BJ>("ZLYYY", 12, 0);
+        const string m = M + "NC/main/";
+        t.tC_Game1_NC_BJ = City.Panel<TC_Game1_NC_BJ>("NC", 1, p =>
+        {
+            p.aT_IssueTask_ZLYYY_BJ = t;
+            p.elementContent_qupiaoji = LevelScene.Clickable("ZLYYY/qupiaoji");
+            p.paopao = Objs(m + "bubble", 3).Select(o => o.transform).ToArray();
+            p.threeBigButton = Wired(m + "pick", 3, p.Z_ClickPaoPao);
+            foreach (var b in p.threeBigButton) b.gameObject.SetActive(false);
+            foreach (var f in new[] { "startState", "readyState", "qipaoState", "runningState", "overState" })
+                foreach (var side in new[] { "_C", "_M" }) Scene.Set(p, f + side, Objs(m + f + side, 3, f == "startState"));
+            p.path_C = Enumerable.Range(0, 2).Select(i => Scene.Add<RectTransform>(m + "pathC" + i)).ToArray();
+            p.path_M = Enumerable.Range(0, 2).Select(i => Scene.Add<RectTransform>(m + "pathM" + i)).ToArray();
+            p.scoreText = new[] { Scene.Add<Text>(m + "scoreC"), Scene.Add<Text>(m + "scoreM") };
+            p.timeText = new[] { Scene.Add<Text>(m + "timeC"), Scene.Add<Text>(m + "timeM") };
+        });
+        LevelScene.Load();
+        return (t, t.tC_Game1_NC_BJ);
+    }
+
+    static void Race(TC_Game1_NC_BJ g, params int[] runners) { foreach (var r in runners) City.Press(g.threeBigButton[r], 3.5f); }
+
+    [Fact]
+    public void ZLYYY_RunnersOneThenTwoWinTwoNilOtherPicksLose()
+    {
+        var (t, g) = Zlyyy();
+        City.Accept(t);
+        City.Tap(g.elementContent_qupiaoji);
+        Assert.True(g.main.activeSelf && g.threeBigButton[0].interactable);
+        Race(g, 0, 1);
+        Assert.Equal("0", g.scoreText[0].text);
+        Assert.True(City.FailShown);
+        City.CloseFail();
+        City.Again();
+        EngineLoop.Run(0.5f);
+        Race(g, 1, 2);
+        Assert.Equal("2", g.scoreText[0].text);
+        Assert.Equal("00:09.91", g.timeText[0].text);
+        City.CloseSuc();
+        Assert.False(g.obj_Close.GetComponent<Button>().interactable);
+        Assert.True(City.Reward(t));
+    }
 }
