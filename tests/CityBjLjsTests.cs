@@ -363,4 +363,51 @@ public class CityBjLjsTests
         Assert.False(g.obj_Close.GetComponent<Button>().interactable);
         Assert.True(City.Reward(t));
     }
+
+    /// <summary>The LJS level with its own AT manager; done marks saved souvenir slots.</summary>
+    static ATBaseManager_LJS Ljs(params int[] done)
+    {
+        LevelScene.Build("LJS");
+        var old = LevelScene.AT;
+        UnityEngine.Object.DestroyImmediate(old);
+        foreach (var d in done) LevelScene.Data.BaseIDGetLevelData(10).SouvenirIsGet[d] = true;
+        return Scene.Add<ATBaseManager_LJS>("ATMgr", a => { a.sprite_Achieve = old.sprite_Achieve; a.sprite_HeadIcon = old.sprite_HeadIcon; });
+    }
+
+    /// <summary>Fills the two alternating slots 10 and 11 with plain tasks where the test left them empty, then loads.</summary>
+    static void LoadLjs()
+    {
+        foreach (var s in new[] { 10, 11 })
+            if (LevelScene.AT.baseItems[s] == null) LevelScene.Task<AT_TaskBase>("slot" + s, s, null, new AT_TaskItem[0]);
+        LevelScene.Load();
+    }
+
+    static T LjsIssue<T>(int slot, int items, System.Action<T> init = null, params int[] done) where T : AT_TaskBase
+    {
+        Ljs(done);
+        var t = City.Issue<T>(typeof(T).Name, slot, items, init);
+        LoadLjs();
+        return t;
+    }
+
+    [Fact]
+    public void LjsLoadShowsOneOfSlots10And11TheUnfinishedOneAndClosesListedMarks()
+    {
+        var mgr = Ljs();
+        mgr.hideMarkList = new System.Collections.Generic.List<int> { 0, 10 };
+        var hidden = City.Issue<AT_IssueTask>("A", 0, 1);
+        var shown = City.Issue<AT_IssueTask>("B", 1, 1);
+        var two = Scene.Add<AT_TenAndEleven_LJS>("TenEleven", x => x.tenAndeleven = Objs("TenEleven/o", 2, true));
+        LoadLjs();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(Vector3.zero, hidden.triggerEle.TMark.transform.localScale);
+        Assert.True(shown.triggerEle.TMark.activeSelf && shown.triggerEle.TMark.transform.localScale != Vector3.zero);
+        Assert.Single(new[] { 10, 11 }, s => mgr.baseItems[s].gameObject.activeSelf && mgr.baseItems[s].finishElement.isInit);
+        Assert.Single(two.tenAndeleven, o => o.activeSelf);
+
+        mgr = Ljs(10);
+        LoadLjs();
+        Assert.False(mgr.baseItems[10].gameObject.activeSelf);
+        Assert.True(mgr.baseItems[11].gameObject.activeSelf && mgr.baseItems[11].finishElement.isInit);
+    }
 }
