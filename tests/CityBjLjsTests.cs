@@ -410,4 +410,58 @@ public class CityBjLjsTests
         Assert.False(mgr.baseItems[10].gameObject.activeSelf);
         Assert.True(mgr.baseItems[11].gameObject.activeSelf && mgr.baseItems[11].finishElement.isInit);
     }
+
+    /// <summary>n clickables whose clickEvent calls click(i), as wired in the editor.</summary>
+    static ElementContent[] Taps(string path, int n, System.Action<int> click)
+    {
+        return Enumerable.Range(0, n).Select(i => { var e = LevelScene.Clickable(path + i); e.clickEvent.AddListener(() => click(i)); return e; }).ToArray();
+    }
+
+    static AT_IssueTask_BX_LJS Bx()
+    {
+        var t = LjsIssue<AT_IssueTask_BX_LJS>(11, 0, x =>
+        {
+            x.elementContents_youqitong = Taps("BX/tong", 3, x.Z_ClickYouQiTong);
+            x.elementContents_yanliao = Taps("BX/yan", 3, x.Y_ClickYanLiao);
+            x.ele_Reset = LevelScene.Clickable("BX/reset");
+            x.yanliao = Objs("BX/paint", 3, false);
+            x.taijitu = Objs("BX/taiji", 4, false);
+            x.taijitu2 = Objs("BX/taiji2_", 6, false);
+            x.sanyuanse = Objs("BX/single", 3, false);
+        }, 10);
+        City.Accept(t);
+        return t;
+    }
+
+    static void TapAll(ElementContent[] e, params int[] idx) { foreach (var i in idx) City.Tap(e[i]); }
+
+    [Fact]
+    public void BX_PaintPairsOneTwoThenZeroTwoThenAllThreeCompleteAWrongPairFails()
+    {
+        var t = Bx();
+        TapAll(t.elementContents_youqitong, 1, 2);
+        TapAll(t.elementContents_yanliao, 0, 1, 2);
+        Assert.True(t.taijitu[0].activeSelf && t.ele_Reset.gameObject.activeSelf);
+        City.Tap(t.ele_Reset);
+        TapAll(t.elementContents_yanliao, 0, 2);
+        Assert.True(t.taijitu[1].activeSelf);
+        City.Tap(t.ele_Reset);
+        TapAll(t.elementContents_yanliao, 2, 0, 1);
+        Assert.True(t.taijitu[3].activeSelf && !t.taijitu[1].activeSelf);
+        Assert.True(City.Reward(t));
+
+        t = Bx();
+        TapAll(t.elementContents_youqitong, 0, 1);
+        TapAll(t.elementContents_yanliao, 0, 1);
+        Assert.True(t.taijitu[2].activeSelf && City.FailShown);
+        City.CloseFail();
+        City.Again();
+        Assert.False(t.taijitu[2].activeSelf || t.yanliao[0].activeSelf);
+        TapAll(t.elementContents_youqitong, 0);
+        TapAll(t.elementContents_yanliao, 0, 0);
+        Assert.True(t.sanyuanse[0].activeSelf && City.FailShown);
+        City.CloseFail();
+        City.GiveUp();
+        Assert.False(City.InBox(t));
+    }
 }
