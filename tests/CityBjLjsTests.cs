@@ -464,4 +464,24 @@ public class CityBjLjsTests
         City.GiveUp();
         Assert.False(City.InBox(t));
     }
+
+    [Fact]
+    public void HH_ShoeAskedAlongTheChainInOrderCompletesAndLinesComeBack()
+    {
+        Ljs();
+        var items = City.Items<AT_TaskItem_HH_LJS>("HH", 4);
+        for (int i = 0; i < 4; i++) items[i].chatStr = "own" + i;
+        var t = LevelScene.Task<AT_IssueTask_HH_LJS>("HH", 2, LevelScene.Npc("HH/npc"), items);
+        LoadLjs();
+        City.Accept(t);
+        City.TapItems(t, 2, 1);
+        Assert.Equal("own2", t.ATelements[2].chatStr);
+        City.TapItems(t, 0);
+        Assert.StartsWith("哦", LevelScene.Said<NormalChatModel>());
+        City.TapItems(t, 2, 1, 2);
+        Assert.False((bool)Scene.Get(t, "isTaskEnd"));
+        City.TapItems(t, 3);
+        Assert.Equal("own3", t.ATelements[3].chatStr);
+        Assert.True(City.Reward(t));
+    }
 }
