@@ -484,4 +484,39 @@ public class CityBjLjsTests
         Assert.Equal("own3", t.ATelements[3].chatStr);
         Assert.True(City.Reward(t));
     }
+
+    static AT_IssueTask_MDC_LJS Mdc(int seconds)
+    {
+        Ljs();
+        var t = City.Issue<AT_IssueTask_MDC_LJS>("MDC", 3, 2, x => x.finishTime = seconds);
+        t.tC_Game0_GJT_LJS = City.Panel<TC_Game0_GJT_LJS>("GJT", 0, p =>
+        {
+            p.aT_IssueTask_MDC_LJS = t;
+            p.skipButton = Wired(M + "GJT/main/skip", 1, i => p.OnClickSkipButton())[0];
+            p.skipButton.gameObject.SetActive(false);
+        });
+        LoadLjs();
+        City.Accept(t);
+        return t;
+    }
+
+    [Fact]
+    public void MDC_AcceptStartsTheGameAnAdSkipCompletesATimeoutHidesTheSkip()
+    {
+        var t = Mdc(180);
+        var g = t.tC_Game0_GJT_LJS;
+        Assert.True(g.skipButton.gameObject.activeSelf);
+        City.AdReady();
+        LevelScene.Level.Click_OpenGamePanel(0);
+        EngineLoop.Run(0.4f);
+        City.Press(g.skipButton, 0.5f);
+        Assert.False(g.skipButton.gameObject.activeSelf || t.ATelements[0].ElementContent.Box2D.enabled);
+        Assert.False(g.obj_Close.GetComponent<Button>().interactable);
+        Assert.True(City.Reward(t));
+        Assert.True(g.obj_Close.GetComponent<Button>().interactable);
+
+        t = Mdc(3);
+        EngineLoop.Run(3f);
+        Assert.False(t.tC_Game0_GJT_LJS.skipButton.gameObject.activeSelf || City.InBox(t));
+    }
 }
