@@ -519,4 +519,37 @@ public class CityBjLjsTests
         EngineLoop.Run(3f);
         Assert.False(t.tC_Game0_GJT_LJS.skipButton.gameObject.activeSelf || City.InBox(t));
     }
+
+    [Fact]
+    public void MHY_EachFoundItemLiftsItsDroneAndAllComplete()
+    {
+        Ljs();
+        var drones = City.Items<AT_TaskItem>("MHY/drone", 2);
+        var t = City.Issue<AT_IssueTask_MHY_LJS>("MHY", 4, 2, x => x.person_wurenji = drones);
+        LoadLjs();
+        City.Accept(t);
+        City.TapItems(t, 0);
+        Assert.True(!drones[0].gameObject.activeSelf && drones[1].gameObject.activeSelf);
+        City.TapItems(t, 1);
+        Assert.True(City.Reward(t));
+    }
+
+    static AT_IssueTask_NGG_LJS Ngg(params int[] done)
+    {
+        return LjsIssue<AT_IssueTask_NGG_LJS>(6, 2, x => x.fourPersons_stand = Enumerable.Range(0, 2).Select(i => { var c = City.Item<ChatElement>("NGG/stand" + i); c.gameObject.SetActive(false); return c.gameObject; }).ToArray(), done);
+    }
+
+    [Fact]
+    public void NGG_FoundPeopleStandUpAndStandAtLoadOnceDone()
+    {
+        var t = Ngg();
+        City.Accept(t);
+        City.TapItems(t, 0);
+        Assert.True(t.fourPersons_stand[0].activeSelf && !t.fourPersons_stand[1].activeSelf);
+        City.TapItems(t, 1);
+        Assert.True(City.Reward(t));
+
+        t = Ngg(6);
+        Assert.True(t.fourPersons_stand.All(o => o.activeSelf) && !t.ATelements[0].gameObject.activeSelf);
+    }
 }
