@@ -552,4 +552,82 @@ public class CityBjLjsTests
         t = Ngg(6);
         Assert.True(t.fourPersons_stand.All(o => o.activeSelf) && !t.ATelements[0].gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TXS_AcceptShowsTheEntryToGame1AndItemsComplete()
+    {
+        Ljs();
+        var g = City.Panel<BaseGamePanel>("TXS", 1);
+        var t = City.Issue<AT_IssueTask_TXS_LJS>("TXS", 5, 1, x => x.elementContent = LevelScene.Clickable("TXS/entry"));
+        LoadLjs();
+        Assert.False(t.elementContent.gameObject.activeSelf);
+        City.Accept(t);
+        City.Tap(t.elementContent);
+        Assert.True(g.main.activeSelf);
+        g.CloseWindow();
+        EngineLoop.Run(0.5f);
+        City.TapItems(t, 0);
+        Assert.True(City.Reward(t));
+    }
+
+    static AT_IssueTask_TSC_LJS Tsc(int seconds = 180, params int[] done)
+    {
+        Ljs(done);
+        var t = City.Issue<AT_IssueTask_TSC_LJS>("TSC", 13, 0, x =>
+        {
+            x.elementContent_baoxiang = LevelScene.Clickable("TSC/chest");
+            x.elementContent_mima = LevelScene.Clickable("TSC/banner");
+            x.baoxiang = Objs("TSC/box", 3, false);
+            x.baoxiang[0].SetActive(true);
+            x.tiaofu = Objs("TSC/code", 3, false);
+            x.finishTime = seconds;
+        });
+        t.tC_Game2_TSC_LJS = City.Panel<TC_Game2_TSC_LJS>("TSC", 2, p =>
+        {
+            p.aT_IssueTask_TSC_LJS = t;
+            p.password = new[] { 1, 0, 2, 0 };
+            p.sp_Num = LevelScene.Sprites("n", 10).ToList();
+            p.img_Nums = Enumerable.Range(0, 4).Select(i => Scene.Add<Image>(M + "TSC/main/d" + i)).ToArray();
+            Wired(M + "TSC/main/d", 4, p.Z_ClickMiMa);
+            p.skipButton = Wired(M + "TSC/main/skip", 1, i => p.OnClickSkipButton())[0];
+        });
+        LoadLjs();
+        return t;
+    }
+
+    [Fact]
+    public void TSC_BannerCodeOpensTheChestLockAnAdSkipsATimeoutClosesIt()
+    {
+        var t = Tsc();
+        var g = t.tC_Game2_TSC_LJS;
+        City.Accept(t);
+        City.Tap(t.elementContent_mima);
+        Assert.True(t.tiaofu[1].activeSelf && !t.tiaofu[0].activeSelf);
+        City.Tap(t.elementContent_baoxiang);
+        foreach (var d in new[] { 0, 2, 2 }) City.Press(g.img_Nums[d].GetComponent<Button>());
+        Assert.Equal("n2", g.img_Nums[2].sprite.name);
+        Assert.True(City.SucShown);
+        City.CloseSuc();
+        EngineLoop.Run(0.5f);
+        Assert.True(t.baoxiang[1].activeSelf && t.baoxiang[2].activeSelf && !g.main.activeSelf);
+        Assert.True(City.Reward(t));
+        Assert.False(t.baoxiang[2].activeSelf);
+
+        g = Tsc().tC_Game2_TSC_LJS;
+        City.Accept(g.aT_IssueTask_TSC_LJS);
+        City.AdReady();
+        City.Tap(g.aT_IssueTask_TSC_LJS.elementContent_baoxiang);
+        City.Press(g.skipButton, 0.5f);
+        City.CloseSuc();
+        Assert.True(City.Reward(g.aT_IssueTask_TSC_LJS));
+
+        t = Tsc(3);
+        City.Accept(t);
+        City.Tap(t.elementContent_baoxiang);
+        EngineLoop.Run(3f);
+        Assert.False(t.tC_Game2_TSC_LJS.isInOpen || t.elementContent_baoxiang.gameObject.activeSelf || City.InBox(t));
+
+        t = Tsc(180, 13);
+        Assert.True(t.baoxiang[1].activeSelf && !t.baoxiang[0].activeSelf);
+    }
 }
