@@ -630,4 +630,56 @@ public class CityBjLjsTests
         t = Tsc(180, 13);
         Assert.True(t.baoxiang[1].activeSelf && !t.baoxiang[0].activeSelf);
     }
+
+    static AT_TaskBase_FC_LJS Fc(params int[] done)
+    {
+        Ljs(done);
+        AT_TaskBase_FC_LJS t = null;
+        t = LevelScene.Task<AT_TaskBase_FC_LJS>("FC", 10, null, new AT_TaskItem[0], x =>
+        {
+            x.nineTran = Taps("FC/tile", 9, i => t.Z_ClickZi(i)).Select(e => e.transform).ToArray();
+            x.di_qiangdong = Objs("FC/picture", 1, false)[0];
+        });
+        LoadLjs();
+        return t;
+    }
+
+    [Fact]
+    public void FC_SwappedTilesAllHomeShowThePictureAndTheSouvenir()
+    {
+        var t = Fc(11);
+        var tiles = t.nineTran;
+        var home = (Vector3[])Scene.Get(t, "ninePos");
+        City.Tap(tiles[0]);
+        Assert.Equal(1.3f, tiles[0].localScale.x, 3);
+        City.Tap(tiles[1]);
+        for (int i = 0; i < 9; i++)
+            if (tiles[i].localPosition != home[i])
+            {
+                City.Tap(tiles[i]);
+                City.Tap(tiles.First(x => x.localPosition == home[i]));
+            }
+        Assert.True(t.di_qiangdong.activeSelf && t.finishElement.gameObject.activeSelf);
+        Assert.True(City.Reward(t));
+
+        t = Fc(10);
+        Assert.True(t.di_qiangdong.activeSelf && !t.nineTran[0].GetComponent<ElementContent>().Box2D.enabled);
+    }
+
+    [Fact]
+    public void QCXY_TheDriftingCloudTappedGivesItsSouvenirUnlessAlreadyGot()
+    {
+        foreach (bool done in new[] { false, true })
+        {
+            Ljs(done ? new[] { 14 } : new int[0]);
+            var e = LevelScene.Clickable("QCXY/cloud");
+            var t = LevelScene.Task<AT_TaskBase_QCXY_LJS>("QCXY", 14, null, new AT_TaskItem[0], x => { x.caiyun = e.transform; x.elementContent = e; });
+            LoadLjs();
+            EngineLoop.Run(62f);
+            Assert.NotEqual(0, e.transform.localPosition.x);
+            City.Tap(e);
+            Assert.Equal(!done, LevelScene.Box.GetAchieveIsFinishAll(14));
+            Assert.Equal(done, e.gameObject.activeSelf);
+        }
+    }
 }
