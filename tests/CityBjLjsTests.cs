@@ -218,7 +218,7 @@ public class CityBjLjsTests
         Assert.False(t.tcOver[0]);
     }
 
-    static (AT_IssueTask_LYBB_BJ, TC_Game0_TST_BJ) Lybb()
+    static (AT_IssueTask_LYBB_BJ, TC_Game0_TST_BJ) Lybb(bool done = false)
     {
         LevelScene.Build("BJ");
         var t = City.Issue<AT_IssueTask_LYBB_BJ>("LYBB", 9, 0, x => x.elementContent_lybb = LevelScene.Clickable("LYBB/entry"));
@@ -236,6 +236,7 @@ public class CityBjLjsTests
             p.scoreImage = Enumerable.Range(0, 5).Select(i => Scene.Add<Image>(m + "score" + i)).ToArray();
             p.scoreSprites = LevelScene.Sprites("digit", 10);
         });
+        LevelScene.Data.BaseIDGetLevelData(9).SouvenirIsGet[9] = done;
         LevelScene.Load();
         return (t, t.tC_Game0_TST_BJ);
     }
@@ -318,7 +319,7 @@ public class CityBjLjsTests
         Assert.False(g.isInOpen || t.elementContent_SYRTG.gameObject.activeSelf || City.InBox(t));
     }
 
-    static (AT_IssueTask_ZLYYY_BJ, TC_Game1_NC_BJ) Zlyyy()
+    static (AT_IssueTask_ZLYYY_BJ, TC_Game1_NC_BJ) Zlyyy(bool done = false)
     {
         LevelScene.Build("BJ");
         var t = City.Issue<AT_IssueTask_ZLYYY_BJ>("ZLYYY", 12, 0);
@@ -337,6 +338,7 @@ public class CityBjLjsTests
             p.scoreText = new[] { Scene.Add<Text>(m + "scoreC"), Scene.Add<Text>(m + "scoreM") };
             p.timeText = new[] { Scene.Add<Text>(m + "timeC"), Scene.Add<Text>(m + "timeM") };
         });
+        LevelScene.Data.BaseIDGetLevelData(9).SouvenirIsGet[12] = done;
         LevelScene.Load();
         return (t, t.tC_Game1_NC_BJ);
     }
@@ -362,6 +364,17 @@ public class CityBjLjsTests
         City.CloseSuc();
         Assert.False(g.obj_Close.GetComponent<Button>().interactable);
         Assert.True(City.Reward(t));
+    }
+
+    [Fact]
+    public void LYBB_AndZLYYY_ShowTheirFinishedBoardsWhenAlreadyDone()
+    {
+        var g = Lybb(true).Item2;
+        Assert.Equal("44805", string.Concat(g.scoreImage.Select(i => i.sprite.name[5])));
+        Assert.True(g.tiaowan.All(o => o.activeSelf) && !g.daiding[0].activeSelf);
+        var n = Zlyyy(true).Item2;
+        Assert.Equal("2:0", n.scoreText[0].text + ":" + n.scoreText[1].text);
+        Assert.True(n.overState_M.All(o => o.activeSelf) && !n.startState_C[0].activeSelf);
     }
 
     /// <summary>The LJS level with its own AT manager; done marks saved souvenir slots.</summary>
@@ -596,7 +609,7 @@ public class CityBjLjsTests
     }
 
     [Fact]
-    public void TSC_BannerCodeOpensTheChestLockAnAdSkipsATimeoutClosesIt()
+    public void TSC_BannerCodeOpensTheChestLockAWatchedAdSkipsATimeoutClosesIt()
     {
         var t = Tsc();
         var g = t.tC_Game2_TSC_LJS;
@@ -617,6 +630,10 @@ public class CityBjLjsTests
         City.Accept(g.aT_IssueTask_TSC_LJS);
         City.AdReady();
         City.Tap(g.aT_IssueTask_TSC_LJS.elementContent_baoxiang);
+        lightSDK.AbsMediationAdService.FailNextShow = true;
+        City.Press(g.skipButton, 0.5f);
+        Assert.True(!City.SucShown && g.skipButton.gameObject.activeSelf);
+        City.AdReady();
         City.Press(g.skipButton, 0.5f);
         City.CloseSuc();
         Assert.True(City.Reward(g.aT_IssueTask_TSC_LJS));
