@@ -1,0 +1,184 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The tasks and mini-games of the TW, NX and LS levels, built on CityC's steps.</summary>
+public class CityTwNxLsTests
+{
+    static T Find<T>(string scene, int slot, int n) where T : AT_IssueTask
+    {
+        CityC.Build(scene);
+        var t = CityC.Issue<T>(slot, n);
+        LevelScene.Load();
+        CityC.Accept(t);
+        return t;
+    }
+
+    static string Npc { get { return LevelScene.Said<ATTriggerChatModel>(); } }
+
+    // ---------- TW ----------
+
+    [Fact]
+    public void GeLouOpensPanel0UntilSlot0IsDoneAndTheGameEndShowsTheRewardAtEndPos()
+    {
+        foreach (bool done in new[] { false, true })
+        {
+            CityC.Build("TW");
+            var gelou = CityC.Entry("T0/gelou");
+            var end = Scene.Obj("T0/end").transform;
+            end.position = new Vector3(2, -1, 0);
+            var t = LevelScene.Task<AT_Task0_HHMPG_TW>("T0", 0, null, new AT_TaskItem[0], x => { x.ele_GeLou = gelou; x.endPos = end; });
+            var game = CityC.Panel<BaseGamePanel>(0);
+            LevelScene.Data.BaseIDGetLevelData(14).SouvenirIsGet[0] = done;
+            LevelScene.Load();
+            CityC.TapEl(gelou);
+            Assert.Equal(!done, game.main.activeSelf);
+            if (done) continue;
+            t.CompleteTask(Vector3.zero);
+            t.CloseOpenTC();
+            EngineLoop.Run(1.1f);
+            Assert.True(t.finishElement.gameObject.activeSelf);
+            Assert.Equal(end.position, t.finishElement.transform.position);
+            Assert.False(gelou.Box2D.enabled);
+        }
+    }
+
+    [Fact]
+    public void SjglPanelItemsCountOnlyAfterAcceptAndThePanelStaysOpenUntilTheRewardIsTaken()
+    {
+        CityC.Build("TW");
+        var entry = CityC.Entry("T1/entry");
+        var t = CityC.Issue<AT_Task1_SJGL_TW>(1, 2, x => x.ele_SJGL = entry);
+        t.gameTC = CityC.Panel<Game1_SJGL_Control_TW>(1, g => g.items = t.ATelements.Select(i => i.ElementContent).ToList());
+        LevelScene.Load();
+        CityC.TapEl(entry);
+        Assert.True(t.gameTC.main.activeSelf);
+        CityC.Tap(t, 0);
+        Assert.Equal("0/2", t.GetTaskCountInfo());
+        CityC.Accept(t);
+        CityC.Tap(t, 0, 1);
+        CityC.Press(t.gameTC.obj_Close.transform);
+        EngineLoop.Run(0.5f);
+        Assert.True(t.gameTC.main.activeSelf);
+        Assert.True(CityC.Collect(t));
+        CityC.Press(t.gameTC.obj_Close.transform);
+        EngineLoop.Run(0.5f);
+        Assert.False(t.gameTC.main.activeSelf);
+    }
+
+    [Fact]
+    public void PrinceGuessBringsTheKingAndShowsSortItem2OrFails()
+    {
+        foreach (float p in new[] { 1f, 0f })
+        {
+            CityC.Build("TW");
+            var sort = CityC.Issue<AT_Task6_OXJYD_TW>(6, 4);
+            sort.ATelements[2].gameObject.SetActive(false);
+            var king = LevelScene.Element<AT_TaskItem>("T2/king");
+            var pos = Scene.Obj("T2/kingPos").transform;
+            pos.position = new Vector3(1, 1, 0);
+            var t = CityC.Issue<AT_Task2_WWZHB_TW>(2, 3, x => { x.winProbability = p; x.atTask_king = king; x.kingPos = pos; x.paixu = sort; });
+            LevelScene.Load();
+            CityC.Accept(t);
+            CityC.Tap(t, 1);
+            EngineLoop.Run(2.5f);
+            if (p == 0) { Assert.True(CityC.Failed(t)); continue; }
+            Assert.Equal(pos.position, king.transform.position);
+            Assert.True(CityC.Collect(t));
+            Assert.True(sort.ATelements[2].gameObject.activeSelf);
+        }
+    }
+
+    static void Ingredients<T>(int n, string part, params int[] order) where T : AT_IssueTask
+    {
+        var t = Find<T>("TW", 10, n);
+        CityC.Tap(t, order.Take(2).ToArray());
+        Assert.Contains(part, Npc.Replace("\n", ""));
+        CityC.Tap(t, order.Skip(2).ToArray());
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void MojitoIngredientsCountPerKind()
+    {
+        Ingredients<AT_Task10_PCMX_TW>(7, "青柠<color=#8C1111>2/2</color>", 2, 3, 0, 1, 4, 5, 6);
+    }
+
+    [Fact]
+    public void MotorbikePartsCountPerKind()
+    {
+        Ingredients<AT_Task11_NHJC_TW>(8, "螺丝<color=#8C1111>2/2</color>", 1, 2, 0, 3, 4, 5, 6, 7);
+    }
+
+    [Fact]
+    public void LanternMaterialsCountPerKind()
+    {
+        Ingredients<AT_Task12_ZDL_TW>(9, "宣纸<color=#8C1111>2/4</color>", 0, 3, 1, 2, 4, 5, 6, 7, 8);
+    }
+
+    [Fact]
+    public void ZjybItems0And4CountTogetherAndTheRewardShowsSortItem3()
+    {
+        CityC.Build("TW");
+        var sort = CityC.Issue<AT_Task6_OXJYD_TW>(6, 4);
+        sort.ATelements[3].gameObject.SetActive(false);
+        var t = CityC.Issue<AT_Task14_ZJYB_TW>(14, 5, x => x.paixu = sort);
+        LevelScene.Load();
+        CityC.Accept(t);
+        CityC.Tap(t, 4);
+        Assert.Equal("2/5", t.GetTaskCountInfo());
+        Assert.False(t.ATelements[0].ElementContent.Box2D.enabled);
+        CityC.Tap(t, 1, 2, 3);
+        Assert.True(CityC.Collect(t));
+        Assert.True(sort.ATelements[3].gameObject.activeSelf);
+    }
+
+    static (AT_Task5_EZJZW_TW, Game3_EZJZW_Control_TW) Lock()
+    {
+        CityC.Build("TW");
+        var entry = CityC.Entry("T5/entry");
+        var t = CityC.Issue<AT_Task5_EZJZW_TW>(5, 0, x => x.ele_EZJZW = entry);
+        var game = CityC.Panel<Game3_EZJZW_Control_TW>(3, g =>
+        {
+            g.sp_Num = LevelScene.Sprites("n", 10).ToList();
+            g.rightAnswer = new[] { 1, 0, 9 };
+            g.skipButton = Scene.Obj("P3/skip");
+            g.task = t;
+            for (int i = 0; i < 3; i++)
+                g.item.Add(Scene.Add<Game3_EZJZW_Item_TW>("P3/d" + i, d => { d.img_Num = Scene.Add<Image>("P3/d" + i); d.btn_Click = CityC.Btn("P3/d" + i); }));
+        });
+        LevelScene.Load();
+        CityC.TapEl(entry);
+        Assert.False(game.main.activeSelf);
+        CityC.Accept(t);
+        CityC.TapEl(entry);
+        return (t, game);
+    }
+
+    [Fact]
+    public void ThreeDigitLockOpensOn109RetriesAWrongCodeAndSkipsByAd()
+    {
+        var (t, game) = Lock();
+        game.Z_BtnClick_Sure();
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        CityC.Again();
+        CityC.Press(game.item[0].btn_Click);
+        for (int i = 0; i < 9; i++) CityC.Press(game.item[2].btn_Click);
+        Assert.Equal("n9", game.item[2].img_Num.sprite.name);
+        game.Z_BtnClick_Sure();
+        EngineLoop.Run(1f);
+        CityC.SucOk();
+        Assert.True(CityC.Collect(t));
+
+        (t, game) = Lock();
+        CityC.AdReady();
+        game.Z_BtnClick_Skip();
+        EngineLoop.Run(1f);
+        CityC.SucOk();
+        Assert.Equal("n1", game.item[0].img_Num.sprite.name);
+        Assert.True(CityC.Collect(t));
+    }
+}
