@@ -182,3 +182,107 @@ public class CityTwNxLsTests
         Assert.True(CityC.Collect(t));
     }
 }
+
+public class CityNxTests
+{
+    static string Npc { get { return LevelScene.Said<ATTriggerChatModel>(); } }
+
+    static T Find<T>(int slot, int n, Action<T> init = null) where T : AT_IssueTask
+    {
+        CityC.Build("NX");
+        var t = CityC.Issue<T>(slot, n, init);
+        LevelScene.Load();
+        CityC.Accept(t);
+        return t;
+    }
+
+    [Fact]
+    public void DjjbFourStagesMoveTheNpcAndAFoundItemDoesNotCountAgain()
+    {
+        var pos = Enumerable.Range(0, 4).Select(i => { var p = Scene.Obj("DJ/pos" + i).transform; return p; }).ToArray();
+        var t = Find<AT_IssueTask_DJJB_NX>(0, 9, x => x.pos = pos);
+        for (int i = 0; i < 4; i++) pos[i].position = new Vector3(i - 2, -2, 0);
+        CityC.Tap(t, 2, 0, 1);
+        Assert.Equal(pos[0].position, t.triggerEle.transform.position);
+        Assert.Contains("一起面对敌人", Npc);
+        CityC.Tap(t, 2, 2);
+        Assert.Equal("1/3", t.GetTaskCountInfo());
+        CityC.Tap(t, 3, 4, 5, 6);
+        Assert.Equal(pos[2].position, t.triggerEle.transform.position);
+        CityC.Tap(t, 7, 7, 8);
+        Assert.Equal(pos[3].position, t.triggerEle.transform.position);
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void HlpyOpensItsFiveItemsAfterTheFirstTwoWithAStoryLine()
+    {
+        var t = Find<AT_IssueTask_HLPY_NX>(1, 7);
+        CityC.Tap(t, 2, 0);
+        Assert.Equal("1/2", t.GetTaskCountInfo());
+        CityC.Tap(t, 1);
+        Assert.Contains("藏宝图也不见了", Npc.Replace("\n", ""));
+        CityC.Tap(t, 2, 3, 4, 5, 6);
+        Assert.True(CityC.Collect(t));
+    }
+
+    static void TwoCounts<T>(int n, int first, string shown) where T : AT_IssueTask
+    {
+        var t = Find<T>(2, n);
+        CityC.Tap(t, 0, first);
+        Assert.Contains(shown, Npc);
+        CityC.Tap(t, Enumerable.Range(1, n - 1).Where(i => i != first).ToArray());
+        Assert.True(CityC.Collect(t));
+    }
+
+    [Fact]
+    public void HnzCountsBunsAndMuttonApart() { TwoCounts<AT_IssueTask_HNZ_NX>(6, 3, "蒸馍<color=#8C1111>1/3</color>、羊\n肉<color=#8C1111>1/3</color>"); }
+
+    [Fact]
+    public void LsdCountsPoplarsAndWillowsApart() { TwoCounts<AT_IssueTask_LSD_NX>(10, 4, "胡杨<color=#8C1111>0/5</color>，红\n柳<color=#8C1111>2/5</color>"); }
+
+    [Fact]
+    public void YzgqjCountsDartsAndKnivesApart() { TwoCounts<AT_IssueTask_YZGQJ_NX>(6, 5, "柳叶镖<color=#8C1111>1/3</color>、柳叶\n刀<color=#8C1111>1/3</color>"); }
+
+    [Fact]
+    public void FlagPairsCountTogetherTheSameFlagFlipsBackAndAWrongPartnerFails()
+    {
+        foreach (bool wrong in new[] { false, true })
+        {
+            var t = Find<AT_IssueTask_LMKZT_NX>(3, 8, x =>
+            {
+                x.sprites = LevelScene.Sprites("face", 8);
+                for (int i = 0; i < 8; i++) x.ATelements[i].ElementSprite = new Sprite { name = "back" + i };
+            });
+            if (wrong)
+            {
+                CityC.Tap(t, 1, 2);
+                Assert.Equal("back1", t.ATelements[1].ElementSprite.name);
+                Assert.True(CityC.FailShown);
+                CityC.FailOk();
+                Assert.True(CityC.Failed(t));
+                continue;
+            }
+            CityC.Tap(t, 0);
+            Assert.Equal("face0", t.ATelements[0].ElementSprite.name);
+            CityC.Tap(t, 0);
+            Assert.Equal("back0", t.ATelements[0].ElementSprite.name);
+            CityC.Tap(t, 0, 4);
+            Assert.Equal("2/8", t.GetTaskCountInfo());
+            CityC.Tap(t, 5, 1, 2, 6, 7, 3);
+            Assert.True(CityC.Collect(t));
+        }
+    }
+
+    [Fact]
+    public void MxdbFoundItemsSettleOnTheirSpots()
+    {
+        var pos = Enumerable.Range(0, 3).Select(i => Scene.Obj("MX/pos" + i).transform).ToArray();
+        var t = Find<AT_IssueTask_MXDB_NX>(4, 3, x => x.pos = pos);
+        for (int i = 0; i < 3; i++) pos[i].position = new Vector3(i, -3, 0);
+        CityC.Tap(t, 1, 0, 2);
+        EngineLoop.Run(3f);
+        for (int i = 0; i < 3; i++) Assert.Equal(pos[i].position, t.ATelements[i].transform.position);
+        Assert.True(CityC.Collect(t));
+    }
+}
