@@ -285,4 +285,188 @@ public class CityNxTests
         for (int i = 0; i < 3; i++) Assert.Equal(pos[i].position, t.ATelements[i].transform.position);
         Assert.True(CityC.Collect(t));
     }
+
+    static TC_Game3_JXYRG_NX Skewer(params Sprite[] foods)
+    {
+        CityC.Build("NX");
+        var entry = CityC.Entry("JX/entry");
+        entry.gameObject.SetActive(false);
+        var t = CityC.Issue<AT_IssueTask_JXYRG_NX>(5, 0, x => x.elementContent = entry);
+        var game = CityC.Panel<TC_Game3_JXYRG_NX>(3, g =>
+        {
+            g.sprites = foods;
+            g.aT_IssueTask_JXYRG_NX = t;
+            g.qianzi = Scene.Obj("P3/main/skewer").transform;
+            g.qianzi.position = new Vector3(5, -5, 0);
+            g.yangrougan = Enumerable.Range(0, 3).Select(i => Scene.Obj("P3/main/skewer/lamb" + i)).ToArray();
+            g.startGame = Scene.Obj("P3/main/start");
+            g.startGame.SetActive(false);
+        });
+        foreach (var l in game.yangrougan) l.SetActive(false);
+        Scene.Add<TC3_DropMgr_JXYRG_NX>("P3/main/start/col", m => { m.tC_Game3_JXYRG_NX = game; m.timer = 1f; });
+        for (int i = 0; i < 4; i++)
+        {
+            string d = "P3/main/start/col/d" + i;
+            Scene.Add<Image>(d);
+            CityC.Btn(d);
+            Scene.Add<TC3_Drop_JXYRG_NX>(d, x => x.speed = 1000).gameObject.SetActive(false);
+        }
+        LevelScene.Load();
+        CityC.Accept(t);
+        Assert.True(entry.gameObject.activeSelf);
+        CityC.TapEl(entry);
+        Assert.True(game.main.activeSelf && !entry.gameObject.activeSelf);
+        EngineLoop.Run(4.2f);
+        Assert.True(game.startGame.activeSelf);
+        return game;
+    }
+
+    static Transform Falling(TC_Game3_JXYRG_NX g, bool lamb)
+    {
+        return g.startGame.GetComponentsInChildren<TC3_Drop_JXYRG_NX>().Where(d => (d.foodType == 0) == lamb && d.transform.localPosition.y < -20 && d.transform.localPosition.y > -300).Select(d => d.transform).FirstOrDefault();
+    }
+
+    [Fact]
+    public void SkewerCatchingThreeLambCompletesAndAnyOtherFoodFails()
+    {
+        var game = Skewer(new Sprite { name = "lamb" });
+        Assert.True(EngineLoop.RunUntil(() => Falling(game, true) != null, 3f));
+        CityC.Press(Falling(game, true));
+        EngineLoop.Run(3.5f);
+        Assert.All(game.yangrougan, l => Assert.True(l.activeSelf));
+        CityC.SucOk();
+        Assert.True(CityC.Collect(game.aT_IssueTask_JXYRG_NX));
+
+        UnityEngine.Random.InitState(3);
+        game = Skewer(new Sprite { name = "lamb" }, new Sprite { name = "onion" });
+        Assert.True(EngineLoop.RunUntil(() => Falling(game, false) != null, 20f));
+        CityC.Press(Falling(game, false));
+        EngineLoop.Run(1f);
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        Assert.True(CityC.Failed(game.aT_IssueTask_JXYRG_NX));
+    }
+
+    static AT_IssueTask_KZYHQ_NX Inn()
+    {
+        CityC.Build("NX");
+        var entry = CityC.Entry("KZ/entry");
+        var game = CityC.Panel<TC_Game2_KZYHQ_NX>(2);
+        var t = CityC.Issue<AT_IssueTask_KZYHQ_NX>(6, 6, x =>
+        {
+            x.elementContent = entry; x.tC_Game2_KZYHQ_NX = game;
+            x.chatElement = LevelScene.Element<ChatElement>("KZ/boss");
+            x.ATItemObj_Down = Enumerable.Range(0, 36).Select(i => Scene.Obj("KZ/down" + i)).ToArray();
+            x.desks = Enumerable.Range(0, 6).Select(i => Scene.Add<Image>("P2/main/desk" + i)).ToArray();
+        });
+        foreach (var o in t.ATItemObj_Down) o.SetActive(false);
+        LevelScene.Load();
+        CityC.TapEl(entry);
+        Assert.True(game.main.activeSelf);
+        CityC.Accept(t);
+        return t;
+    }
+
+    [Fact]
+    public void InnSeatsEachGuestAtTheDeskOfItsIndexElseFails()
+    {
+        var t = Inn();
+        CityC.Tap(t, 2, 0);
+        Assert.Equal(Vector3.one, t.ATelements[2].transform.localScale);
+        for (int i = 0; i < 6; i++) { if (i > 0) CityC.Tap(t, i); t.Z_ClickDesk(i); }
+        Assert.True(t.ATItemObj_Down[2 * 6 + 2].activeSelf && !t.desks[2].raycastTarget);
+        EngineLoop.Run(1f);
+        CityC.SucOk();
+        Assert.False(t.tC_Game2_KZYHQ_NX.obj_Close.activeSelf);
+        Assert.True(CityC.Collect(t));
+        Assert.True(t.tC_Game2_KZYHQ_NX.obj_Close.activeSelf);
+
+        t = Inn();
+        foreach (int i in new[] { 1, 0, 2, 3, 4, 5 }) { CityC.Tap(t, i); t.Z_ClickDesk(i == 1 ? 0 : i == 0 ? 1 : i); }
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        Assert.True(CityC.Failed(t));
+    }
+
+    [Fact]
+    public void DoorOpensOnTheFifthTapAndLeadsToFiveRoundsOfMovingNpc()
+    {
+        CityC.Build("NX");
+        var entry = CityC.Entry("YG/entry");
+        var t = CityC.Issue<AT_IssueTask_YGZ_NX>(7, 1, x => x.elementContent = entry);
+        var door = CityC.Panel<TC_Game4_NMBDoor_NX>(4, g => g.doors = new[] { Scene.Obj("P4/main/shut"), Scene.Obj("P4/main/open") });
+        door.doors[1].SetActive(false);
+        var rounds = CityC.Panel<TC_Game5_NMB_NX>(5, g =>
+        {
+            g.pos = Enumerable.Range(0, 5).Select(i => { var p = Scene.Obj("P5/main/pos" + i).transform; p.position = new Vector3(i, 0, 0); return p; }).ToArray();
+            g.NMW = LevelScene.Element<ChatElement>("P5/main/nmw");
+            g.Sun = Scene.Obj("P5/main/sun").transform;
+            g.pos_Sun = Enumerable.Range(0, 3).Select(i => { var p = Scene.Obj("P5/main/sun" + i).transform; p.position = new Vector3(i, 3, 0); return p; }).ToArray();
+            g.bang = Scene.Obj("P5/main/bang").transform;
+            g.huiheText = Scene.Obj("P5/main/round").transform;
+            g.nums = Enumerable.Range(0, 5).Select(i => Scene.Obj("P5/main/round/n" + i).transform).ToArray();
+        });
+        LevelScene.Load();
+        CityC.TapEl(entry);
+        for (int i = 0; i < 4; i++) door.Z_ClickWhite();
+        Assert.False(door.doors[1].activeSelf);
+        door.Z_ClickWhite();
+        Assert.True(door.doors[1].activeSelf && !door.doors[0].activeSelf);
+        door.Z_ClickOpen();
+        EngineLoop.Run(2f);
+        Assert.False(door.main.activeSelf);
+        Assert.Equal(rounds.pos[0].position, rounds.NMW.transform.position);
+        EngineLoop.Run(6f);
+        Assert.Equal(rounds.pos[1].position, rounds.NMW.transform.position);
+        EngineLoop.Run(30f);
+        Assert.Equal(rounds.pos[4].position, rounds.NMW.transform.position);
+        rounds.Z_ToLeft(); rounds.Z_ToLeft();
+        Assert.Equal(rounds.pos_Sun[0].position, rounds.Sun.position);
+        rounds.Z_ToBig();
+        Assert.Equal(1.8f, rounds.bang.localScale.x, 3);
+        CityC.Accept(t);
+        CityC.Tap(t, 0);
+        Assert.True(CityC.Collect(t));
+    }
+
+    static AT_IssueTask_YXLP_NX Dial(out TC_Game1_YXLP_NX game, bool refuse = false)
+    {
+        CityC.Build("NX");
+        var entry = CityC.Entry("YX/entry");
+        entry.SetBoxState(false);
+        var npc2 = LevelScene.Element<ChatElement>("YX/npc2", null, e => e.chatStr = "own");
+        var t = CityC.Issue<AT_IssueTask_YXLP_NX>(8, 0, x => { x.elementContent = entry; x.npc2 = npc2; x.npcChat = new[] { "npc2 line", "follow-up line" }; });
+        var g = game = CityC.Panel<TC_Game1_YXLP_NX>(1, p =>
+        {
+            p.di_Img = Enumerable.Range(0, 5).Select(i => Scene.Add<Image>("P1/main/w" + i)).ToArray();
+            p.nums = Enumerable.Range(0, 50).Select(i => Scene.Obj("P1/main/w" + i / 10 + "/n" + i % 10)).ToArray();
+            p.aT_IssueTask_YXLP_NX = t;
+        });
+        LevelScene.Load();
+        if (refuse) LevelScene.AT.oncGameMaxTriggerCount = 0;
+        CityC.Accept(t);
+        EngineLoop.Run(2.5f);
+        return t;
+    }
+
+    [Fact]
+    public void DialLockOpensAfterTheFollowUpLineOn86630AndARefusedAcceptLeavesNpc2Alone()
+    {
+        var t = Dial(out var game);
+        Assert.Equal("npc2 line", t.npc2.chatStr);
+        Assert.Contains("follow-up line", Npc.Replace("\n", ""));
+        CityC.TapEl(t.elementContent);
+        Assert.True(game.main.activeSelf);
+        int[] code = { 8, 6, 6, 3, 10 };
+        for (int w = 0; w < 5; w++) for (int n = 0; n < code[w]; n++) game.Z_ClickNums(w);
+        Assert.True(game.nums[8].activeSelf && !game.nums[0].activeSelf && !game.di_Img[0].raycastTarget);
+        EngineLoop.Run(1f);
+        CityC.SucOk();
+        Assert.True(CityC.Collect(t));
+        Assert.Equal("own", t.npc2.chatStr);
+
+        t = Dial(out game, true);
+        Assert.Equal("own", t.npc2.chatStr);
+        Assert.False(t.elementContent.Box2D.enabled);
+    }
 }
