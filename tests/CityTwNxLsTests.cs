@@ -469,4 +469,71 @@ public class CityNxTests
         Assert.Equal("own", t.npc2.chatStr);
         Assert.False(t.elementContent.Box2D.enabled);
     }
+
+    static AT_IssueTask_ZXSL_NX Moon(int finishTime = 180)
+    {
+        CityC.Build("NX");
+        Scene.Obj("prefabs").SetActive(false);
+        Scene.Add<Canvas>("prefabs/TipsCanvas");
+        Scene.Obj("prefabs/TipsFc/main").AddComponent<CanvasGroup>();
+        Scene.Obj("prefabs/TipsFc/main/img/txt").AddComponent<Text>();
+        Scene.Obj("prefabs/TipsFc/main/img").AddComponent<Image>();
+        Scene.Add<TipsFcService>("prefabs/TipsFc");
+        Scene.Add<TipsMgr>("Managers", m => { m.tipsCanvasPref = Scene.Obj("prefabs/TipsCanvas"); m.tipsFcPref = Scene.Obj("prefabs/TipsFc"); });
+        var entry = CityC.Entry("ZX/entry");
+        var cloud = Scene.Add<TC_Game0_ZXSL_Moon_NX>("P0/main/clouds", c =>
+        {
+            c.obj_Main = Scene.Obj("P0/main/clouds/main"); c.obj_Zhezhao = Scene.Obj("P0/main/clouds/mask"); c.obj_Close = Scene.Obj("P0/main/clouds/close");
+            c.yun = Enumerable.Range(0, 3).Select(i => Scene.Obj("P0/main/clouds/main/y" + i).transform).ToArray();
+            c.yunImage = c.yun.Select(y => Scene.Add<Image>(y.gameObject.name.Insert(0, "P0/main/clouds/main/"))).ToArray();
+        });
+        var game = CityC.Panel<TC_Game0_ZXSL_NX>(0, g =>
+        {
+            g.moonLight_Image = Scene.Add<Image>("P0/main/moon");
+            g.moonLight = Scene.Obj("P0/main/light");
+            g.zixia = LevelScene.Element<ChatElement>("P0/main/zixia", null, z => z.chatStr = "zixia");
+            g.tC_Game0_ZXSL_Moon_NX = cloud;
+        });
+        cloud.tC_Game0_ZXSL_NX = game;
+        game.moonLight_Image.raycastTarget = false;
+        game.moonLight.SetActive(false);
+        var t = CityC.Issue<AT_IssueTask_ZXSL_NX>(9, 2, x => { x.elementContent = entry; x.tC_Game0_ZXSL_NX = game; x.finishTime = finishTime; x.addTime = 0; });
+        game.aT_IssueTask_ZXSL_NX = t;
+        t.triggerEle.TaskIconPos.gameObject.AddComponent<ElementContent>();
+        var box = Scene.Obj("T9/box").transform;
+        box.localScale = Vector3.one / 60;
+        t.ATelements[1].transform.SetParent(box, true);
+        t.ATelements[1].transform.localScale = Vector3.zero;
+        LevelScene.Load();
+        CityC.Accept(t);
+        CityC.Tap(t, 0);
+        Assert.True(game.moonLight_Image.raycastTarget);
+        CityC.TapEl(entry);
+        return t;
+    }
+
+    [Fact]
+    public void MoonCloudsPushedEnoughRevealTheBoxAndATimeoutKeepsTheMoonOff()
+    {
+        var t = Moon();
+        var game = t.tC_Game0_ZXSL_NX;
+        EngineLoop.Run(0.5f);
+        Assert.Equal("月光宝盒就在客栈里面", game.zixia.chatStr);
+        game.OnClickMoonButton();
+        Assert.False(t.triggerEle.ElementContent.Box2D.enabled);
+        var cloud = game.tC_Game0_ZXSL_Moon_NX;
+        foreach (int y in new[] { 0, 0, 0, 0, 1, 1, 1, 2, 2, 2, 2, 2 }) { cloud.Z_ClickYun(y); EngineLoop.Run(0.25f); }
+        EngineLoop.Run(1f);
+        CityC.SucOk();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(60f, t.ATelements[1].transform.localScale.x);
+        Assert.True(game.moonLight.activeSelf && t.triggerEle.ElementContent.Box2D.enabled);
+        CityC.Tap(t, 1);
+        Assert.True(CityC.Collect(t));
+
+        t = Moon(4);
+        EngineLoop.Run(4f);
+        Assert.True(CityC.Failed(t));
+        Assert.True(t.taskFail && !t.tC_Game0_ZXSL_NX.moonLight_Image.raycastTarget);
+    }
 }
