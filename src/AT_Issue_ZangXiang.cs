@@ -33,6 +33,9 @@ public class AT_Issue_ZangXiang : AT_IssueTask
     //有时间外部调用
     public override void CloseTask()
     {
+        // The panel's CloseWindow fails the task when it is not complete, and its fail "close"
+        // button fails it once more, so CloseTask can come back here: the task ends only once.
+        if (isOver) return;
         base.CloseTask();
         isOver = true;
         tc_comp.CloseWindow();

@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -535,5 +536,113 @@ public class CityNxTests
         EngineLoop.Run(4f);
         Assert.True(CityC.Failed(t));
         Assert.True(t.taskFail && !t.tC_Game0_ZXSL_NX.moonLight_Image.raycastTarget);
+    }
+}
+
+public class CityLsTests
+{
+    static (T, AT_IssueTask) Game<T, TT>(int n, Action<T> panel, Action<TT> task) where T : BaseGamePanel where TT : AT_IssueTask
+    {
+        var game = CityC.Panel(n, panel);
+        var t = CityC.Issue<TT>(n, 0, task);
+        LevelScene.Load();
+        return (game, t);
+    }
+
+    static (TC_Game0_FXSB_LS, AT_IssueTask) Buddha()
+    {
+        CityC.Build("LS");
+        var entry = CityC.Entry("FX/entry");
+        TC_Game0_FXSB_LS g = null;
+        var r = Game<TC_Game0_FXSB_LS, AT_Issue_FoXiangShouBan>(0, p =>
+        {
+            p.skip_btn = Scene.Obj("P0/main/skip").transform;
+            p.pwd_btns = Enumerable.Range(0, 4).Select(i => { Scene.Add<Text>("P0/main/b" + i + "/txt").text = "0"; return CityC.Btn("P0/main/b" + i); }).ToList();
+            g = p;
+        }, x => { x.entry = entry; x.tc_comp = g; });
+        CityC.Accept(r.Item2);
+        CityC.TapEl(entry);
+        Assert.True(g.main.activeSelf && g.skip_btn.gameObject.activeSelf);
+        return r;
+    }
+
+    [Fact]
+    public void BuddhaLockOpensOn5418AndSkipsByAd()
+    {
+        var (game, t) = Buddha();
+        int[] code = { 5, 4, 1, 8 };
+        for (int b = 0; b < 4; b++) for (int n = 0; n < code[b]; n++) CityC.Press(game.pwd_btns[b]);
+        Assert.False(game.skip_btn.gameObject.activeSelf);
+        EngineLoop.Run(1f);
+        CityC.SucOk();
+        Assert.True(CityC.Collect(t));
+
+        (game, t) = Buddha();
+        CityC.AdReady();
+        game.OnclickSkipButton();
+        EngineLoop.Run(1f);
+        CityC.SucOk();
+        Assert.Equal("8", game.pwd_btns[3].GetComponentInChildren<Text>().text);
+        Assert.True(CityC.Collect(t));
+    }
+
+    static (TC_Game1_ZX_LS, AT_IssueTask) Incense()
+    {
+        CityC.Build("LS");
+        var entry = CityC.Entry("ZX/entry");
+        TC_Game1_ZX_LS g = null;
+        var r = Game<TC_Game1_ZX_LS, AT_Issue_ZangXiang>(1, p =>
+        {
+            p.pointer = Scene.Add<DG.Tweening.DOTweenAnimation>("P1/main/pointer");
+            p.next_btn = CityC.Btn("P1/main/zone/next");
+            p.stop_btn = CityC.Btn("P1/main/stop");
+            p.btn_texts = new[] { Scene.Obj("P1/main/t0").transform, Scene.Obj("P1/main/t1").transform };
+            g = p;
+        }, x => { x.entrys = new[] { entry }; x.tc_comp = g; });
+        g.pointer.tween = g.pointer.transform.DOLocalRotate(new Vector3(0, 0, 360), 3f, RotateMode.FastBeyond360)
+            .SetEase(Ease.Linear).SetLoops(-1).OnUpdate(g.UpdateNextState);
+        g.next_btn.gameObject.SetActive(false);
+        CityC.Accept(r.Item2);
+        CityC.TapEl(entry);
+        return r;
+    }
+
+    static int FailEvents { get { return ((System.Collections.IEnumerable)Scene.Get(MonoSingleton<StatisticsMgr>.Instance, "_events")).Cast<System.Collections.Generic.Dictionary<string, object>>().Count(e => (string)e["event"] == "jnp_sb_n"); } }
+
+    [Fact]
+    public void IncensePointerStoppedThreeTimesInTheGreenCompletesAMissRetriesOrFailsOnce()
+    {
+        var (game, t) = Incense();
+        EngineLoop.RunUntil(() => !game.next_btn.gameObject.activeSelf, 3f);
+        CityC.Press(game.stop_btn);
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        CityC.Again();
+        for (int floor = 0; floor < 3; floor++)
+        {
+            Assert.True(EngineLoop.RunUntil(() => game.next_btn.gameObject.activeSelf, 4f));
+            CityC.Press(game.stop_btn);
+            CityC.Press(game.next_btn);
+        }
+        EngineLoop.Run(1f);
+        CityC.SucOk();
+        Assert.True(CityC.Collect(t));
+
+        (game, t) = Incense();
+        EngineLoop.RunUntil(() => !game.next_btn.gameObject.activeSelf, 3f);
+        CityC.Press(game.stop_btn);
+        CityC.FailOk();
+        CityC.GiveUp();
+        Assert.True(CityC.Failed(t));
+        Assert.False(game.main.activeSelf);
+        Assert.Equal(1, FailEvents);
+        CityC.TapEl(((AT_Issue_ZangXiang)t).entrys[0]);
+        Assert.False(game.main.activeSelf);
+
+        (game, t) = Incense();
+        t.TaskTimeOut();
+        Assert.True(CityC.Failed(t));
+        Assert.False(game.main.activeSelf);
+        Assert.Equal(1, FailEvents);
     }
 }
