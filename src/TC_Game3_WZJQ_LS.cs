@@ -264,7 +264,9 @@ public class TC_Game3_WZJQ_LS : BaseGamePanel
                         {
                             model4.InPool(0.0f);
                             // The trigger element is switched to police before completing, so the
-                            // reward is tied to the police element.
+                            // reward is tied to the police element. Police gets the task and its
+                            // reward first: its own reward tap, armed by TaskEnd, needs them.
+                            police.InitTriggerState(taskComp.finishElement, taskComp, false);
                             taskComp.triggerEle = police;
                             taskComp.CompleteTask(Vector3.zero);
                             police.ShowRewardPanel(taskComp);

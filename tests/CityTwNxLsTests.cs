@@ -500,7 +500,6 @@ public class CityNxTests
         game.moonLight.SetActive(false);
         var t = CityC.Issue<AT_IssueTask_ZXSL_NX>(9, 2, x => { x.elementContent = entry; x.tC_Game0_ZXSL_NX = game; x.finishTime = finishTime; x.addTime = 0; });
         game.aT_IssueTask_ZXSL_NX = t;
-        t.triggerEle.TaskIconPos.gameObject.AddComponent<ElementContent>();
         var box = Scene.Obj("T9/box").transform;
         box.localScale = Vector3.one / 60;
         t.ATelements[1].transform.SetParent(box, true);
@@ -644,5 +643,122 @@ public class CityLsTests
         Assert.True(CityC.Failed(t));
         Assert.False(game.main.activeSelf);
         Assert.Equal(1, FailEvents);
+    }
+
+    [Fact]
+    public void OilTeaBucketCompletesAtExactly100RetriesAWrongWeightAndKeepsThePanelOpenUntilTheReward()
+    {
+        CityC.Build("LS");
+        var entry = CityC.Entry("YS/entry");
+        int[] weights = { 20, 5, 5, 10, 10, 10, 15, 25, 7 };
+        TC_Game2_YST_LS g = null;
+        var (game, t) = Game<TC_Game2_YST_LS, AT_Issue_YouSuTong>(2, p =>
+        {
+            p.content = Scene.Obj("P2/main/items").transform;
+            for (int i = 0; i < 9; i++)
+            {
+                int id = i % 8;
+                CityC.Btn("P2/main/items/i" + i).transform.localPosition = new Vector3(i, 0, 0);
+                Scene.Add<Game2_Item_YST_LS>("P2/main/items/i" + i, it => { it.item_id = id; it.weight = weights[id == i ? i : 8]; });
+            }
+            p.electronicScale = CityC.Btn("P2/main/scale");
+            Scene.Add<Text>("P2/main/scale/txt");
+            Scene.Obj("P2/main/scale/plate").transform.position = new Vector3(3, 3, 0);
+            p.bucket = CityC.Btn("P2/main/bucket");
+            Scene.Obj("P2/main/bucket/in");
+            g = p;
+        }, x => { x.entry = entry; x.tc_comp = g; });
+        CityC.TapEl(entry);
+        Assert.True(game.main.activeSelf);
+        CityC.Accept(t);
+        Transform Item(int i) { return game.content.GetChild(i); }
+        CityC.Press(Item(8));
+        CityC.Press(game.bucket);
+        Assert.True(CityC.FailShown);
+        EngineLoop.Run(1f);
+        CityC.FailOk();
+        CityC.Again();
+        Assert.Equal(Vector3.one, Item(8).localScale);
+        CityC.Press(Item(1));
+        CityC.Press(Item(0));
+        Assert.Equal(Vector3.one, Item(1).localScale);
+        CityC.Press(game.electronicScale);
+        Assert.Equal("20", game.electronicScale.GetComponentInChildren<Text>().text);
+        for (int i = 0; i < 8; i++) { CityC.Press(Item(i)); CityC.Press(game.bucket); EngineLoop.Run(0.6f); }
+        game.CloseWindow();
+        EngineLoop.Run(0.5f);
+        Assert.True(game.main.activeSelf);
+        Assert.True(CityC.Collect(t));
+        game.CloseWindow();
+        EngineLoop.Run(0.5f);
+        Assert.False(game.main.activeSelf);
+    }
+
+    static AT_TriggerElement_LS LsNpc(string path)
+    {
+        foreach (var m in new[] { "TMark", "EMark", "QMark", "WMark" }) Scene.Obj(path + "/taskIconPos/" + m);
+        Scene.Obj(path + "/taskIconPos").AddComponent<ElementContent>().transform.localPosition = Vector3.up;
+        return LevelScene.Element<AT_TriggerElement_LS>(path);
+    }
+
+    static (TC_Game3_WZJQ_LS, AT_Issue_WuZeiJinQi) Robbery()
+    {
+        CityC.Build("LS");
+        var entry = CityC.Entry("WZ/entry");
+        var fanwei = LsNpc("P3/main/items/fanwei");
+        T Person<T>(string n) where T : ChatElement { var e = LevelScene.Element<T>("P3/main/items/" + n); Scene.Obj("P3/main/items/" + n + "/hint"); return e; }
+        var game = CityC.Panel<TC_Game3_WZJQ_LS>(3, g =>
+        {
+            g.fanwei = fanwei;
+            g.police = LsNpc("P3/main/items/police");
+            g.nishu = Person<AT_TaskItem_LS>("nishu");
+            g.liudehua = Person<AT_TaskItem_LS>("liudehua");
+            g.jiefei2 = Person<AT_TaskItem_LS>("jiefei2");
+            g.allPeopel = new ChatElement[] { g.liudehua, g.nishu, g.jiefei2 };
+            g.items = Scene.Obj("P3/main/items").transform;
+            g.money = CityC.Btn("P3/main/money");
+            g.tc_bg = Scene.Obj("P3/main/tcbg").transform;
+            g.tcs = new[] { Scene.Add<Game3_TC1_LS>("P3/main/q1").transform, Scene.Add<Game3_TC2_LS>("P3/main/q2").transform };
+            ((Game3_TC1_LS)g.tcs[0].GetComponent<Game3_TC_LS>()).select_btns = CityC.Buttons("P3/main/q1", 4).ToList();
+            ((Game3_TC2_LS)g.tcs[1].GetComponent<Game3_TC_LS>()).select_btns = CityC.Buttons("P3/main/q2", 4).ToList();
+        });
+        foreach (var q in game.tcs) q.gameObject.SetActive(false);
+        var t = LevelScene.Task<AT_Issue_WuZeiJinQi>("WZ", 4, fanwei, new AT_TaskItem[0], x => { x.entry = entry; x.tc_comp = game; });
+        LevelScene.Load();
+        CityC.TapEl(entry);
+        Assert.True(game.main.activeSelf);
+        CityC.Accept(t);
+        CityC.TapEl(game.nishu.ElementContent);
+        Assert.True(game.tcs[0].gameObject.activeSelf && !game.obj_Close.activeSelf);
+        return (game, t);
+    }
+
+    [Fact]
+    public void RobberySkitRunsFromTheQuizzesToThePoliceRewardAndAWrongAnswerRetriesOrFails()
+    {
+        var (game, t) = Robbery();
+        CityC.Press(game.tcs[0].GetChild(0));
+        Assert.True(CityC.FailShown);
+        CityC.FailOk();
+        CityC.Again();
+        CityC.TapEl(game.nishu.ElementContent);
+        CityC.Press(game.tcs[0].GetChild(3));
+        EngineLoop.Run(3.5f);
+        Assert.True(game.tcs[1].gameObject.activeSelf);
+        CityC.Press(game.tcs[1].GetChild(2));
+        EngineLoop.Run(35f);
+        CityC.Press(game.money);
+        EngineLoop.Run(7f);
+        foreach (var p in new[] { game.jiefei2, game.liudehua, game.nishu, game.jiefei2 }) CityC.TapEl(p.ElementContent);
+        EngineLoop.Run(11f);
+        Assert.Same(game.police, t.triggerEle);
+        Assert.True(CityC.Collect(t));
+        Assert.Empty(EngineLoop.Exceptions);
+
+        (game, t) = Robbery();
+        CityC.Press(game.tcs[0].GetChild(1));
+        CityC.FailOk();
+        CityC.GiveUp();
+        Assert.True(CityC.Failed(t));
     }
 }

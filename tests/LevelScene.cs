@@ -152,6 +152,7 @@ public static class LevelScene
     public static AT_TriggerElement Npc(string path, Vector3? pos = null)
     {
         foreach (var m in new[] { "TMark", "EMark", "QMark", "WMark" }) Scene.Obj(path + "/taskIconPos/" + m);
+        Scene.Obj(path + "/taskIconPos").AddComponent<ElementContent>();
         return Element<AT_TriggerElement>(path, pos);
     }
 
