@@ -206,7 +206,8 @@ public class CityNxTests
         CityC.Tap(t, 2, 0, 1);
         Assert.Equal(pos[0].position, t.triggerEle.transform.position);
         Assert.Contains("一起面对敌人", Npc);
-        CityC.Tap(t, 2, 2);
+        LevelScene.DoubleTap(t.ATelements[2].ElementContent);
+        CityC.Tap(t, 2);
         Assert.Equal("1/3", t.GetTaskCountInfo());
         CityC.Tap(t, 3, 4, 5, 6);
         Assert.Equal(pos[2].position, t.triggerEle.transform.position);
