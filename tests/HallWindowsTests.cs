@@ -20,15 +20,16 @@ public class HallWindowsTests
 
     /// <summary>
     /// The hall started a second time today (counters kept) with 5 plays done, the third-visit guide
-    /// passed and sign-in open, as <paramref name="save"/> changes it; the registry holds the sign-in
-    /// window as its prefab does: 7 roll slots, 6 multiply signs, 7 fly numbers, prizes and days.
+    /// passed and sign-in open, as <paramref name="save"/> changes it (or the kept save as it is); the
+    /// registry holds the sign-in window as its prefab does: 7 roll slots, 6 multiply signs, 7 fly
+    /// numbers, prizes and days.
     /// </summary>
     private static DailyGetWindow SignInHall(Action<LocalSaveStruct> save = null, bool keepSave = false)
     {
-        HallScene.Build(keepSave: keepSave, save: d =>
+        HallScene.Build(keepSave: keepSave, save: keepSave ? null : d =>
         {
             var p = d.localSaveStruct.PlayerDataAsset;
-            p.LastLogInTime = "20231115"; p.TodayEnterLevelCount = 5; p.IsCanSignIn_Daily = !keepSave;
+            p.LastLogInTime = "20231115"; p.TodayEnterLevelCount = 5; p.IsCanSignIn_Daily = true;
             d.localSaveStruct.NewGuideDataAsset.isThirdEnterHall = true;
             save?.Invoke(d.localSaveStruct);
         }, scene: _ => HallScene.Windows._dailySignInWindow = HallScene.Window<DailyGetWindow>(Daily, w =>
@@ -60,7 +61,7 @@ public class HallWindowsTests
         Assert.False(HallScene.Shown(w));
         Click(icon.btn);
         EngineLoop.Run(1.5f);
-        Assert.Equal(TipsInfo.travelCountNotEnough, UnityEngine.Object.FindObjectOfType<TipsFcService>().transform.Find("main/img/txt").GetComponent<Text>().text);
+        Assert.Equal(TipsInfo.travelCountNotEnough, UnityEngine.Object.FindObjectOfType<TipsFcService>().GetComponentInChildren<Text>().text);
         Assert.False(HallScene.Shown(w));
 
         w = SignInHall(s => s.NewGuideDataAsset.isThirdEnterHall = false);   // before the third visit: no automatic opening
