@@ -371,6 +371,28 @@ public class CityHgspbHysTests
     }
 
     [Fact]
+    public void ZbbItem5RevealsLsItem7WhichLsThenNeeds()
+    {
+        Hgspb().oncGameMaxTriggerCount = 2;
+        var villager = LevelScene.Element<ChatElement_Item_HGSPB>("ZB/villager", null, c => c.chatStr = "hello");
+        var ls = CityC.Issue<AT_IssueTask_LS_HGSPB>(1, 8);
+        ls.ATelements[7].gameObject.SetActive(false);
+        var zbb = CityC.Issue<AT_IssueTask_ZBB_HGSPB>(10, 6, x => x.ls_comp = ls);
+        LevelScene.Load();
+        CityC.TapEl(villager.ElementContent);
+        Assert.Equal("hello", LevelScene.Said<NormalChatModel>());
+        CityC.Accept(zbb);
+        CityC.Tap(zbb, 0, 1, 2, 3, 4);
+        Assert.False(ls.ATelements[7].gameObject.activeSelf);
+        CityC.Tap(zbb, 5);
+        Assert.True(ls.ATelements[7].gameObject.activeSelf);
+        Assert.True(CityC.Collect(zbb));
+        CityC.Accept(ls);
+        CityC.Tap(ls, 0, 1, 2, 3, 4, 5, 6, 7);
+        Assert.True(CityC.Collect(ls));
+    }
+
+    [Fact]
     public void PopUpItemsCountWhenTappedWhileShown()
     {
         Hgspb();
@@ -584,6 +606,45 @@ public class CityHgspbHysTests
             }
             Assert.Equal("10", t.score.text);
             Assert.True(CityC.Collect(t));
+        }
+    }
+
+    [Fact]
+    public void LandladyKeyDropsOnTheThirdCactusTapHalfTheTimeElseFails()
+    {
+        foreach (int prop in new[] { 1, 0 })
+        {
+            CityC.Build("HYS");
+            var xrz = LevelScene.Clickable("HT/cactus");
+            var spine = Scene.Add<Spine.Unity.SkeletonAnimation>("HT/cactus/spine");
+            var t = CityC.Issue<AT_IssueTask_HTMY_HYS, AT_TaskItem_HTMY_HYS>(10, 1, x =>
+            {
+                x.xrz = xrz; x.skeletonAnimation = spine; x.yaoshi = Scene.Obj("HT/key");
+                x.objs = new[] { Scene.Obj("HT/prop0"), Scene.Obj("HT/prop1") };
+                foreach (var o in x.objs) o.SetActive(false);
+            });
+            xrz.clickEvent = new UnityEngine.Events.UnityEvent();
+            xrz.clickEvent.AddListener(t.ClickXRZ);
+            LevelScene.Load();
+            CityC.Accept(t);
+            CityC.Tap(t, 0);
+            Assert.Contains("钥匙放在", LevelScene.Said<NormalChatModel>());
+            for (int n = 0; n < 3; n++)
+            {
+                int seed = 0;
+                if (n == 2) { while (new System.Random(seed).Next(0, 2) != prop) seed++; UnityEngine.Random.InitState(seed); }
+                CityC.TapEl(xrz);
+                EngineLoop.Run(0.6f);
+                Assert.Equal(n == 2, t.objs[prop].activeSelf);
+            }
+            Assert.Equal("animation", spine.AnimationState.GetCurrent(1).AnimationName);
+            Assert.Equal(0, spine.timeScale);
+            EngineLoop.Run(1.2f);
+            Assert.Equal(prop == 1, t.yaoshi.activeSelf);
+            if (prop == 1) { Assert.Contains("太好了", LevelScene.Said<NormalChatModel>()); CityC.Tap(t, 0); Assert.True(CityC.Collect(t)); continue; }
+            Assert.True(CityC.FailShown);
+            CityC.FailOk();
+            Assert.True(CityC.Failed(t));
         }
     }
 }
