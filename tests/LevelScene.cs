@@ -162,6 +162,7 @@ public static class LevelScene
     public static T Npc<T>(string path, Vector3? pos = null) where T : AT_TriggerElement
     {
         foreach (var m in new[] { "TMark", "EMark", "QMark", "WMark" }) Scene.Obj(path + "/taskIconPos/" + m);
+        Scene.Add<ElementContent>(path + "/taskIconPos");
         return Element<T>(path, pos);
     }
 
