@@ -83,6 +83,9 @@ public class PassCollectBox : MonoBehaviour
 
     public void FinishTask(int achievementID)
     {
+        // 自己计数、从未接取的任务（如 CMS 莲花）在完成时才放入物品栏
+        if (FindTask(achievementID) == null)
+            ClickATTask(MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID), "");
         Slot slot = FindTask(achievementID);
         // A task finished without being taken first (a mini-game played straight from its entry)
         // takes its slot now, so its reward can still be collected.
@@ -111,6 +114,9 @@ public class PassCollectBox : MonoBehaviour
     public bool GotAchieveItem(AT_TaskBase task)
     {
         Slot slot = FindTask(task.achievementID);
+        // A souvenir found straight on the field (a base task never accepted) takes a free slot.
+        if (slot == null && !isGameEnd && !IsFull())
+            slots.Add(slot = new Slot { task = task, isFinish = true });
         if (isGameEnd || slot == null || !slot.isFinish || slot.isGot)
             return false;
         slot.isGot = true;

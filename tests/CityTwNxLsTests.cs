@@ -697,9 +697,9 @@ public class CityLsTests
 
     static AT_TriggerElement_LS LsNpc(string path)
     {
-        foreach (var m in new[] { "TMark", "EMark", "QMark", "WMark" }) Scene.Obj(path + "/taskIconPos/" + m);
-        Scene.Obj(path + "/taskIconPos").AddComponent<ElementContent>().transform.localPosition = Vector3.up;
-        return LevelScene.Element<AT_TriggerElement_LS>(path);
+        var npc = LevelScene.Npc<AT_TriggerElement_LS>(path);
+        npc.TaskIconPos.localPosition = Vector3.up;
+        return npc;
     }
 
     static (TC_Game3_WZJQ_LS, AT_Issue_WuZeiJinQi) Robbery()
