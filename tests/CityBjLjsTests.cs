@@ -250,11 +250,11 @@ public class CityBjLjsTests
     public void LYBB_FiveDivesScoringTheTopTotalCompleteAnotherTotalFails()
     {
         var (t, g) = Lybb();
+        City.Tap(t.elementContent_lybb);
+        Assert.True(g.main.activeSelf);
         City.Press(g.tiaotaichufa[0]);
         Assert.Equal(Vector3.zero, g.paopao[0].localScale);
         City.Accept(t);
-        City.Tap(t.elementContent_lybb);
-        Assert.True(g.main.activeSelf);
         City.Press(g.tiaotaichufa[0], 0.3f);
         City.Press(g.tiaotaichufa[1], 0.3f);
         Assert.True(g.paopao[0].localScale == Vector3.zero && g.paopao[1].localScale == Vector3.one);
