@@ -124,7 +124,7 @@ public class CityBjLjsTests
     /// <summary>n buttons whose onClick calls click(i), as wired in the editor.</summary>
     static Button[] Wired(string path, int n, System.Action<int> click)
     {
-        return Enumerable.Range(0, n).Select(i => { var b = City.Button(path + i); b.onClick.AddListener(() => click(i)); return b; }).ToArray();
+        return Enumerable.Range(0, n).Select(i => { var b = City.Btn(path + i); b.onClick.AddListener(() => click(i)); return b; }).ToArray();
     }
 
     static ElementContent Shop(string path) { var e = LevelScene.Clickable(path); e.gameObject.SetActive(false); return e; }
@@ -381,10 +381,8 @@ public class CityBjLjsTests
     static ATBaseManager_LJS Ljs(params int[] done)
     {
         LevelScene.Build("LJS");
-        var old = LevelScene.AT;
-        UnityEngine.Object.DestroyImmediate(old);
         foreach (var d in done) LevelScene.Data.BaseIDGetLevelData(10).SouvenirIsGet[d] = true;
-        return Scene.Add<ATBaseManager_LJS>("ATMgr", a => { a.sprite_Achieve = old.sprite_Achieve; a.sprite_HeadIcon = old.sprite_HeadIcon; });
+        return City.AtMgr<ATBaseManager_LJS>();
     }
 
     /// <summary>Fills the two alternating slots 10 and 11 with plain tasks where the test left them empty, then loads.</summary>

@@ -4,106 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Small builders the city tests share: an NPC task with items, accept, collect, popups, ads.</summary>
-public static class City
-{
-    public static T Issue<T>(string path, int slot, int items, Action<T> init = null) where T : AT_TaskBase
-    {
-        var npc = LevelScene.Npc(path + "/npc");
-        return LevelScene.Task(path, slot, npc, LevelScene.Items(path, items), init);
-    }
-
-    /// <summary>The city's own audio data (its clips by field name) in place of the plain one.</summary>
-    public static T Audio<T>(params string[] clips) where T : AudioDataSource
-    {
-        UnityEngine.Object.DestroyImmediate(Scene.Obj("Audio").GetComponent<AudioDataSource>());
-        return Scene.Add<T>("Audio", a =>
-        {
-            a.clip_bg = new AudioClip { name = "clip_bg" };
-            foreach (var c in clips) Scene.Set(a, c, new AudioClip { name = c });
-        });
-    }
-
-    public static T Item<T>(string path) where T : IElmement { return LevelScene.Element<T>(path); }
-
-    public static T[] Items<T>(string path, int n) where T : IElmement
-    {
-        return Enumerable.Range(0, n).Select(i => LevelScene.Element<T>(path + "/item" + i)).ToArray();
-    }
-
-    public static void Tap(Component c, float wait = 0.5f)
-    {
-        if (c is IElmement e) LevelScene.Tap(e); else LevelScene.Tap(c);
-        EngineLoop.Run(wait);
-    }
-
-    public static void Accept(AT_IssueTask t) { Tap(t.triggerEle, 0.5f); }
-
-    public static void TapItems(AT_TaskBase t, params int[] idx)
-    {
-        foreach (var i in idx) Tap(t.ATelements[i]);
-    }
-
-    /// <summary>Takes the reward as a player does (NPC's reward panel or the souvenir on the field); true when the box holds it.</summary>
-    public static bool Reward(AT_TaskBase t)
-    {
-        EngineLoop.Run(1.2f);
-        if (t is AT_IssueTask issue) Tap(issue.triggerEle, 0.5f);
-        Tap(t.finishElement);
-        return LevelScene.Box.GetAchieveIsFinishAll(t.achievementID);
-    }
-
-    public static bool InBox(AT_TaskBase t) { return LevelScene.Box.GetIsAchieving(t.achievementID); }
-
-    public static bool FailShown { get { return LevelScene.Popups.GetChallangeFailTC_YJTc().main.activeSelf; } }
-    public static bool AgainShown { get { return LevelScene.Popups.GetGameAgainTC_YJTc().main.activeSelf; } }
-    public static bool SucShown { get { return LevelScene.Popups.GetChallangeSucTC_YJTc().main.activeSelf; } }
-    public static void CloseFail() { LevelScene.Popups.GetChallangeFailTC_YJTc().Z_BtnClick_CloseWindow(); EngineLoop.Run(0.1f); }
-    public static void Again() { LevelScene.Popups.GetGameAgainTC_YJTc().Z_BtnClick_Again(); EngineLoop.Run(0.1f); }
-    public static void GiveUp() { LevelScene.Popups.GetGameAgainTC_YJTc().Z_BtnClick_GiveUp(); EngineLoop.Run(0.1f); }
-    public static void CloseSuc() { LevelScene.Popups.GetChallangeSucTC_YJTc().Z_BtnClick_CloseWindow(); EngineLoop.Run(0.1f); }
-
-    /// <summary>A rewarded ad loaded and ready, as after the level's first ad request.</summary>
-    public static void AdReady()
-    {
-        if (!UnityEngine.Object.FindObjectOfType<ADMgr>()) Scene.Add<ADMgr>("Managers");
-        MonoSingleton<ADMgr>.Instance.LoadReward();
-        EngineLoop.Run(0.2f);
-    }
-
-    /// <summary>A game panel T under the level's panel manager at its gameID, with main/mask/close objects.</summary>
-    public static T Panel<T>(string path, int id, Action<T> init = null) where T : BaseGamePanel
-    {
-        var p = Scene.Add<T>("Canvas_UI/GamePanels/" + path, g =>
-        {
-            g.main = Scene.Obj("Canvas_UI/GamePanels/" + path + "/main");
-            g.zhezhao = Scene.Obj("Canvas_UI/GamePanels/" + path + "/zhezhao");
-            g.obj_Close = Scene.Add<Button>("Canvas_UI/GamePanels/" + path + "/main/close").gameObject;
-            init?.Invoke(g);
-        });
-        var list = UnityEngine.Object.FindObjectOfType<SceneGamePanelMananger>().gamePanels;
-        while (list.Count < id) Panel<BaseGamePanel>("unused" + list.Count, list.Count);
-        if (list.Count == id) list.Add(p); else list[id] = p;
-        return p;
-    }
-
-    public static string PathOf(Component c)
-    {
-        var t = c.transform; var p = t.name;
-        while ((t = t.parent) != null) p = t.name + "/" + p;
-        return p;
-    }
-
-    public static Button Button(string path) { return Scene.Add<Button>(path); }
-
-    public static Button[] Buttons(string path, int n)
-    {
-        return Enumerable.Range(0, n).Select(i => Scene.Add<Button>(path + "/b" + i)).ToArray();
-    }
-
-    public static void Press(Button b, float wait = 0.1f) { EngineLoop.Click(b.gameObject); EngineLoop.Run(wait); }
-}
-
 public class CityFhgzTtEmsShTests
 {
     [Fact]
@@ -127,19 +27,18 @@ public class CityFhgzTtEmsShTests
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    static ElementContent Entry(string path) { return City.Item<IElmement>(path).ElementContent; }
 
     static T Sub<T>(string path, Action<T> init = null) where T : Component { return Scene.Add(path, init); }
 
     static (AT_IssueTask_DMCH_TT, AT_Game1_DMCH_TT) Dmch()
     {
         LevelScene.Build("TT");
-        var t = City.Issue<AT_IssueTask_DMCH_TT>("DMCH", 1, 0, x => x.entryButton = Entry("DMCH/entry"));
+        var t = City.Issue<AT_IssueTask_DMCH_TT>("DMCH", 1, 0, x => x.entryButton = City.Entry("DMCH/entry"));
         const string m = "Canvas_UI/GamePanels/DMCH/main/";
         var g = City.Panel<AT_Game1_DMCH_TT>("DMCH", 1, p =>
         {
             p.taskComp = t;
-            p.point_btns = Enumerable.Range(0, 18).Select(i => { Scene.Obj(m + "h" + i + "/seed"); Scene.Add<Image>(m + "h" + i); return City.Button(m + "h" + i); }).ToList();
+            p.point_btns = Enumerable.Range(0, 18).Select(i => { Scene.Obj(m + "h" + i + "/seed"); Scene.Add<Image>(m + "h" + i); return City.Btn(m + "h" + i); }).ToList();
             p.tranform_lines = Enumerable.Range(0, 28).Select(i => Scene.Obj(m + "l" + i).transform).ToList();
             p.skip_button = Scene.Obj(m + "skip").transform;
         });
@@ -188,7 +87,7 @@ public class CityFhgzTtEmsShTests
         for (int run = 0; run < 2; run++)
         {
             LevelScene.Build("TT");
-            var t = LevelScene.Task<AT_BaseTask_GHS_TT>("GHS", 6, null, new AT_TaskItem[0], x => x.button = Entry("GHS/entry"));
+            var t = LevelScene.Task<AT_BaseTask_GHS_TT>("GHS", 6, null, new AT_TaskItem[0], x => x.button = City.Entry("GHS/entry"));
             var g = City.Panel<AT_Game2_GHS_TT>("GHS", 2, p =>
             {
                 p.taskComp = t;
@@ -282,11 +181,11 @@ public class CityFhgzTtEmsShTests
         var g = City.Panel<TC_Game0_XiuQiu_TT>("XQ", 0, p =>
         {
             p.lines = Enumerable.Range(0, 3).Select(i => Scene.Obj("Canvas_UI/GamePanels/XQ/main/line" + i).transform).ToList();
-            p.click_btn = City.Button("Canvas_UI/GamePanels/XQ/main/throw");
+            p.click_btn = City.Btn("Canvas_UI/GamePanels/XQ/main/throw");
             p.ball = Scene.Add<Animation>("Canvas_UI/GamePanels/XQ/main/ball");
             p.rightMan = 1;
         });
-        var t = City.Issue<AT_IssueTask_XQ_TT>("XQ", 5, 0, x => { x.entryButton = Entry("XQ/entry"); x.tc_comp = g; });
+        var t = City.Issue<AT_IssueTask_XQ_TT>("XQ", 5, 0, x => { x.entryButton = City.Entry("XQ/entry"); x.tc_comp = g; });
         LevelScene.Load();
         return (t, g);
     }
@@ -327,7 +226,7 @@ public class CityFhgzTtEmsShTests
         LevelScene.Build("TT");
         var chicken = City.Item<ChatElement_TT>("YSHS/chicken");
         chicken.chatStr = "咯咯";
-        var btn = Entry("YSHS/btn");
+        var btn = City.Entry("YSHS/btn");
         var inner = Hidden("YSHS/btn/content/egg");
         var t = City.Issue<AT_IssueTask_YSHS_TT>("YSHS", 7, 3, x => { x.chicken = chicken; x.button = btn; });
         t.ATelements[2].gameObject.SetActive(false);
@@ -451,7 +350,7 @@ public class CityFhgzTtEmsShTests
         LevelScene.Build("EMS");
         City.Audio<AudioDataSource_EMS>("Foguang_Show_EMS");
         var light = Scene.Obj("SFPX/light");
-        var btn = Entry("SFPX/btn");
+        var btn = City.Entry("SFPX/btn");
         light.SetActive(false);
         btn.gameObject.SetActive(false);
         var t = LevelScene.Task<AT_BaseTask_SFPX_EMS>("SFPX", 3, null, new AT_TaskItem[0], x => { x.buddhaLight = light; x.button = btn; });
@@ -517,8 +416,8 @@ public class CityFhgzTtEmsShTests
     public void FJQB_EntryOpensTheLatticeGameUntilDoneAndTheRewardArmsTheSwitch()
     {
         LevelScene.Build("EMS");
-        var entry = Entry("FJQB/entry");
-        var sw = Entry("FJQB/switch");
+        var entry = City.Entry("FJQB/entry");
+        var sw = City.Entry("FJQB/switch");
         var lattice = Scene.Obj("FJQB/frame/lattice").transform;
         var t = LevelScene.Task<AT_IssueTask_FJQB_EMS>("FJQB", 5, null, new AT_TaskItem[0], x => { x.elementContent = entry; x.latticeSwitch = sw; x.lattice = lattice; });
         var panel = City.Panel<BaseGamePanel>("FJQB", 1);
@@ -591,14 +490,14 @@ public class CityFhgzTtEmsShTests
 
     static Game_EMS Game(int[] panels, GameObject[] at6)
     {
-        return Scene.Add<Game_EMS>("Game_EMS", g => { g.buttons = panels.Select((p, i) => Entry("Game_EMS/b" + i)).ToArray(); g.idxs = panels; g.AT_6_Gameobjects = at6; });
+        return Scene.Add<Game_EMS>("Game_EMS", g => { g.buttons = panels.Select((p, i) => City.Entry("Game_EMS/b" + i)).ToArray(); g.idxs = panels; g.AT_6_Gameobjects = at6; });
     }
 
     [Fact]
     public void PAF_PeaceCharmTappedInItsPanelAfterAcceptCompletes()
     {
         LevelScene.Build("EMS");
-        var g = City.Panel<TC_Game2_PingAnFu_EMS>("PAF", 2, p => p.pinganfu = City.Button("Canvas_UI/GamePanels/PAF/main/fu"));
+        var g = City.Panel<TC_Game2_PingAnFu_EMS>("PAF", 2, p => p.pinganfu = City.Btn("Canvas_UI/GamePanels/PAF/main/fu"));
         var t = City.Issue<AT_IssueTask_PAF_EMS>("PAF", 9, 0, x => x.pinganfuComps = g);
         var game = Game(new[] { 0, 2 }, new GameObject[0]);
         LevelScene.Load();
@@ -621,7 +520,7 @@ public class CityFhgzTtEmsShTests
         {
             p.buttons = City.Buttons(m + "win", 6);
             p.transforms = Enumerable.Range(0, 8).Select(i => Scene.Add<Animation>(m + "fx" + i).transform).ToArray();
-            p.skip_Button = City.Button(m + "skip");
+            p.skip_Button = City.Btn(m + "skip");
             p.gameComp = game;
         });
         var t = City.Issue<AT_IssueTask_XJJZ_EMS>("XJJZ", 6, 0, x => x.xinjinComp = g);
@@ -773,8 +672,8 @@ public class CityFhgzTtEmsShTests
     public void CJZT_PanelFindsCountAfterAcceptAndAnAdSkipsTheRest()
     {
         LevelScene.Build("FHGZ");
-        var t = City.Issue<AT_IssueTask_CJZT_FHGZ>("CJZT", 3, 3, x => x.entryButton = Entry("CJZT/entry"));
-        var g = City.Panel<TC_Game0_CG_FHGZ>("CG", 0, p => { p.skipButton = City.Button("Canvas_UI/GamePanels/CG/main/skip"); p.aT_IssueTask_CJZT_FHGZ = t; });
+        var t = City.Issue<AT_IssueTask_CJZT_FHGZ>("CJZT", 3, 3, x => x.entryButton = City.Entry("CJZT/entry"));
+        var g = City.Panel<TC_Game0_CG_FHGZ>("CG", 0, p => { p.skipButton = City.Btn("Canvas_UI/GamePanels/CG/main/skip"); p.aT_IssueTask_CJZT_FHGZ = t; });
         g.skipButton.gameObject.SetActive(false);
         LevelScene.Load();
         City.Tap(t.entryButton);
@@ -796,18 +695,18 @@ public class CityFhgzTtEmsShTests
     {
         LevelScene.Build("FHGZ");
         const string m = "Canvas_UI/GamePanels/";
-        var t = City.Issue<AT_IssueTask_FHDX_FHGZ>("FHDX", 7, 1, x => x.elementContent = Entry("FHDX/entry"));
+        var t = City.Issue<AT_IssueTask_FHDX_FHGZ>("FHDX", 7, 1, x => x.elementContent = City.Entry("FHDX/entry"));
         var book = t.ATelements[0];
         book.gameObject.SetActive(false);
         var p1 = City.Panel<TC_Game1_FHDX_1_FHGZ>("F1", 1, p =>
         {
-            p.aT_IssueTask_FHDX_FHGZ = t; p.book = book; p.skipButton = City.Button(m + "F1/main/skip");
+            p.aT_IssueTask_FHDX_FHGZ = t; p.book = book; p.skipButton = City.Btn(m + "F1/main/skip");
             p.rooms = Enumerable.Range(0, 22).Select(i => Scene.Obj(m + "F1/main/room" + i)).ToArray();
             p.mask = Scene.Add<Image>(m + "F1/main/mask"); p.louti = Scene.Obj(m + "F1/main/stairs");
         });
         var p3 = City.Panel<TC_Game1_FHDX_3_FHGZ>("F3", 3, p =>
         {
-            p.aT_IssueTask_FHDX_FHGZ = t; p.skipButton = City.Button(m + "F3/main/skip"); p.doorImg = Scene.Add<Image>(m + "F3/main/door");
+            p.aT_IssueTask_FHDX_FHGZ = t; p.skipButton = City.Btn(m + "F3/main/skip"); p.doorImg = Scene.Add<Image>(m + "F3/main/door");
             p.images_fuzhi = Enumerable.Range(0, 3).Select(i => Scene.Add<Image>(m + "F3/main/fu" + i)).ToArray(); p.opendoorSprite = new Sprite();
         });
         var p4 = City.Panel<TC_Game1_FHDX_4_FHGZ>("F4", 4, p => p.aT_IssueTask_FHDX_FHGZ = t);

@@ -13,28 +13,9 @@ public class GuideTests
     /// <summary>What the App scene leaves behind: the save (DataManager) and the config tables.</summary>
     private static DataManager SaveAndConfig()
     {
-        var go = Scene.Obj("GameConfig");
-        go.SetActive(false);
-        go.AddComponent<GameInfo>();
-        go.AddComponent<GameConfig>();
-        for (int i = 0; i < 3; i++) go.AddComponent<AudioSource>();
-        var data = Scene.Add<DataManager>("GameConfig/SaveData");
-        go.SetActive(true);
-        Scene.Add<CFGMananger>("CFGMananger").SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
+        var data = Scene.Save();
         Scene.Add<StatisticsMgr>("StatisticsMgr");
         return data;
-    }
-
-    /// <summary>TipsMgr with its canvas and bottom-tip prefabs (main/img/txt).</summary>
-    private static void Tips()
-    {
-        Scene.Obj("prefabs").SetActive(false);
-        Scene.Add<Canvas>("prefabs/TipsCanvas");
-        Scene.Add<CanvasGroup>("prefabs/TipsFc/main");
-        Scene.Add<Image>("prefabs/TipsFc/main/img");
-        Scene.Add<Text>("prefabs/TipsFc/main/img/txt");
-        var fc = Scene.Add<TipsFcService>("prefabs/TipsFc").gameObject;
-        Scene.Add<TipsMgr>("TipsMgr", t => { t.tipsCanvasPref = Scene.Obj("prefabs/TipsCanvas"); t.tipsFcPref = fc; });
     }
 
     private static string Log(Action act)
@@ -470,7 +451,7 @@ public class GuideTests
     {
         Scene.Reset("RewardGame");
         SaveAndConfig();
-        Tips();
+        Scene.Tips();
         RewardGame();
         Assert.True(EngineLoop.Click("RewardGame/Btns/an"));
         EngineLoop.Run(1.2f);

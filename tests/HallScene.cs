@@ -34,14 +34,7 @@ public static class HallScene
         bool keepSave = false, long now = Now, int frames = 1)
     {
         Scene.Reset(Root, keepSave);
-        var config = Scene.Obj("GameConfig");
-        config.SetActive(false);
-        config.AddComponent<GameInfo>();
-        config.AddComponent<GameConfig>();
-        for (int i = 0; i < 3; i++) config.AddComponent<AudioSource>();
-        var data = Scene.Add<DataManager>("GameConfig/SaveData");
-        config.SetActive(true);
-        Scene.Add<CFGMananger>("CFGMananger").SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
+        var data = Scene.Save();
         Singleton<HallTimeService>.Instance.SetStartTime(now);
         save?.Invoke(data);
         Managers();

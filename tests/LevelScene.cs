@@ -28,14 +28,7 @@ public static class LevelScene
         Scene.Reset(scene);
         placed = 0;
         lastTap = float.MinValue;
-        var config = Scene.Obj("GameConfig");
-        config.SetActive(false);
-        config.AddComponent<GameInfo>();
-        config.AddComponent<GameConfig>();
-        for (int i = 0; i < 3; i++) config.AddComponent<AudioSource>();
-        Scene.Add<DataManager>("GameConfig/SaveData");
-        config.SetActive(true);
-        Scene.Add<CFGMananger>("CFGMananger").SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
+        Scene.Save();
         Scene.Add<StatisticsMgr>("Managers");
         Scene.Add<SceneTranslation>("Managers", s => s._gaosImg = Scene.Add<Image>("Managers/Cover"));
         Scene.Add<ADMgr>("Managers").LoadReward();
@@ -273,4 +266,152 @@ public static class LevelScene
             for (int i = 0; i < HCUtils.SouvenirCountPerCity; i++) t.souvenirItem.Add(Cell<HandBook_SouItem>(root + "/HandBook/main/sou" + i));
         });
     }
+}
+
+/// <summary>
+/// A player's steps in a city level built by LevelScene: NPC tasks with their items, taps (each waits
+/// out the double-tap time, then lets the tap play out), accept, collect the reward, the fail/retry/
+/// success popups, ads, game panels (missing lower ones filled with plain panels), the city's own audio and AT manager.
+/// </summary>
+public static class City
+{
+    public static T Issue<T>(string path, int slot, int items, Action<T> init = null) where T : AT_TaskBase
+    {
+        return LevelScene.Task(path, slot, LevelScene.Npc(path + "/npc"), LevelScene.Items(path, items), init);
+    }
+
+    /// <summary>An issue task T in slot with its NPC and n items of type TI (under "T{slot}").</summary>
+    public static T Issue<T, TI>(int slot, int n, Action<T> init = null) where T : AT_IssueTask where TI : AT_TaskItem
+    {
+        return LevelScene.Task("T" + slot, slot, LevelScene.Npc("T" + slot + "/npc"), Items<TI>("T" + slot, n), init);
+    }
+
+    public static T Issue<T>(int slot, int n, Action<T> init = null) where T : AT_IssueTask { return Issue<T, AT_TaskItem>(slot, n, init); }
+
+    public static T Item<T>(string path) where T : IElmement { return LevelScene.Element<T>(path); }
+
+    public static T[] Items<T>(string path, int n) where T : IElmement
+    {
+        return Enumerable.Range(0, n).Select(i => LevelScene.Element<T>(path + "/item" + i)).ToArray();
+    }
+
+    public static ElementContent Entry(string path) { return LevelScene.Element<IElmement>(path).ElementContent; }
+
+    /// <summary>A single tap on the element (its content) or object, then wait seconds.</summary>
+    public static void Tap(Component c, float wait = 0.5f)
+    {
+        if (c is IElmement e) LevelScene.Tap(e); else LevelScene.Tap(c);
+        EngineLoop.Run(wait);
+    }
+
+    public static void Accept(AT_IssueTask t) { Tap(t.triggerEle); }
+
+    public static void TapItems(AT_TaskBase t, params int[] idx) { foreach (var i in idx) Tap(t.ATelements[i]); }
+
+    /// <summary>Takes the reward as a player does (NPC's reward panel, if it can be tapped, then the souvenir); true when the box holds it.</summary>
+    public static bool Reward(AT_TaskBase t)
+    {
+        EngineLoop.Run(1.2f);
+        if (t is AT_IssueTask issue && issue.triggerEle.ElementContent.Box2D.enabled) Tap(issue.triggerEle);
+        Tap(t.finishElement);
+        return LevelScene.Box.GetAchieveIsFinishAll(t.achievementID);
+    }
+
+    public static bool InBox(AT_TaskBase t) { return LevelScene.Box.GetIsAchieving(t.achievementID); }
+    public static bool Ended(AT_IssueTask t) { return t.triggerEle.WMark.activeSelf; }
+
+    /// <summary>The task left the box as failed (or timed out) and its NPC shows the "failed" mark.</summary>
+    public static bool Failed(AT_IssueTask t) { EngineLoop.Run(0.5f); return !InBox(t) && Ended(t); }
+
+    public static bool FailShown { get { return LevelScene.Popups.GetChallangeFailTC_YJTc().main.activeSelf; } }
+    public static bool AgainShown { get { return LevelScene.Popups.GetGameAgainTC_YJTc().main.activeSelf; } }
+    public static bool SucShown { get { return LevelScene.Popups.GetChallangeSucTC_YJTc().main.activeSelf; } }
+    public static void CloseFail() { LevelScene.Popups.GetChallangeFailTC_YJTc().Z_BtnClick_CloseWindow(); EngineLoop.Run(0.5f); }
+    public static void Again() { LevelScene.Popups.GetGameAgainTC_YJTc().Z_BtnClick_Again(); EngineLoop.Run(0.5f); }
+    public static void GiveUp() { LevelScene.Popups.GetGameAgainTC_YJTc().Z_BtnClick_GiveUp(); EngineLoop.Run(0.5f); }
+    public static void CloseSuc() { LevelScene.Popups.GetChallangeSucTC_YJTc().Z_BtnClick_CloseWindow(); EngineLoop.Run(0.5f); }
+
+    /// <summary>A rewarded ad loaded and ready, as after the level's first ad request.</summary>
+    public static void AdReady()
+    {
+        if (!UnityEngine.Object.FindObjectOfType<ADMgr>()) Scene.Add<ADMgr>("Managers");
+        MonoSingleton<ADMgr>.Instance.LoadReward();
+        EngineLoop.Run(0.2f);
+    }
+
+    /// <summary>A game panel T at its gameID in the level's panel list, with main/mask/close objects; lower ids left empty get plain panels.</summary>
+    public static T Panel<T>(string path, int id, Action<T> init = null) where T : BaseGamePanel
+    {
+        string p = "Canvas_UI/GamePanels/" + path;
+        var panel = Scene.Add<T>(p, g =>
+        {
+            g.main = Scene.Obj(p + "/main");
+            g.zhezhao = Scene.Obj(p + "/zhezhao");
+            g.obj_Close = Scene.Add<Button>(p + "/main/close").gameObject;
+            init?.Invoke(g);
+        });
+        var list = UnityEngine.Object.FindObjectOfType<SceneGamePanelMananger>().gamePanels;
+        while (list.Count < id) Panel<BaseGamePanel>("unused" + list.Count, list.Count);
+        if (list.Count == id) list.Add(panel); else list[id] = panel;
+        return panel;
+    }
+
+    public static T Panel<T>(int id, Action<T> init = null) where T : BaseGamePanel { return Panel("P" + id, id, init); }
+
+    /// <summary>The city's own audio data (its clips by field name) in place of the plain one.</summary>
+    public static T Audio<T>(params string[] clips) where T : AudioDataSource
+    {
+        UnityEngine.Object.DestroyImmediate(Scene.Obj("Audio").GetComponent<AudioDataSource>());
+        return Scene.Add<T>("Audio", a =>
+        {
+            a.clip_bg = new AudioClip { name = "clip_bg" };
+            foreach (var c in clips) Scene.Set(a, c, new AudioClip { name = c });
+        });
+    }
+
+    /// <summary>True when a GameConfig audio source last played the clip once.</summary>
+    public static bool Played(string clip)
+    {
+        return GameObject.Find("GameConfig").GetComponents<AudioSource>().Any(a => a.lastOneShot != null && a.lastOneShot.name == clip);
+    }
+
+    /// <summary>The city's own AT manager T in place of the plain one, with its sprites.</summary>
+    public static T AtMgr<T>() where T : ATBaseMananger
+    {
+        var old = LevelScene.AT;
+        UnityEngine.Object.DestroyImmediate(old);
+        return Scene.Add<T>("ATMgr", a => { a.sprite_Achieve = old.sprite_Achieve; a.sprite_HeadIcon = old.sprite_HeadIcon; });
+    }
+
+    /// <summary>A count-collect NPC task: accept, first item shows its count in the request, the rest complete it.</summary>
+    public static void CountCollect<T>(string scene, int items, int first, string afterFirst) where T : AT_IssueTask
+    {
+        LevelScene.Build(scene);
+        var t = Issue<T>("T", 0, items);
+        LevelScene.Load();
+        Accept(t);
+        TapItems(t, first);
+        Xunit.Assert.Contains(afterFirst, LevelScene.Said<ATTriggerChatModel>().Replace("\n ", "").Replace("\n", ""));
+        TapItems(t, Enumerable.Range(0, items).Where(i => i != first).ToArray());
+        Xunit.Assert.True(Reward(t));
+    }
+
+    /// <summary>The newest free bubble's text, line breaks dropped.</summary>
+    public static string Bubble() { return LevelScene.Said<NormalChatModel>()?.Replace("\n", ""); }
+
+    public static string PathOf(Component c)
+    {
+        var t = c.transform; var p = t.name;
+        while ((t = t.parent) != null) p = t.name + "/" + p;
+        return p;
+    }
+
+    public static Button Btn(string path) { return Scene.Add<Button>(path); }
+    public static Button[] Buttons(string path, int n) { return Enumerable.Range(0, n).Select(i => Btn(path + "/b" + i)).ToArray(); }
+    public static Text Txt(string path) { return Scene.Add<Text>(path); }
+    public static Image Img(string path) { return Scene.Add<Image>(path); }
+    public static GameObject[] Objs(string path, int n) { return Enumerable.Range(0, n).Select(i => Scene.Obj(path + i)).ToArray(); }
+    public static bool On(GameObject g) { return g.activeSelf; }
+    public static bool On(Component c) { return c.gameObject.activeSelf; }
+    public static void Press(Component c, float wait = 0.1f) { EngineLoop.Click(c.gameObject); EngineLoop.Run(wait); }
 }

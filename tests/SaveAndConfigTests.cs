@@ -5,33 +5,11 @@ using Xunit;
 
 public class SaveAndConfigTests
 {
-    /// <summary>"GameConfig" with GameInfo, GameConfig and three AudioSources, and its child "SaveData" with DataManager.</summary>
-    private static DataManager GameConfig()
-    {
-        var go = Scene.Obj("GameConfig");
-        go.SetActive(false);
-        go.AddComponent<GameInfo>();
-        go.AddComponent<global::GameConfig>();
-        for (int i = 0; i < 3; i++) go.AddComponent<AudioSource>();
-        var data = Scene.Add<DataManager>("GameConfig/SaveData");
-        go.SetActive(true);
-        return data;
-    }
-
-    /// <summary>A CFGMananger holding the shipped DataConfig table.</summary>
-    private static CFGMananger Config()
-    {
-        var cfg = Scene.Add<CFGMananger>("CFGMananger");
-        cfg.SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
-        return cfg;
-    }
-
-
     [Fact]
     public void SaveIsWrittenOnPauseAndQuitAndReadByTheNextRun()
     {
         Scene.Reset();
-        var data = GameConfig();
+        var data = Scene.Save(false);
         Assert.True(data.isNewPhone);
         data.localSaveStruct.PlayerDataAsset.GoldCount = 250;
         data.BaseIDGetLevelData(3).SouvenirIsGet[2] = true;
@@ -39,7 +17,7 @@ public class SaveAndConfigTests
         EngineLoop.Pause(true);
 
         Scene.Reset(keepSave: true);
-        var again = GameConfig();
+        var again = Scene.Save(false);
         Assert.False(again.isNewPhone);
         Assert.Equal(250, again.localSaveStruct.PlayerDataAsset.GoldCount);
         Assert.True(again.BaseIDGetLevelData(3).SouvenirIsGet[2]);
@@ -48,12 +26,12 @@ public class SaveAndConfigTests
         again.localSaveStruct.PlayerDataAsset.GoldCount = 7;
         EngineLoop.Pause(false);
         Scene.Reset(keepSave: true);
-        Assert.Equal(250, GameConfig().localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.Equal(250, Scene.Save(false).localSaveStruct.PlayerDataAsset.GoldCount);
 
         MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset.GoldCount = 9;
         Application.Quit();
         Scene.Reset(keepSave: true);
-        Assert.Equal(9, GameConfig().localSaveStruct.PlayerDataAsset.GoldCount);
+        Assert.Equal(9, Scene.Save(false).localSaveStruct.PlayerDataAsset.GoldCount);
     }
 
     [Fact]
@@ -61,7 +39,7 @@ public class SaveAndConfigTests
     {
         Scene.Reset();
         UserFileData.GetInstance().SetStringForKey("LocalSaveStruct", "{not json");
-        var data = GameConfig();
+        var data = Scene.Save(false);
         Assert.True(data.isNewPhone);
         Assert.Equal(0, data.localSaveStruct.PlayerDataAsset.GoldCount);
         Assert.Equal(LevelDataAsset.CityCount, data.localSaveStruct.LevelDataAsset._AllLevelDatas.Count);
@@ -76,7 +54,7 @@ public class SaveAndConfigTests
     public void ConfigTablesAreServedByType()
     {
         Scene.Reset();
-        var cfg = Config();
+        var cfg = Scene.Tables();
         Assert.NotEmpty(cfg.GetGameCFG<CityCFGDataAsset>()._cityCfgs);
         Assert.NotEmpty(cfg.GetGameCFG<WareHourseCFGDataAsset>()._wareHourseCfgs);
         Assert.NotEmpty(cfg.GetGameCFG<SignInCFGDataAsset>().turnInfo);
@@ -94,8 +72,8 @@ public class SaveAndConfigTests
     public void ConfigFallbacks()
     {
         Scene.Reset();
-        var data = GameConfig();
-        var cfg = Config();
+        var data = Scene.Save(false);
+        var cfg = Scene.Tables();
         Assert.Equal(1.0f, cfg.GetGameCFG<CityCFGDataAsset>().GetIncentiveGameMultiple());
         var signIn = cfg.GetGameCFG<SignInCFGDataAsset>();
         Assert.Same(signIn.turnInfo[signIn.turnInfo.Count - 1], signIn.GetTurnInfo(999));
@@ -107,8 +85,8 @@ public class SaveAndConfigTests
     public void WarehouseAddsDeductsAndReturnsOverflow()
     {
         Scene.Reset();
-        GameConfig();
-        var cfg = Config();
+        Scene.Save(false);
+        var cfg = Scene.Tables();
         var ware = new WareHourseDataAsset();
         ware.ADDItemsSingle(5, 10);
         ware.ADDItemsSingle(2, 4);
@@ -141,8 +119,8 @@ public class SaveAndConfigTests
     public void ForcedIntakeStopsAtTheLevelsCap()
     {
         Scene.Reset();
-        GameConfig();
-        var cfg = Config();
+        Scene.Save(false);
+        var cfg = Scene.Tables();
         int cap = cfg.GetGameCFG<WareHourseCFGDataAsset>()._wareHourseCfgs[0]._numberOfStuffed;
         var ware = new WareHourseDataAsset();
         ware.ForciblyStuffIn(new List<int> { 1, 3 }, new List<int> { cap - 1, 5 }, out var back, out var counts);

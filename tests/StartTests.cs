@@ -320,13 +320,7 @@ public class StartTests
     {
         App();
         MonoSingleton<CFGMananger>.Instance.SetWCFGDataAsset(Resources.Load<WCFGDataAsset>("DataConfig"));
-        Scene.Obj("prefabs").SetActive(false);
-        Scene.Add<Canvas>("prefabs/TipsCanvas");
-        Scene.Add<CanvasGroup>("prefabs/TipsFc/main");
-        Scene.Add<Image>("prefabs/TipsFc/main/img");
-        Scene.Add<Text>("prefabs/TipsFc/main/img/txt");
-        var fc = Scene.Add<TipsFcService>("prefabs/TipsFc").gameObject;
-        Scene.Add<TipsMgr>("TipsMgr", t => { t.tipsCanvasPref = Scene.Obj("prefabs/TipsCanvas"); t.tipsFcPref = fc; });
+        Scene.Tips();
         var cheat = Scene.Add<Cheat>("Cheat", c =>
         {
             c.inputGold = Field("Cheat/Gold", "500");
