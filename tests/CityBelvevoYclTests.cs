@@ -22,10 +22,7 @@ public class CityBelvevoYclTests
     [Fact]
     public void LdmbWrapsItsRequestAtSevenCharacters()
     {
-        LevelScene.Build("BELVEVO");
-        var t = City.Issue<AT_IssueTask_LDMB_BELVEVO>("LDMB", 0, 1, l => l.triggerChatStr = "一二三四五六七八九");
-        LevelScene.Load();
-        City.Accept(t);
+        var t = City.Accepted<AT_IssueTask_LDMB_BELVEVO>("BELVEVO", "LDMB", 0, 1, l => l.triggerChatStr = "一二三四五六七八九");
         Assert.StartsWith("一二三四五六七\n八九", LevelScene.Said<ATTriggerChatModel>());
         City.TapItems(t, 0);
         Assert.True(City.Reward(t));

@@ -9,26 +9,17 @@ public class CityFhgzTtEmsShTests
     [Fact]
     public void WL_PearlsInOrderCompleteAndAWrongOrderFails()
     {
-        LevelScene.Build("TT");
-        var t = City.Issue<AT_IssueTask_WL_TT>("WL", 3, 3);
-        LevelScene.Load();
-        City.Accept(t);
+        var t = City.Accepted<AT_IssueTask_WL_TT>("TT", "WL", 3, 3);
         City.TapItems(t, 0, 1, 2);
         Assert.True(City.Reward(t));
 
-        LevelScene.Build("TT");
-        t = City.Issue<AT_IssueTask_WL_TT>("WL", 3, 3);
-        LevelScene.Load();
-        City.Accept(t);
+        t = City.Accepted<AT_IssueTask_WL_TT>("TT", "WL", 3, 3);
         City.TapItems(t, 0, 2);
         Assert.True(City.FailShown);
         City.CloseFail();
         Assert.False(City.InBox(t));
         Assert.Empty(EngineLoop.Exceptions);
     }
-
-
-    static T Sub<T>(string path, Action<T> init = null) where T : Component { return Scene.Add(path, init); }
 
     static (AT_IssueTask_DMCH_TT, AT_Game1_DMCH_TT) Dmch()
     {
@@ -128,10 +119,7 @@ public class CityFhgzTtEmsShTests
     [Fact]
     public void HCDMB_FiveRiceColoursCompleteWithTalliesInTheBubble()
     {
-        LevelScene.Build("TT");
-        var t = City.Issue<AT_IssueTask_HCDMB_TT>("HCDMB", 2, 5);
-        LevelScene.Load();
-        City.Accept(t);
+        var t = City.Accepted<AT_IssueTask_HCDMB_TT>("TT", "HCDMB", 2, 5);
         City.TapItems(t, 0, 1, 2, 3, 4);
         Assert.Contains("1/1", t.triggerChatStr);
         Assert.DoesNotContain("0/1", t.triggerChatStr);
@@ -328,10 +316,7 @@ public class CityFhgzTtEmsShTests
     [Fact]
     public void ZZWW_FourPairsThenTheOddCardCompleteOnce()
     {
-        LevelScene.Build("TT");
-        var t = City.Issue<AT_IssueTask_ZZWW_TT>("ZZWW", 11, 9, x => x.sps = Sp(6).ToList());
-        LevelScene.Load();
-        City.Accept(t);
+        var t = City.Accepted<AT_IssueTask_ZZWW_TT>("TT", "ZZWW", 11, 9, x => x.sps = Sp(6).ToList());
         City.TapItems(t, 0, 1);
         EngineLoop.Run(1f);
         Assert.Equal(t.sps[0], t.ATelements[1].ElementSprite);

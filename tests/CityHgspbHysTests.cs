@@ -441,10 +441,7 @@ public class CityHgspbHysTests
     [Fact]
     public void InstrumentsCountPerKindInTheNpcText()
     {
-        LevelScene.Build("HYS");
-        var t = City.Issue<AT_IssueTask_SMYP_HYS>(6, 6);
-        LevelScene.Load();
-        City.Accept(t);
+        var t = City.Accepted<AT_IssueTask_SMYP_HYS>("HYS", 6, 6);
         City.TapItems(t, 0, 2, 3);
         Assert.Contains("卡龙琴", LevelScene.Said<ATTriggerChatModel>());
         Assert.Contains("2/2", LevelScene.Said<ATTriggerChatModel>());

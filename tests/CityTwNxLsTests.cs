@@ -8,15 +8,6 @@ using Xunit;
 /// <summary>The tasks and mini-games of the TW, NX and LS levels, built on LevelScene's City steps.</summary>
 public class CityTwNxLsTests
 {
-    static T Find<T>(string scene, int slot, int n) where T : AT_IssueTask
-    {
-        LevelScene.Build(scene);
-        var t = City.Issue<T>(slot, n);
-        LevelScene.Load();
-        City.Accept(t);
-        return t;
-    }
-
     static string Npc { get { return LevelScene.Said<ATTriggerChatModel>(); } }
 
     // ---------- TW ----------
@@ -94,7 +85,7 @@ public class CityTwNxLsTests
 
     static void Ingredients<T>(int n, string part, params int[] order) where T : AT_IssueTask
     {
-        var t = Find<T>("TW", 10, n);
+        var t = City.Accepted<T>("TW", 10, n);
         City.TapItems(t, order.Take(2).ToArray());
         Assert.Contains(part, Npc.Replace("\n", ""));
         City.TapItems(t, order.Skip(2).ToArray());
@@ -188,20 +179,11 @@ public class CityNxTests
 {
     static string Npc { get { return LevelScene.Said<ATTriggerChatModel>(); } }
 
-    static T Find<T>(int slot, int n, Action<T> init = null) where T : AT_IssueTask
-    {
-        LevelScene.Build("NX");
-        var t = City.Issue<T>(slot, n, init);
-        LevelScene.Load();
-        City.Accept(t);
-        return t;
-    }
-
     [Fact]
     public void DjjbFourStagesMoveTheNpcAndAFoundItemDoesNotCountAgain()
     {
         var pos = Enumerable.Range(0, 4).Select(i => { var p = Scene.Obj("DJ/pos" + i).transform; return p; }).ToArray();
-        var t = Find<AT_IssueTask_DJJB_NX>(0, 9, x => x.pos = pos);
+        var t = City.Accepted<AT_IssueTask_DJJB_NX>("NX", 0, 9, x => x.pos = pos);
         for (int i = 0; i < 4; i++) pos[i].position = new Vector3(i - 2, -2, 0);
         City.TapItems(t, 2, 0, 1);
         Assert.Equal(pos[0].position, t.triggerEle.transform.position);
@@ -219,7 +201,7 @@ public class CityNxTests
     [Fact]
     public void HlpyOpensItsFiveItemsAfterTheFirstTwoWithAStoryLine()
     {
-        var t = Find<AT_IssueTask_HLPY_NX>(1, 7);
+        var t = City.Accepted<AT_IssueTask_HLPY_NX>("NX", 1, 7);
         City.TapItems(t, 2, 0);
         Assert.Equal("1/2", t.GetTaskCountInfo());
         City.TapItems(t, 1);
@@ -230,7 +212,7 @@ public class CityNxTests
 
     static void TwoCounts<T>(int n, int first, string shown) where T : AT_IssueTask
     {
-        var t = Find<T>(2, n);
+        var t = City.Accepted<T>("NX", 2, n);
         City.TapItems(t, 0, first);
         Assert.Contains(shown, Npc);
         City.TapItems(t, Enumerable.Range(1, n - 1).Where(i => i != first).ToArray());
@@ -251,7 +233,7 @@ public class CityNxTests
     {
         foreach (bool wrong in new[] { false, true })
         {
-            var t = Find<AT_IssueTask_LMKZT_NX>(3, 8, x =>
+            var t = City.Accepted<AT_IssueTask_LMKZT_NX>("NX", 3, 8, x =>
             {
                 x.sprites = LevelScene.Sprites("face", 8);
                 for (int i = 0; i < 8; i++) x.ATelements[i].ElementSprite = new Sprite { name = "back" + i };
@@ -280,7 +262,7 @@ public class CityNxTests
     public void MxdbFoundItemsSettleOnTheirSpots()
     {
         var pos = Enumerable.Range(0, 3).Select(i => Scene.Obj("MX/pos" + i).transform).ToArray();
-        var t = Find<AT_IssueTask_MXDB_NX>(4, 3, x => x.pos = pos);
+        var t = City.Accepted<AT_IssueTask_MXDB_NX>("NX", 4, 3, x => x.pos = pos);
         for (int i = 0; i < 3; i++) pos[i].position = new Vector3(i, -3, 0);
         City.TapItems(t, 1, 0, 2);
         EngineLoop.Run(3f);

@@ -285,7 +285,6 @@ public class LevelCoreTests
         Assert.False(book.main.activeSelf);
     }
 
-    private static bool On(Component c) { return c.gameObject.activeSelf; }
 
     [Fact]
     public void SouvenirPanelHintsByAdAndShowsProgressAndClaim()
@@ -299,13 +298,13 @@ public class LevelCoreTests
         LevelScene.HandBook.OpenWindow();
         EngineLoop.Click(LevelScene.HandBook.souvenirItem[3].gameObject);
         Assert.True(sou.main.activeSelf);
-        Assert.True(On(sou.img_HeadQuestion) && On(sou.group_TriggerTipsBtn) && On(sou.group_TipsBtn));
+        Assert.True(City.On(sou.img_HeadQuestion) && City.On(sou.group_TriggerTipsBtn) && City.On(sou.group_TipsBtn));
         Assert.Equal("未获得", sou.txt_State.text);
         sou.Z_BtnCLick_SeeTriggerTips();
         EngineLoop.Run(3f);
         sou.Z_BtnCLick_SeeFinishTips();
         EngineLoop.Run(3f);
-        Assert.True(On(sou.img_Head) && On(sou.txt_TriggerTips) && On(sou.txt_Tips));
+        Assert.True(City.On(sou.img_Head) && City.On(sou.txt_TriggerTips) && City.On(sou.txt_Tips));
         var saved = LevelScene.Data.localSaveStruct.PersistenceDataAsset;
         Assert.True(saved.GetSouIsSeeTriggerAdv(3) && saved.GetSouIsSeeAdv(3));
         sou.OpenWindow(0);
@@ -317,11 +316,11 @@ public class LevelCoreTests
 
         LevelScene.Tap(npc);
         sou.OpenWindow(4);
-        Assert.True(On(sou.img_Head));
+        Assert.True(City.On(sou.img_Head));
         Assert.Equal("帮我找<color=#8C1111>0/1</color>", sou.txt_triggerChat.text);
         LevelScene.Tap(items[0]);
         sou.OpenWindow(4);
-        Assert.True(On(sou.btn_LiangGet) && sou.obj_Get.activeSelf);
+        Assert.True(City.On(sou.btn_LiangGet) && sou.obj_Get.activeSelf);
         Assert.Equal("送你", sou.txt_triggerChat.text);
         sou.Z_BtnClick_GetSou();
         Assert.True(LevelScene.Level.GetAchievingIsComplete(4));
@@ -508,20 +507,11 @@ public class LevelCoreTests
         Assert.False(LevelScene.Level.GetAchieveIsAchieving(0));
     }
 
-    private static BaseGamePanel Panel<T>(int id, System.Action<T> init = null) where T : BaseGamePanel
-    {
-        var gm = Object.FindObjectOfType<SceneGamePanelMananger>();
-        if (gm.gamePanels.Count < id) Panel<BaseGamePanel>(id - 1);
-        if (gm.gamePanels.Count == id) gm.gamePanels.Add(null);
-        string p = "Canvas_UI/GamePanels/Game" + id;
-        return gm.gamePanels[id] = Scene.Add<T>(p, x => { x.main = Scene.Obj(p + "/main"); x.zhezhao = Scene.Obj(p + "/zhezhao"); init?.Invoke(x); });
-    }
-
     [Fact]
     public void GcEntryOpensPanelThreeWhileActiveAndCompleteSwapsTheObjects()
     {
         LevelScene.Build();
-        var panel = Panel<BaseGamePanel>(3);
+        var panel = City.Panel<BaseGamePanel>(3);
         var entry = LevelScene.Clickable("Entry");
         var task = LevelScene.Task<AT_BaseTask_GC_HGSPB>("Task", 0, null, new AT_TaskItem[0], t =>
         {
@@ -559,7 +549,7 @@ public class LevelCoreTests
             {
                 t.finishTime = 5;
                 t.entry = LevelScene.Clickable("Entry");
-                t.tc_comp = tc = (TC_Game0_FXSB_LS)Panel<TC_Game0_FXSB_LS>(0, p =>
+                t.tc_comp = tc = City.Panel<TC_Game0_FXSB_LS>(0, p =>
                 {
                     p.skip_btn = Scene.Obj("Canvas_UI/GamePanels/Game0/main/skip").transform;
                     p.pwd_btns = new[] { "5", "4", "1", "7" }.Select((d, i) => { var b = Btn("Canvas_UI/GamePanels/Game0/main/pwd" + i, "digit"); b.transform.GetChild(0).GetComponent<Text>().text = d; return b; }).ToList();
@@ -592,7 +582,7 @@ public class LevelCoreTests
             t.finishTime = 5;
             t.entrys = new[] { LevelScene.Clickable("Entry0"), LevelScene.Clickable("Entry1") };
             const string m = "Canvas_UI/GamePanels/Game1/main/";
-            t.tc_comp = tc = (TC_Game1_ZX_LS)Panel<TC_Game1_ZX_LS>(1, p =>
+            t.tc_comp = tc = City.Panel<TC_Game1_ZX_LS>(1, p =>
             {
                 p.pointer = Scene.Add<DG.Tweening.DOTweenAnimation>(m + "pointer");
                 p.pointer.tween = DG.Tweening.DOTween.Sequence().AppendInterval(1).SetLoops(-1);
@@ -618,7 +608,7 @@ public class LevelCoreTests
         {
             t.entry = LevelScene.Clickable("Entry");
             const string m = "Canvas_UI/GamePanels/Game2/main/";
-            t.tc_comp = tc = (TC_Game2_YST_LS)Panel<TC_Game2_YST_LS>(2, p =>
+            t.tc_comp = tc = City.Panel<TC_Game2_YST_LS>(2, p =>
             {
                 p.content = Scene.Obj(m + "items").transform;
                 int[] w = { 20, 5, 5, 10, 10, 10, 15, 25 };
@@ -653,7 +643,7 @@ public class LevelCoreTests
         var task = Issue<AT_Issue_WuZeiJinQi>(t =>
         {
             t.entry = LevelScene.Clickable("Entry");
-            t.tc_comp = tc = (TC_Game3_WZJQ_LS)Panel<TC_Game3_WZJQ_LS>(3, p =>
+            t.tc_comp = tc = City.Panel<TC_Game3_WZJQ_LS>(3, p =>
             {
                 p.fanwei = LevelScene.Npc<AT_TriggerElement_LS>("FanWei");
                 Scene.Obj("NiShu/mark");

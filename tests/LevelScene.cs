@@ -288,6 +288,22 @@ public static class City
 
     public static T Issue<T>(int slot, int n, Action<T> init = null) where T : AT_IssueTask { return Issue<T, AT_TaskItem>(slot, n, init); }
 
+    /// <summary>The city scene with the issue task T (path, slot, items), loaded, the task accepted at its NPC.</summary>
+    public static T Accepted<T>(string scene, string path, int slot, int items, Action<T> init = null) where T : AT_IssueTask
+    {
+        LevelScene.Build(scene);
+        var t = Issue(path, slot, items, init);
+        LevelScene.Load();
+        Accept(t);
+        return t;
+    }
+
+    /// <summary>The same with the task under "T{slot}".</summary>
+    public static T Accepted<T>(string scene, int slot, int items, Action<T> init = null) where T : AT_IssueTask
+    {
+        return Accepted(scene, "T" + slot, slot, items, init);
+    }
+
     public static T Item<T>(string path) where T : IElmement { return LevelScene.Element<T>(path); }
 
     public static T[] Items<T>(string path, int n) where T : IElmement
@@ -356,7 +372,7 @@ public static class City
         return panel;
     }
 
-    public static T Panel<T>(int id, Action<T> init = null) where T : BaseGamePanel { return Panel("P" + id, id, init); }
+    public static T Panel<T>(int id, Action<T> init = null) where T : BaseGamePanel { return Panel("Game" + id, id, init); }
 
     /// <summary>The city's own audio data (its clips by field name) in place of the plain one.</summary>
     public static T Audio<T>(params string[] clips) where T : AudioDataSource
@@ -386,10 +402,7 @@ public static class City
     /// <summary>A count-collect NPC task: accept, first item shows its count in the request, the rest complete it.</summary>
     public static void CountCollect<T>(string scene, int items, int first, string afterFirst) where T : AT_IssueTask
     {
-        LevelScene.Build(scene);
-        var t = Issue<T>("T", 0, items);
-        LevelScene.Load();
-        Accept(t);
+        var t = Accepted<T>(scene, "T", 0, items);
         TapItems(t, first);
         Xunit.Assert.Contains(afterFirst, LevelScene.Said<ATTriggerChatModel>().Replace("\n ", "").Replace("\n", ""));
         TapItems(t, Enumerable.Range(0, items).Where(i => i != first).ToArray());
