@@ -49,8 +49,7 @@ public class CityBelvevoYclTests
         var first = City.Issue<AT_IssueTask>("First", 0, 1);
         var t = City.Issue<AT_IssueTask_RMH_YCL>("RMH", 1, 0);
         LevelScene.AT.oncGameMaxTriggerCount = 5;
-        LevelScene.Load();
-        City.Accept(first);
+        City.LoadAccept(first);
         City.Accept(t);
         Assert.False(City.InBox(t));
         first.TaskManualFail();
@@ -80,8 +79,7 @@ public class CityBelvevoYclTests
             r.btns = City.Objs("RCZB/btn", 3);
             r.tC_Game2_L1_BELVEVO = City.Panel<TC_Game2_L1_BELVEVO>("L1", 1, g => { g.kettle = City.Btn("Canvas_UI/GamePanels/L1/main/kettle"); g.skipButton = City.Btn("Canvas_UI/GamePanels/L1/main/skip"); });
         });
-        LevelScene.Load();
-        City.Accept(first);
+        City.LoadAccept(first);
         City.Tap(npcs[0], 3f);
         Assert.False(City.InBox(t));
         Assert.Same(npcs[0], t.triggerEle);
@@ -103,8 +101,7 @@ public class CityBelvevoYclTests
         });
         t.endPos[0].position = t.ATelements[0].transform.position + new Vector3(0.6f, 0, 0);
         t.endPos[1].position = t.ATelements[1].transform.position + new Vector3(0.6f, 0, 0);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 0, 0, 0);
         Assert.Equal(t.endPos[0].position.x - 0.3f, t.ATelements[0].transform.position.x, 3);
         City.TapItems(t, 1, 1);
@@ -142,8 +139,7 @@ public class CityBelvevoYclTests
         items[0].chatStr = "我是甲";
         items[2].gameObject.SetActive(false);
         var t = LevelScene.Task<AT_IssueTask_HRJZ_BELVEVO>("HRJZ", 0, LevelScene.Npc("HRJZ/npc"), items, h => h.showObj = Scene.Obj("HRJZ/show"));
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.Tap(items[1]);
         Assert.Null(City.Bubble());
         City.Tap(items[0]);
@@ -184,8 +180,7 @@ public class CityBelvevoYclTests
         });
         jz = City.Issue<AT_IssueTask_JZ_BELVEVO>("JZ", 0, 1, t => t.tc_Game1_CiZhuan_BELVEVO = g);
         g.aT_IssueTask_JZ_BELVEVO = jz;
-        LevelScene.Load();
-        City.Accept(jz);
+        City.LoadAccept(jz);
         City.TapItems(jz, 0, 0);
         return g;
     }
@@ -515,8 +510,7 @@ public class CityBelvevoYclTests
             z.errorIma = Srs("error"); z.correctIma = Srs("hint");
         });
         foreach (var o in t.yellowIma.Concat(t.errorIma.Concat(t.correctIma).Select(r => r.gameObject))) o.SetActive(false);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -702,8 +696,7 @@ public class CityBelvevoYclTests
         t.denglongPos = t.ATelements.Select(e => e.transform).ToArray();
         var home = t.denglongPos.Select(p => p.localPosition).ToList();
         UnityEngine.Random.InitState(5);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 1);
         Assert.Equal("c1", t.ATelements[1].ElementContent.SprteR.sprite.name);
         City.TapItems(t, 1);

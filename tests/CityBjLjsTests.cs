@@ -53,8 +53,7 @@ public class CityBjLjsTests
     {
         LevelScene.Build("BJ");
         var t = LevelScene.Task<AT_IssueTask_LBJBX_BJ>("LBJBX", 4, LevelScene.Npc("LBJBX/npc"), City.Items<AT_TaskItem_LBJBX_BJ>("LBJBX", 5));
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 1, 0, 1, 2, 3, 4);
         EngineLoop.Run(1f);
         Assert.True(City.Reward(t));
@@ -81,8 +80,7 @@ public class CityBjLjsTests
         LevelScene.Build("BJ");
         var decoys = City.Items<AT_TaskItem>("WMZJD/decoys", 2);
         var t = City.Issue<AT_IssueTask_WMZJD_BJ>("WMZJD", 5, 2, x => x.fadeScissor = decoys);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -110,8 +108,7 @@ public class CityBjLjsTests
         LevelScene.Build("BJ");
         var shown = City.Items<AT_TaskItem>("YYNN/fly", 2);
         var t = City.Issue<AT_IssueTask_YYNN_BJ>("YYNN", 11, 2, x => x.aT_TaskItems = shown);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 0, 1);
         Assert.False(shown[1].gameObject.activeSelf);
         Assert.True(City.Reward(t));
@@ -144,8 +141,7 @@ public class CityBjLjsTests
             p.mianhua = Wired(M + "BJZT/main/n", 10, p.OnClickMinaHua).Select(b => b.transform).ToArray();
             p.bJZT_Sup_BJs = p.mianhua.Select((n, i) => Scene.Add<BJZT_Sup_BJ>(City.PathOf(n), s => s.hadLines = Enumerable.Range(0, 16).Where(k => Walk[k] == i || Walk[k + 1] == i).ToList())).ToArray();
         });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.Tap(t.elementContent);
         return (t, g);
     }
@@ -186,8 +182,7 @@ public class CityBjLjsTests
         t.tC_Game2_JTLPT_BJ = City.Panel<TC_Game2_JTLPT_BJ>("PT", 2, p => p.aT_IssueTask_JTL_BJ = t);
         t.tC_Game2_JTLHZ_BJ = City.Panel<TC_Game2_JTLHZ_BJ>("HZ", 3, p => p.aT_IssueTask_JTL_BJ = t);
         t.tC_Game2_JTLDL_BJ = City.Panel<TC_Game2_JTLDL_BJ>("DL", 4, p => p.aT_IssueTask_JTL_BJ = t);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.Tap(t.elementContent_JTL);
         return t;
     }

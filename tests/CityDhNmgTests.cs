@@ -62,8 +62,7 @@ public class CityDhNmgTests
         var level = DH(false);
         var first = City.Issue<AT_IssueTask>("First", 0, 1);
         var ftpp = City.Issue<AT_Task_0_FTPP_DH>("FTPP", 1, 1);
-        LevelScene.Load();
-        City.Accept(first);
+        City.LoadAccept(first);
         City.Tap(ftpp.triggerEle);
         Assert.Equal("※哼！下次记得早点来找我！", LevelScene.Said<NormalChatModel>().Replace("\n", ""));
         Assert.True(level.isClickFTPP);
@@ -99,8 +98,7 @@ public class CityDhNmgTests
         DH();
         var panel = City.Panel<TC_Game2_ZhangPeng2_DH>("Tent2", 1, p => p.lazhuButton = City.Btn("Canvas_UI/GamePanels/Tent2/main/lazhu"));
         var ygb = City.Issue<AT_IssueTask_YGB_DH>("YGB", 0, 1, t => { t.eleContent_zhangpang2 = LevelScene.Element<ChatElement>("Tent2").ElementContent; t.tC_Game1_ZhangPeng2_DH = panel; t.finishTime = 2; });
-        LevelScene.Load();
-        City.Accept(ygb);
+        City.LoadAccept(ygb);
         EngineLoop.Run(2.5f);
         Assert.False(panel.lazhuButton.interactable);
         Assert.True(City.Ended(ygb));
@@ -113,8 +111,7 @@ public class CityDhNmgTests
         var panel = City.Panel<TC_Game4_2_FengShaTa_DH>("FST", 4, p => p.diaoxiang_head = Scene.Obj("Canvas_UI/GamePanels/FST/main/head"));
         panel.diaoxiang_head.SetActive(false);
         var fss = City.Issue<AT_IssueTask_FSS_DH>("FSS", 0, 2, t => t.tC_Game4_2_FengShaTa_DH = panel);
-        LevelScene.Load();
-        City.Accept(fss);
+        City.LoadAccept(fss);
         City.TapItems(fss, 0, 1);
         Assert.True(City.On(panel.diaoxiang_head));
         Assert.False(panel.obj_Close.GetComponent<Button>().interactable);
@@ -127,8 +124,7 @@ public class CityDhNmgTests
     {
         DH();
         var t = City.Issue<AT_IssueTask_QYXB_DH>("QYXB", 0, 3);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 1);
         Assert.Contains("<color=#8C1111>1/1</color>、茉莉<color=#8C1111>0/1</color>", LevelScene.Said<ATTriggerChatModel>().Replace("\n", ""));
         City.TapItems(t, 0, 2);
@@ -162,8 +158,7 @@ public class CityDhNmgTests
         var pb2 = City.Issue<AT_IssueTask_PB_DH>("PB2", 1, 0);
         var quiz = Quiz(pb);
         LevelScene.AT.oncGameMaxTriggerCount = 2;
-        LevelScene.Load();
-        City.Accept(pb);
+        City.LoadAccept(pb);
         Assert.True(City.On(quiz.main));
         quiz.Z_ClickFirstButton(2);
         Assert.False(quiz.first_buttons[0].interactable);
@@ -312,8 +307,7 @@ public class CityDhNmgTests
     public void NmgBtjzEagleThenFrogTwiceGivesTheRedPaper()
     {
         var t = Btjz();
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 1);
         Assert.False(City.On(t.redPaper));
         City.TapItems(t, 0);
@@ -334,8 +328,7 @@ public class CityDhNmgTests
     public void NmgBtjzDecoyBeforeTheEagleFailsTheTask()
     {
         var t = Btjz();
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.Tap(t.taskItems[0]);
         Assert.Equal("我不是鹰鹰", City.Bubble());
         Assert.True(City.FailShown);
@@ -357,8 +350,7 @@ public class CityDhNmgTests
     public void NmgByhEachShoeRevealsTheNextAndADecoyFailsOnce()
     {
         var t = Byh(2);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 1);
         Assert.True(City.On(t.completeItems.GetChild(0)) && !City.On(t.completeItems.GetChild(1)));
         City.TapItems(t, 0);
@@ -367,8 +359,7 @@ public class CityDhNmgTests
         Assert.False(City.FailShown);
 
         t = Byh(1);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.Tap(t.others.GetChild(1));
         Assert.True(City.FailShown);
         Assert.Equal("看清楚是这个样子吗？", City.Bubble());
@@ -381,8 +372,7 @@ public class CityDhNmgTests
         LevelScene.Build("NMG");
         City.Objs("MGWW/shown/p", 2).ToList().ForEach(o => o.SetActive(false));
         var t = City.Issue<AT_IssueTask_MGWW_NMG>("MGWW", 3, 2, m => m.items = Scene.Obj("MGWW/shown").transform);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 1);
         Assert.True(City.On(t.items.GetChild(0)) && !City.On(t.items.GetChild(1)));
         City.TapItems(t, 0);

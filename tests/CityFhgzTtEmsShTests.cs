@@ -132,8 +132,7 @@ public class CityFhgzTtEmsShTests
         LevelScene.Build("TT");
         var pole = Hidden("MB/pole");
         var t = City.Issue<AT_IssueTask_MB_TT>("MB", 10, 1, x => x.biandan = pole);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         Assert.False(t.ATelements[0].ElementContent.Box2D.enabled);
         EngineLoop.Run(4f);
         City.Tap(t.triggerEle);
@@ -233,8 +232,7 @@ public class CityFhgzTtEmsShTests
         LevelScene.Build("TT");
         City.Item<AT_TaskItem>("ZJ/others/dog");
         var t = City.Issue<AT_IssueTask_ZJ_TT>("ZJ", 8, 4, x => { x.otherDogs = Scene.Obj("ZJ/others").transform; x.normalSps = Sp(4).ToList(); x.specialSps = Sp(4).ToList(); });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -264,8 +262,7 @@ public class CityFhgzTtEmsShTests
         var wrong = City.Item<AT_TaskItem_TT>("ZZBX/wrong");
         var tapes = new[] { Hidden("ZZBX/board/0"), Hidden("ZZBX/board/1") }.ToList();
         var t = City.Issue<AT_IssueTask_ZZBX_TT>("ZZBX", 13, 2, x => { x.othertapes = new[] { wrong }.ToList(); x.tapes = tapes; });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -290,8 +287,7 @@ public class CityFhgzTtEmsShTests
         var men = City.Items<AT_TaskItem>("ZZTG/men", 4).ToList();
         var women = City.Items<AT_TaskItem>("ZZTG/women", 3).ToList();
         var t = City.Issue<AT_IssueTask_ZZTG_TT>("ZZTG", 9, 0, x => { x.mans = men; x.womans = women; });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -354,8 +350,7 @@ public class CityFhgzTtEmsShTests
         var anims = Hidden("CBFX/anim").gameObject;
         var normal = Scene.Add<SpriteRenderer>("CBFX/normal");
         var t = City.Issue<AT_IssueTask_CBFX_EMS>("CBFX", 0, 2, x => { x.putuans = cushions; x.anims = anims; x.normals = new[] { normal }; });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 0);
         Assert.True(cushions[0].activeSelf && !cushions[1].activeSelf);
         City.TapItems(t, 1);
@@ -374,8 +369,7 @@ public class CityFhgzTtEmsShTests
             x.aniObj = Scene.Obj("CZTH/tray").transform;
             x.glasses = Enumerable.Range(0, 4).Select(i => Scene.Obj("CZTH/g" + i).transform).ToArray();
         });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -428,8 +422,7 @@ public class CityFhgzTtEmsShTests
         LevelScene.Build("EMS");
         var sedan = Hidden("HGQ/sedan").gameObject;
         var t = City.Issue<AT_IssueTask_HGQ_EMS>("HGQ", 1, 4, x => x.huaganqiao = sedan);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 0, 1, 2, 3);
         Assert.DoesNotContain("0/1", t.triggerChatStr);
         Assert.True(City.Reward(t));
@@ -464,8 +457,7 @@ public class CityFhgzTtEmsShTests
         var items = City.Items<AT_TaskItem>("LHD/lamps", 3);
         foreach (var i in items) Scene.Add<SpriteRenderer>(City.PathOf(i) + "/light").gameObject.SetActive(false);
         var t = LevelScene.Task<AT_IssueTask_LHD_EMS>("LHD", 2, LevelScene.Npc("LHD/npc"), items, x => x.lights = Scene.Obj("LHD/lamps").transform);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 1);
         Assert.True(items[0].transform.GetChild(1).gameObject.activeSelf && !items[1].transform.GetChild(1).gameObject.activeSelf);
         City.TapItems(t, 0);
@@ -543,8 +535,7 @@ public class CityFhgzTtEmsShTests
     {
         LevelScene.Build("EMS");
         var t = LevelScene.Task<AT_IssueTask_XMM_EMS>("XMM", 12, LevelScene.Npc("XMM/npc"), City.Items<AT_TaskItem_EMS>("XMM", 4));
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -604,8 +595,7 @@ public class CityFhgzTtEmsShTests
             x.person = Sp(2); x.openSpr = new Sprite(); x.doubleperson = new Sprite();
             x.sprRender = Enumerable.Range(0, 9).Select(i => Scene.Add<SpriteRenderer>("HB/show" + i)).ToArray();
         });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -695,8 +685,7 @@ public class CityFhgzTtEmsShTests
             p.images_fuzhi = Enumerable.Range(0, 3).Select(i => Scene.Add<Image>(m + "F3/main/fu" + i)).ToArray(); p.opendoorSprite = new Sprite();
         });
         var p4 = City.Panel<TC_Game1_FHDX_4_FHGZ>("F4", 4, p => p.aT_IssueTask_FHDX_FHGZ = t);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.Tap(t.elementContent);
         Assert.True(p1.main.activeSelf);
         p1.BackToLastRoom();

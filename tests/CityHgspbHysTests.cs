@@ -149,8 +149,7 @@ public class CityHgspbHysTests
     {
         Hgspb();
         var t = City.Issue<AT_IssueTask_BJH_HGSPB>(6, 6);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 3, 0, 1, 2);
         City.TapItems(t, 3);
         EngineLoop.Run(3f);
@@ -169,8 +168,7 @@ public class CityHgspbHysTests
             x.sprites2 = LevelScene.Sprites("croak", 6).ToList();
             x.chats = Enumerable.Range(0, 6).Select(i => Scene.Obj("JC/chat" + i).transform).ToList();
         });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         return t;
     }
 
@@ -205,8 +203,7 @@ public class CityHgspbHysTests
         var p66 = LevelScene.Element<AT_TaskItem_HGSPB>("JM/p66");
         var pji = LevelScene.Element<AT_TaskItem_HGSPB>("JM/pji", null, e => e.chatStr = "hi");
         var t = City.Issue<AT_IssueTask_JMJZ_HGSPB>(13, 6, x => { x.p65 = p65; x.p66 = p66; x.pJI = pji; });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 5);
         Assert.True(t.ATelements[5].ElementContent.Box2D.enabled);
         City.Tap(p66.ElementContent);
@@ -250,8 +247,7 @@ public class CityHgspbHysTests
             x.clickYuFu = yufu;
             x.sprite_comp = splash;
         });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         AT_TaskItem_HGSPB Up() { return fish.Cast<AT_TaskItem_HGSPB>().FirstOrDefault(f => f.gameObject.activeSelf && !f.isClickHide); }
         Assert.True(EngineLoop.RunUntil(() => Up() != null, 4f));
         var dived = Up();
@@ -306,8 +302,7 @@ public class CityHgspbHysTests
             it.transform.localScale = Vector3.zero;
         }
         var t = LevelScene.Task("MW", 10, LevelScene.Npc("MW/npc"), items, (AT_IssueTask_MZWW_HGSPB x) => { });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         foreach (var it in items)
         {
             Assert.True(EngineLoop.RunUntil(() => it.transform.localScale.x > 0.49f, 12f));
@@ -378,8 +373,7 @@ public class CityHgspbHysTests
         {
             LevelScene.Build("HYS");
             AT_IssueTask t = camel ? City.Issue<AT_IssueTask_MZLT_HYS>(2, 6) : City.Issue<AT_IssueTask_YMS_HYS>(3, 7);
-            LevelScene.Load();
-            City.Accept(t);
+            City.LoadAccept(t);
             if (pick >= 0) City.TapItems(t, pick); else City.TapItems(t, 0, 1, 2, 3, 4);
             if (pick == 4 || pick < 0) { Assert.True(City.Reward(t)); continue; }
             Assert.True(City.FailShown);
@@ -427,8 +421,7 @@ public class CityHgspbHysTests
             x.lightIma = Enumerable.Range(0, 5).Select(i => Scene.Obj("KS/light" + i)).ToArray();
             x.unLightIma = Enumerable.Range(0, 5).Select(i => Scene.Obj("KS/dark" + i)).ToArray();
         });
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         Lamps(t, 4, 0, 5);
         Assert.True(City.FailShown);
         City.CloseFail();
@@ -455,8 +448,7 @@ public class CityHgspbHysTests
         LevelScene.Build("HYS");
         var game = City.Panel<BaseGamePanel>(1);
         var t = City.Issue<AT_IssueTask_TSGHM_HYS>(7, 1);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 0);
         Assert.True(game.main.activeSelf);
     }
@@ -473,8 +465,7 @@ public class CityHgspbHysTests
             x.selectedSpr = LevelScene.Sprites("sel", 5); x.startSpr = LevelScene.Sprites("st", 5);
         });
         tbeGame.aT_IssueTask_TBE_HYS = tbe;
-        LevelScene.Load();
-        City.Accept(tbe);
+        City.LoadAccept(tbe);
         Assert.True(tbeGame.skipButton.gameObject.activeSelf);
         tbeGame.OnClickSkipButton();
         EngineLoop.Run(1f);
@@ -490,8 +481,7 @@ public class CityHgspbHysTests
                 x.redAndGreenSpr = LevelScene.Sprites("rg", 2);
             });
             game.aT_IssueTask_YJSXD_HYS = t;
-            LevelScene.Load();
-            City.Accept(t);
+            City.LoadAccept(t);
             AT_TaskItem_YSJXD_HYS Lit(int color) { return t.ATelements.Cast<AT_TaskItem_YSJXD_HYS>().FirstOrDefault(i => i.ElementContent.Box2D.enabled && i.colorIndex == color); }
             if (red)
             {
@@ -530,8 +520,7 @@ public class CityHgspbHysTests
             });
             xrz.clickEvent = new UnityEngine.Events.UnityEvent();
             xrz.clickEvent.AddListener(t.ClickXRZ);
-            LevelScene.Load();
-            City.Accept(t);
+            City.LoadAccept(t);
             City.TapItems(t, 0);
             Assert.Contains("钥匙放在", LevelScene.Said<NormalChatModel>());
             for (int n = 0; n < 3; n++)

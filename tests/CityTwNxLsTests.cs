@@ -72,8 +72,7 @@ public class CityTwNxLsTests
             var pos = Scene.Obj("T2/kingPos").transform;
             pos.position = new Vector3(1, 1, 0);
             var t = City.Issue<AT_Task2_WWZHB_TW>(2, 3, x => { x.winProbability = p; x.atTask_king = king; x.kingPos = pos; x.paixu = sort; });
-            LevelScene.Load();
-            City.Accept(t);
+            City.LoadAccept(t);
             City.TapItems(t, 1);
             EngineLoop.Run(2.5f);
             if (p == 0) { Assert.True(City.Failed(t)); continue; }
@@ -117,8 +116,7 @@ public class CityTwNxLsTests
         var sort = City.Issue<AT_Task6_OXJYD_TW>(6, 4);
         sort.ATelements[3].gameObject.SetActive(false);
         var t = City.Issue<AT_Task14_ZJYB_TW>(14, 5, x => x.paixu = sort);
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 4);
         Assert.Equal("2/5", t.GetTaskCountInfo());
         Assert.False(t.ATelements[0].ElementContent.Box2D.enabled);
@@ -295,8 +293,7 @@ public class CityNxTests
             City.Btn(d);
             Scene.Add<TC3_Drop_JXYRG_NX>(d, x => x.speed = 1000).gameObject.SetActive(false);
         }
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         Assert.True(entry.gameObject.activeSelf);
         City.Tap(entry);
         Assert.True(game.main.activeSelf && !entry.gameObject.activeSelf);
@@ -487,8 +484,7 @@ public class CityNxTests
         box.localScale = Vector3.one / 60;
         t.ATelements[1].transform.SetParent(box, true);
         t.ATelements[1].transform.localScale = Vector3.zero;
-        LevelScene.Load();
-        City.Accept(t);
+        City.LoadAccept(t);
         City.TapItems(t, 0);
         Assert.True(game.moonLight_Image.raycastTarget);
         City.Tap(entry);

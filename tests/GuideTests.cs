@@ -40,13 +40,7 @@ public class GuideTests
     /// <summary>The main camera with its touch controls, an event system, and the guide prefab (NewGuideMgr) holding the navs.</summary>
     private static NewGuideMgr Guide(params (int id, NewGuideNavData[] steps)[] navs)
     {
-        if (Camera.main == null)
-        {
-            var cam = Scene.Obj("Main Camera");
-            cam.tag = "MainCamera";
-            cam.transform.position = new Vector3(0, 0, -10);
-            Scene.Add<MobileTouchCamera>("Main Camera");
-        }
+        if (Camera.main == null) Scene.MainCamera();
         Scene.Add<EventSystem>("EventSystem");
         var root = Scene.Obj("NewGuide");
         root.SetActive(false);

@@ -33,10 +33,7 @@ public static class LevelScene
         Scene.Add<SceneTranslation>("Managers", s => s._gaosImg = Scene.Add<Image>("Managers/Cover"));
         Scene.Add<ADMgr>("Managers").LoadReward();
 
-        var cam = Scene.Obj("Main Camera");
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0, 0, -10);
-        Scene.Add<MobileTouchCamera>("Main Camera");
+        Scene.MainCamera();
         Scene.Add<TouchElementContentController>("Main Camera");
 
         // The common prefab holds the two world canvases the level gives the camera.
@@ -293,8 +290,7 @@ public static class City
     {
         LevelScene.Build(scene);
         var t = Issue(path, slot, items, init);
-        LevelScene.Load();
-        Accept(t);
+        LoadAccept(t);
         return t;
     }
 
@@ -321,6 +317,9 @@ public static class City
     }
 
     public static void Accept(AT_IssueTask t) { Tap(t.triggerEle); }
+
+    /// <summary>Lets the level load, then accepts t at its NPC.</summary>
+    public static void LoadAccept(AT_IssueTask t) { LevelScene.Load(); Accept(t); }
 
     public static void TapItems(AT_TaskBase t, params int[] idx) { foreach (var i in idx) Tap(t.ATelements[i]); }
 
