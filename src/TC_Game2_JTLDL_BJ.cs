@@ -1,34 +1,12 @@
-using System;
 using UnityEngine;
 
 /// <summary>
 /// 景泰蓝最后一步（点蓝）小游戏面板：完成后弹成功界面，关闭面板，隐藏店铺，任务完成；任务超时则直接关闭
 /// </summary>
-public class TC_Game2_JTLDL_BJ : BaseGamePanel
+public class TC_Game2_JTLDL_BJ : JtlStagePanel
 {
-    [Space(20)]
-    public AT_IssueTask_JTL_BJ aT_IssueTask_JTL_BJ;
-    [HideInInspector]
-    public bool isInOpen;
-
-    public override void OpenGameWindow(Action action)
+    protected override void StageOver()
     {
-        base.OpenGameWindow(action);
-        isInOpen = true;
-    }
-
-    public override void CloseWindow()
-    {
-        base.CloseWindow();
-        isInOpen = false;
-    }
-
-    public void Z_GameOver()
-    {
-        if (aT_IssueTask_JTL_BJ.taskIsFail)
-        {
-            return;
-        }
         MonoSingleton<LevelCommonEffectMgr>.Instance.GetChallangeSucTC_YJTc().OpenWindow(() =>
         {
             CloseWindow();
