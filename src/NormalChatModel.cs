@@ -87,7 +87,7 @@ public class NormalChatModel : PoolCaCheElement
             if (c == '<') inTag = true;
             else if (c == '>') inTag = false;
             else if (c == '\n') count = 0;
-            else if (!inTag && ++count == lineCount && i < str.Length - 1)
+            else if (!inTag && ++count == lineCount && i < str.Length - 1 && str[i + 1] != '\n')
             {
                 sb.Append('\n');
                 count = 0;
