@@ -454,6 +454,39 @@ public class CityHgspbHysTests
     }
 
     [Fact]
+    public void CurtainPiecesSwappedBackInLayerOrderLeadToTheCurtainsAWrongOneRetriesWithTheOther()
+    {
+        LevelScene.Build("HYS");
+        var game = City.Panel<TC_Game4_TBE_HYS>(4, g => g.skipButton = City.Btn("P4/skip"));
+        var t = City.Issue<AT_IssueTask_TBE_HYS>(8, 7, x =>
+        {
+            x.tc_TBE = game; x.person = Scene.Obj("TB/person");
+            x.objs = new[] { Scene.Obj("TB/o0"), Scene.Obj("TB/o1") };
+            foreach (var o in x.objs) o.SetActive(false);
+            x.selectedSpr = LevelScene.Sprites("sel", 5); x.startSpr = LevelScene.Sprites("st", 5); x.menLianSpr = new Sprite();
+            for (int i = 2; i < 7; i++) x.ATelements[i].ElementContent.SprteR.sortingOrder = i;
+        });
+        game.aT_IssueTask_TBE_HYS = t;
+        City.LoadAccept(t);
+        int Layer(int i) { return t.ATelements[i].ElementContent.SprteR.sortingOrder; }
+        bool swapped = false;
+        for (int i = 2; i < 7; i++)
+            if (Layer(i) != i) { City.TapItems(t, i, Enumerable.Range(i, 7 - i).First(j => Layer(j) == i)); swapped = true; }
+        if (!swapped) City.TapItems(t, 2, 3, 2, 3);   // shuffled into place: swap two and back
+        EngineLoop.Run(1.5f);
+        Assert.Contains("帘子后面", LevelScene.Said<ATTriggerChatModel>());
+        int right = (int)Scene.Get(t, "menLianIndex");
+        City.TapItems(t, 1 - right);
+        Assert.False(t.objs[1 - right].activeSelf);
+        City.CloseFail();
+        City.Again();
+        Assert.False(t.ATelements[1 - right].ElementContent.Box2D.enabled);
+        City.TapItems(t, right);
+        Assert.True(t.objs[right].activeSelf);
+        Assert.True(City.Reward(t));
+    }
+
+    [Fact]
     public void CurtainAndTapGreenGamesSkipByAdAndCompleteOrFailOnRed()
     {
         LevelScene.Build("HYS");
