@@ -665,8 +665,7 @@ public class CityFhgzTtEmsShTests
         Assert.True(City.Reward(t));
     }
 
-    [Fact]
-    public void FHDX_MansionRoomsLeadToTheBookThenTheSealsAndTheLastRoom()
+    static (AT_IssueTask_FHDX_FHGZ, TC_Game1_FHDX_1_FHGZ, TC_Game1_FHDX_3_FHGZ, TC_Game1_FHDX_4_FHGZ) Fhdx()
     {
         LevelScene.Build("FHGZ");
         const string m = "Canvas_UI/GamePanels/";
@@ -687,6 +686,14 @@ public class CityFhgzTtEmsShTests
         var p4 = City.Panel<TC_Game1_FHDX_4_FHGZ>("F4", 4, p => p.aT_IssueTask_FHDX_FHGZ = t);
         City.LoadAccept(t);
         City.Tap(t.elementContent);
+        return (t, p1, p3, p4);
+    }
+
+    [Fact]
+    public void FHDX_MansionRoomsLeadToTheBookThenTheSealsAndTheLastRoom()
+    {
+        var (t, p1, p3, p4) = Fhdx();
+        var book = p1.book;
         Assert.True(p1.main.activeSelf);
         p1.BackToLastRoom();
         foreach (var r in new[] { 2, 6, 16 }) { p1.OpenNextRoom(r); EngineLoop.Run(1.1f); }
@@ -704,5 +711,21 @@ public class CityFhgzTtEmsShTests
         p4.CloseWindow();
         EngineLoop.Run(0.5f);
         Assert.True(City.Reward(t));
+    }
+
+    [Fact]
+    public void FHDX_AdsSkipTheMansionWalkAndTheSealsToTheNextRoom()
+    {
+        var (t, p1, p3, p4) = Fhdx();
+        EngineLoop.Run(0.5f);
+        Assert.True(p1.skipButton.gameObject.activeSelf);
+        City.AdReady();
+        p1.OnClickSkipButton();
+        EngineLoop.Run(1f);
+        Assert.True(p3.main.activeSelf && !p1.main.activeSelf);
+        City.AdReady();
+        p3.OnClickSkipButton();
+        EngineLoop.Run(1f);
+        Assert.True(p4.main.activeSelf && !p3.main.activeSelf);
     }
 }
