@@ -9,6 +9,13 @@ public class AT_BaseTask_XS_HGSPB : AT_TaskBase
 
     private void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    private void OnLevelDataLoaded()
+    {
         bool[] tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo().ToArray();
         if (tempGetATAchieve[2])
         {

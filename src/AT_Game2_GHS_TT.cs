@@ -32,6 +32,13 @@ public class AT_Game2_GHS_TT : BaseGamePanel
 
     void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    void OnLevelDataLoaded()
+    {
         for (int i = 0; i < taskItems.Count; i++)
         {
             taskItems[i].Init_Chat(false);

@@ -7,6 +7,13 @@ public class AT_IssueTask_ASLR_HGSPB : AT_IssueTask
 
     void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    void OnLevelDataLoaded()
+    {
         bool[] tempGetATAchieve = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo().ToArray();
         if (tempGetATAchieve[5])
         {

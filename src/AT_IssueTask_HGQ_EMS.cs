@@ -16,6 +16,13 @@ public class AT_IssueTask_HGQ_EMS : AT_IssueTask
 
 	private void Start()
 	{
+		// The saved completion flags are read once the level's data is loaded: read here in Start
+		// they were still the default list (all false), so a finished task was set up as unfinished.
+		MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+	}
+
+	private void OnLevelDataLoaded()
+	{
 		// Entry 1 of the completion info marks this task already done.
 		if (MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo()[1])
 			huaganqiao.SetActive(true);

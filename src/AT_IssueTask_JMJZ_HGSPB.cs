@@ -14,6 +14,13 @@ public class AT_IssueTask_JMJZ_HGSPB : AT_IssueTask
 
     void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    void OnLevelDataLoaded()
+    {
         // Slot 13 of the achievement flags. Once it is complete, the click handler is never
         // attached.
         if (!MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo()[13])

@@ -8,6 +8,13 @@ public class AT_IssueTask_LHD_EMS : AT_IssueTask
     public Transform lights;
     void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    void OnLevelDataLoaded()
+    {
         // Slot 2 of the saved completion info. When it is set, every lamp's light child starts
         // switched on and taps do nothing.
         isComplete = LevelSceneMananger.Instance.GetATAchieveIsCompleteInfo()[2];

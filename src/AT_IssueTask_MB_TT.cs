@@ -18,6 +18,13 @@ public class AT_IssueTask_MB_TT : AT_IssueTask
     bool isClick;
     private void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    private void OnLevelDataLoaded()
+    {
         // Index 10 of the saved completion flags belongs to this task; when it is set, the pole is
         // shown again on load.
         if(MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo()[10])

@@ -8,6 +8,13 @@ public class AT_IssueTask_YH_HGSPB : AT_IssueTask
     // Start is called before the first frame update
     void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    void OnLevelDataLoaded()
+    {
         // Slot 3 of the achievement flags. The stove panel is linked to this task only while the
         // task is incomplete.
         isComplete = MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo()[3];

@@ -17,6 +17,13 @@ public class AT_IssueTask_YPXD_HGSPB : AT_IssueTask
     // Start is called before the first frame update
     void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    void OnLevelDataLoaded()
+    {
         if (MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo()[11])
         {
             currentTime = 2;

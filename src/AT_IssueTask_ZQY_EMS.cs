@@ -8,6 +8,13 @@ public class AT_IssueTask_ZQY_EMS : AT_IssueTask
     private bool isComplete;
     void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    void OnLevelDataLoaded()
+    {
         for (int i = 0; i < ATelements.Count; i++)
         {
             // Start positions are captured before any reordering.

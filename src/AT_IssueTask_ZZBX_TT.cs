@@ -15,6 +15,13 @@ public class AT_IssueTask_ZZBX_TT : AT_IssueTask
     bool isOver;
     private void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    private void OnLevelDataLoaded()
+    {
         // Index 13 of the saved completion flags belongs to this task; when it is set, every piece
         // is shown again.
         if(MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo()[13])

@@ -13,6 +13,13 @@ public class Game_EMS : MonoBehaviour
 
     private void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    private void OnLevelDataLoaded()
+    {
         InitEvents();
         AT_6_State = LevelSceneMananger.Instance.GetATAchieveIsCompleteInfo()[6] ? 2 : 0;
         if (AT_6_State == 2)

@@ -33,6 +33,13 @@ public class TC_Game1_YinHua_HGSPB : BaseGamePanel
     // Start is called before the first frame update
     void Start()
     {
+        // The saved completion flags are read once the level's data is loaded: read here in Start
+        // they were still the default list (all false), so a finished task was set up as unfinished.
+        MonoSingleton<LevelSceneMananger>.Instance.AddLevelCommomHandel(OnLevelDataLoaded);
+    }
+
+    void OnLevelDataLoaded()
+    {
         for(int i = 0; i < fire_button.Count; i++)
         {
             HCUtils.Hide(fire_button[i].transform.GetChild(0));

@@ -570,6 +570,27 @@ public class CityFhgzTtEmsShTests
         Assert.Equal(first, t.ATelements[5].transform.localPosition);
     }
 
+    [Fact]
+    public void FinishedTasksShowTheirDoneLookWhenTheLevelLoads()
+    {
+        LevelScene.Build("TT");
+        var pole = Hidden("MB/pole");
+        City.Issue<AT_IssueTask_MB_TT>("MB", 10, 1, x => x.biandan = pole);
+        LevelScene.Data.BaseIDGetLevelData(7).SouvenirIsGet[10] = true;
+        LevelScene.Load();
+        Assert.True(pole.gameObject.activeSelf);
+
+        LevelScene.Build("EMS");
+        var sedan = Hidden("HGQ/sedan").gameObject;
+        City.Issue<AT_IssueTask_HGQ_EMS>("HGQ", 1, 1, x => x.huaganqiao = sedan);
+        var zqy = City.Issue<AT_IssueTask_ZQY_EMS>("ZQY", 14, 6);
+        var first = zqy.ATelements[0].transform.localPosition;
+        foreach (var slot in new[] { 1, 14 }) LevelScene.Data.BaseIDGetLevelData(8).SouvenirIsGet[slot] = true;
+        LevelScene.Load();
+        Assert.True(sedan.activeSelf);
+        Assert.Equal(first, zqy.ATelements[5].transform.localPosition);
+    }
+
     // ---- SH ----
 
     [Fact]

@@ -367,6 +367,27 @@ public class CityHgspbHysTests
     }
 
     [Fact]
+    public void FinishedMergeAndPeanutTasksLoadAsDone()
+    {
+        Hgspb();
+        var btn = City.Entry("XS/btn");
+        LevelScene.Task<AT_BaseTask_XS_HGSPB>("XS", 2, null, new AT_TaskItem[0], x => x.button = btn);
+        var merge = City.Panel<BaseGamePanel>(0);
+        var peanuts = Enumerable.Range(0, 3).Select(i => Scene.Obj("YP/peanut" + i).transform).ToList();
+        peanuts.ForEach(p => p.gameObject.SetActive(false));
+        var items = City.Items<AT_TaskItem_HGSPB>("YP", 7);
+        LevelScene.Task("YP", 11, LevelScene.Npc("YP/npc"), items, (AT_IssueTask_YPXD_HGSPB x) => { x.peanut6 = peanuts; x.itemComp = (AT_TaskItem_HGSPB)items[6]; });
+        var level0 = LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0];
+        level0.LevelInfo = "{\"gametimes\":0}";
+        foreach (var slot in new[] { 2, 11 }) LevelScene.Data.BaseIDGetLevelData(11).SouvenirIsGet[slot] = true;
+        LevelScene.Load();
+        City.Tap(btn);
+        Assert.False(merge.main.activeSelf);
+        Assert.True(peanuts[2].gameObject.activeSelf && !peanuts[0].gameObject.activeSelf);
+        Assert.Contains("\"gametimes\":0", level0.LevelInfo);
+    }
+
+    [Fact]
     public void CamelAndSheepPicksCompleteOnTheRightOnesAndFailOnADecoy()
     {
         foreach (var (camel, pick) in new[] { (true, 4), (true, 2), (false, -1), (false, 5) })
