@@ -34,6 +34,7 @@ public class CityTwNxLsTests
             Assert.True(t.finishElement.gameObject.activeSelf);
             Assert.Equal(end.position, t.finishElement.transform.position);
             Assert.False(gelou.Box2D.enabled);
+            Assert.True(City.Reward(t));
         }
     }
 
