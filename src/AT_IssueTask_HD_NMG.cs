@@ -124,17 +124,17 @@ public class AT_IssueTask_HD_NMG : AT_IssueTask
 
     /// <summary>
     /// Rewrites the whole JSON save for level 0 with str added as "true"; existing keys are copied
-    /// through as strings and an existing str is left untouched.
+    /// through as read and an existing str is left untouched.
     /// </summary>
     private void InitAndSendJson(string str)
     {
-        Dictionary<string, string> dicInfo = new Dictionary<string, string>();
+        Dictionary<string, object> dicInfo = new Dictionary<string, object>();
         if (!string.IsNullOrEmpty(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo))
         {
             IDictionary iDictionary = (Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary);
             foreach (string key in iDictionary.Keys)
             {
-                dicInfo.Add(key, HCUtils.DicToString(iDictionary, key));
+                dicInfo.Add(key, iDictionary[key]);
             }
         }
         if (!dicInfo.ContainsKey(str))

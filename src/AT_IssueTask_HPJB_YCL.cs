@@ -368,13 +368,13 @@ public class AT_IssueTask_HPJB_YCL : AT_IssueTask
     /// </summary>
     private void InitAndSendJson(List<int> index)
     {
-        Dictionary<string, IList> _dic = new Dictionary<string, IList>();
+        Dictionary<string, object> _dic = new Dictionary<string, object>();
 
         if (!string.IsNullOrEmpty(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo))
         {
             foreach (string _key in (Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary).Keys)
             {
-                _dic.Add(_key, HCUtils.DicToList(Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary, _key));
+                _dic.Add(_key, (Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary)[_key]);
             }
         }
 

@@ -195,15 +195,14 @@ public class AT_IssueTask_RCZB_BELVEVO : AT_IssueTask
     /// </summary>
     private void InitAndSendJson(string str = null)
     {
-        Dictionary<string, string> tempJsonDic = new Dictionary<string, string>();
+        Dictionary<string, object> tempJsonDic = new Dictionary<string, object>();
         if (!string.IsNullOrEmpty(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo))
         {
             IDictionary tempLevelInfo = Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary;
             foreach (string key in tempLevelInfo.Keys)
             {
-                // Every value is turned into a string, so nested JSON values are saved again as
-                // strings.
-                tempJsonDic.Add(key, HCUtils.DicToString(tempLevelInfo, key));
+                // Every value is kept as read, so other games' lists in the same save survive.
+                tempJsonDic.Add(key, tempLevelInfo[key]);
             }
         }
         if (tempJsonDic.ContainsKey("Lotus"))

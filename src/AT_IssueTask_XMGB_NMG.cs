@@ -94,17 +94,17 @@ public class AT_IssueTask_XMGB_NMG : AT_IssueTask
 
     /// <summary>
     /// Rewrites the whole JSON save for level 0 with str added as "true"; other keys are kept as
-    /// strings.
+    /// read, so other games' lists in the same save survive.
     /// </summary>
     private void InitAndSendJson(string str)
     {
-        Dictionary<string, string> dicInfo = new Dictionary<string, string>();
+        Dictionary<string, object> dicInfo = new Dictionary<string, object>();
         if (!string.IsNullOrEmpty(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo))
         {
             IDictionary iDictionary = (Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary);
             foreach (string key in iDictionary.Keys)
             {
-                dicInfo.Add(key, HCUtils.DicToString(iDictionary, key));
+                dicInfo.Add(key, iDictionary[key]);
             }
         }
         if (!dicInfo.ContainsKey(str))

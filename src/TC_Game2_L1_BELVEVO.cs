@@ -243,14 +243,14 @@ public class TC_Game2_L1_BELVEVO : BaseGamePanel
 
         // Every existing top-level key is copied so that re-serializing keeps data other games
         // stored in the same string.
-        Dictionary<string, IList> newList = new Dictionary<string, IList>();
+        Dictionary<string, object> newList = new Dictionary<string, object>();
         List<string> oldList = new List<string>();
         if (!string.IsNullOrEmpty(message))
         { //判空
             var dic = Json.Deserialize(message) as IDictionary;
             foreach (var item in dic.Keys)
             {
-                newList.Add((string)item, HCUtils.DicToList(dic, item));
+                newList.Add((string)item, dic[item]);
             }
             var tempList = GetJson();
             if (tempList != null)

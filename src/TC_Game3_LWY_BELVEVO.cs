@@ -90,7 +90,7 @@ public class TC_Game3_LWY_BELVEVO : BaseGamePanel
     /// </summary>
     void InitAndSendJson(string str)
     {
-        Dictionary<string,IList> dic = new Dictionary<string, IList>();
+        Dictionary<string,object> dic = new Dictionary<string, object>();
         List<string> list = new List<string>();
 
         // With empty LevelInfo, only the new key is written.
@@ -100,7 +100,7 @@ public class TC_Game3_LWY_BELVEVO : BaseGamePanel
             var tempGrade = MiniJSON.Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary;
             foreach (string curKey in tempGrade.Keys)
             {
-                dic.Add(curKey,HCUtils.DicToList(tempGrade,curKey));
+                dic.Add(curKey,tempGrade[curKey]);
             }
 
             IList tempList = GetJson();

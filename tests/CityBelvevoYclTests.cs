@@ -259,6 +259,7 @@ public class CityBelvevoYclTests
     private static AT_IssueTask_RCZB_BELVEVO Rczb()
     {
         LevelScene.Build("BELVEVO");
+        City.Audio<AudioDataSource_BELVEVO>(Enumerable.Range(1, 6).Select(i => "Audio_BianZhong" + i + "_BELVEVO").ToArray());
         var door = Scene.Add<AT_ClickDoor13_BELVEVO>("Door13", d => { d.door = Scene.Obj("Door13/open"); d.closeDoor = Scene.Obj("Door13/closed"); });
         const string g = "Canvas_UI/GamePanels/";
         AT_IssueTask_RCZB_BELVEVO t = null;
@@ -360,6 +361,7 @@ public class CityBelvevoYclTests
         Stage(t, 1);
         Assert.True(l2.btns[0].enabled && City.On(l2.skipButton));
         foreach (var b in new[] { 1, 0, 2, 3, 4 }) Press(l2.btns[b]);
+        Assert.True(City.Played("Audio_BianZhong5_BELVEVO"));
         Assert.False(l2.btns[0].enabled);
         EngineLoop.Run(1.2f);
         Assert.True(City.FailShown);
@@ -729,6 +731,7 @@ public class CityBelvevoYclTests
         });
         foreach (var d in t.imaCai) d.gameObject.SetActive(false);
         foreach (var b in t.btns) { b.enabled = false; b.image.color = new Color(1, 1, 1, 0); }
+        LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo = "{\"noFirstEntry\":\"true\"}";
         LevelScene.Load();
         int Dish() => ((List<Transform>)Scene.Get(t, "cai"))[(int)Scene.Get(t, "selectCai")].GetSiblingIndex();
         void Serve(int table) { Assert.True(EngineLoop.RunUntil(() => t.btns.Any(b => b.enabled), 10f)); Press(t.btns[table]); }
@@ -748,6 +751,7 @@ public class CityBelvevoYclTests
         for (int n = 0; n < 8; n++) Serve(Dish() / 3);
         Assert.Contains(t.pos_3, s => s.localPosition == t.imaCai[7].localPosition);
         Assert.Contains("\"Pos\":[", Lotus);
+        Assert.Contains("\"noFirstEntry\":\"true\"", Lotus);
         Assert.False(City.On(panel.obj_Close));
         Assert.True(City.Reward(t));
         Assert.True(City.On(panel.obj_Close));

@@ -402,8 +402,9 @@ public class CityDhNmgTests
     {
         LevelScene.Build("NMG");
         var t = Hd();
+        LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo = "{\"Lotus\":[\"Left\"]}";
         LevelScene.Load();
-        Assert.Contains("noFirstEntry", LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo);
+        Assert.Equal("{\"Lotus\":[\"Left\"],\"noFirstEntry\":\"true\"}", LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo);
         City.Accept(t);
         Assert.False(City.InBox(t));
         Assert.Equal("今天没有狼", City.Bubble());
@@ -415,6 +416,7 @@ public class CityDhNmgTests
         int seed = 0;
         for (; ; seed++) { Random.InitState(seed); if (Random.Range(0, 3) == 2) break; }
         LevelScene.Build("NMG");
+        City.Audio<AudioDataSource_NMG>("Audio_GouJiao_NMG", "Audio_YangJiao_NMG", "Audio_LangJiao_NMG");
         LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo = "{\"noFirstEntry\":\"true\"}";
         var t = Hd();
         Random.InitState(seed);
@@ -423,6 +425,7 @@ public class CityDhNmgTests
         City.Accept(t);
         Assert.True(City.InBox(t));
         City.Tap(t.ATelements[0]);
+        Assert.True(City.Played("Audio_GouJiao_NMG"));
         Assert.Equal("animation", t.ATelements[0].GetComponentInChildren<Spine.Unity.SkeletonAnimation>().state.GetCurrent(0).AnimationName);
         City.Tap(t.ATelements[0], 1f);
         Assert.False(City.On(t.sheep_group[1]));
