@@ -357,6 +357,36 @@ public class GuideTests
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    [Fact]
+    public void ThirdDhVisitGuide14AcceptsSjAndFtppSulksThenSjSuccessRunsGuide17()
+    {
+        var level = LevelScene.Build<LevelSceneMananger_DH>("DH", init: l => l.aTMananger_DH = Scene.Add<ATBaseMananger_DH>("ATMgrDH"));
+        var saved = LevelScene.Data.localSaveStruct.NewGuideDataAsset;
+        saved.isEnterDHFirst = saved.isEnterDHSecond = true;
+        level.sj_issueTask = City.Issue<AT_IssueTask_SJ_DH>("SJ", 0, 1);
+        level.ftpp_issueTask = City.Issue<AT_Task_0_FTPP_DH>("FTPP", 1, 1);
+        Guide((14, new[] { Step("来"), Step("接"), Step("b"), Step("c"), Step("d") }), (17, new[] { Step("好") }));
+        LevelScene.Load();
+        void Then() { Next(); Scene.Frames(); }
+        Scene.Frames();
+        Assert.Equal("来", Dialogue());
+        Then();
+        Assert.True(City.InBox(level.sj_issueTask));
+        Then();
+        Then();
+        Assert.True(level.isClickFTPP);
+        Assert.Equal("※哼！下次记得早点来找我！", City.Bubble());
+        Then();
+        Then();
+        City.TapItems(level.sj_issueTask, 0);
+        Scene.Frames();
+        Assert.Equal("好", Dialogue());
+        Assert.False(saved.isEnterDHThird);
+        Next();
+        Assert.True(saved.isEnterDHThird);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     // ---- reward card game (scene "RewardGame") ----
 
     /// <summary>Two cards (type 0 ×5, type 1 ×3) with their buttons, one reward slot, the two bottom buttons.</summary>
