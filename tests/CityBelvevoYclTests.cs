@@ -17,6 +17,10 @@ public class CityBelvevoYclTests
         City.CountCollect<AT_IssueTask_HAY_YCL>("YCL", 4, 0, "玉凉席<color=#8C1111>1/1</color>");
         City.CountCollect<AT_IssueTask_LCY_YCL>("YCL", 3, 0, "宣纸<color=#8C1111>1/1</color>");
         City.CountCollect<AT_IssueTask_TTQQ_YCL>("YCL", 8, 0, "木椅<color=#8C1111>1/3</color>");
+        var paper = City.Accepted<AT_IssueTask_YFMBZ_BELVEVO>("BELVEVO", "YFMBZ", 0, 5, y => y.showObj = Scene.Obj("YFMBZ/paper"));
+        Assert.False(City.On(paper.showObj));
+        City.TapItems(paper, 0, 1, 2, 3, 4);
+        Assert.True(City.On(paper.showObj));
     }
 
     [Fact]

@@ -436,6 +436,24 @@ public class CityDhNmgTests
     }
 
     [Fact]
+    public void NmgMgwTapsCountAndTheLastItemsCheckCompletes()
+    {
+        LevelScene.Build("NMG");
+        var items = City.Items<AT_TaskItem_NMG>("MGW", 2);
+        var t = LevelScene.Task<AT_BaseTask_MGW_NMG>("MGW", 0, null, items);
+        LevelScene.Load();
+        City.Tap(items[0]);
+        Assert.True(City.InBox(t));
+        items[0].CheckResult();
+        City.Tap(items[0]);
+        Assert.Equal("1/2", t.GetTaskCountInfo());
+        City.Tap(items[1]);
+        Assert.False(City.On(t.finishElement.MainObj));
+        items[1].CheckResult();
+        Assert.True(City.Reward(t));
+    }
+
+    [Fact]
     public void NmgCountCollectMgphAndMtqAndPlainLtgd()
     {
         City.CountCollect<AT_IssueTask_MGHP_NMG>("NMG", 5, 3, "刷子<color=#8C1111>1/1</color>");
