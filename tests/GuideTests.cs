@@ -221,7 +221,7 @@ public class GuideTests
             g.trigger_btn = Scene.Add<Button>(G1 + "/main/start");
             g.compTask = jnp1;
         }));
-        Guide((21, new[] { Step("屏幕修好了") }), (23, new[] { Step("找到了") }), (24, new[] { Step("去敦煌"), Step("点这里") }),
+        Guide((0, new[] { Step("欢迎"), Step("看"), Step("想") }), (21, new[] { Step("屏幕修好了") }), (23, new[] { Step("找到了") }), (24, new[] { Step("去敦煌"), Step("点这里") }),
             (25, new[] { Step("右边", GuideNavNodeName.NEWSCENE_ENTER, true) }));
         LevelScene.Load();
         return level;
@@ -338,6 +338,23 @@ public class GuideTests
             Assert.Equal(first, Scene.Obj("Collects/group0").activeSelf);
             Assert.Equal(!first, Scene.Obj("Collects/afterSecond").activeSelf);
         }
+    }
+
+    [Fact]
+    public void FirstTutorialGuidePopsTheThinkBubbleOfEachUnfinishedTask()
+    {
+        var level = Tutorial(d => d.localSaveStruct.NewGuideDataAsset.isCompleteNewGuideBase1 = true);
+        level.think_obj1.localScale = level.think_obj2.localScale = new Vector3(0.5f, 0.5f, 1);
+        NewGuideMgr.instance.StartGuide(0);
+        Scene.Frames();
+        Next();
+        Scene.Frames();
+        Assert.Equal(new Vector3(0.5f, 0.5f, 1), level.think_obj2.localScale);
+        Next();
+        EngineLoop.Run(0.4f);
+        Assert.Equal("想", Dialogue());
+        Assert.Equal(Vector3.one, level.think_obj2.localScale);
+        Assert.Equal(new Vector3(0.5f, 0.5f, 1), level.think_obj1.localScale);
     }
 
     [Fact]
