@@ -375,6 +375,28 @@ public class GuideTests
     }
 
     [Fact]
+    public void SecondDhVisitRunsGuides11Then13WhichCollectsTheShownItemAndSavesTheVisit()
+    {
+        var level = LevelScene.Build<LevelSceneMananger_DH>("DH", init: l => l.aTMananger_DH = Scene.Add<ATBaseMananger_DH>("ATMgrDH"));
+        var saved = LevelScene.Data.localSaveStruct.NewGuideDataAsset;
+        saved.isEnterDHFirst = true;
+        level.guideCollects = new[] { LevelScene.Element<CollectElement_Newguide>("Gem", init: e => e.collectID = 3) };
+        Guide((11, new[] { Step("二") }), (13, Enumerable.Range(0, 9).Select(i => Step("s" + i)).ToArray()));
+        LevelScene.Load();
+        void Then() { Next(); Scene.Frames(); }
+        Scene.Frames();
+        Assert.Equal("二", Dialogue());
+        for (int i = 0; i < 8; i++) Then();
+        Assert.Equal("s7", Dialogue());
+        Assert.True(level.guideCollects[0].gameObject.activeSelf);
+        Then();
+        Assert.False(level.guideCollects[0].gameObject.activeSelf);
+        Assert.False(saved.isEnterDHSecond);
+        Then();
+        Assert.True(saved.isEnterDHSecond);
+    }
+
+    [Fact]
     public void ThirdDhVisitGuide14AcceptsSjAndFtppSulksThenSjSuccessRunsGuide17()
     {
         var level = LevelScene.Build<LevelSceneMananger_DH>("DH", init: l => l.aTMananger_DH = Scene.Add<ATBaseMananger_DH>("ATMgrDH"));
