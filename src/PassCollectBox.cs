@@ -120,6 +120,8 @@ public class PassCollectBox : MonoBehaviour
         if (isGameEnd || slot == null || !slot.isFinish || slot.isGot)
             return false;
         slot.isGot = true;
+        // 纪念品记为已获得（存入关卡存档），图鉴与纪念品面板随即显示为已领取
+        MonoSingleton<LevelSceneMananger>.Instance.BaseIDSetAchieveIsComplete(task.achievementID);
         Singleton<AudioSourceManager>.Instance.PlayAudioGetAchievementProp();
         FlashSlots();
         return true;

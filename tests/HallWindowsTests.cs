@@ -98,6 +98,8 @@ public class HallWindowsTests
         Assert.True(w._btnBack.gameObject.activeSelf);
         Click(w.btn_SinIn.btn);
         Assert.Equal(100 + product, Player.GoldCount);
+        Click(w.awardItem[0].btn_Click);   // day 1 reached by this sign-in: its prize is claimable now
+        Assert.Equal(600 + product, Player.GoldCount);
 
         EngineLoop.Pause(true);
         w = SignInHall(keepSave: true);
@@ -180,6 +182,11 @@ public class HallWindowsTests
         Assert.True(EngineLoop.Click(Daily + "/Rule/obj_Close"));
         Assert.False(rule.main.activeSelf);
         Assert.False(rule.zhezhao.activeSelf);
+
+        var lamp = Scene.Add<DailyPaoMaDeng>(Daily + "/Lamp", l => { l.obj1 = Scene.Obj(Daily + "/Lamp/a"); l.obj2 = Scene.Obj(Daily + "/Lamp/b"); });
+        Assert.Equal((true, false), (lamp.obj1.activeSelf, lamp.obj2.activeSelf));   // the marquee starts on obj1
+        EngineLoop.Run(0.6f);
+        Assert.Equal((false, true), (lamp.obj1.activeSelf, lamp.obj2.activeSelf));
     }
 
     // ---------- issue 7: warehouse and purchasing ----------

@@ -47,6 +47,7 @@ public class LevelCoreTests
         Assert.False(Shown(task.finishElement));
         Assert.True(LevelScene.Level.GetAchievingIsComplete(0));
         Assert.True(task.GetAchieveIsFinish());
+        Assert.True(LevelScene.Data.BaseIDGetLevelData(0).SouvenirIsGet[0]);
     }
 
     [Fact]
@@ -324,6 +325,8 @@ public class LevelCoreTests
         Assert.Equal("送你", sou.txt_triggerChat.text);
         sou.Z_BtnClick_GetSou();
         Assert.True(LevelScene.Level.GetAchievingIsComplete(4));
+        Assert.Equal("已领取", sou.txt_State.text);
+        sou.OpenWindow(4);
         Assert.Equal("已领取", sou.txt_State.text);
     }
 
