@@ -25,7 +25,6 @@ public class LevelData
     [InspectorLabelChange("是否已提示可刷新全部订单", true)]
     [SerializeField] private bool isShowCanFLashAllOrdersPanle;
 
-    public int LevelID => levelID;
     public List<bool> SouvenirIsGet => souvenirIsGet;
     public string LevelInfo { get => levelInfo; set => levelInfo = value; }
     public List<int> AlreadyCollectedSpecialProductsIDs => alreadyCollectedSpecialProductsIDs;

@@ -100,6 +100,8 @@ public class CoreTests
         Demo_BannerAd.Instance.FunctionDispatch("load_banner_ad");
         Assert.Equal("广告已经加载", MonoSingletonBase<ToastManager>.Instance.LastToast);
 
+        Demo_FullScreenVideoAd.Instance.FunctionDispatch("show_full_screen_ad");
+        Assert.Equal("请先加载广告", MonoSingletonBase<ToastManager>.Instance.LastToast);
         Demo_FullScreenVideoAd.Instance.FunctionDispatch("load_full_screen_ad_v");
         Scene.Frames(2);
         Demo_FullScreenVideoAd.Instance.FunctionDispatch("show_full_screen_ad");

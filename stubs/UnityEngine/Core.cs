@@ -23,8 +23,6 @@ namespace UnityEngine
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e) { Write("Exception: ", e); }
     }
 
@@ -57,7 +55,6 @@ namespace UnityEngine
             }
         }
 
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
 
         /// <summary>Sends OnApplicationQuit and stops the loop's owner from running more frames.</summary>
         public static void Quit()
@@ -91,12 +88,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, value); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key)?.ToString() ?? defaultValue; }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static int GetInt(string key, int defaultValue = 0) { var v = Get(key); return v == null ? defaultValue : Convert.ToInt32(v); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static float GetFloat(string key, float defaultValue = 0) { var v = Get(key); return v == null ? defaultValue : Convert.ToSingle(v); }
-        public static bool HasKey(string key) { return Load().ContainsKey(key); }
-        public static void DeleteKey(string key) { var all = Load(); all.Remove(key); File.WriteAllText(FilePath, JsonConvert.SerializeObject(all)); }
         public static void DeleteAll() { if (File.Exists(FilePath)) File.Delete(FilePath); }
         public static void Save() { }
     }
@@ -166,7 +157,6 @@ namespace UnityEngine
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 

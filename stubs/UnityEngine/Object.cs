@@ -15,9 +15,7 @@ namespace UnityEngine
         internal bool destroyed;
         private string _name;
         public virtual string name { get { return _name ?? ""; } set { _name = value; } }
-        public HideFlags hideFlags;
 
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
 
         private static bool IsDead(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -93,9 +91,6 @@ namespace UnityEngine
         }
     }
 
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -125,7 +120,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); } }
-        public bool isStatic;
         public Scene scene { get { return new Scene(_transform.root.gameObject.sceneName); } }
         public bool CompareTag(string t) { return tag == t; }
 
@@ -218,14 +212,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return EngineLoop.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-
         internal GameObject CloneTree(Transform parent, bool worldPositionStays, Component wanted = null)
         {
             var map = new Dictionary<object, object>();
@@ -314,7 +300,6 @@ namespace UnityEngine
     {
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal bool started;
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

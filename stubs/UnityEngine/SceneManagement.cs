@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
         private readonly string _name;
         internal Scene(string name) { _name = name; }
         public string name { get { return _name ?? ""; } }
-        public bool isLoaded { get { return _name == EngineLoop.activeScene; } }
         public bool IsValid() { return _name != null; }
         public GameObject[] GetRootGameObjects() { return EngineLoop.Roots(_name).ToArray(); }
     }

@@ -19,7 +19,6 @@ namespace UnityEngine.UI
     {
         private string _text = "";
         public virtual string text { get { return _text; } set { _text = value ?? ""; } }
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -29,7 +28,6 @@ namespace UnityEngine.UI
         public Sprite overrideSprite;
         public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
         public void SetNativeSize() { }
     }
 
