@@ -402,8 +402,9 @@ public class CityDhNmgTests
     {
         LevelScene.Build("NMG");
         var t = Hd();
+        LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo = "{\"Lotus\":[\"Left\"]}";
         LevelScene.Load();
-        Assert.Contains("noFirstEntry", LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo);
+        Assert.Equal("{\"Lotus\":[\"Left\"],\"noFirstEntry\":\"true\"}", LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo);
         City.Accept(t);
         Assert.False(City.InBox(t));
         Assert.Equal("今天没有狼", City.Bubble());
@@ -415,6 +416,7 @@ public class CityDhNmgTests
         int seed = 0;
         for (; ; seed++) { Random.InitState(seed); if (Random.Range(0, 3) == 2) break; }
         LevelScene.Build("NMG");
+        City.Audio<AudioDataSource_NMG>("Audio_GouJiao_NMG", "Audio_YangJiao_NMG", "Audio_LangJiao_NMG");
         LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo = "{\"noFirstEntry\":\"true\"}";
         var t = Hd();
         Random.InitState(seed);
@@ -423,12 +425,31 @@ public class CityDhNmgTests
         City.Accept(t);
         Assert.True(City.InBox(t));
         City.Tap(t.ATelements[0]);
+        Assert.True(City.Played("Audio_GouJiao_NMG"));
         Assert.Equal("animation", t.ATelements[0].GetComponentInChildren<Spine.Unity.SkeletonAnimation>().state.GetCurrent(0).AnimationName);
         City.Tap(t.ATelements[0], 1f);
         Assert.False(City.On(t.sheep_group[1]));
         Assert.True(City.On(t.sheep_group[2]));
         Assert.Equal("1/10", t.GetTaskCountInfo());
         for (int i = 1; i < 10; i++) City.Tap(t.ATelements[i], 0.1f);
+        Assert.True(City.Reward(t));
+    }
+
+    [Fact]
+    public void NmgMgwTapsCountAndTheLastItemsCheckCompletes()
+    {
+        LevelScene.Build("NMG");
+        var items = City.Items<AT_TaskItem_NMG>("MGW", 2);
+        var t = LevelScene.Task<AT_BaseTask_MGW_NMG>("MGW", 0, null, items);
+        LevelScene.Load();
+        City.Tap(items[0]);
+        Assert.True(City.InBox(t));
+        items[0].CheckResult();
+        City.Tap(items[0]);
+        Assert.Equal("1/2", t.GetTaskCountInfo());
+        City.Tap(items[1]);
+        Assert.False(City.On(t.finishElement.MainObj));
+        items[1].CheckResult();
         Assert.True(City.Reward(t));
     }
 

@@ -221,7 +221,7 @@ public class GuideTests
             g.trigger_btn = Scene.Add<Button>(G1 + "/main/start");
             g.compTask = jnp1;
         }));
-        Guide((21, new[] { Step("屏幕修好了") }), (23, new[] { Step("找到了") }), (24, new[] { Step("去敦煌"), Step("点这里") }),
+        Guide((0, new[] { Step("欢迎"), Step("看"), Step("想") }), (21, new[] { Step("屏幕修好了") }), (23, new[] { Step("找到了") }), (24, new[] { Step("去敦煌"), Step("点这里") }),
             (25, new[] { Step("右边", GuideNavNodeName.NEWSCENE_ENTER, true) }));
         LevelScene.Load();
         return level;
@@ -341,6 +341,23 @@ public class GuideTests
     }
 
     [Fact]
+    public void FirstTutorialGuidePopsTheThinkBubbleOfEachUnfinishedTask()
+    {
+        var level = Tutorial(d => d.localSaveStruct.NewGuideDataAsset.isCompleteNewGuideBase1 = true);
+        level.think_obj1.localScale = level.think_obj2.localScale = new Vector3(0.5f, 0.5f, 1);
+        NewGuideMgr.instance.StartGuide(0);
+        Scene.Frames();
+        Next();
+        Scene.Frames();
+        Assert.Equal(new Vector3(0.5f, 0.5f, 1), level.think_obj2.localScale);
+        Next();
+        EngineLoop.Run(0.4f);
+        Assert.Equal("想", Dialogue());
+        Assert.Equal(Vector3.one, level.think_obj2.localScale);
+        Assert.Equal(new Vector3(0.5f, 0.5f, 1), level.think_obj1.localScale);
+    }
+
+    [Fact]
     public void BlackScreenStepFinishesTheLevelOnce()
     {
         Tutorial();
@@ -354,6 +371,58 @@ public class GuideTests
         EngineLoop.Run(0.6f);
         Assert.True(LevelScene.Data.localSaveStruct.NewGuideDataAsset.isShowBlackScreen);
         Assert.True(LevelScene.Level.JuageIsGameOver());
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void SecondDhVisitRunsGuides11Then13WhichCollectsTheShownItemAndSavesTheVisit()
+    {
+        var level = LevelScene.Build<LevelSceneMananger_DH>("DH", init: l => l.aTMananger_DH = Scene.Add<ATBaseMananger_DH>("ATMgrDH"));
+        var saved = LevelScene.Data.localSaveStruct.NewGuideDataAsset;
+        saved.isEnterDHFirst = true;
+        level.guideCollects = new[] { LevelScene.Element<CollectElement_Newguide>("Gem", init: e => e.collectID = 3) };
+        Guide((11, new[] { Step("二") }), (13, Enumerable.Range(0, 9).Select(i => Step("s" + i)).ToArray()));
+        LevelScene.Load();
+        void Then() { Next(); Scene.Frames(); }
+        Scene.Frames();
+        Assert.Equal("二", Dialogue());
+        for (int i = 0; i < 8; i++) Then();
+        Assert.Equal("s7", Dialogue());
+        Assert.True(level.guideCollects[0].gameObject.activeSelf);
+        Then();
+        Assert.False(level.guideCollects[0].gameObject.activeSelf);
+        Assert.False(saved.isEnterDHSecond);
+        Then();
+        Assert.True(saved.isEnterDHSecond);
+    }
+
+    [Fact]
+    public void ThirdDhVisitGuide14AcceptsSjAndFtppSulksThenSjSuccessRunsGuide17()
+    {
+        var level = LevelScene.Build<LevelSceneMananger_DH>("DH", init: l => l.aTMananger_DH = Scene.Add<ATBaseMananger_DH>("ATMgrDH"));
+        var saved = LevelScene.Data.localSaveStruct.NewGuideDataAsset;
+        saved.isEnterDHFirst = saved.isEnterDHSecond = true;
+        level.sj_issueTask = City.Issue<AT_IssueTask_SJ_DH>("SJ", 0, 1);
+        level.ftpp_issueTask = City.Issue<AT_Task_0_FTPP_DH>("FTPP", 1, 1);
+        Guide((14, new[] { Step("来"), Step("接"), Step("b"), Step("c"), Step("d") }), (17, new[] { Step("好") }));
+        LevelScene.Load();
+        void Then() { Next(); Scene.Frames(); }
+        Scene.Frames();
+        Assert.Equal("来", Dialogue());
+        Then();
+        Assert.True(City.InBox(level.sj_issueTask));
+        Then();
+        Then();
+        Assert.True(level.isClickFTPP);
+        Assert.Equal("※哼！下次记得早点来找我！", City.Bubble());
+        Then();
+        Then();
+        City.TapItems(level.sj_issueTask, 0);
+        Scene.Frames();
+        Assert.Equal("好", Dialogue());
+        Assert.False(saved.isEnterDHThird);
+        Next();
+        Assert.True(saved.isEnterDHThird);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
