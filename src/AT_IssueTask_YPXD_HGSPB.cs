@@ -63,17 +63,17 @@ public class AT_IssueTask_YPXD_HGSPB : AT_IssueTask
 
 
     /// <summary>
-    /// Rewrites LevelInfo. Every existing key is kept but its value is overwritten with times, and
-    /// str is added if it is missing.
+    /// Rewrites LevelInfo. Every existing key keeps its value as read (other games' values in the
+    /// same save survive), str is set to times, and added if it is missing.
     /// </summary>
     private void InitAndSendJson(string str, int times)
     {
-        Dictionary<string, int> levelData = new Dictionary<string, int>();
+        Dictionary<string, object> levelData = new Dictionary<string, object>();
         if (!string.IsNullOrEmpty(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo))
         {
             foreach (string s in (Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary).Keys)
             {
-                levelData.Add(s, times);
+                levelData.Add(s, s == str ? times : (Json.Deserialize(MonoSingleton<DataManager>.Instance.localSaveStruct.LevelDataAsset._AllLevelDatas[0].LevelInfo) as IDictionary)[s]);
             }
         }
         if (!levelData.ContainsKey(str))

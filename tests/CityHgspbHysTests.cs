@@ -356,10 +356,11 @@ public class CityHgspbHysTests
             var items = City.Items<AT_TaskItem_HGSPB>("YP", 7);
             var t = LevelScene.Task("YP", 11, LevelScene.Npc("YP/npc"), items, (AT_IssueTask_YPXD_HGSPB x) => { x.peanut6 = peanuts; x.itemComp = (AT_TaskItem_HGSPB)items[6]; });
             var level0 = LevelScene.Data.localSaveStruct.LevelDataAsset._AllLevelDatas[0];
-            level0.LevelInfo = "{\"gametimes\":" + stage + "}";
+            level0.LevelInfo = "{\"gametimes\":" + stage + ",\"Pos\":[1,2]}";
             LevelScene.Load();
             Assert.True(peanuts[stage].gameObject.activeSelf);
             Assert.Contains("\"gametimes\":" + (stage + 1) % 3, level0.LevelInfo);
+            Assert.Contains("\"Pos\":[1,2]", level0.LevelInfo);   // another game's value in the shared save
             City.Accept(t);
             City.TapItems(t, 0, 1, 2, 3, 4, 5, 6);
             Assert.Equal(stage == 2, City.Reward(t));
