@@ -123,7 +123,7 @@ namespace UnityEngine.UI
     }
 
     public class Mask : Behaviour { }
-    public class Shadow : Behaviour { public Color effectColor = Color.black; }
+    public class Shadow : Behaviour { }
 }
 
 namespace UnityEngine
@@ -141,7 +141,6 @@ namespace UnityEngine
     {
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public bool overrideSorting;
         public Camera worldCamera;
         public float planeDistance = 100f;
     }
