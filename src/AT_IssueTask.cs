@@ -128,7 +128,9 @@ public class AT_IssueTask : AT_TaskBase
         // NPC's panel, not from finishElement here.
         if (chatModel != null)
             chatModel.EndChat();
-        triggerEle.TaskEnd(true);
+        // 本局已超时或失败的任务，物品栏不再收下，NPC 也不亮问号
+        if (LevelSceneMananger.Instance.CollectBox.GetIsAchieving(achievementID))
+            triggerEle.TaskEnd(true);
     }
 
     public override void CloseTask()

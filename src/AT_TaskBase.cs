@@ -64,11 +64,10 @@ public class AT_TaskBase : ATTask
     /// <param name="clickItemIndex">点击的collet</param>
     protected virtual void ClickAchieveItem(int clickItemIndex)
     {
-        // The first click accepts the task and counts the item. The collect box is told again only
-        // on later clicks.
+        // The first click accepts the task and counts the item; the box shows the count after it.
         if (!isTaskTrigger)//此任务没有触发
         {
-            if (LevelSceneMananger.Instance.CollectBox.ClickATTask(this, GetTaskCountInfo(false))) //备选成功--开始任务
+            if (LevelSceneMananger.Instance.CollectBox.ClickATTask(this, GetTaskCountInfo(true))) //备选成功--开始任务
             {
                 ATelements[clickItemIndex].ElementContent.SetBoxState(false);//设定不可点击
                 TriggerTask();

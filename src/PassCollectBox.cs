@@ -31,12 +31,15 @@ public class PassCollectBox : MonoBehaviour
 
     private List<Slot> slots = new List<Slot>();
     private List<CollectElement> collectedElements = new List<CollectElement>();
+    // 本局超时或失败的任务，之后完成也不再计入
+    private List<int> endedIDs = new List<int>();
 
     public void Init()
     {
         isGameEnd = false;
         slots.Clear();
         collectedElements.Clear();
+        endedIDs.Clear();
         FlashSlots();
     }
 
@@ -83,12 +86,10 @@ public class PassCollectBox : MonoBehaviour
 
     public void FinishTask(int achievementID)
     {
-        // 自己计数、从未接取的任务（如 CMS 莲花）在完成时才放入物品栏
-        if (FindTask(achievementID) == null)
-            ClickATTask(MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID), "");
+        if (endedIDs.Contains(achievementID))
+            return;
         Slot slot = FindTask(achievementID);
-        // A task finished without being taken first (a mini-game played straight from its entry)
-        // takes its slot now, so its reward can still be collected.
+        // 自己计数、从未接取的任务（如 CMS 莲花、从入口直接玩的小游戏）在完成时才放入物品栏
         if (slot == null && !isGameEnd && !IsFull())
             slots.Add(slot = new Slot { task = MonoSingleton<LevelSceneMananger>.Instance.BaseIDGetAT(achievementID) });
         if (slot == null)
@@ -105,6 +106,7 @@ public class PassCollectBox : MonoBehaviour
         if (slot == null)
             return;
         slots.Remove(slot);
+        endedIDs.Add(achievementID);
         FlashSlots();
     }
 
@@ -113,6 +115,8 @@ public class PassCollectBox : MonoBehaviour
     /// </summary>
     public bool GotAchieveItem(AT_TaskBase task)
     {
+        if (endedIDs.Contains(task.achievementID))
+            return false;
         Slot slot = FindTask(task.achievementID);
         // A souvenir found straight on the field (a base task never accepted) takes a free slot.
         if (slot == null && !isGameEnd && !IsFull())
@@ -184,6 +188,7 @@ public class PassCollectBox : MonoBehaviour
             if (slot.remainTime <= 0)
             {
                 slots.Remove(slot);
+                endedIDs.Add(slot.task.achievementID);
                 FlashSlots();
                 slot.task.TaskTimeOut();
             }

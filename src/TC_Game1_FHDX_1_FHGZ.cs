@@ -214,6 +214,7 @@ public class TC_Game1_FHDX_1_FHGZ : BaseGamePanel
 
     void SkipGame()
     {
+        book.ElementContent.Click();//书还没找到时如点击一般收下（找到后已关闭点击）
         Z_ClickOpenDoor();
     }
 }

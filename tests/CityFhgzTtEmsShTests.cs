@@ -748,5 +748,7 @@ public class CityFhgzTtEmsShTests
         p3.OnClickSkipButton();
         EngineLoop.Run(1f);
         Assert.True(p4.main.activeSelf && !p3.main.activeSelf);
+        p4.CloseWindow();
+        Assert.True(City.Reward(t) && LevelScene.Level.BaseIDGetAchieveIsComplete(7));
     }
 }

@@ -36,6 +36,7 @@ public class LevelCoreTests
         LevelScene.Load();
         LevelScene.Tap(items[0]);
         Assert.True(LevelScene.Level.GetAchieveIsAchieving(0));
+        Assert.Equal("1/3", GameObject.Find("Canvas_UI/CollectBox/BackPack/slot0/count").GetComponent<Text>().text);
         LevelScene.Tap(items[1]);
         LevelScene.Tap(items[2]);
         Assert.Equal("3/3", task.GetTaskCountInfo());
@@ -141,6 +142,26 @@ public class LevelCoreTests
         again.Z_BtnClick_GiveUp();
         Assert.Equal(new[] { "closed", "again", "give up" }, calls);
         Assert.False(again.main.activeSelf);
+    }
+
+    [Fact]
+    public void TimedOutTaskFinishedLaterPaysNothingWhileANeverAcceptedOnePays()
+    {
+        LevelScene.Build();
+        var npc = LevelScene.Npc("Npc0");
+        var issue = LevelScene.Task<AT_IssueTask>("Task0", 0, npc, LevelScene.Items("Task0", 1), t => t.finishTime = 3);
+        var free = LevelScene.Task<AT_TaskBase>("Task1", 1, null, LevelScene.Items("Task1", 1));
+        LevelScene.Load();
+        LevelScene.Tap(npc);
+        EngineLoop.Run(3.5f);
+        issue.CompleteTask(Vector3.zero);
+        free.CompleteTask(Vector3.zero);
+        EngineLoop.Run(1.5f);
+        Assert.False(npc.QMark.activeSelf);
+        issue.finishElement.ElementContent.Click();
+        free.finishElement.ElementContent.Click();
+        Assert.False(LevelScene.Level.BaseIDGetAchieveIsComplete(0));
+        Assert.True(LevelScene.Level.BaseIDGetAchieveIsComplete(1));
     }
 
     private static ElementContent Clickable(string path, Vector3 pos, List<string> log, bool inPanel = false)
