@@ -1,9 +1,12 @@
 // Stand-in for the Addressables package (UnityEngine.AddressableAssets, ResourceLocators) and the
 // ResourceManager types it hands out (AsyncOperations handles and status, ResourceProviders'
-// SceneInstance). Everything is local: catalogs never change, nothing needs downloading, and an
-// asset is loaded by key through the stand-in's asset loader (data assets from Data/<key>.json,
-// blank placeholders for prefabs, sprites and clips). Operations finish on a later frame than the
-// one that started them, and fire Completed then.
+// SceneInstance). Catalogs never change, and an asset is loaded by key through the stand-in's
+// asset loader (data assets from Data/<key>.json, blank placeholders for prefabs, sprites and
+// clips). The content server is the folder that GAME_CONTENT_PATH names (none: nothing remote),
+// one sub-folder or file per key; what of it is not yet in the local cache (UnityCache under
+// Application.persistentDataPath) is the key's download size, and a download copies it in over
+// several frames. Operations finish on a later frame than the one that started them, and fire
+// Completed then.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,20 +41,60 @@ namespace UnityEngine.AddressableAssets
             return ResourceOp.Start(() => new List<IResourceLocator> { LocalCatalog.Instance }, autoReleaseHandle);
         }
 
-        /// <summary>The stand-in's own switch: while set, size queries fail as with no network (a test sets it; EngineLoop.Reset clears it).</summary>
+        /// <summary>The stand-in's own switch: while set, size queries and downloads fail as with no network (a test sets it; EngineLoop.Reset clears it).</summary>
         public static bool Offline;
 
         static Addressables() { EngineLoop.OnReset += () => Offline = false; }
 
-        /// <summary>Every asset is already here: the size is 0 (the query fails while Offline).</summary>
+        /// <summary>The bytes of the key's remote files not yet in the cache (the query fails while Offline).</summary>
         public static AsyncOperationHandle<long> GetDownloadSizeAsync(object key)
         {
-            return ResourceOp.Start(() => Offline ? throw new System.Net.Http.HttpRequestException("offline") : 0L, false);
+            return ResourceOp.Start(() => Offline ? throw new System.Net.Http.HttpRequestException("offline") : Missing(key).Sum(f => f.size), false);
         }
 
+        /// <summary>
+        /// Copies the key's missing remote files into the cache, a tenth of their bytes a frame (a
+        /// file lands once all its bytes are in), GetDownloadStatus following. Fails while Offline.
+        /// </summary>
         public static AsyncOperationHandle DownloadDependenciesAsync(object key, bool autoReleaseHandle = false)
         {
-            return ResourceOp.Start<object>(() => null, autoReleaseHandle);
+            var files = Missing(key);
+            var handle = ResourceOp.Start<object>(() => Offline ? throw new System.Net.Http.HttpRequestException("offline") : null, autoReleaseHandle);
+            var op = handle.op;
+            op.totalBytes = files.Sum(f => f.size);
+            long landed = 0;
+            int next = 0;
+            op.ready = () =>
+            {
+                if (Offline) return true;
+                op.downloadedBytes = Math.Min(op.totalBytes, op.downloadedBytes + (op.totalBytes + 9) / 10);
+                for (; next < files.Count && landed + files[next].size <= op.downloadedBytes; landed += files[next++].size)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(files[next].local));
+                    File.Copy(files[next].remote, files[next].local, true);
+                }
+                return next == files.Count;
+            };
+            return handle;
+        }
+
+        /// <summary>The key's remote files (its file, or the files under its folder) whose copy in the cache is missing or of another size.</summary>
+        private static List<(string remote, string local, long size)> Missing(object key)
+        {
+            var root = Environment.GetEnvironmentVariable("GAME_CONTENT_PATH");
+            var name = key?.ToString() ?? "";
+            var files = new List<(string, string, long)>();
+            if (string.IsNullOrEmpty(root) || name.Length == 0) return files;
+            var path = Path.Combine(root, name);
+            var remote = File.Exists(path) ? new[] { path }
+                : Directory.Exists(path) ? Directory.GetFiles(path, "*", SearchOption.AllDirectories) : new string[0];
+            foreach (var f in remote)
+            {
+                var local = Path.Combine(Application.persistentDataPath, "UnityCache", Path.GetRelativePath(root, f));
+                long size = new FileInfo(f).Length;
+                if (!File.Exists(local) || new FileInfo(local).Length != size) files.Add((f, local, size));
+            }
+            return files;
         }
 
         /// <summary>
@@ -276,7 +319,8 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             onDestroy?.Invoke();
         }
 
-        internal DownloadStatus DownloadStatus { get { return new DownloadStatus { IsDone = IsDone }; } }
+        internal long totalBytes, downloadedBytes;
+        internal DownloadStatus DownloadStatus { get { return new DownloadStatus { TotalBytes = totalBytes, DownloadedBytes = downloadedBytes, IsDone = IsDone }; } }
     }
 
     public struct AsyncOperationHandle : IEnumerator
