@@ -154,6 +154,60 @@ public class StartTests
         finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
 
+    /// <summary>The update screen's texts, as a listener of AssetUpdater gets them.</summary>
+    private class Shown : System.Collections.Generic.List<string>, IUpdater
+    {
+        public void OnMessage(string msg) { Add(msg); }
+        public void OnStart() { }
+        public void OnProgress(float progress) { }
+        public void OnVersion(string ver) { }
+        public void OnClear() { }
+    }
+
+    [Fact]
+    public void ContentUpdateAsksDownloadsWithProgressAndEntersTheHallOrQuitsOrFailsOffline()
+    {
+        var remote = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(remote, "Local"));
+        File.WriteAllBytes(Path.Combine(remote, "Local", "a.bundle"), new byte[100]);
+        Environment.SetEnvironmentVariable("GAME_CONTENT_PATH", remote);
+        Shown Check(bool keepSave = false)
+        {
+            var shown = new Shown();
+            App(keepSave: keepSave).onResourcemonitoring("");
+            UnityEngine.Object.FindObjectOfType<AssetUpdater>()._listener = shown;
+            return shown;
+        }
+        try
+        {
+            var shown = Check();
+            Assert.Equal("发现内容更新，总计需要下载 100B 内容", Dialog());
+            Answer("OK");
+            Assert.True(Until(() => SceneManager.GetActiveScene().name == "loading"));
+            Assert.Contains("更新资源中50%", shown);
+            Assert.Equal("准备进入场景！", shown[^1]);
+            Check(keepSave: true);                  // downloaded: nothing left to ask about
+            Assert.True(Until(() => SceneManager.GetActiveScene().name == "loading"));
+
+            Check();
+            Dialog();
+            Answer("No");
+            Assert.True(EngineLoop.QuitRequested);
+
+            shown = Check();
+            Dialog();
+            UnityEngine.AddressableAssets.Addressables.Offline = true;
+            Answer("OK");
+            Assert.True(Until(() => shown.Contains("下载故障，请重启游戏或者联系技术支持！")));
+            Assert.Equal("App", SceneManager.GetActiveScene().name);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_CONTENT_PATH", null);
+            Directory.Delete(remote, true);
+        }
+    }
+
     /// <summary>The loading scene's LoadScene component as the editor wires it.</summary>
     private static LoadScene Loading()
     {
