@@ -206,6 +206,42 @@ public class HallTests
     }
 
     [Fact]
+    public void ACityOnTheContentServerDownloadsBehindTheSliderOrShowsTheNetErrorOffline()
+    {
+        var remote = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+        var city = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(remote, LevelNameDic.LevleNameDictionary[0])).FullName;
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(city, "a.bundle"), new byte[40]);
+        System.Environment.SetEnvironmentVariable("GAME_CONTENT_PATH", remote);
+        try
+        {
+            var loader = HallScene.Build()._ChooseLevelsService._firstModule._DownLoader;
+            int ran = 0;
+            loader.CheckIsNeedUpdate(() => ran++);
+            Scene.Frames(6);
+            Assert.True(loader._downLoadSliderObj.activeSelf);
+            Assert.InRange(loader._downLoadSlider.fillAmount, 0.1f, 0.9f);
+            Scene.Frames(8);
+            Assert.False(loader._downLoadSliderObj.activeSelf);
+            loader.CheckIsNeedUpdate(() => ran++);      // downloaded: the action runs
+            Scene.Frames(2);
+            Assert.Equal(1, ran);
+
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(city, "b.bundle"), new byte[40]);
+            loader.CheckIsNeedUpdate(() => ran++);
+            Scene.Frames(3);
+            Addressables.Offline = true;
+            Scene.Frames(2);
+            Assert.False(loader._downLoadSliderObj.activeSelf);
+            Assert.Equal(TipsInfo.downLoadNetError, HallScene.Toast);
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("GAME_CONTENT_PATH", null);
+            System.IO.Directory.Delete(remote, true);
+        }
+    }
+
+    [Fact]
     public void AnUnclaimedBoxOpensTheCityMapAndCountsBelowZeroAreIgnored()
     {
         var hall = HallScene.Build(save: d =>
