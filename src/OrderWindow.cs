@@ -7,11 +7,12 @@ using UnityEngine;
 public class OrderWindow : HallWindowBase
 {
     /// <summary>
-    /// 增加若干个随机订单
+    /// 增加若干个随机订单，只取订单等级不超过当前解锁城市的订单
     /// </summary>
     public void AddOrderCountOutSide(int _count)
     {
-        List<OrderCFG> _cfgs = MonoSingleton<CFGMananger>.Instance.GetGameCFG<OrderCFGDataAsset>()._allOrderCfgs;
+        int _level = MonoSingleton<DataManager>.Instance.localSaveStruct.HallDataAsset.GetCurOrderLevelID();
+        List<OrderCFG> _cfgs = MonoSingleton<CFGMananger>.Instance.GetGameCFG<OrderCFGDataAsset>()._allOrderCfgs.FindAll(c => c._orderLevel <= _level);
         List<int> _ids = MonoSingleton<DataManager>.Instance.localSaveStruct.OrderDataAsset.OrdersIDs;
         for (int i = 0; i < _count && _cfgs.Count > 0; i++)
         {

@@ -232,6 +232,17 @@ public class HallTests
     }
 
     [Fact]
+    public void OrdersAreDrawnOnlyFromUnlockedCities()
+    {
+        var hall = HallScene.Build(save: d => d.localSaveStruct.HallDataAsset.AlreadyUnlockCitysIDs.Add(1));
+        hall.ChangeOrderCount(40);
+        var ids = HallScene.Save.localSaveStruct.OrderDataAsset.OrdersIDs;
+        var cfgs = MonoSingleton<CFGMananger>.Instance.GetGameCFG<OrderCFGDataAsset>()._allOrderCfgs;
+        Assert.All(ids, id => Assert.InRange(cfgs[id]._orderLevel, 0, 1));
+        Assert.Contains(ids, id => cfgs[id]._orderLevel == 1);
+    }
+
+    [Fact]
     public void OnlineCatchUpCreditsOnePointAndAFailedAdGivesNoStamina()
     {
         var hall = HallScene.Build(save: d =>
