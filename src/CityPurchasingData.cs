@@ -7,4 +7,6 @@ using System;
 public class CityPurchasingData
 {
     public PurchasingCityState CityState;
+    //本轮代购开始的时间戳（秒）
+    public long StartTime;
 }
