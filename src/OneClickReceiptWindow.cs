@@ -64,6 +64,7 @@ public class OneClickReceiptWindow : HallWindowBase
         foreach (PurchasingCityModule _module in _window._allConpleteModule.FindAll(m => _cityIDs.Contains(m._cityID)))
         {
             _data.CityPurchasingDatas[_module._cityID].CityState = PurchasingCityState.Purchasing;
+            _data.CityPurchasingDatas[_module._cityID].StartTime = Singleton<HallTimeService>.Instance.GetCurTimeStamp();
             _window._allConpleteModule.Remove(_module);
         }
         Singleton<AudioSourceManager>.Instance.PlayButtonAudioClip();

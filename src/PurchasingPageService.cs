@@ -22,7 +22,7 @@ public class PurchasingPageService : MonoBehaviour
     }
 
     /// <summary>
-    /// 城市收集的纪念品达到代购门槛后开启代购（收集n个纪念品可招人代购）
+    /// 城市收集的纪念品达到代购门槛后开启代购（收集n个纪念品可招人代购）；代购中的城市到了代购总时间即完成
     /// </summary>
     private void OpenCityIfReached(int _cityID)
     {
@@ -34,6 +34,10 @@ public class PurchasingPageService : MonoBehaviour
         if (_city.CityState == PurchasingCityState.NotOpen && MonoSingleton<DataManager>.Instance.BaseIDGetLevelData(_cityID).GetAlreadyGetSouvenirCount() >= _window._MapCfgDataAsset._mapCfgs[_cityID]._unlockThreshold)
         {
             _city.CityState = PurchasingCityState.Locked;
+        }
+        if (_city.CityState == PurchasingCityState.Purchasing && Singleton<HallTimeService>.Instance.GetCurTimeStamp() - _city.StartTime >= _window._purchasingCfgData._purchasingCitys[_cityID]._purchasingTime)
+        {
+            _city.CityState = PurchasingCityState.Completed;
         }
     }
 

@@ -340,6 +340,7 @@ public class HallWindowsTests
             s.WareHourseDataAsset.ADDItemsSingle(9, 25);
             for (int i = 0; i < 3; i++) s.PurchasingDataAsset.CityPurchasingDatas.Add(new CityPurchasingData { CityState = PurchasingCityState.Completed });
             s.PurchasingDataAsset.CityPurchasingDatas[1].CityState = PurchasingCityState.Purchasing;
+            s.PurchasingDataAsset.CityPurchasingDatas[1].StartTime = HallScene.Now;
         });
         var cities = Save.PurchasingDataAsset.CityPurchasingDatas;
         Assert.True(w._openObj.activeSelf);
@@ -363,5 +364,28 @@ public class HallWindowsTests
         Assert.Equal("库容:30/30", w._sliderinfo.text);
         Assert.True(w._fullSlider.activeSelf);
         Assert.Empty(w._allConpleteModule);
+    }
+
+    [Fact]
+    public void ALockedCitySentOutCompletesAtItsPurchasingTimeAndIsCollectedIntoANewRound()
+    {
+        var w = Purchasing(s => Explore(s, 0, 5, 3));
+        var city = Save.PurchasingDataAsset.CityPurchasingDatas[0];
+        var clock = Singleton<HallTimeService>.Instance;
+        var red = RedPointControl.Instance._redPoints[1]._redPoint.gameObject;
+        var open = HallScene.Hall._EconomicAreaService._purchasingButton;
+        void Look(long t) { clock.SetStartTime(t); Click(open); Click(w._btnBack); }     // pages built, red points on closing
+        Click(w._pages[0]._modules[0]._staffButton);
+        Click(w._puschasingStaffService._confirmButton);
+        Assert.Equal((PurchasingCityState.Purchasing, HallScene.Now), (city.CityState, city.StartTime));
+        Click(w._btnBack);
+        Look(HallScene.Now + 3599);
+        Assert.Equal((PurchasingCityState.Purchasing, false), (city.CityState, red.activeSelf));
+        Look(HallScene.Now + 3600);
+        Assert.Equal((PurchasingCityState.Completed, true), (city.CityState, red.activeSelf));
+        Click(open);
+        Click(w._oneClickButton);
+        Click(w._oneClickReceiptWindow._confirmButton);
+        Assert.Equal((2, PurchasingCityState.Purchasing, HallScene.Now + 3600), (Ware.GetItemCount(3), city.CityState, city.StartTime));
     }
 }
