@@ -69,10 +69,7 @@ public class OneClickReceiptWindow : HallWindowBase
         }
         Singleton<AudioSourceManager>.Instance.PlayButtonAudioClip();
         BtnClick_CloseWindow();
-        for (int i = 0; i < _window._pages.Count; i++)
-        {
-            _window._pages[i].InitPage(_window, _data);
-        }
+        _window.InitPages();
         _window.FlahsWareInfo();
         if (_newIds.Count > 0)
         {

@@ -105,7 +105,7 @@ public class PurchasingWindow : HallWindowBase
         FlahsWareInfo();
         FlashObj();
     }
-    private void InitPages()
+    public void InitPages()
     {
         for (int i= 0;i < _pages.Count;i++)
         {

@@ -36,9 +36,6 @@ public class PuschasingStaffService : HallWindowBase
         _city.StartTime = Singleton<HallTimeService>.Instance.GetCurTimeStamp();
         Singleton<AudioSourceManager>.Instance.PlayButtonAudioClip();
         BtnClick_CloseWindow();
-        for (int i = 0; i < _window._pages.Count; i++)
-        {
-            _window._pages[i].InitPage(_window, _window._purchasingData);
-        }
+        _window.InitPages();
     }
 }
