@@ -475,8 +475,8 @@ public class CityHgspbHysTests
         Assert.True(game.main.activeSelf);
     }
 
-    [Fact]
-    public void CurtainPiecesSwappedBackInLayerOrderLeadToTheCurtainsAWrongOneRetriesWithTheOther()
+    /// <summary>HYS with the curtain task (its pieces layered 2..6) and its panel 4, accepted.</summary>
+    static AT_IssueTask_TBE_HYS Tbe()
     {
         LevelScene.Build("HYS");
         var game = City.Panel<TC_Game4_TBE_HYS>(4, g => g.skipButton = City.Btn("P4/skip"));
@@ -490,6 +490,13 @@ public class CityHgspbHysTests
         });
         game.aT_IssueTask_TBE_HYS = t;
         City.LoadAccept(t);
+        return t;
+    }
+
+    [Fact]
+    public void CurtainPiecesSwappedBackInLayerOrderLeadToTheCurtainsAWrongOneRetriesWithTheOther()
+    {
+        var t = Tbe();
         int Layer(int i) { return t.ATelements[i].ElementContent.SprteR.sortingOrder; }
         bool swapped = false;
         for (int i = 2; i < 7; i++)
@@ -511,16 +518,8 @@ public class CityHgspbHysTests
     [Fact]
     public void CurtainAndTapGreenGamesSkipByAdAndCompleteOrFailOnRed()
     {
-        LevelScene.Build("HYS");
-        TC_Game4_TBE_HYS tbeGame = City.Panel<TC_Game4_TBE_HYS>(4, g => g.skipButton = City.Btn("P4/skip"));
-        var tbe = City.Issue<AT_IssueTask_TBE_HYS>(8, 7, x =>
-        {
-            x.tc_TBE = tbeGame; x.person = Scene.Obj("TB/person");
-            x.objs = new[] { Scene.Obj("TB/o0"), Scene.Obj("TB/o1") };
-            x.selectedSpr = LevelScene.Sprites("sel", 5); x.startSpr = LevelScene.Sprites("st", 5);
-        });
-        tbeGame.aT_IssueTask_TBE_HYS = tbe;
-        City.LoadAccept(tbe);
+        var tbe = Tbe();
+        var tbeGame = tbe.tc_TBE;
         Assert.True(tbeGame.skipButton.gameObject.activeSelf);
         tbeGame.OnClickSkipButton();
         EngineLoop.Run(1f);
