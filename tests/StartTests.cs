@@ -68,6 +68,8 @@ public class StartTests
         Assert.Null(GameObject.Find("GameInfoCheck/StartButton"));
         Assert.NotNull(GameObject.Find("GameInfoCheck/Slider"));
         Assert.StartsWith("此版本已经过期！(版本号：1.0.0）", Dialog());
+        var view = UnityEngine.Object.FindObjectOfType<UpdaterView>();
+        Assert.Equal(("版本错误。", 0f), (view._text.text, view._slider.value));
         Assert.Equal("HallRoom", Scene.Get(UnityEngine.Object.FindObjectOfType<AssetUpdater>(), "gameScene"));
         Answer("OK");
         Assert.True(EngineLoop.QuitRequested);
@@ -154,16 +156,6 @@ public class StartTests
         finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
 
-    /// <summary>The update screen's texts, as a listener of AssetUpdater gets them.</summary>
-    private class Shown : System.Collections.Generic.List<string>, IUpdater
-    {
-        public void OnMessage(string msg) { Add(msg); }
-        public void OnStart() { }
-        public void OnProgress(float progress) { }
-        public void OnVersion(string ver) { }
-        public void OnClear() { }
-    }
-
     [Fact]
     public void ContentUpdateAsksDownloadsWithProgressAndEntersTheHallOrQuitsOrFailsOffline()
     {
@@ -171,21 +163,21 @@ public class StartTests
         Directory.CreateDirectory(Path.Combine(remote, "Local"));
         File.WriteAllBytes(Path.Combine(remote, "Local", "a.bundle"), new byte[100]);
         Environment.SetEnvironmentVariable("GAME_CONTENT_PATH", remote);
-        Shown Check(bool keepSave = false)
+        UpdaterView Check(bool keepSave = false)
         {
-            var shown = new Shown();
             App(keepSave: keepSave).onResourcemonitoring("");
-            UnityEngine.Object.FindObjectOfType<AssetUpdater>()._listener = shown;
-            return shown;
+            return UnityEngine.Object.FindObjectOfType<UpdaterView>();
         }
         try
         {
-            var shown = Check();
+            var view = Check();
             Assert.Equal("发现内容更新，总计需要下载 100B 内容", Dialog());
             Answer("OK");
+            Assert.True(Until(() => view._text.text == "更新资源中50%"));
+            Assert.Equal(0.5f, view._slider.value, 2);
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "loading"));
-            Assert.Contains("更新资源中50%", shown);
-            Assert.Equal("准备进入场景！", shown[^1]);
+            Assert.Equal("准备进入场景！", view._text.text);
+            Assert.Equal(1f, view._slider.value);
             Check(keepSave: true);                  // downloaded: nothing left to ask about
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "loading"));
 
@@ -194,11 +186,11 @@ public class StartTests
             Answer("No");
             Assert.True(EngineLoop.QuitRequested);
 
-            shown = Check();
+            view = Check();
             Dialog();
             UnityEngine.AddressableAssets.Addressables.Offline = true;
             Answer("OK");
-            Assert.True(Until(() => shown.Contains("下载故障，请重启游戏或者联系技术支持！")));
+            Assert.True(Until(() => view._text.text == "下载故障，请重启游戏或者联系技术支持！"));
             Assert.Equal("App", SceneManager.GetActiveScene().name);
         }
         finally
