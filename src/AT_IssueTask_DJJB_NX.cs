@@ -103,9 +103,9 @@ public class AT_IssueTask_DJJB_NX : AT_IssueTask
                     });
                     ATelements[temp].ElementContent.AddL_ClickAction(() =>
                     {
-                        // progressIndex - 1 is the stage these items belong to, because the index
-                        // was advanced when that stage ended.
-                        if (_nowCount[progressIndex - 1] == _setCount[progressIndex - 1])
+                        // isOverOneTimes is set only when this click ended the stage these items
+                        // belong to.
+                        if (isOverOneTimes)
                         {
                             InitNextItem();
                         }
@@ -125,7 +125,7 @@ public class AT_IssueTask_DJJB_NX : AT_IssueTask
                     });
                     ATelements[temp].ElementContent.AddL_ClickAction(() =>
                     {
-                        if (_nowCount[progressIndex - 1] == _setCount[progressIndex - 1])
+                        if (isOverOneTimes)
                         {
                             InitNextItem();
                         }
@@ -147,7 +147,7 @@ public class AT_IssueTask_DJJB_NX : AT_IssueTask
                     });
                     ATelements[temp].ElementContent.AddL_ClickAction(() =>
                     {
-                        if (_nowCount[progressIndex - 1] == _setCount[progressIndex - 1])
+                        if (isOverOneTimes)
                         {
                             InitNextItem();
                         }
