@@ -28,6 +28,7 @@ public class AT_IssueTask_HH_LJS : AT_IssueTask
 
         // Only the first character starts with quest dialogue; the others get theirs as the chain
         // goes on.
+        chainStep = 0;
         ATelements[0].Init_Chat(true , personStr[0]);
 
         ((AT_TaskItem_HH_LJS)ATelements[0]).ChangeClickChatColor(1);
@@ -40,6 +41,9 @@ public class AT_IssueTask_HH_LJS : AT_IssueTask
     /// </summary>
     protected override void ClickAchieveItem(int clickItemIndex)
     {
+        if (clickItemIndex < chainStep) return;
+        chainStep = clickItemIndex + 1;
+
         if (clickItemIndex == 0)
         {
             ATelements[1].Init_Chat(true, personStr[1]);
@@ -130,4 +134,5 @@ public class AT_IssueTask_HH_LJS : AT_IssueTask
                           "啊？那是仙姑的鞋子啊？刚刚被哮天犬叼走，吕洞宾追去了。",
                           "呐，仙姑的鞋子，为了追回鞋子，我还被狗咬了一口，你帮我还给她吧。",};
     string[] setStr = { "", "", "", ""};
+    int chainStep = 0;
 }
