@@ -207,17 +207,21 @@ public class AT_IssueTask_HPJB_YCL : AT_IssueTask
     /// <summary>
     /// Over 3 seconds this reveals the next dish and has the cook announce it. The line comes from
     /// chushiDialog, chosen by the dish's sibling index. One second later the table buttons
-    /// reappear. Once 8 dishes are served, both the cook line and the buttons are skipped.
+    /// reappear. Once 8 dishes are served, the cook gives the closing line and the buttons are skipped.
     /// </summary>
     private void DialogShow()
     {
         HCUtils.TimeTween(3, () =>
         {
-            HCUtils.Show(cai[selectCai].gameObject);
-            ATelements[0].chatStr = chushiDialog[cai[selectCai].GetSiblingIndex()];
-
             if (clickCount < 8)
-                ((AT_TaskItem_HPJB_YCL)ATelements[0]).ShowChat();
+            {
+                HCUtils.Show(cai[selectCai].gameObject);
+                ATelements[0].chatStr = chushiDialog[cai[selectCai].GetSiblingIndex()];
+            }
+            else
+                ATelements[0].chatStr = chushiDialog[chushiDialog.Length - 1];
+
+            ((AT_TaskItem_HPJB_YCL)ATelements[0]).ShowChat();
         }, () =>
         {
             if (clickCount < 8)
@@ -269,7 +273,7 @@ public class AT_IssueTask_HPJB_YCL : AT_IssueTask
         selectCai++;
         clickCount++;
 
-        if (IsGameOver(index) && selectCai < cai.Count)
+        if (IsGameOver(index))
             DialogShow();
     }
 

@@ -753,6 +753,7 @@ public class CityBelvevoYclTests
         City.Again();
         Assert.Equal(t.startCaiPos.localPosition, t.imaCai[first].localPosition);
         for (int n = 0; n < 8; n++) Serve(Dish() / 3);
+        Assert.Equal("菜上完了", t.ATelements[0].chatStr);
         Assert.Contains(t.pos_3, s => s.localPosition == t.imaCai[7].localPosition);
         Assert.Contains("\"Pos\":[", Lotus);
         Assert.Contains("\"noFirstEntry\":\"true\"", Lotus);
