@@ -22,13 +22,15 @@ public class AT_IssueTask_JJLP_BJ : AT_IssueTask
                 for (int i = 0; i < pos.Length; i++)
                 {
                     ATelements[i].transform.position = pos[i].position;
+                    if (i == 0 || i == 1 || i == 3)
+                        ATelements[i].ElementContent.SprteR.color = new Color(255, 255, 255, 0.003921569f);
                     if (i == 2)
                     {
-                        ATelements[i].transform.localScale = Vector2.one * 1f;
+                        ATelements[i].ElementContent.transform.localScale = Vector3.one * 1.4f;
                         ATelements[i].ElementContent.SprteR.sortingOrder = 26;
                     }
                     if (i == 4)
-                        ATelements[i].transform.localScale = Vector2.one * 1f;
+                        ATelements[i].ElementContent.transform.localScale = Vector3.one * 1.5f;
                 }
             }
         });
