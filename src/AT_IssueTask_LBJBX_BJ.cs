@@ -9,6 +9,7 @@ public class AT_IssueTask_LBJBX_BJ : AT_IssueTask
     /// Holds each element's original chatStr so it can be restored after completion or timeout.
     /// </summary>
     private string[] setStr = { "", "", "", "", "" };
+    private int chainIndex = 0;
 
     private void Start()
     {
@@ -39,11 +40,16 @@ public class AT_IssueTask_LBJBX_BJ : AT_IssueTask
         ATelements[0].Init_Chat(true, personStr[0]);
         ((AT_TaskItem_LBJBX_BJ)ATelements[0]).ChangeClickChatColor(1);
 
+        chainIndex = 0;
         ATelements[0].ElementContent.AddL_ClickAction(() => ClickAchieveItem(0));
     }
 
     protected override void ClickAchieveItem(int clickItemIndex)
     {
+        if (clickItemIndex != chainIndex)
+            return;
+        chainIndex++;
+
         if (clickItemIndex == 0)
         {
             // Colour index 1 marks the person who is currently active in the chain.
