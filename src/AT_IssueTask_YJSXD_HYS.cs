@@ -127,6 +127,8 @@ public class AT_IssueTask_YJSXD_HYS : AT_IssueTask
     private void CloseGame()
     {
         HCUtils.Hide(scoreObj);
+        count = 0;
+        score.text = count.ToString();
         HCUtils.Show(tc_YJSXD.obj_Close);
         TaskManualFail();
         isTrigger = false;
