@@ -96,6 +96,7 @@ public class AT_IssueTask_ZZTG_TT : AT_IssueTask
         {
             chatModels[i].InPool(0);
         }
+        chatModels.Clear();
 
         // isCanClick allows one pick per round; AutoShowChat sets it again after the woman
         // answers.
@@ -161,8 +162,8 @@ public class AT_IssueTask_ZZTG_TT : AT_IssueTask
                 chatModel.chatStrDuringTime = 2;
                 model.InPool(0);
             }, null, 1, mans[i].chatOffset);
-            // chatModels keeps entries that are already pooled; later InPool calls reach them
-            // again.
+            // chatModels holds this round's prompts until the next pick returns them to the
+            // pool.
             chatModels.Add(chatModel);
         }
     }
