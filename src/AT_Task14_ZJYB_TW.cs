@@ -16,6 +16,7 @@ public class AT_Task14_ZJYB_TW : AT_IssueTask
                 isHide = true;
                 ClickAchieveItem(4);
                 ClickAchieveItem(0);
+                isHide = false;
                 return;
             }
         }
