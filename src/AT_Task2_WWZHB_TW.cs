@@ -31,8 +31,8 @@ public class AT_Task2_WWZHB_TW : AT_IssueTask
     }
     protected override void ClickAchieveItem(int clickItemIndex)
     {
-        // isSUc is never reset, so after one win every later click succeeds.
-        if (UnityEngine.Random.value <= winProbability) { isSUc = true; }
+        // isSUc is decided afresh on every click.
+        isSUc = UnityEngine.Random.value <= winProbability;
 
         clickIndex = clickItemIndex;
 
