@@ -28,6 +28,7 @@ public class AT_Task_0_FTPP_DH : AT_IssueTask
                 // The bubble goes back to the pool on its own when it ends. HideChat handles an
                 // early close.
                 chatModel.InPool();
+                normalChatModel = null;
             },chatOffset: triggerEle.chatOffset);
             return;
         }
