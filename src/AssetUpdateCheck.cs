@@ -56,6 +56,11 @@ public class AssetUpdateCheck : MonoBehaviour, INetworkMonitorListener
     /// </summary>
     public void CheckAssetUptate()
     {
+        if (_isUpdating)
+        {
+            return;
+        }
+        _isUpdating = true;
         StartCoroutine(IresourceCheck());
     }
     private IEnumerator IresourceCheck()
@@ -66,7 +71,7 @@ public class AssetUpdateCheck : MonoBehaviour, INetworkMonitorListener
         AsyncOperationHandle<List<string>> handler = Addressables.CheckForCatalogUpdates(false);
         yield return handler;
         List<string> catalogsToUpdate = handler.Result;
-        if (catalogsToUpdate.Count > 0)
+        if (catalogsToUpdate != null && catalogsToUpdate.Count > 0)
         {
             AsyncOperationHandle<List<IResourceLocator>> updateHandle = Addressables.UpdateCatalogs(catalogsToUpdate, false);
             yield return updateHandle;
@@ -92,6 +97,10 @@ public class AssetUpdateCheck : MonoBehaviour, INetworkMonitorListener
                     Debug.Log("没有资源进行更新");
                     _Updater.ShowEnterGameObj(true);
                 }
+            }
+            else
+            {
+                _isUpdating = false;
             }
         };
     }
@@ -123,6 +132,7 @@ public class AssetUpdateCheck : MonoBehaviour, INetworkMonitorListener
                 {
                     _Updater.OnMessage("下载故障，请重启游戏或者联系技术支持！");
                     _Updater.OnProgress(0);
+                    _isUpdating = false;
                 }
             };
             while (!_downloadhandle.IsDone)

@@ -175,6 +175,9 @@ public class StartTests
             Answer("OK");
             Assert.True(Until(() => view._text.text == "更新资源中50%"));
             Assert.Equal(0.5f, view._slider.value, 2);
+            var again = Log(() => { Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork; Until(() => SceneManager.GetActiveScene().name == "loading"); Scene.Frames(5); });
+            Assert.DoesNotContain("[MessageBox]", again);   // no second check while this one runs
+            Assert.DoesNotContain("没有资源进行更新", again);
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "loading"));
             Assert.Equal("准备进入场景！", view._text.text);
             Assert.Equal(1f, view._slider.value);
@@ -196,6 +199,7 @@ public class StartTests
         finally
         {
             Environment.SetEnvironmentVariable("GAME_CONTENT_PATH", null);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Directory.Delete(remote, true);
         }
     }
