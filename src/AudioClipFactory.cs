@@ -56,14 +56,14 @@ public class AudioClipFactory
         {
             string key = resourcePath;
             AsyncOperationHandle<AudioClip> r;
-            // An entry whose handle is no longer valid is reloaded; the Add that follows would
-            // then throw on the duplicate key, which returns a default handle.
+            // An entry whose handle is no longer valid is reloaded, and the new handle replaces
+            // it in the cache.
             if (audioClipDic.TryGetValue(key, out _audioClip) && _audioClip.IsValid())
                 r = _audioClip;
             else
             {
                 r = LoadAssetService.LoadAudioClip(resourcePath);
-                audioClipDic.Add(key, r);
+                audioClipDic[key] = r;
             }
 
             return r;
