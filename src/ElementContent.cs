@@ -40,13 +40,12 @@ public class ElementContent : MonoBehaviour
     //图层信息
     public int LayerValue {
         get {
-            // Uses the backing field, not SprteR, so this throws if SprteR has not been read
-            // first.
-            return spriteR.sortingOrder;
+            // Uses SprteR, so the renderer is cached on first use.
+            return SprteR.sortingOrder;
         }
 
         set {
-            spriteR.sortingOrder = value;
+            SprteR.sortingOrder = value;
         }
     }
 
