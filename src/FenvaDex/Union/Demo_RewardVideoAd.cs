@@ -218,7 +218,7 @@ namespace FenvaDex.Union
         }
 
         /// <summary>
-        /// Only IsAdComplete is set for ADMgr. rewardVerify, rewardAmount and rewardName are only
+        /// Only IsAdComplete is set for ADMgr, from rewardVerify. rewardAmount and rewardName are only
         /// logged.
         /// </summary>
         private void onRewardVerify(bool rewardVerify, float rewardAmount, string rewardName)
@@ -227,7 +227,7 @@ namespace FenvaDex.Union
                                   "--rewardAmount = " + rewardAmount + "--rewardName = " + rewardName;
             PrintD(rewardString);
             ReleaseAdObject();
-            MonoSingleton<ADMgr>.Instance.IsAdComplete = true;
+            MonoSingleton<ADMgr>.Instance.IsAdComplete = rewardVerify;
         }
 
 
