@@ -16,14 +16,14 @@ public class FenvaDexCommon
     public static List<T> ListRandom<T>(List<T> sources)
     {
         // This uses System.Random, so it is not affected by UnityEngine.Random.InitState. Next
-        // excludes its upper bound, so index ranges from 0 to Count-2. The list is shuffled in
+        // excludes its upper bound, so index ranges from i to Count-1. The list is shuffled in
         // place and the same instance is returned.
         Random rd = new Random();
         T temp;
         int index = 0;
         for (int i = 0; i < sources.Count; ++i)
         {
-            index = rd.Next(0, sources.Count - 1);
+            index = rd.Next(i, sources.Count);
             if (index != i)
             {
                 temp = sources[i];
@@ -243,7 +243,7 @@ public class FenvaDexCommon
         {
             for (int i = 0; i < _backList.Count; i++)
             {
-                for (int j = 0; j < _backGLlist.Count; j++)
+                for (int j = 0; j < _backGLlist[i]; j++)
                 {
                     _glList.Add(_backList[i]);
                 }
