@@ -83,9 +83,9 @@ public class NewGuideNavNode : MonoBehaviour {
     
     private void RmNavNodeFromDic()
     {
-        // Removes by name even if another node owns that entry, so destroying a duplicate can drop
-        // the registered one.
-        if (guideNavNodeDic.ContainsKey(guideName))
+        // Removes the entry only when this node owns it, so destroying a duplicate keeps the
+        // registered one.
+        if (guideNavNodeDic.ContainsKey(guideName) && ReferenceEquals(guideNavNodeDic[guideName], this))
         {
             guideNavNodeDic.Remove(guideName);
         }
