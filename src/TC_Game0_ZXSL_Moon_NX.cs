@@ -23,6 +23,7 @@ public class TC_Game0_ZXSL_Moon_NX : MonoBehaviour
 
     int[] clickCount = new int[3];
     int dir;
+    bool solved;
 
     public void OpenWindow(System.Action ac)
     {
@@ -73,12 +74,17 @@ public class TC_Game0_ZXSL_Moon_NX : MonoBehaviour
             .OnComplete(() =>
             {
                 clickCount[index]++;
+                if (solved)
+                {
+                    return;
+                }
                 yunImage[index].raycastTarget = true;
 
                 // Solved after at least 4, 3 and 5 pushes on clouds 0, 1 and 2; all clouds then
                 // stop taking taps.
                 if (clickCount[0] >= 4 && clickCount[1] >= 3 && clickCount[2] >= 5)
                 {
+                    solved = true;
                     for (int i = 0; i < yunImage.Length; i++)
                     {
                         yunImage[i].raycastTarget = false;
