@@ -188,10 +188,7 @@ public class TC_Game1_CiZuan_BELVEVO : BaseGamePanel
             btns[i].enabled = false;
         }
         smallCircle.DOLocalRotate(endEular, 0.5f, RotateMode.Fast).SetEase(Ease.InQuad);
-        zhuzi.DOLocalRotate(endEular, 0.5f, RotateMode.Fast).SetEase(Ease.InQuad).OnComplete(() =>
-        {
-            CloseWindow();
-        });
+        zhuzi.DOLocalRotate(endEular, 0.5f, RotateMode.Fast).SetEase(Ease.InQuad);
 
         return true;
     }
