@@ -25,7 +25,9 @@ public class TC_Game1_ZX_LS : BaseGamePanel
     {
         base.OpenGameWindow(action);
         InitGameData();
-        // Listeners are added on every open, so reopening stacks duplicate handlers.
+        // Listeners are cleared and re-added on every open.
+        stop_btn.onClick.RemoveAllListeners();
+        next_btn.onClick.RemoveAllListeners();
         stop_btn.onClick.AddListener(() =>
         {
             if (isComplete) return;
@@ -118,7 +120,7 @@ public class TC_Game1_ZX_LS : BaseGamePanel
     public void UpdateNextState()
     {
         //绿色范围
-        float angle = pointer.transform.localEulerAngles.z - rotate;
+        float angle = Mathf.DeltaAngle(rotate, pointer.transform.localEulerAngles.z);
         if (angle > -10 && angle < 15)
         {
             if (!next_btn.gameObject.activeSelf)
