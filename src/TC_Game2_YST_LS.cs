@@ -119,8 +119,8 @@ public class TC_Game2_YST_LS : BaseGamePanel
             item.DOMove(bucket.transform.GetChild(0).position, 0.5f);
             item.DOScale(new Vector3(0, 0, 0), 0.5f);
             var item_comp = item.GetComponent<Game2_Item_YST_LS>();
-            // A mismatched weight opens the failure chain, but the item still tweens away and its
-            // weight is still added to the total below.
+            // A mismatched weight opens the failure chain, but the item still tweens away; only
+            // matching weights are added to the total below.
             if (item_comp.weight != need_weights[item_comp.item_id])
             {
                 MonoSingleton<LevelCommonEffectMgr>.Instance.GetChallangeFailTC_YJTc().OpenWindow(delegate
@@ -138,7 +138,8 @@ public class TC_Game2_YST_LS : BaseGamePanel
             // The total is only updated after 0.6s, just past the 0.5s move and scale tweens.
             var timeTween = HCUtils.TimeTween(0.6f, null, delegate
             {
-                total_weight += item_comp.weight;
+                if (item_comp.weight == need_weights[item_comp.item_id])
+                    total_weight += item_comp.weight;
                 // The match is exact, so a total that overshoots 100 never completes.
                 if (total_weight == 100)
                 {
