@@ -200,7 +200,7 @@ public class TC_Game3_LWY_BELVEVO : BaseGamePanel
             }
             HCUtils.TimeTween(0.35f,null,()=>
             {
-                HCUtils.Show(skipButton.gameObject);
+                if(person != null)HCUtils.Show(skipButton.gameObject);
             });
         }
     }
@@ -522,6 +522,13 @@ public class TC_Game3_LWY_BELVEVO : BaseGamePanel
         bangfei.Init_Chat(true,"我...我们闹着玩儿呢");
         // grid[41] is cell [5,6], the goal.
         person.position = grid[41].position;
+        indexX = 5;
+        indexY = 6;
+        HCUtils.Hide(arrUp.gameObject);
+        HCUtils.Hide(arrDown.gameObject);
+        HCUtils.Hide(arrLeft.gameObject);
+        HCUtils.Hide(arrRight.gameObject);
+        person = null;
         prop.Show();
         HCUtils.Hide(dialogPanel.gameObject);
         dialogPanel.transform.localScale = Vector2.zero;

@@ -666,6 +666,11 @@ public class CityBelvevoYclTests
         Assert.True(City.On(t.finishElement.MainObj));
         Assert.Equal(g.grid[41].position, person.position);
         Assert.True(City.Reward(t));
+        g.CloseWindow();
+        EngineLoop.Run(1f);
+        LevelScene.Level.Click_OpenGamePanel(4);
+        EngineLoop.Run(1f);
+        Assert.True(City.On(g.main) && !City.On(g.skipButton));
     }
 
     [Fact]
@@ -686,7 +691,7 @@ public class CityBelvevoYclTests
         var lwy = Lwy(out var t);
         Press(lwy.skipButton);
         EngineLoop.Run(1f);
-        Assert.True(City.On(t.finishElement.MainObj) && !City.On(lwy.dialogPanel));
+        Assert.True(City.On(t.finishElement.MainObj) && !City.On(lwy.dialogPanel) && !City.On(lwy.arrUp));
         Assert.True(City.Reward(t));
 
         var rczb = Rczb();
