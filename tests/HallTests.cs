@@ -4,14 +4,14 @@ using UnityEngine.AddressableAssets;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The hall (issue 4) and its city map (issue 5).</summary>
+/// <summary>The hall and its city map.</summary>
 public class HallTests
 {
     private static AudioSource Music => GameConfig.Instance.GetComponents<AudioSource>()[0];
     private static PlayerDataAsset Player => HallScene.Save.localSaveStruct.PlayerDataAsset;
     private static bool Click(Component c) => EngineLoop.Click(c.gameObject);
 
-    // ---------- issue 4: the hall ----------
+    // ---------- the hall ----------
 
     [Fact]
     public void HallStartsOnTheSavedPageAndSwitchingAreaSavesIt()
@@ -296,7 +296,7 @@ public class HallTests
         Assert.True(HallScene.Shown(HallScene.Windows.GetTipsWindow()));
     }
 
-    // ---------- issue 5: the city map ----------
+    // ---------- the city map ----------
 
     private static LevleModuelService City(int id) => HallScene.Hall._ChooseLevelsService.GetLevelMoudleServices[id];
 

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Hall windows on the hall scene: daily sign-in (issue 6), warehouse and purchasing (issue 7).</summary>
+/// <summary>Hall windows on the hall scene: daily sign-in, warehouse and purchasing.</summary>
 public class HallWindowsTests
 {
     private static LocalSaveStruct Save => HallScene.Save.localSaveStruct;
@@ -14,7 +14,7 @@ public class HallWindowsTests
     private static TipsWindow Dialog => HallScene.Windows._tipsWindow;
     private static bool Click(Component c) => EngineLoop.Click(c.gameObject);
 
-    // ---------- issue 6: daily sign-in ----------
+    // ---------- daily sign-in ----------
 
     private const string Daily = HallScene.Root + "/Windows/DailyGet";
 
@@ -189,7 +189,7 @@ public class HallWindowsTests
         Assert.Equal((false, true), (lamp.obj1.activeSelf, lamp.obj2.activeSelf));
     }
 
-    // ---------- issue 7: warehouse and purchasing ----------
+    // ---------- warehouse and purchasing ----------
 
     /// <summary>The warehouse window, opened by the studio's warehouse button, over a save holding the given items.</summary>
     private static WareHourseWindow Warehouse(int gold, params int[] idCount)

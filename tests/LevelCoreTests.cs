@@ -287,7 +287,7 @@ public class LevelCoreTests
         Assert.Equal(0, clicks);
     }
 
-    // ---- issue 9: level extras ----
+    // ---- level extras ----
 
     [Fact]
     public void HandBookShowsTheMapSpecialtiesAndSouvenirsAndCloses()
