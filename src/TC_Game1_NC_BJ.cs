@@ -167,12 +167,12 @@ public class TC_Game1_NC_BJ : BaseGamePanel
         HCUtils.Show(readyState_C[index]); HCUtils.Show(readyState_M[clickTimes]);
 
         var seq = DOTween.Sequence();
-        var seq1=seq.InsertCallback(0.3f, () =>
+        seq.InsertCallback(0.3f, () =>
           {
               HCUtils.Hide(readyState_C[index]); HCUtils.Hide(readyState_M[clickTimes]);
               HCUtils.Show(qipaoState_C[index]); HCUtils.Show(qipaoState_M[clickTimes]);
           });
-        var seq2=seq.InsertCallback(0.6f, () =>
+        seq.InsertCallback(0.6f, () =>
             {
                 HCUtils.Hide(qipaoState_C[index]); HCUtils.Hide(qipaoState_M[clickTimes]);
                 HCUtils.Show(runningState_C[index]); HCUtils.Show(runningState_M[clickTimes]);

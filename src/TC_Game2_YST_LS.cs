@@ -136,7 +136,7 @@ public class TC_Game2_YST_LS : BaseGamePanel
                 },"这味道很奇怪");
             }
             // The total is only updated after 0.6s, just past the 0.5s move and scale tweens.
-            var timeTween = HCUtils.TimeTween(0.6f, null, delegate
+            HCUtils.TimeTween(0.6f, null, delegate
             {
                 if (item_comp.weight == need_weights[item_comp.item_id])
                     total_weight += item_comp.weight;
