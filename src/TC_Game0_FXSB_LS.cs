@@ -40,11 +40,11 @@ public class TC_Game0_FXSB_LS : BaseGamePanel
         if (!isCanClick) return;
         isCanClick = false;
         Text pwd = pwd_btns[clickIdx].transform.GetChild(0).GetComponent<Text>();
-        int y = int.Parse(pwd.text);
-        y++;
+        int digit = int.Parse(pwd.text);
+        digit++;
         // Digits wrap 9 -> 0.
-        y = y > 9 ? 0 : y;
-        pwd.text = y.ToString();
+        digit = digit > 9 ? 0 : digit;
+        pwd.text = digit.ToString();
         CheckResult();
     }
     private void CheckResult()

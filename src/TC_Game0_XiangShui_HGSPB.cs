@@ -174,9 +174,9 @@ public class TC_Game0_XiangShui_HGSPB : BaseGamePanel
                     Transform temp = content.GetChild(synthesisList[j]);
                     if (temp.gameObject.activeSelf)
                     {
-                        int idx1 = t.GetComponent<Game0_XiangShui_Item>().PicType;
-                        int idx2 = temp.GetComponent<Game0_XiangShui_Item>().PicType;
-                        if (idx1 == idx2)
+                        int type1 = t.GetComponent<Game0_XiangShui_Item>().PicType;
+                        int type2 = temp.GetComponent<Game0_XiangShui_Item>().PicType;
+                        if (type1 == type2)
                         {
                             return;
                         }

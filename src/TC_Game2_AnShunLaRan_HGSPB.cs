@@ -81,8 +81,8 @@ public class TC_Game2_AnShunLaRan_HGSPB : BaseGamePanel
             return;
         }
         isSeleted = false;
-        Transform transform = content.GetChild(select_idx);
-        transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        Transform item = content.GetChild(select_idx);
+        item.localScale = new Vector3(0.5f, 0.5f, 0.5f);
         bool isTrue = false;
         if(targetNum == 1)
         {
@@ -108,7 +108,7 @@ public class TC_Game2_AnShunLaRan_HGSPB : BaseGamePanel
         {
             // The matching shadow in content1 is hidden and the item snaps to its position.
             HCUtils.Hide(content1.GetChild(select_idx));
-            transform.localPosition = content1.GetChild(select_idx).localPosition;
+            item.localPosition = content1.GetChild(select_idx).localPosition;
             select_idx--;
             // Placing the item at index 0 reveals the phone.
             if (select_idx < 0)

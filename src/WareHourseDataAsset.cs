@@ -49,12 +49,12 @@ public class WareHourseDataAsset : BaseLocalData
     /// </summary>
     private int GetAllCount()
     {
-        int t_index = 0;
+        int total = 0;
         for (int i = 0; i < curObtainWoodsCount.Count; i++)
         {
-            t_index += curObtainWoodsCount[i];
+            total += curObtainWoodsCount[i];
         }
-        return t_index;
+        return total;
     }
 
     /// <summary>
@@ -165,10 +165,10 @@ public class WareHourseDataAsset : BaseLocalData
         curObtainWoodsCount.Clear();
         for (int i = 0; i < curObtainWoodsID.Count; i++)
         {
-            int idex;
-            if (_tempDic.TryGetValue(curObtainWoodsID[i], out idex))
+            int count;
+            if (_tempDic.TryGetValue(curObtainWoodsID[i], out count))
             {
-                curObtainWoodsCount.Add(idex);
+                curObtainWoodsCount.Add(count);
             }
         }
     }

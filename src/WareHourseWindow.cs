@@ -178,12 +178,12 @@ public class WareHourseWindow : HallWindowBase
     /// </summary>
     public int WareHourseAlreadyOccupied()
     {
-        int k = 0;
+        int total = 0;
         for (int i = 0; i < _wareHourseData.CurObtainWoodsCount.Count; i++)
         {
-            k += _wareHourseData.CurObtainWoodsCount[i];
+            total += _wareHourseData.CurObtainWoodsCount[i];
         }
-        return k;
+        return total;
     }
     public int WareHourseAllCount()
     {
