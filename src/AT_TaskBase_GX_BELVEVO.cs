@@ -37,11 +37,11 @@ public class AT_TaskBase_GX_BELVEVO : AT_TaskBase
 		// Flight time falls by one second for each step below index 2, so the order of tapping
 		// decides whether they land together. With endTime 3, index 0 flies for 1s and index 2 for
 		// 3s.
-		this.hudie[clickItemIndex].transform.DOLocalMove(this.pos.position, this.endTime - 1f * (float)(2 - clickItemIndex), false).SetEase(Ease.Linear).OnComplete(delegate()
+		this.hudie[clickItemIndex].transform.DOLocalMove(this.pos.position, this.endTime - 1f * (2 - clickItemIndex), false).SetEase(Ease.Linear).OnComplete(delegate()
 		{
 			this.isGameOver(clickItemIndex);
 		});
-		Debug.Log(this.endTime - 0.8f * (float)(2 - clickItemIndex));
+		Debug.Log(this.endTime - 0.8f * (2 - clickItemIndex));
 	}
 
 	private void isGameOver(int clickItemIndex)
