@@ -59,8 +59,7 @@ public class AT_IssueTask_YJSXD_HYS : AT_IssueTask
                 // Items begin cycling only after the trigger succeeds.
                 for(int i=0;i<ATelements.Count;i++)
                 {
-                    int temp = i;
-                    ((AT_TaskItem_YSJXD_HYS)ATelements[temp]).Play();
+                    ((AT_TaskItem_YSJXD_HYS)ATelements[i]).Play();
                 }
 
                 HCUtils.Show(scoreObj);
@@ -99,8 +98,7 @@ public class AT_IssueTask_YJSXD_HYS : AT_IssueTask
             {
                 for (int i = 0; i < ATelements.Count; i++)
                 {
-                    int temp = i;
-                    ((AT_TaskItem_YSJXD_HYS)ATelements[temp]).Stop();
+                    ((AT_TaskItem_YSJXD_HYS)ATelements[i]).Stop();
                 }
 
                 CompleteTask(Vector3.zero);
@@ -110,8 +108,7 @@ public class AT_IssueTask_YJSXD_HYS : AT_IssueTask
         {
             for (int i = 0; i < ATelements.Count; i++)
             {
-                int temp = i;
-                ((AT_TaskItem_YSJXD_HYS)ATelements[temp]).Stop();
+                ((AT_TaskItem_YSJXD_HYS)ATelements[i]).Stop();
             }
             // Hide skip during the fail and retry windows; GameAgain shows it again.
             if (tc_YJSXD.skipButton.gameObject.activeSelf)
@@ -138,8 +135,7 @@ public class AT_IssueTask_YJSXD_HYS : AT_IssueTask
     {
         for (int i = 0; i < ATelements.Count; i++)
         {
-            int temp = i;
-            ((AT_TaskItem_YSJXD_HYS)ATelements[temp]).Play();
+            ((AT_TaskItem_YSJXD_HYS)ATelements[i]).Play();
         }
         // The retry resets the score to zero; the items restart first, then the display is
         // cleared.
@@ -185,8 +181,7 @@ public class AT_IssueTask_YJSXD_HYS : AT_IssueTask
     {
         for (int i = 0; i < ATelements.Count; i++)
         {
-            int temp = i;
-            ((AT_TaskItem_YSJXD_HYS)ATelements[temp]).Stop();
+            ((AT_TaskItem_YSJXD_HYS)ATelements[i]).Stop();
         }
         CompleteTask(Vector3.zero);
     }

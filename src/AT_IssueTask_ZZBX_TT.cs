@@ -28,8 +28,7 @@ public class AT_IssueTask_ZZBX_TT : AT_IssueTask
         {
             for (int i = 0; i < tapes.Count; i++)
             {
-                Transform _transform = tapes[i];
-                HCUtils.Show(_transform);
+                HCUtils.Show(tapes[i]);
             }
         }
     }

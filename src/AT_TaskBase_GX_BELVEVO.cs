@@ -46,8 +46,7 @@ public class AT_TaskBase_GX_BELVEVO : AT_TaskBase
 
 	private void isGameOver(int clickItemIndex)
 	{
-		int num = this.sum + 1;
-		this.sum = num;
+		this.sum++;
 		HCUtils.TimeTween(1f, delegate
 		{
 			this.shu.animation.Play(null, -1);

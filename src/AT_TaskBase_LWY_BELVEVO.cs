@@ -15,8 +15,7 @@ public class AT_TaskBase_LWY_BELVEVO : AT_TaskBase
 			{
 				this.ClickAchieveItem(i);
 			});
-			int num = i;
-			i = num + 1;
+			i++;
 		}
 	}
 
