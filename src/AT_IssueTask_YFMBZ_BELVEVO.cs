@@ -86,9 +86,9 @@ public class AT_IssueTask_YFMBZ_BELVEVO : AT_IssueTask
 
 	private void SetStr()
 	{
-		string text = HCUtils.AddRichColor(this.zulian + "/" + 2, "8C1111");
-		string text2 = HCUtils.AddRichColor(this.chuntong + "/" + 3, "8C1111");
-		this.triggerChatStr = "造纸工具还差竹帘" + text + "，舂桶" + text2 + "。";
+		string zulianText = HCUtils.AddRichColor(this.zulian + "/" + 2, "8C1111");
+		string chuntongText = HCUtils.AddRichColor(this.chuntong + "/" + 3, "8C1111");
+		this.triggerChatStr = "造纸工具还差竹帘" + zulianText + "，舂桶" + chuntongText + "。";
 		this.triggerChatStr = this.StrCutLine(this.triggerChatStr);
 	}
 
@@ -96,20 +96,20 @@ public class AT_IssueTask_YFMBZ_BELVEVO : AT_IssueTask
 	{
 		// Counting only characters from this sentence keeps colour tags and numbers out of the
 		// eight-character wrap.
-		string text = "造纸工具还差竹帘，舂桶。";
-		int num = 0;
+		string countedChars = "造纸工具还差竹帘，舂桶。";
+		int lineCount = 0;
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		for (int i = 0; i < _headStr.Length; i++)
 		{
 			stringBuilder.Append(_headStr[i]);
-			if (text.Contains(_headStr[i].ToString()))
+			if (countedChars.Contains(_headStr[i].ToString()))
 			{
-				num++;
+				lineCount++;
 			}
 			// After each eighth counted character a newline is added and the count resets.
-			if (num != 0 && num % 8 == 0 && num != _headStr.Length - 1)
+			if (lineCount != 0 && lineCount % 8 == 0 && lineCount != _headStr.Length - 1)
 			{
-				num = 0;
+				lineCount = 0;
 				stringBuilder.Append("\n");
 			}
 		}

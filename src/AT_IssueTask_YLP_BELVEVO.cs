@@ -9,16 +9,16 @@ public class AT_IssueTask_YLP_BELVEVO : AT_IssueTask
 	{
 		base.InitTask();
 		this.sortIndex = new List<int>();
-		int num = 0;
+		int pickedCount = 0;
 		// Builds a random order of the sprite indices without repeats by drawing until every index
 		// has been picked once.
-		while (num < this.sprPaiBian.Length)
+		while (pickedCount < this.sprPaiBian.Length)
 		{
-			int num2 = UnityEngine.Random.Range(0, this.sprPaiBian.Length);
-			if (!this.sortIndex.Contains(num2))
+			int randomIndex = UnityEngine.Random.Range(0, this.sprPaiBian.Length);
+			if (!this.sortIndex.Contains(randomIndex))
 			{
-				this.sortIndex.Add(num2);
-				num++;
+				this.sortIndex.Add(randomIndex);
+				pickedCount++;
 			}
 		}
 		// Makes sure index 1 is never in the first slot by swapping it into the second; this needs
@@ -67,11 +67,11 @@ public class AT_IssueTask_YLP_BELVEVO : AT_IssueTask
 			this.lastPaiBian = null;
 			return;
 		}
-		int index = this.lastPaiBian.index;
-		int index2 = thisPaibian.index;
+		int lastIndex = this.lastPaiBian.index;
+		int thisIndex = thisPaibian.index;
 		// Two boards swap by exchanging their index and sprite; SetImage also resets scale to one.
-		this.lastPaiBian.SetImage(index2, this.sprPaiBian[index2]);
-		thisPaibian.SetImage(index, this.sprPaiBian[index]);
+		this.lastPaiBian.SetImage(thisIndex, this.sprPaiBian[thisIndex]);
+		thisPaibian.SetImage(lastIndex, this.sprPaiBian[lastIndex]);
 		this.lastPaiBian.transform.DOScale(1f, 0.5f).SetEase(Ease.InQuad);
 		this.lastPaiBian = null;
 		if (this.IsGameOver())

@@ -21,9 +21,9 @@ public class AT_IssueTask_YZGQJ_NX : AT_IssueTask
             {
                 // The collect box decides whether this task can be taken; on refusal the tap falls
                 // through to FailToCLick.
-                bool flag = LevelSceneMananger.Instance.CollectBox.ClickATTask(this,
+                bool isAccepted = LevelSceneMananger.Instance.CollectBox.ClickATTask(this,
                     GetTaskCountInfo(false));
-                if (flag)
+                if (isAccepted)
                 {
                     TriggerTask();
                     triggerEle.TriggerGame();

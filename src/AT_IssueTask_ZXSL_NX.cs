@@ -49,9 +49,9 @@ public class AT_IssueTask_ZXSL_NX : AT_IssueTask
 
             if (!isTaskTrigger)
             {
-                bool flag = LevelSceneMananger.Instance.CollectBox.ClickATTask(this,
+                bool isAccepted = LevelSceneMananger.Instance.CollectBox.ClickATTask(this,
                     GetTaskCountInfo(false));
-                if (flag)
+                if (isAccepted)
                 {
                     TriggerTask();
                     triggerEle.TriggerGame();

@@ -99,18 +99,18 @@ public class AT_TaskBase_FC_LJS : AT_TaskBase
             nineTran[alreadyOnCheckedIndex].localPosition = nineTran[index].localPosition;
             nineTran[index].localPosition = cachePos;
         }
-        int isTrue = 0;
+        int inPlaceCount = 0;
         // Solved means all 9 tiles sit exactly at their recorded home positions; the check
         // compares Vector3 values directly.
         for (int i = 0; i < nineTran.Length; i++)
         {
             if (nineTran[i].localPosition == ninePos[i])
             {
-                isTrue++;
+                inPlaceCount++;
             }
         }
 
-        if (isTrue==9)
+        if (inPlaceCount==9)
         {
             for (int i = 0; i < elementContent.Length; i++)
             {

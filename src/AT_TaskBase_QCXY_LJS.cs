@@ -16,8 +16,8 @@ public class AT_TaskBase_QCXY_LJS : AT_TaskBase
     public ElementContent elementContent;
     void Start()
     {
-        int cishu = UnityEngine.Random.Range(30, 60);
-        caiyun.DOLocalMoveX(10f, 35f).SetDelay(cishu);
+        int delay = UnityEngine.Random.Range(30, 60);
+        caiyun.DOLocalMoveX(10f, 35f).SetDelay(delay);
         elementContent.AddL_ClickAction(() => 
         {
             if (!MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo()[14])

@@ -25,30 +25,30 @@ public class Cheat : MonoBehaviour
     /// </summary>
     public void Z1_BtnCLick_GoldCHnage()
     {
-        int num=HCUtils.StringToInt(inputGold.text);
-        DataManager.Instance.localSaveStruct.PlayerDataAsset.GoldCount =num;
+        int gold=HCUtils.StringToInt(inputGold.text);
+        DataManager.Instance.localSaveStruct.PlayerDataAsset.GoldCount =gold;
 
-        TipsMgr.Instance.GetTipsFc().OpenWindow(string.Format("修改金币为{0}", num), false);
+        TipsMgr.Instance.GetTipsFc().OpenWindow(string.Format("修改金币为{0}", gold), false);
     }
 
     public void Z2_BtnCLick_StreChange()
     {
 
-        int num = HCUtils.StringToInt(input_Stre.text);
-        DataManager.Instance.localSaveStruct.PlayerDataAsset.PhysicalStrengthCount = num;
+        int strength = HCUtils.StringToInt(input_Stre.text);
+        DataManager.Instance.localSaveStruct.PlayerDataAsset.PhysicalStrengthCount = strength;
 
-        TipsMgr.Instance.GetTipsFc().OpenWindow(string.Format("修改体力为{0}", num), false);
+        TipsMgr.Instance.GetTipsFc().OpenWindow(string.Format("修改体力为{0}", strength), false);
 
     }
 
 
     public void Z3_ChangeSouSingle()
     {
-        int num = HCUtils.StringToInt(input_Sou.text);
+        int baseSouID = HCUtils.StringToInt(input_Sou.text);
         // The typed number is a base souvenir ID, which is split into a city ID and the index
         // relative to that city.
-        int city = HCUtils.BaseRelativeIDGetCityID(num, true);
-        int relitveCity = HCUtils.ConvertToRelativeID(num, city, true);
+        int city = HCUtils.BaseRelativeIDGetCityID(baseSouID, true);
+        int relitveCity = HCUtils.ConvertToRelativeID(baseSouID, city, true);
 
         DataManager.Instance.localSaveStruct.LevelDataAsset.GetLevelDataForID(city).SouvenirIsGet[relitveCity] = toggle.isOn;
 
