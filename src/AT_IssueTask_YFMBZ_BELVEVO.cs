@@ -97,19 +97,19 @@ public class AT_IssueTask_YFMBZ_BELVEVO : AT_IssueTask
 		// Counting only characters from this sentence keeps colour tags and numbers out of the
 		// eight-character wrap.
 		string countedChars = "造纸工具还差竹帘，舂桶。";
-		int lineCount = 0;
+		int charsInLine = 0;
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		for (int i = 0; i < _headStr.Length; i++)
 		{
 			stringBuilder.Append(_headStr[i]);
 			if (countedChars.Contains(_headStr[i].ToString()))
 			{
-				lineCount++;
+				charsInLine++;
 			}
 			// After each eighth counted character a newline is added and the count resets.
-			if (lineCount != 0 && lineCount % 8 == 0 && lineCount != _headStr.Length - 1)
+			if (charsInLine != 0 && charsInLine % 8 == 0 && charsInLine != _headStr.Length - 1)
 			{
-				lineCount = 0;
+				charsInLine = 0;
 				stringBuilder.Append("\n");
 			}
 		}
