@@ -66,7 +66,7 @@ public class HallTimeService : Singleton<HallTimeService>
         // Starting the epoch at 08:00 gives the wall-clock time in UTC+8. The returned DateTime
         // has Kind Unspecified.
         DateTime datetimeStart = new DateTime(1970, 1, 1, 8, 0, 0);//Unix时间戳从1970年1月1日00:00:00开始 时区+8
-        return datetimeStart.AddSeconds((double)_timestamp);
+        return datetimeStart.AddSeconds(_timestamp);
     }
 
     /// <summary>

@@ -8,12 +8,12 @@ public class LevelSceneMananger_TT : LevelSceneMananger
     public override void AddLevelCommomHandel(Action aa)
     {
         // aa only runs if the Addressables load succeeds; on failure it is never called.
-        _levlecommonObjHander.Completed += new Action<AsyncOperationHandle<GameObject>>((AsyncOperationHandle<GameObject> handle) =>
+        _levlecommonObjHander.Completed += (AsyncOperationHandle<GameObject> handle) =>
         {
             if (_levlecommonObjHander.Status == AsyncOperationStatus.Succeeded)
             {
                 aa?.Invoke();
             }
-        });
+        };
     }
 }
