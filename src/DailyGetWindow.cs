@@ -289,9 +289,7 @@ public class DailyGetWindow : HallWindowBase
                     else
                     {
                         float temp1 = img_Progress.rectTransform.sizeDelta.x;
-                        float temp2 = 0;
-                       
-                        temp2 = BaseSinIndaysGetProgress(signInDays);
+                        float temp2 = BaseSinIndaysGetProgress(signInDays);
                         DOTween.To(() => temp1,
                             x => temp1 = x,
                             temp2,

@@ -159,9 +159,8 @@ public abstract class ItemAni : MonoBehaviour
     {
         StopCoroutine("DeleyTime");
         int _t1 = _startStr;
-        int _end = _endStr;
         // This tween is not stored in _seq, so Die and Break do not stop it.
-        DOTween.To(() => _t1, (xx) => _t1 = xx, _end, _durltime).OnUpdate(() =>
+        DOTween.To(() => _t1, (xx) => _t1 = xx, _endStr, _durltime).OnUpdate(() =>
          {
              _text.text = _t1.ToString();
 

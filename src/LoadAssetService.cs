@@ -36,13 +36,11 @@ public static class LoadAssetService
     }
     public static AsyncOperationHandle<ScriptableObject> LoadCFG(string _assetName)
     {
-        AsyncOperationHandle<ScriptableObject> _loadcfgHandler1 = Addressables.LoadAssetAsync<ScriptableObject>(_assetName);
-        return _loadcfgHandler1;
+        return Addressables.LoadAssetAsync<ScriptableObject>(_assetName);
     }
 
     public static AsyncOperationHandle<AudioClip> LoadAudioClip(string _clipName)
     {
-        AsyncOperationHandle<AudioClip> _loadAudioClipHandler = Addressables.LoadAssetAsync<AudioClip>(_clipName);
-        return _loadAudioClipHandler;
+        return Addressables.LoadAssetAsync<AudioClip>(_clipName);
     }
 }
