@@ -91,7 +91,7 @@ public class LevelChooseWindow : HallWindowBase
         specialGetID.Sort();
         // Eight specialty slots per level. ConvertToAbsoluteID maps the slot to a sprite and
         // collected ID.
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < HCUtils.SpecialtyCountPerCity; i++)
         {
             int id = HCUtils.ConvertToAbsoluteID(i, nowShowLevelID);
             if (specialGetID.Contains(id))
@@ -113,7 +113,7 @@ public class LevelChooseWindow : HallWindowBase
         for (int i = 0;i < souvenirItem.Count;i++)
         {
             // Souvenir IDs are allotted 15 per level. Level 2, slot 0 gives ID 30.
-            idList.Add(i + 15 * nowShowLevelID);
+            idList.Add(i + HCUtils.SouvenirCountPerCity * nowShowLevelID);
         }
 
         for (int i = 0;i < souvenirItem.Count; i++)
