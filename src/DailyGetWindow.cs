@@ -155,10 +155,10 @@ public class DailyGetWindow : HallWindowBase
     /// </summary>
     public void BtnCLick_OpenWindow_MuteAudio()
     {
-        bool a = _isPlayOpen;
+        bool wasPlayOpen = _isPlayOpen;
         _isPlayOpen = false;
         OpenWindow();
-        _isPlayOpen = a;
+        _isPlayOpen = wasPlayOpen;
     }
 
     /// <summary>
@@ -217,12 +217,12 @@ public class DailyGetWindow : HallWindowBase
     private IEnumerator Fly()
     {
         int count = 0;
-        int temp2 = result.Count - 1;
-        flyItems[temp2].PowerFly(result[temp2]);
+        int lastIndex = result.Count - 1;
+        flyItems[lastIndex].PowerFly(result[lastIndex]);
         yield return new WaitForSeconds(0.6f);
         DOTween.To(() => count,
             x => count = x,
-            result[temp2],
+            result[lastIndex],
             0.5f)
             .OnUpdate(() =>
             {
@@ -270,15 +270,15 @@ public class DailyGetWindow : HallWindowBase
                     int index = HCUtils.GetFirstNumIndexInList(signInDaysList,signInDays);
                     if (index != -1)
                     {
-                        float temp1 = img_Progress.rectTransform.sizeDelta.x;
+                        float barWidth = img_Progress.rectTransform.sizeDelta.x;
 
-                        DOTween.To(() => temp1,
-                           x => temp1 = x,
+                        DOTween.To(() => barWidth,
+                           x => barWidth = x,
                            progress[index],
                            0.5f)
                            .OnUpdate(() =>
                            {
-                               HCUtils.SetSizeDeltaX(img_Progress.rectTransform, temp1);
+                               HCUtils.SetSizeDeltaX(img_Progress.rectTransform, barWidth);
                            }).OnComplete(() =>
                            {
                                dayItem[index].SetCanGetState();
@@ -288,15 +288,15 @@ public class DailyGetWindow : HallWindowBase
                     }
                     else
                     {
-                        float temp1 = img_Progress.rectTransform.sizeDelta.x;
-                        float temp2 = BaseSinIndaysGetProgress(signInDays);
-                        DOTween.To(() => temp1,
-                            x => temp1 = x,
-                            temp2,
+                        float barWidth = img_Progress.rectTransform.sizeDelta.x;
+                        float targetWidth = BaseSinIndaysGetProgress(signInDays);
+                        DOTween.To(() => barWidth,
+                            x => barWidth = x,
+                            targetWidth,
                              0.2f)
                              .OnUpdate(() =>
                              {
-                                 HCUtils.SetSizeDeltaX(img_Progress.rectTransform, temp1);
+                                 HCUtils.SetSizeDeltaX(img_Progress.rectTransform, barWidth);
                              });
                     }
                     // Back comes back only after the last fly ends.
@@ -493,18 +493,18 @@ public class DailyGetWindow : HallWindowBase
         if (!MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset.IsCanSignIn_Daily)
         {
             
-            List<int> temp = MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset.LastSignInResult;
-            if (temp.Count != 0)
+            List<int> lastResult = MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset.LastSignInResult;
+            if (lastResult.Count != 0)
             {
-                int tempX = 1;
-                for (int i = 0; i < temp.Count; i++)
+                int product = 1;
+                for (int i = 0; i < lastResult.Count; i++)
                 {
-                    signRollItems[i].SetNum(temp[i]);
-                    tempX *= temp[i];
+                    signRollItems[i].SetNum(lastResult[i]);
+                    product *= lastResult[i];
                 }
-                HCUtils.DLog(tempX);
-                txt_Reward.text = tempX.ToString();
-                txt_PowerReward.text = temp[temp.Count - 1].ToString();
+                HCUtils.DLog(product);
+                txt_Reward.text = product.ToString();
+                txt_PowerReward.text = lastResult[lastResult.Count - 1].ToString();
             }
             
         }
@@ -602,11 +602,11 @@ public class DailyGetWindow : HallWindowBase
         result.Clear();
         int nowResult = 0;
 
-        int get = MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset.ContinueSignInDays;
-        get = Mathf.Clamp(get, 0, 6);
-        if (get == 5 || get == 6)
+        int streakDays = MonoSingleton<DataManager>.Instance.localSaveStruct.PlayerDataAsset.ContinueSignInDays;
+        streakDays = Mathf.Clamp(streakDays, 0, 6);
+        if (streakDays == 5 || streakDays == 6)
         {
-            if(get == 5)
+            if(streakDays == 5)
             {
                 List<int> day6List = sinInfo.day6List[Random.Range(0, sinInfo.day6List.Count)].dayInfo;
                 for (int i = 0; i < day6List.Count; i++)
@@ -625,7 +625,7 @@ public class DailyGetWindow : HallWindowBase
         }
         else
         {
-            for (int i = 0; i < get +1; i++)
+            for (int i = 0; i < streakDays +1; i++)
             {
                 nowResult = Random.Range(5, 10);
                 result.Add(nowResult);

@@ -143,11 +143,11 @@ public class Game0_JiNian1_TC : BaseGamePanel
 
                 // Both programmers' slots are looked up before writing, so the swap in poss is
                 // correct.
-                int num = poss.IndexOf(clickIdx);
-                int num2 = poss.IndexOf(selectedIdx);
+                int clickSlot = poss.IndexOf(clickIdx);
+                int selectedSlot = poss.IndexOf(selectedIdx);
                 
-                poss[num] = selectedIdx;
-                poss[num2] = clickIdx;
+                poss[clickSlot] = selectedIdx;
+                poss[selectedSlot] = clickIdx;
 
                 selectedIdx = -1;
                 CheckResult();

@@ -89,17 +89,17 @@ public class HallRoomSprite : MonoSingleton<HallRoomSprite>
 	// 国服纪念品图集id从42开始
 	public void InitSprite()
 	{
-		SpriteAtlas _spa1 = TryGetAltas("Altas_Specialty");
-		SpriteAtlas _spa2 = TryGetAltas("Altas_Souvenir");
-		SpriteAtlas _spa3 = TryGetAltas("Altas_Staff");
-		SpriteAtlas _spa4 = TryGetAltas("Altas_OrderHead");
-		SpriteAtlas _spa5 = TryGetAltas("Altas_SouHead");
+		SpriteAtlas _specialtyAtlas = TryGetAltas("Altas_Specialty");
+		SpriteAtlas _souvenirAtlas = TryGetAltas("Altas_Souvenir");
+		SpriteAtlas _staffAtlas = TryGetAltas("Altas_Staff");
+		SpriteAtlas _orderHeadAtlas = TryGetAltas("Altas_OrderHead");
+		SpriteAtlas _souHeadAtlas = TryGetAltas("Altas_SouHead");
 
-		FenvaDexCommon.DealWithSpriteAltasOrder(ref specialtySprites, _spa1, false);
-		FenvaDexCommon.DealWithSpriteAltasOrder(ref souvenirSprites, _spa2, false);
-		FenvaDexCommon.DealWithSpriteAltasOrder(ref staffSprites, _spa3, false);
-		FenvaDexCommon.DealWithSpriteAltasOrder(ref orderHeadSprites, _spa4, false);
-		FenvaDexCommon.DealWithSpriteAltasOrder(ref souHeadSprites, _spa5, true);
+		FenvaDexCommon.DealWithSpriteAltasOrder(ref specialtySprites, _specialtyAtlas, false);
+		FenvaDexCommon.DealWithSpriteAltasOrder(ref souvenirSprites, _souvenirAtlas, false);
+		FenvaDexCommon.DealWithSpriteAltasOrder(ref staffSprites, _staffAtlas, false);
+		FenvaDexCommon.DealWithSpriteAltasOrder(ref orderHeadSprites, _orderHeadAtlas, false);
+		FenvaDexCommon.DealWithSpriteAltasOrder(ref souHeadSprites, _souHeadAtlas, true);
 
 		// Each window is initialised and then closed at once, so it is ready but hidden when the
 		// hub first appears.

@@ -188,14 +188,14 @@ public class NewGuideMgr : MonoBehaviour
                 var levelMoudleServices = MonoSingleton<HallRoomService>.Instance._ChooseLevelsService.GetLevelMoudleServices;
                 for (int i = 0; i < levelMoudleServices.Count; i++)
                 {
-                    var LevleModuelService = levelMoudleServices[i];
-                    if (LevleModuelService._cityID == (int) LevelArchiveCity.神域)
+                    var moduleService = levelMoudleServices[i];
+                    if (moduleService._cityID == (int) LevelArchiveCity.神域)
                     {
                         try
                         {
                             // Registers the locked level button as a nav target by name; any
                             // failure, such as a missing component, is silently ignored.
-                            var navNode = LevleModuelService._lockObj.GetComponent<NewGuideNavNode>();
+                            var navNode = moduleService._lockObj.GetComponent<NewGuideNavNode>();
                             navNode.guideName = GuideNavNodeName.HALL_CHOOSE_SY;
                             // The dictionary keeps the first entry for a name, so a repeat call
                             // does not overwrite it.
