@@ -39,7 +39,7 @@ public class AT_IssueTask_BTJZ_NMG : AT_IssueTask
             NormalChatModel normalChatModel = MonoSingleton<PoolManager>.Instance.chatModel.Get<NormalChatModel>(MonoSingleton<LevelSceneMananger>.Instance.ChatModelMidTran);
             normalChatModel.chatStrDuringTime = 2f;
             normalChatModel.SetCutTextState(true);
-            normalChatModel.ShowChat(ATelements[0].ChatPos.position, chatStrs[0], (TweenCallback<NormalChatModel>)delegate (NormalChatModel mod)
+            normalChatModel.ShowChat(ATelements[0].ChatPos.position, chatStrs[0], delegate (NormalChatModel mod)
             {
                 isShowEagleChat = false;
                 mod.InPool();
@@ -83,7 +83,7 @@ public class AT_IssueTask_BTJZ_NMG : AT_IssueTask
             NormalChatModel normalChatModel = MonoSingleton<PoolManager>.Instance.chatModel.Get<NormalChatModel>(MonoSingleton<LevelSceneMananger>.Instance.ChatModelMidTran);
             normalChatModel.chatStrDuringTime = 2f;
             normalChatModel.SetCutTextState(true);
-            normalChatModel.ShowChat(ATelements[1].ChatPos.position, chatStrs[clickIdx], (TweenCallback<NormalChatModel>)delegate (NormalChatModel mod)
+            normalChatModel.ShowChat(ATelements[1].ChatPos.position, chatStrs[clickIdx], delegate (NormalChatModel mod)
             {
                 isShowFrogChat = false;
                 mod.InPool();

@@ -63,7 +63,7 @@ public class AT_IssueTask_BYH_NMG : AT_IssueTask
                     NormalChatModel normalChatModel = MonoSingleton<PoolManager>.Instance.chatModel.Get<NormalChatModel>(MonoSingleton<LevelSceneMananger>.Instance.ChatModelMidTran);
                     normalChatModel.chatStrDuringTime = 2f;
                     normalChatModel.SetCutTextState(true);
-                    normalChatModel.ShowChat(item.ChatPos.position, "看清楚是这个样子吗？", (TweenCallback<NormalChatModel>)delegate (NormalChatModel mod)
+                    normalChatModel.ShowChat(item.ChatPos.position, "看清楚是这个样子吗？", delegate (NormalChatModel mod)
                     {
                         mod.InPool();
                     }, null, 1, item.chatOffset);

@@ -73,7 +73,7 @@ public class AT_IssueTask_HD_NMG : AT_IssueTask
             isChatAni = true;
             NormalChatModel normalChatModel = MonoSingleton<PoolManager>.Instance.chatModel.Get<NormalChatModel>(MonoSingleton<LevelSceneMananger>.Instance.ChatModelMidTran);
             normalChatModel.chatStrDuringTime = 2f;
-            normalChatModel.ShowChat(triggerEle.ChatPos.position, triggerEle.chatStr, (TweenCallback<NormalChatModel>)delegate (NormalChatModel mod)
+            normalChatModel.ShowChat(triggerEle.ChatPos.position, triggerEle.chatStr, delegate (NormalChatModel mod)
             {
                 isChatAni = false;
                 mod.InPool();
