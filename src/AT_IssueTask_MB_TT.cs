@@ -29,8 +29,7 @@ public class AT_IssueTask_MB_TT : AT_IssueTask
         // shown again on load.
         if(MonoSingleton<LevelSceneMananger>.Instance.GetATAchieveIsCompleteInfo()[10])
         {
-            Transform _transform = biandan;
-            HCUtils.Show(_transform);
+            HCUtils.Show(biandan);
         }
     }
     protected override void ClickTriggerEle()
@@ -88,8 +87,7 @@ public class AT_IssueTask_MB_TT : AT_IssueTask
     public override void CompleteTask(Vector3 completePos)
     {
         base.CompleteTask(completePos);
-        Transform _trans = biandan;
-        HCUtils.Show(_trans);
+        HCUtils.Show(biandan);
     }
 
     

@@ -37,9 +37,8 @@ public class AT_IssueTask_SHHH_BJ : AT_IssueTask
     {
         for (int i = 0; i < randomArray.Length; i++)
         {
-            int temp = 0;
             int randomIndex = Random.Range(0, randomArray.Length);
-            temp = randomArray[i];
+            int temp = randomArray[i];
             randomArray[i] = randomArray[randomIndex];
             randomArray[randomIndex] = temp;
         }
