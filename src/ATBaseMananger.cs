@@ -14,7 +14,7 @@ public class ATBaseMananger : MonoBehaviour
         false,  false,  false,  false,  false,
         false,  false,  false,  false,  false,
     };
-    public AT_TaskBase[] baseItems = new AT_TaskBase[15];
+    public AT_TaskBase[] baseItems = new AT_TaskBase[HCUtils.SouvenirCountPerCity];
     public Sprite[] sprite_Achieve;
     public Sprite[] sprite_HeadIcon;
 
