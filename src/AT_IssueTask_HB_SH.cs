@@ -96,14 +96,14 @@ public class AT_IssueTask_HB_SH : AT_IssueTask
 
         // Win chance is 1 in randIndex: 1/9, then 1/8 and so on. randIndex never drops below 1, so
         // from then on every draw wins.
-        int num = Random.Range(0, randIndex);
+        int roll = Random.Range(0, randIndex);
         randIndex--;
         if (randIndex == 0)
         {
             randIndex = 1;
         }
 
-        if (num < 1)
+        if (roll < 1)
         {
             sprRender[index].sprite = doubleperson;
             return true;

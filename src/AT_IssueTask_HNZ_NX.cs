@@ -81,10 +81,10 @@ public class AT_IssueTask_HNZ_NX : AT_IssueTask
     }
     void SetStr()
     {
-        string str_2 = HCUtils.AddRichColor(count_ele[0] + "/" + 3, "8C1111");
-        string str_3 = HCUtils.AddRichColor(count_ele[1] + "/" + 3, "8C1111");
+        string muttonStr = HCUtils.AddRichColor(count_ele[0] + "/" + 3, "8C1111");
+        string steamedBunStr = HCUtils.AddRichColor(count_ele[1] + "/" + 3, "8C1111");
 
         // count_ele[1] is printed first and count_ele[0] second.
-        triggerChatStr = "今天我要去给未婚\n妻家送上催妆礼，\n需要蒸馍" + str_3 + "、羊\n肉" + str_2+ ",它们都用\n碗装起来了，帮我\n找找吧。"  ;
+        triggerChatStr = "今天我要去给未婚\n妻家送上催妆礼，\n需要蒸馍" + steamedBunStr + "、羊\n肉" + muttonStr+ ",它们都用\n碗装起来了，帮我\n找找吧。"  ;
     }
 }

@@ -34,17 +34,17 @@ public class AT_IssueTask_LHD_EMS : AT_IssueTask
         }
         // Tapping lamp i toggles its neighbours i-1 and i+1, never lamp i itself. The ends only
         // have one neighbour.
-        var idx1 = clickItemIndex - 1;
-        var idx2 = clickItemIndex + 1;
-        if (idx1>=0)
+        var prevIdx = clickItemIndex - 1;
+        var nextIdx = clickItemIndex + 1;
+        if (prevIdx>=0)
         {
-            var light = lights.GetChild(idx1).GetChild(1).gameObject;
+            var light = lights.GetChild(prevIdx).GetChild(1).gameObject;
             ChangeLightState(light);
         }
 
-        if (idx2<lights.childCount)
+        if (nextIdx<lights.childCount)
         {
-            var light = lights.GetChild(idx2).GetChild(1).gameObject;
+            var light = lights.GetChild(nextIdx).GetChild(1).gameObject;
             ChangeLightState(light);
         }
     }

@@ -77,10 +77,10 @@ public class AT_IssueTask_LSD_NX : AT_IssueTask
 
     void SetStr()
     {
-        string str_2 = HCUtils.AddRichColor(count_ele[0] + "/" + 5, "8C1111");
-        string str_3 = HCUtils.AddRichColor(count_ele[1] + "/" + 5, "8C1111");
+        string tamariskStr = HCUtils.AddRichColor(count_ele[0] + "/" + 5, "8C1111");
+        string poplarStr = HCUtils.AddRichColor(count_ele[1] + "/" + 5, "8C1111");
 
         // count_ele[1] is printed first and count_ele[0] second.
-        triggerChatStr = "听说胡杨" + str_3 + "，红\n柳"  + str_2 + "对保护环境\n有很好的效果。" ;
+        triggerChatStr = "听说胡杨" + poplarStr + "，红\n柳"  + tamariskStr + "对保护环境\n有很好的效果。" ;
     }
 }

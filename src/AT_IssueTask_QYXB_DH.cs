@@ -83,9 +83,9 @@ public class AT_IssueTask_QYXB_DH : AT_IssueTask
     void SetStr()
     {
         // Each target is fixed at 1. Collecting one rose, for example, shows "1/1".
-        string str1 = HCUtils.AddRichColor(count_ele[0] + "/" + 1.ToString(), "8C1111");
-        string str2 = HCUtils.AddRichColor(count_ele[1] + "/" + 1.ToString(), "8C1111");
-        string str3 = HCUtils.AddRichColor(count_ele[2] + "/" + 1.ToString(), "8C1111");
-        triggerChatStr = "做香包的材料没有了，\n可以麻烦你帮我找一下\n吗？我需要玫瑰" + str1 + "、丁\n香" + str2 + "、茉莉" + str3 + "。";
+        string roseStr = HCUtils.AddRichColor(count_ele[0] + "/" + 1.ToString(), "8C1111");
+        string cloveStr = HCUtils.AddRichColor(count_ele[1] + "/" + 1.ToString(), "8C1111");
+        string jasmineStr = HCUtils.AddRichColor(count_ele[2] + "/" + 1.ToString(), "8C1111");
+        triggerChatStr = "做香包的材料没有了，\n可以麻烦你帮我找一下\n吗？我需要玫瑰" + roseStr + "、丁\n香" + cloveStr + "、茉莉" + jasmineStr + "。";
     }
 }

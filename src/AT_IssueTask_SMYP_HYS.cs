@@ -95,10 +95,10 @@ public class AT_IssueTask_SMYP_HYS : AT_IssueTask
 
     private void SetStr()
     {
-        string temp1 = HCUtils.AddRichColor(rewapu + "/" + 2, "8C1111");
-        string temp2 = HCUtils.AddRichColor(kalongqin + "/" + 2, "8C1111");
-        string temp3 = HCUtils.AddRichColor(dapu + "/" + 2, "8C1111");
-        triggerChatStr = "我的乐器丢了帮我找找吧！热瓦普" + temp1 + "、卡龙琴" + temp2+"、达甫"+ temp3 + "。";
+        string rewapuStr = HCUtils.AddRichColor(rewapu + "/" + 2, "8C1111");
+        string kalongqinStr = HCUtils.AddRichColor(kalongqin + "/" + 2, "8C1111");
+        string dapuStr = HCUtils.AddRichColor(dapu + "/" + 2, "8C1111");
+        triggerChatStr = "我的乐器丢了帮我找找吧！热瓦普" + rewapuStr + "、卡龙琴" + kalongqinStr+"、达甫"+ dapuStr + "。";
         triggerChatStr = StrCutLine(triggerChatStr);
     }
 

@@ -82,17 +82,17 @@ public class AT_IssueTask_WZXB_BELVEVO : AT_IssueTask
 	{
 		// Each figure is shown out of one, so the bubble reads, for example, 1/1 once that
 		// villager's piece is found.
-		string text = HCUtils.AddRichColor(this.item[0] + "/" + 1, "8C1111");
-		string text2 = HCUtils.AddRichColor(this.item[1] + "/" + 1, "8C1111");
-		string text3 = HCUtils.AddRichColor(this.item[2] + "/" + 1, "8C1111");
+		string purpleStr = HCUtils.AddRichColor(this.item[0] + "/" + 1, "8C1111");
+		string redStr = HCUtils.AddRichColor(this.item[1] + "/" + 1, "8C1111");
+		string orangeStr = HCUtils.AddRichColor(this.item[2] + "/" + 1, "8C1111");
 		this.triggerChatStr = string.Concat(new string[]
 		{
 			"刚刚穿紫色",
-			text,
+			purpleStr,
 			"、红色",
-			text2,
+			redStr,
 			"、橘色",
-			text3,
+			orangeStr,
 			"大褂的阿姨们，说想买我的布，帮我找找她们吧。"
 		});
 		this.triggerChatStr = this.StrCutLine(this.triggerChatStr);
@@ -100,23 +100,23 @@ public class AT_IssueTask_WZXB_BELVEVO : AT_IssueTask
 
 	private string StrCutLine(string _headStr)
 	{
-		string text = "刚刚穿紫色、红色、橘色大褂的阿姨们，说想买我的布，帮我找找她们吧。";
-		int num = 0;
+		string sentenceStr = "刚刚穿紫色、红色、橘色大褂的阿姨们，说想买我的布，帮我找找她们吧。";
+		int charCount = 0;
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		for (int i = 0; i < _headStr.Length; i++)
 		{
 			stringBuilder.Append(_headStr[i]);
 			// Only characters from the plain sentence are counted, so the rich-colour tags and
 			// digits added by AddRichColor do not push the wrap point.
-			if (text.Contains(_headStr[i].ToString()))
+			if (sentenceStr.Contains(_headStr[i].ToString()))
 			{
-				num++;
+				charCount++;
 			}
 			// A line break goes in after every eighth counted character, then the count starts
 			// again.
-			if (num != 0 && num % 8 == 0 && num != _headStr.Length - 1)
+			if (charCount != 0 && charCount % 8 == 0 && charCount != _headStr.Length - 1)
 			{
-				num = 0;
+				charCount = 0;
 				stringBuilder.Append("\n");
 			}
 		}
