@@ -96,20 +96,20 @@ public class AT_IssueTask_YFMBZ_BELVEVO : AT_IssueTask
 	{
 		// Counting only characters from this sentence keeps colour tags and numbers out of the
 		// eight-character wrap.
-		string countedChars = "造纸工具还差竹帘，舂桶。";
-		int charsInLine = 0;
+		string sentenceStr = "造纸工具还差竹帘，舂桶。";
+		int charCount = 0;
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		for (int i = 0; i < _headStr.Length; i++)
 		{
 			stringBuilder.Append(_headStr[i]);
-			if (countedChars.Contains(_headStr[i].ToString()))
+			if (sentenceStr.Contains(_headStr[i].ToString()))
 			{
-				charsInLine++;
+				charCount++;
 			}
 			// After each eighth counted character a newline is added and the count resets.
-			if (charsInLine != 0 && charsInLine % 8 == 0 && charsInLine != _headStr.Length - 1)
+			if (charCount != 0 && charCount % 8 == 0 && charCount != _headStr.Length - 1)
 			{
-				charsInLine = 0;
+				charCount = 0;
 				stringBuilder.Append("\n");
 			}
 		}
