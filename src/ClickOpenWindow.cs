@@ -18,9 +18,9 @@ public class ClickOpenWindow : MonoBehaviour
 
     private void ClickToOpenWindow()
     {
-        // Clicking turns off the click box and hides the window if it is open. It never opens it.
+        // Clicking turns off the click box and shows the window if it is closed.
         elementContent.SetBoxState(false);
-        if (window.activeSelf)
-            HCUtils.Hide(window);
+        if (!window.activeSelf)
+            HCUtils.Show(window);
     }
 }

@@ -709,6 +709,20 @@ public class LevelCoreTests
     }
 
     [Fact]
+    public void ClickOpenWindowShowsItsWindowAndTurnsItsBoxOff()
+    {
+        LevelScene.Build();
+        var content = LevelScene.Clickable("Board");
+        Scene.Obj("Board/icon");
+        var window = Scene.Obj("Board/window");
+        window.SetActive(false);
+        Scene.Add<ClickOpenWindow>("Board");
+        LevelScene.Load();
+        LevelScene.Tap(content);
+        Assert.True(window.activeSelf && !content.Box2D.enabled);
+    }
+
+    [Fact]
     public void DragonBonesPlayForTheirTimeWithTheClickBoxOff()
     {
         LevelScene.Build();
