@@ -48,11 +48,11 @@ public class LevleAssetDownLoader : MonoBehaviour
             {
                 if (sizehandle.Result > 0)     //不为空   需要下载
                 {
-                    _actionNotNeed?.Invoke();
+                    _actionNeed?.Invoke();
                 }
                 else
                 {
-                    _actionNeed?.Invoke();
+                    _actionNotNeed?.Invoke();
                 }
 
             }

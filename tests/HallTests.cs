@@ -196,12 +196,13 @@ public class HallTests
         var loader = hall._ChooseLevelsService._firstModule._DownLoader;
         int ran = 0;
         loader.CheckIsNeedUpdate(() => ran++);
+        loader.CheckModuleState(null, () => ran++);     // nothing to download: the not-needed action
         Scene.Frames(2);
-        Assert.Equal(1, ran);
+        Assert.Equal(2, ran);
         Addressables.Offline = true;
         loader.CheckIsNeedUpdate(() => ran++);
         Scene.Frames(2);
-        Assert.Equal(1, ran);
+        Assert.Equal(2, ran);
         Assert.Equal(TipsInfo.assetError, HallScene.Toast);
     }
 
