@@ -173,9 +173,10 @@ public class FenvaDexCommon
         }
         else
         {
-            // Without repetition, this loop ends only if at least _RemoveCount distinct values
-            // remain. The enumeration order of the HashSet is not guaranteed.
-            while (_hs.Count < _RemoveCount)
+            // Without repetition, no more than the distinct values that remain can be drawn. The
+            // enumeration order of the HashSet is not guaranteed.
+            int _distinctCount = new HashSet<T>(_backList).Count;
+            while (_hs.Count < _RemoveCount && _hs.Count < _distinctCount)
             {
                 int _returnCount = UnityEngine.Random.Range(0, _backList.Count);
                 T _tt = _backList[_returnCount];
@@ -262,7 +263,8 @@ public class FenvaDexCommon
             }
             else
             {
-                while (_hs.Count < _RemoveCount)
+                int _distinctCount = new HashSet<T>(_glList).Count;
+                while (_hs.Count < _RemoveCount && _hs.Count < _distinctCount)
                 {
                     int _returnCount = UnityEngine.Random.Range(0, _glList.Count);
                     T _tt = _glList[_returnCount];

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using FenvaDex.Union;
 using lightSDK;
 using UnityEngine;
@@ -85,6 +87,18 @@ public class CoreTests
         bank.Init();
         Assert.Equal("bg", bank.GetClip("clip_bg").name);
         Assert.Null(bank.GetClip("clip_none"));
+    }
+
+    [Fact]
+    public async Task RandomDrawsWithoutRepeatsEndAtTheDistinctValuesLeft()
+    {
+        var draws = Task.Run(() => new[]
+        {
+            FenvaDexCommon.RadomRemoveBackNew(new List<int> { 1, 1, 2, 3 }, 3, new List<int> { 3 }, false, false),
+            FenvaDexCommon.RadomRemoveBackNewForGL(new List<int> { 1, 2 }, 3, null, new List<int> { 1, 1 }, false, false),
+        });
+        Assert.Same(draws, await Task.WhenAny(draws, Task.Delay(5000)));
+        foreach (var drawn in await draws) Assert.Equal(new[] { 1, 2 }, drawn.OrderBy(x => x));
     }
 
     [Fact]
