@@ -162,9 +162,8 @@ public class JumpController : MonoBehaviour
             // nowShadowPos accumulates across the steps and is not reset, so Play must run only
             // once per Awake or the shadow path drifts.
             nowShadowPos += new Vector2(jumpHalfWight, 0);
-            // Adding delayTime here offsets the inserted scale and fade tweens, but SetDelay
-            // already delays the whole sequence, so these inserts start delayTime later than the
-            // moves they accompany.
+            // SetDelay on a sequence prepends delayTime as an interval, so the insert times count
+            // it too.
             nowTimeShadow += delayTime;
             sequenceShadow.Append(shadow.transform.DOLocalMove(nowShadowPos, halfJumpTime));
             sequenceShadow.Insert(nowTimeShadow, shadow.transform.DOScale(new Vector3(0.6f, 0.6f, 0.6f), halfJumpTime));

@@ -700,6 +700,7 @@ public class LevelCoreTests
         });
         EngineLoop.Run(1.7f);
         Assert.True(jump.mainObj.transform.localPosition.y > 0);
+        Assert.True(jump.shadow.transform.localScale.x < 1);       // the shadow shrinks with the hop
         EngineLoop.Run(0.6f);
         Assert.Equal(-0.36f, jump.mainObj.transform.localPosition.x, 3);
         Assert.Equal(0.14f, jump.dialog.localPosition.x, 3);

@@ -7,7 +7,12 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) t.ease = ease; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null) t.delay = delay; return t; }
+        /// <summary>A tween waits once; on a sequence the delay is an interval put before its content, as in DOTween.</summary>
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            if (t is Sequence s) s.Prepend(delay); else if (t != null) t.delay = delay;
+            return t;
+        }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { if (t != null) t.loops = loops == 0 ? 1 : loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { if (t != null) t.loopType = loopType; return t.SetLoops(loops); }
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }

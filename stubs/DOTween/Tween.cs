@@ -164,6 +164,14 @@ namespace DG.Tweening
             duration = Math.Max(duration, at + (tween != null ? tween.Full : 0f));
         }
 
+        /// <summary>Pushes the whole timeline later by the interval.</summary>
+        internal void Prepend(float interval)
+        {
+            foreach (var e in entries) e.at += interval;
+            lastAt += interval;
+            duration += interval;
+        }
+
         /// <summary>Where the tween added last starts (Join puts the next one there).</summary>
         internal float LastAt { get { return lastAt; } }
 
