@@ -397,8 +397,8 @@ public class LevleModuelService : MonoBehaviour
 
             ShowFlashAllOrders();
         }
-        // Gold is deducted after the enough-gold check whatever its result, and also when the
-        // check fails.
+        // Runs whatever the check's result: a short balance is not spent, and ChangeGold shows the
+        // no-gold tip instead.
         MonoSingleton<HallRoomService>.Instance.ChangeGold(-_cost, null, true);
     }
 
